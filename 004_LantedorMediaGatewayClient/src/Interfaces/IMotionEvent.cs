@@ -1,0 +1,13 @@
+using System;
+using Lantedor.Media.Gateway.Client.Common;
+
+namespace Lantedor.Media.Gateway.Client.Interfaces
+{
+    /// <summary>
+    /// Value carries the motion level reported for this event.
+    /// </summary>
+    public interface IMotionEvent : ITimelineEvent, IEquatable<IMotionEvent>
+    {
+        int Value { get; }
+    }
+}

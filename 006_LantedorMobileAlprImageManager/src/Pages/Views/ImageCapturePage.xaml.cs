@@ -1,0 +1,5 @@
+namespace Lantedor.Mobile.AlprImageManager.Pages.Views;
+
+public sealed partial class ImageCapturePage : ContentPage
+{
+}

@@ -1,0 +1,11 @@
+using Lantedor.Mobile.Core.Mvvm;
+using Lantedor.Mobile.UI.Components.Containers;
+using Lantedor.Mobile.UI.Components.Containers.NavigationPage;
+using Lantedor.Mobile.Windows.Controls;
+using Lantedor.Mobile.Application.Pages.SignIn.LandingPage.ViewModels;
+
+namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.Views;
+
+public partial class SignInLandingPage : IDestructible
+{
+}

@@ -1,0 +1,14 @@
+namespace Lantedor.Mobile.AutoVu.Pages.Views {
+    
+    
+    [global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Pages/HitDetailsPage.xaml")]
+    public partial class HitDetailsPage : global::Microsoft.Maui.Controls.ContentPage {
+        
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
+        private global::Microsoft.Maui.Controls.TableSection _sectionGeneral;
+        
+        public HitDetailsPage() {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Lantedor.Mobile.Core.Mvvm;
+using Lantedor.Mobile.General.Components.Widgets.ViewModels;
+using Lantedor.Mobile.Windows.Controls.Widgets.Views;
+using Microsoft.Maui.Controls.Xaml;
+
+namespace Lantedor.Mobile.General.Components.Widgets.Views
+{
+    [AttachedViewModel(typeof(AlarmInstanceWidgetViewModel))]
+    [XamlFilePath("Components/Widgets/Alarm/AlarmInstanceWidget.xaml")]
+    public partial class AlarmInstanceWidget : Widget
+    {
+    }
+}

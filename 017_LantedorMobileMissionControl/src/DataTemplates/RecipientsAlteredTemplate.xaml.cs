@@ -1,0 +1,15 @@
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
+
+namespace Lantedor.Mobile.MissionControl.DataTemplates
+{
+    [XamlFilePath("DataTemplates/RecipientsAlteredTemplate.xaml")]
+    public partial class RecipientsAlteredTemplate : ResourceDictionary
+    {
+        public RecipientsAlteredTemplate()
+        {
+            // Loads the XAML converters and template; without it, lookups by key fail.
+            InitializeComponent();
+        }
+    }
+}

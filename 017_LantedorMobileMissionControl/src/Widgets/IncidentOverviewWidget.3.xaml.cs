@@ -1,0 +1,10 @@
+using Lantedor.Mobile.Core.Mvvm;
+using Lantedor.Mobile.MissionControl.Widgets.ViewModels;
+using Lantedor.Mobile.Windows.Controls.Widgets.Views;
+
+namespace Lantedor.Mobile.MissionControl.Widgets;
+
+[AttachedViewModel(typeof(IncidentOverviewWidgetViewModel))]
+public partial class IncidentOverviewWidget : Widget
+{
+}

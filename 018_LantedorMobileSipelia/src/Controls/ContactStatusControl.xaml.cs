@@ -1,0 +1,13 @@
+using Microsoft.Maui.Controls.Xaml;
+
+namespace Lantedor.Mobile.Sipelia.Controls;
+
+[XamlFilePath("Controls/ContactStatusControl.xaml")]
+public partial class ContactStatusControl
+{
+    public ContactStatusControl()
+    {
+        // Builds the XAML tree, whose compiled bindings expect a ContactModel BindingContext.
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,22 @@
+using Lantedor.Mobile.Core.Converter;
+using Lantedor.Mobile.Sipelia.Data.Domain;
+using System;
+
+namespace Lantedor.Mobile.Sipelia.Converters
+{
+    public class CallStateToUnholdEnabledConverter : ValueConverter<CallState, bool>
+    {
+        /// <summary>
+        /// Unhold is offered only when the remote side holds, alone or together with a local hold;
+        /// LocallyHeld alone gives false.
+        /// </summary>
+        public override bool Convert(CallState callState)
+        {
+            return callState switch
+            {
+                CallState.RemotelyHeld or CallState.MutuallyHeld => true,
+                _ => false
+            };
+        }
+    }
+}

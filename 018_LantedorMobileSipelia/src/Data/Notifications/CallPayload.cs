@@ -1,0 +1,8 @@
+using Lantedor.Workspace.Calls;
+
+namespace Lantedor.Mobile.Sipelia.Data.Notifications;
+
+/// <summary>
+/// Carries the call id, caller and offer from an incoming call notification.
+/// </summary>
+public record CallPayload(String CallId, ExternalContact Caller, Offer Offer);

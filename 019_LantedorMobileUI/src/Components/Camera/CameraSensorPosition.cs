@@ -1,0 +1,10 @@
+namespace Lantedor.Mobile.UI.Components.Camera;
+
+/// <summary>
+/// Whether the back or front camera sensor is used.
+/// </summary>
+public enum CameraSensorPosition
+{
+    Back,
+    Front
+}

@@ -1,0 +1,10 @@
+using FFImageLoading.Maui;
+
+namespace Lantedor.Mobile.UI.Components;
+
+/// <summary>
+/// Subclass kept as a named extension point; it adds nothing yet.
+/// </summary>
+public class ExtendedCachedImage : CachedImage
+{
+}

@@ -1,0 +1,8 @@
+namespace Lantedor.Mobile.UI.Components;
+
+/// <summary>
+/// Subclass kept as a named extension point; it adds nothing yet.
+/// </summary>
+public class ExtendedContentView : ContentView
+{
+}

@@ -1,0 +1,11 @@
+namespace Lantedor.Mobile.Windows.Controls.EntityBrowser.DataTemplates
+{
+    public partial class AreaTemplate : global::Microsoft.Maui.Controls.DataTemplate
+    {
+        public AreaTemplate() : base(typeof(Lantedor.Sdk.Rest.Client.Client.Model.AreaEntity))
+        {
+            // Loads the XAML row; its compiled bindings expect an AreaItem binding context.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Lantedor.Mobile.Windows.Controls.Interfaces;
+
+/// <summary>
+/// Map engine driven through a JavaScript handler, which must be set with SetHandler.
+/// </summary>
+public interface ILeafletMapEngine : IGeolocatingMapEngine
+{
+    ILeafletMapJSHandler LeafletMapJSHandler { get; }
+
+    void SetHandler(IJSHandler handler);
+
+    void BeginLoadMap();
+}

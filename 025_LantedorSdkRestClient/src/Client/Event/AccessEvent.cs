@@ -1,0 +1,135 @@
+namespace Lantedor.Sdk.Rest.Client.Client.Event
+{
+#nullable enable
+    using Attributes;
+#nullable disable
+    using Client.Interfaces;
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// Base for access events. It carries cardholder, credential and door-side fields, and each
+    /// property reads and writes its value by field-name string.
+    /// </summary>
+    public class AccessEvent : TimezoneEvent, IAccessEvent, ITimezoneEvent, IRoutableEvent, IEventBase
+    {
+        [Field("Cardholder")]
+        public Guid Cardholder
+        {
+            get
+            {
+                // The string passed to Field must match the string used here and in
+                // InitializeAllFields, or the property reads a different field from the one that
+                // was initialized.
+                return this.GetField<Guid>((string)"Cardholder".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+            }
+            set
+            {
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"Cardholder".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+            }
+        }
+
+        [Field("CardholderDesc")]
+        public string CardholderDesc
+        {
+            get
+            {
+                return this.GetField<string>((string)"CardholderDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+            }
+            set
+            {
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"CardholderDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+            }
+        }
+
+        [Field("CardholderType")]
+        public string CardholderType
+        {
+            get
+            {
+                return this.GetField<string>((string)"CardholderType".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+            }
+            set
+            {
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"CardholderType".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+            }
+        }
+
+        [Field("Credentials")]
+        public IList<Guid> Credentials
+        {
+            get
+            {
+                // Unlike the scalar properties, this key is not trimmed, so it must already match
+                // "Credentials" exactly.
+                return this.GetFieldArray<Guid>("Credentials", (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+            }
+            set
+            {
+                this.SetFieldArray<Guid>(value, "Credentials", (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+            }
+        }
+
+        [Field("DoorSideGuid")]
+        public Guid DoorSideGuid
+        {
+            get
+            {
+                return this.GetField<Guid>((string)"DoorSideGuid".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+            }
+            set
+            {
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"DoorSideGuid".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+            }
+        }
+
+
+        [Field("DoorSideGuidDesc")]
+        public string DoorSideGuidDesc
+        {
+            get
+            {
+                return this.GetField<string>((string)"DoorSideGuidDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+            }
+            set
+            {
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"DoorSideGuidDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+            }
+        }
+
+
+        [Field("DoorSideGuidType")]
+        public string DoorSideGuidType
+        {
+            get
+            {
+                return this.GetField<string>((string)"DoorSideGuidType".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+            }
+            set
+            {
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"DoorSideGuidType".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+            }
+        }
+
+
+        /// <summary>
+        /// Calls the base first and then sets every field this class declares, so a new property
+        /// needs a default added here too.
+        /// </summary>
+        public override void InitializeAllFields()
+        {
+            base.InitializeAllFields();
+            // Guid.Empty is the default for "no cardholder". Code reading the field should test
+            // for it rather than for null.
+            this.SetField((string)"Cardholder", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField((string)"CardholderDesc", (Newtonsoft.Json.Linq.JToken)"");
+            this.SetField((string)"CardholderType", (Newtonsoft.Json.Linq.JToken)"");
+            // Defaults to an empty list rather than null, so the array field exists as soon as the
+            // event is initialized.
+            this.SetFieldArray<Guid>((string)"Credentials", (IList<Guid>)new List<Guid>());
+            this.SetField((string)"DoorSideGuid", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField((string)"DoorSideGuidDesc", (Newtonsoft.Json.Linq.JToken)"");
+            this.SetField((string)"DoorSideGuidType", (Newtonsoft.Json.Linq.JToken)"");
+        }
+    }
+}

@@ -1,0 +1,97 @@
+namespace Lantedor.Sdk.Rest.Client.Client.Event
+{
+    using Attributes;
+    using Client.Interfaces;
+    using System;
+
+    /// <summary>
+    /// Holds credential and door-side fields. It derives from TimezoneEvent, not AccessEvent, so it
+    /// has no Cardholder or Credentials fields.
+    /// </summary>
+    public class AccessPointCredentialStatusEvent : TimezoneEvent, IAccessPointCredentialStatusEvent, ITimezoneEvent, IRoutableEvent, IEventBase
+    {
+        [Field("CredentialGuid")]
+        public Guid CredentialGuid
+        {
+            get
+            {
+                return this.GetField<Guid>((string)"CredentialGuid".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+            }
+            set
+            {
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"CredentialGuid".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+            }
+
+        }
+
+        [Field("CredentialGuidDesc")]
+        public string CredentialGuidDesc
+        {
+            get
+            {
+                // The Desc and Type string fields sit alongside the Guid field they belong to, and
+                // all of them start as empty strings.
+                return this.GetField<string>((string)"CredentialGuidDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+            }
+            set
+            {
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"CredentialGuidDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+            }
+        }
+
+        [Field("DoorSideGuid")]
+        public Guid DoorSideGuid
+        {
+            get
+            {
+                return this.GetField<Guid>((string)"DoorSideGuid".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+            }
+            set
+            {
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"DoorSideGuid".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+            }
+        }
+
+
+        [Field("DoorSideGuidDesc")]
+        public string DoorSideGuidDesc
+        {
+            get
+            {
+                return this.GetField<string>((string)"DoorSideGuidDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+            }
+            set
+            {
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"DoorSideGuidDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+            }
+        }
+
+        [Field("DoorSideGuidType")]
+        public string DoorSideGuidType
+        {
+            get
+            {
+                return this.GetField<string>((string)"DoorSideGuidType".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+            }
+            set
+            {
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"DoorSideGuidType".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+            }
+        }
+
+
+        /// <summary>
+        /// Sets a default for every declared field, so the event starts with all five keys present.
+        /// The Guids start as Guid.Empty and the strings start empty.
+        /// </summary>
+        public override void InitializeAllFields()
+        {
+            base.InitializeAllFields();
+            this.SetField((string)"CredentialGuid", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField((string)"CredentialGuidDesc", (Newtonsoft.Json.Linq.JToken)"");
+            this.SetField((string)"DoorSideGuid", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField((string)"DoorSideGuidDesc", (Newtonsoft.Json.Linq.JToken)"");
+            this.SetField((string)"DoorSideGuidType", (Newtonsoft.Json.Linq.JToken)"");
+        }
+    }
+}

@@ -1,0 +1,34 @@
+namespace Lantedor.Sdk.Rest.Client.Client.Event
+{
+    using Attributes;
+    using Client.Interfaces;
+    using System;
+
+    /// <summary>
+    /// Base cardholder event. Every subclass gets Cardholder from here, initialized to Guid.Empty.
+    /// </summary>
+    public class CardholderEvent : TimezoneEvent, ICardholderEvent, ITimezoneEvent, IRoutableEvent, IEventBase
+    {
+        [Field("Cardholder")]
+        public Guid Cardholder
+        {
+            get
+            {
+                return this.GetField<Guid>((string)"Cardholder".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderEvent.cs");
+            }
+            set
+            {
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"Cardholder".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderEvent.cs");
+            }
+        }
+
+        /// <summary>
+        /// Subclasses call this first, so Cardholder is set before their own fields.
+        /// </summary>
+        public override void InitializeAllFields()
+        {
+            base.InitializeAllFields();
+            this.SetField((string)"Cardholder", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+        }
+    }
+}

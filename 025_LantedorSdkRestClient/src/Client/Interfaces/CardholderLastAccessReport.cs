@@ -1,0 +1,60 @@
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+using Lantedor.Sdk.Rest.Client.Helpers;
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
+{
+    public interface ICardholderLastAccessReport : IAccessControlReport
+    {
+        List<Guid> Cardholders { get; }
+        List<Guid> CardholderGroups { get; }
+        List<Guid> Doors { get; }
+        List<Guid> Elevators { get; }
+        List<Guid> Credentials { get; }
+    }
+}
+namespace Lantedor.Sdk.Rest.Client.Client.Reports
+{
+    /// <summary>
+    /// Last-access variant with the same filters as cardholder activities, but its rows come back
+    /// as a generic custom report result.
+    /// </summary>
+    public class CardholderLastAccessReport : AccessControlReport, ICardholderLastAccessReport
+    {
+        public List<Guid> Cardholders { get; protected set; } = new List<Guid>();
+        public List<Guid> CardholderGroups { get; protected set; } = new List<Guid>();
+        public List<Guid> Doors { get; protected set; } = new List<Guid>();
+        public List<Guid> Elevators { get; protected set; } = new List<Guid>();
+        public List<Guid> Credentials { get; protected set; } = new List<Guid>();
+
+        public CardholderLastAccessReport() : base("v2/reports/CardholderLastAccess")
+        {
+            SupportStreamedResponse = true;
+        }
+
+        /// <summary>
+        /// Returns a CustomReportResult rather than typed access-control events.
+        /// </summary>
+        public async Task<ICustomReportResult> QueryAsync(ISecurityCenterClient client, CancellationToken? token = null)
+        {
+            var result = await client.QueryAsync<CustomReportResult>(this, token);
+            return result;
+        }
+        /// <summary>
+        /// Appends the same five entity filters after the inherited ones.
+        /// </summary>
+        internal override void BuildQuery(ref StringBuilder query)
+        {
+            base.BuildQuery(ref query);
+            QueryHelper.BuildElemList(ref query, "Doors", Doors);
+            QueryHelper.BuildElemList(ref query, "Elevators", Elevators);
+            QueryHelper.BuildElemList(ref query, "Cardholders", Cardholders);
+            QueryHelper.BuildElemList(ref query, "CardholderGroups", CardholderGroups);
+            QueryHelper.BuildElemList(ref query, "Credentials", Credentials);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+
+namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
+{
+    /// <summary>
+    /// Credential activities report, filtered by get-only Guid lists.
+    /// </summary>
+    public interface ICredentialActivitiesReport : IAccessControlReport, IBaseReport
+    {
+        List<Guid> CardholderGroups { get; }
+        List<Guid> Cardholders { get; }
+        List<Guid> Credentials { get; }
+        List<Guid> Doors { get; }
+        List<Guid> Elevators { get; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
+{
+    using Newtonsoft.Json;
+    using Lantedor.Sdk.Rest.Client.Entities;
+    using System.Threading.Tasks;
+
+    /// <summary>
+    /// Content is loaded by a separate async call.
+    /// </summary>
+    public interface ITileLayoutEntity : IEntity, IRestObject
+    {
+        Task<ITileLayoutContent> GetContentAsync();
+    }
+}

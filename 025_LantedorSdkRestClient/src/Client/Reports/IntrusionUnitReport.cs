@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Lantedor.Sdk.Rest.Client.Client.Reports
+{
+    /// <summary>
+    /// Intrusion detection report filtered by intrusion unit, sent to the IntrusionUnit endpoint.
+    /// </summary>
+    public class IntrusionUnitReport : IntrusionDetectionReport, Interfaces.IIntrusionUnitReport
+    {
+        public List<Guid> IntrusionUnits { get; protected set; } = new();
+
+        public IntrusionUnitReport() : base("v2/reports/IntrusionUnit")
+        {
+            // Streamed responses are enabled for this endpoint.
+            SupportStreamedResponse = true;
+        }
+
+        /// <summary>
+        /// Hides the base QueryAsync to return the shared intrusion detection result type.
+        /// </summary>
+        public new async Task<Interfaces.IIntrusionDetectionReportResult> QueryAsync(Interfaces.ISecurityCenterClient client, CancellationToken? token = null)
+        {
+            var result = await client.QueryAsync<IntrusionDetectionReportResult>(this, token);
+            return result;
+        }
+
+        internal override void BuildQuery(ref StringBuilder query)
+        {
+            base.BuildQuery(ref query);
+
+            Helpers.QueryHelper.BuildElemList(ref query, "IntrusionUnits", this.IntrusionUnits);
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+
+namespace Lantedor.Sdk.Rest.Client.Helpers
+{
+    public class IPAddressHelper
+    {
+        /// <summary>
+        /// A port of -1 leaves any port off the result. Example: "::1" with port 443 gives
+        /// "[::1]:443".
+        /// </summary>
+        public static string GetFormattedAddress(string address, int port)
+        {
+            string formattedAddr = address;
+
+            // Check if address is IPv6. If so, enclose in brackets.
+            if (IPAddress.TryParse(formattedAddr, out IPAddress ip))
+                if (ip.AddressFamily == AddressFamily.InterNetworkV6)
+                    if (!formattedAddr.StartsWith("["))
+                        formattedAddr = "[" + formattedAddr + "]";
+
+            // Any port already in the address is removed, so the port passed in replaces it.
+            formattedAddr = RemovePort(formattedAddr);
+            if (port != -1)
+            {
+                formattedAddr = $"{formattedAddr}:{port}";
+            }
+            return formattedAddr;
+
+        }
+
+        public static string RemovePort(string address)
+        {
+            // Removes a trailing ":digits". Replace removes every copy of that text in the
+            // address, not only the last one.
+            Regex regex = new Regex(@"((?::))(?:[0-9]+)$");
+            var match = regex.Match(address);
+            if (match.Success)
+            {
+                address = address.Replace(match.Value, "");
+            }
+            return address;
+        }
+    }
+}
