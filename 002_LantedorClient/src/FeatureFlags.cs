@@ -94,4 +94,9 @@ public static class FeatureFlags
     /// Gets a value indicating whether the privacy protection is supported.
     /// </summary>
     public static readonly FeatureFlag PrivacyProtection = new(nameof(PrivacyProtection));
+
+    /// <summary>
+    /// Gets a value indicating whether requests go through the new HTTP client.
+    /// </summary>
+    public static readonly FeatureFlag UseNewHttpClient = new(nameof(UseNewHttpClient));
 }

@@ -76,7 +76,7 @@ public static class GeoTools
     /// <param name="latB">Latitude of coordinate B</param>
     /// <param name="lonB">Longitude of coordinate B</param>
     /// <returns>Distance between the two coordinates in meters</returns>
-    public static Distance GetDistance(double latA, double lonA, double latB, double lonB)
+    public static Distance GetDistance(this double latA, double lonA, double latB, double lonB)
     {
         var coordA = new GeoCoordinate(latA, lonA);
         var coordB = new GeoCoordinate(latB, lonB);
