@@ -1,0 +1,34 @@
+using System.Globalization;
+using System.Reflection;
+using Lantedor.Resources;
+using StronglyTyped = Lantedor.Resources.Resources.Resources;
+
+namespace Lantedor.Tests.Localization;
+
+public class ResourcesTests
+{
+    [Fact]
+    public void StronglyTypedClassReadsTheEmbeddedStrings()
+    {
+        Assert.Equal("Show on map", StronglyTyped.STE_LABEL_SHOW_ON_MAP);
+        // Cultures without their own strings fall back to the neutral ones.
+        Assert.Equal("{0} selected", StronglyTyped.ResourceManager.GetString("STR_X_SELECTED", new CultureInfo("fr")));
+    }
+
+    [Fact]
+    public void EveryKeyTheModulesNameIsThere()
+    {
+        foreach (FieldInfo field in typeof(ResourcesKeys).GetFields())
+        {
+            Assert.False(string.IsNullOrEmpty(ResourcesProvider.GetString((string)field.GetValue(null))), field.Name);
+        }
+    }
+
+    [Fact]
+    public void MissingKeyThrowsInsteadOfReturningNull()
+    {
+        var error = Assert.Throws<ArgumentNullException>(() => ResourcesProvider.GetString("STE_LABEL_NO_SUCH_KEY"));
+        Assert.Contains("STE_LABEL_NO_SUCH_KEY", error.Message);
+        Assert.Equal("Show on map", ResourcesProvider.GetString("STE_LABEL_SHOW_ON_MAP", capitalizeFirstLetter: true));
+    }
+}
