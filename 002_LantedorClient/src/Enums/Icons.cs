@@ -517,5 +517,328 @@ public enum Icons
     Visitor,
 
     [IconSource("sc-plate-number")]
-    PlateNumber
+    PlateNumber,
+
+    [IconSource("sc-sc-key")]
+    ACCESS_RULES_CONTROL,
+
+    [IconSource("sc-action")]
+    ActionPlanV2,
+
+    [IconSource("sc-ptz-zoom-in")]
+    Add,
+
+    [IconSource("sc-ptz-zoom-in")]
+    AddMedium,
+
+    [IconSource("sc-alarm")]
+    AlarmEvents,
+
+    [IconSource("sc-sound-on")]
+    AlarmSound,
+
+    [IconSource("sc-alarm")]
+    Alarm_QualificationInProcess,
+
+    [IconSource("sc-plate")]
+    AlprImageManager,
+
+    [IconSource("sc-caret-left")]
+    ArrowBack,
+
+    [IconSource("sc-swap")]
+    ArrowsRotate,
+
+    [IconSource("sc-joystick")]
+    CameraPtz,
+
+    [IconSource("sc-user-cardholder")]
+    CardholderCardRequest,
+
+    [IconSource("sc-people")]
+    CardholderGroupList,
+
+    [IconSource("sc-plate-number")]
+    CardholderLicensePlateReader,
+
+    [IconSource("sc-report-list")]
+    CardholderList,
+
+    [IconSource("sc-keypad")]
+    CardholderPIN,
+
+    [IconSource("sc-help")]
+    CardholderUndecodedWiegand,
+
+    [IconSource("sc-check")]
+    Check,
+
+    [IconSource("sc-caret-down")]
+    ChevronDown,
+
+    [IconSource("sc-caret-right")]
+    ChevronRight,
+
+    [IconSource("sc-unlock")]
+    CircleLockUnlocked,
+
+    [IconSource("sc-gear")]
+    CogWheelSettings,
+
+    [IconSource("sc-wall-intercom")]
+    ContactIntercom,
+
+    [IconSource("sc-pin-server")]
+    ContactWorkstation,
+
+    [IconSource("sc-modal")]
+    Default,
+
+    [IconSource("sc-io-1")]
+    Device,
+
+    [IconSource("sc-camera")]
+    DeviceSecurityCamera,
+
+    [IconSource("sc-full-screen")]
+    Display,
+
+    [IconSource("sc-door-closed")]
+    Door,
+
+    [IconSource("sc-error")]
+    ErrorCircle,
+
+    [IconSource("sc-bell")]
+    Event,
+
+    [IconSource("sc-info")]
+    EventInfo,
+
+    [IconSource("sc-eye-off")]
+    EyeCancel,
+
+    [IconSource("sc-more")]
+    GenW_3Dot,
+
+    [IconSource("sc-plate")]
+    HitMatch,
+
+    [IconSource("sc-asset")]
+    HotlistRule,
+
+    [IconSource("sc-warning")]
+    Ic_FilledAttentionalert,
+
+    [IconSource("sc-check")]
+    Ic_Validate,
+
+    [IconSource("sc-forced-entry")]
+    IconBurglaryInput,
+
+    [IconSource("sc-door-closed")]
+    IconDoorInput,
+
+    [IconSource("sc-fence")]
+    IconFenceInput,
+
+    [IconSource("sc-fire")]
+    IconFireInput,
+
+    [IconSource("sc-co2")]
+    IconGasInput,
+
+    [IconSource("sc-intrusion")]
+    IconIntrusionAlarm,
+
+    [IconSource("sc-case")]
+    IconMissionControlIncident16,
+
+    [IconSource("sc-motion-sensor")]
+    IconMotionSensorInput,
+
+    [IconSource("sc-threat-1")]
+    IconPanicInput,
+
+    [IconSource("sc-output-pin")]
+    IconPoweredOutput,
+
+    [IconSource("sc-minus")]
+    IconUnassignment32,
+
+    [IconSource("sc-denied")]
+    IconUnavailable32,
+
+    [IconSource("sc-input-pin")]
+    IconVirtualInput,
+
+    [IconSource("sc-window")]
+    IconWindowInput,
+
+    [IconSource("sc-flag")]
+    IncidentTrigger,
+
+    [IconSource("sc-folder")]
+    IncidentTypes,
+
+    [IconSource("sc-case")]
+    Incidents,
+
+    [IconSource("sc-input-pin")]
+    Inputs,
+
+    [IconSource("sc-intrusion")]
+    Intrusion,
+
+    [IconSource("sc-output-pin")]
+    IntrusionDetectionRelay,
+
+    [IconSource("sc-zone")]
+    IntrusionDetectionZone,
+
+    [IconSource("sc-logout")]
+    LeftOnRectangle,
+
+    [IconSource("sc-book")]
+    Library,
+
+    [IconSource("sc-sliders")]
+    LiveStreamSetting,
+
+    [IconSource("sc-map")]
+    LngRoute,
+
+    [IconSource("sc-lock")]
+    LockFilledStandalone,
+
+    [IconSource("sc-lock")]
+    LockSettings,
+
+    [IconSource("sc-map-pin")]
+    Mappin,
+
+    [IconSource("sc-filter")]
+    MenuFilter,
+
+    [IconSource("sc-tile2x2")]
+    MultiTile,
+
+    [IconSource("sc-output-pin")]
+    OutputDevice,
+
+    [IconSource("sc-overtime")]
+    Overtime,
+
+    [IconSource("sc-permit-restriction")]
+    PermitRestrictionRule,
+
+    [IconSource("sc-user")]
+    Person,
+
+    [IconSource("sc-user")]
+    PersonAlertFilled,
+
+    [IconSource("sc-user-cardholder")]
+    PersonSearchFilled,
+
+    [IconSource("sc-report-list")]
+    ReportPage,
+
+    [IconSource("sc-calendar")]
+    Schedule,
+
+    [IconSource("sc-people")]
+    Security_AccessControl_Crowd_Krowd4_32,
+
+    [IconSource("sc-permit")]
+    SharedPermit,
+
+    [IconSource("sc-error")]
+    StateError,
+
+    [IconSource("sc-warning")]
+    StateWarning,
+
+    [IconSource("sc-check")]
+    Success_R,
+
+    [IconSource("sc-door-unlocked")]
+    ToggleDoorUnlock,
+
+    [IconSource("sc-denied")]
+    ToggleDoorUnlockDenied,
+
+    [IconSource("sc-people")]
+    UsersSales,
+
+    [IconSource("sc-check")]
+    ValidateCircleDark,
+
+    [IconSource("sc-camera")]
+    Video,
+
+    [IconSource("sc-role-gear")]
+    VideoAnalytics,
+
+    [IconSource("sc-dome")]
+    Video_CPTZ32,
+
+    [IconSource("sc-camera")]
+    Video_Camera,
+
+    [IconSource("sc-camera-sequence")]
+    Video_Diaporama32,
+
+    [IconSource("sc-pick-up")]
+    action_call,
+
+    [IconSource("sc-alarm")]
+    alarm,
+
+    [IconSource("sc-monitoring-notifications-off")]
+    alarm_off,
+
+    [IconSource("sc-search")]
+    b28_Search,
+
+    [IconSource("sc-filter")]
+    b38_Filter,
+
+    [IconSource("sc-edit")]
+    e_edit,
+
+    [IconSource("sc-caret-left")]
+    g01_Navigate_Back,
+
+    [IconSource("sc-caret-right")]
+    g03_Chevron_Right,
+
+    [IconSource("sc-denied")]
+    restricted,
+
+    [IconSource("sc-gear")]
+    settings,
+
+    [IconSource("sc-volume-mute")]
+    silence,
+
+    [IconSource("sc-threat")]
+    siren,
+
+    [IconSource("sc-volume-mute")]
+    siren_mute,
+
+    [IconSource("sc-tile2x2")]
+    tileView_32x32,
+
+    [IconSource("sc-unlock")]
+    unlock,
+
+    [IconSource("sc-warning")]
+    unverified,
+
+    /// <summary>
+    /// Same value as None: no icon.
+    /// </summary>
+    none = None
 }
