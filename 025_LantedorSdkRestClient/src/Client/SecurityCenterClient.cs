@@ -18,7 +18,6 @@ using Lantedor.Sdk.Rest.Client.Client.Reports;
 using Lantedor.Sdk.Rest.Client.Connection;
 using Lantedor.Sdk.Rest.Client.Connection.ServerAdminStreamers;
 using Lantedor.Sdk.Rest.Client.Connection.Streamers;
-using Lantedor.Sdk.Rest.Client.Deserializer;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Sdk.Rest.Client.Queries;
 using Lantedor.Sdk.Rest.Client.Standard.Client.Model;

@@ -4,7 +4,7 @@ using Lantedor.Sdk.Rest.Client.Client.Enumerations;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Manager;
 using Lantedor.Sdk.Rest.Client.Client.Model;
-using Lantedor.Sdk.Rest.Client.Client.Model.PluginRoleEntity;
+using static Lantedor.Sdk.Rest.Client.Client.Model.PluginRoleEntity;
 using Lantedor.Sdk.Rest.Client.Client.Operations;
 using Lantedor.Sdk.Rest.Client.Connection;
 using Lantedor.Sdk.Rest.Client.Helpers;

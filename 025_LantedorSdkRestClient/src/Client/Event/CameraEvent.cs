@@ -5,13 +5,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
     using Newtonsoft.Json.Linq;
 
 	using Lantedor.Sdk.Rest.Client.Attributes;
-	using Lantedor.Sdk.Rest.Client.Exceptions;
 	using Lantedor.Sdk.Rest.Client.Helpers;
-	using Lantedor.Sdk.Rest.Client.Client.Entity;
-	using Lantedor.Sdk.Rest.Client.Client.Entity.Video;
-	using Lantedor.Sdk.Rest.Client.Client.Entity.AccessControl;
-	using Lantedor.Sdk.Rest.Client.Client.Entity.IntrusionDetection;
-	using Lantedor.Sdk.Rest.Client.Client.Entity.LicensePlateRecognition;
 
 	/// <summary>
 	/// Each property reads and writes its value by field name through GetField and SetField. The

@@ -1,8 +1,6 @@
 using System;
 
 using Lantedor.Sdk.Rest.Client.Attributes;
-using Lantedor.Sdk.Rest.Client.Model;
-using Lantedor.Sdk.Rest.Client.Serializer;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {

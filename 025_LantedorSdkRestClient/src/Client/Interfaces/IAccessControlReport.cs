@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 
 using Lantedor.Sdk.Rest.Client.Attributes;
-using Lantedor.Sdk.Rest.Client.Serializer;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {

@@ -2,9 +2,7 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 
 using Lantedor.Sdk.Rest.Client.Attributes;
-using Lantedor.Sdk.Rest.Client.Entity.Extensions;
 using Lantedor.Sdk.Rest.Client.Helpers;
-using Lantedor.Sdk.Rest.Client.Serializer;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {

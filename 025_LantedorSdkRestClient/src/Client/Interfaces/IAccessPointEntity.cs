@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 
 using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Helpers;
-using Lantedor.Sdk.Rest.Client.Serializer;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using Lantedor.Sdk.Rest.Client.Attributes;
-using Lantedor.Sdk.Rest.Client.Serializer;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {

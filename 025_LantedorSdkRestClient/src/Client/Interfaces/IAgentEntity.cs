@@ -2,10 +2,7 @@ using System;
 using System.Threading.Tasks;
 
 using Lantedor.Sdk.Rest.Client.Attributes;
-using Lantedor.Sdk.Rest.Client.Entity;
-using Lantedor.Sdk.Rest.Client.Firewall;
 using Lantedor.Sdk.Rest.Client.Helpers;
-using Lantedor.Sdk.Rest.Client.Serializer;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {

@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Sdk.Rest.Client.Attributes;
+using Lantedor.Sdk.Rest.Client.Client.Model;
 using System.Collections.ObjectModel;
 using Lantedor.Sdk.Rest.Client.Helpers;
 

@@ -1,4 +1,5 @@
 using Lantedor.Sdk.Rest.Client.Attributes;
+using Lantedor.Sdk.Rest.Client.Client.Model;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using System.Collections.ObjectModel;

@@ -1,5 +1,4 @@
 using Lantedor.Sdk.Rest.Client.Client.Args;
-using Lantedor.Sdk.Rest.Client.Exceptions;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using Lantedor.Sdk.Rest.Client.Managers;
-using Lantedor.Sdk.Rest.Client.Exceptions;
 using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Client.Args;
-using Lantedor.Sdk.Rest.Client.Managers.Interfaces;
-using Lantedor.Sdk.Rest.Client.Query.Interfaces;
 using Lantedor.Sdk.Rest.Client.Helpers;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Lantedor.Sdk.Rest.Client.Client.Reports.Input.Interfaces;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces;
 

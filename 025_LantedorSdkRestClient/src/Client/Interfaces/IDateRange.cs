@@ -1,5 +1,4 @@
 using Lantedor.Sdk.Rest.Client.Attributes;
-using Lantedor.Sdk.Rest.Client.Converters;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Newtonsoft.Json;
 using System;

@@ -1,6 +1,5 @@
 using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Client.Args;
-using Lantedor.Sdk.Rest.Client.Exceptions;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 

@@ -1,6 +1,5 @@
 using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Client.Args;
-using Lantedor.Sdk.Rest.Client.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

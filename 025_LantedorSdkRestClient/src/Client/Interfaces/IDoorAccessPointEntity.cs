@@ -1,9 +1,6 @@
 using System;
-using Lantedor.Sdk.Rest.Client.Managers;
-using Lantedor.Sdk.Rest.Client.Exceptions;
 using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Client.Args;
-using Lantedor.Sdk.Rest.Client.Managers.Interfaces;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces;
 

@@ -10,7 +10,6 @@ using System.Diagnostics.CodeAnalysis;
 using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Sdk.Rest.Client.Client;
-using Lantedor.Sdk.Rest.Client.Client.Entities;
 /// <summary>
 /// A generated entity interface representing a RestObject Door.
 /// </summary>

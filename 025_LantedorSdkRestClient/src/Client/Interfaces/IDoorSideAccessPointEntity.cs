@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Diagnostics.CodeAnalysis;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Sdk.Rest.Client.Client;
-using Lantedor.Sdk.Rest.Client.Client.Entities;
 /// <summary>
 /// A generated entity interface representing a RestObject DoorSideAccessPoint.
 /// </summary>

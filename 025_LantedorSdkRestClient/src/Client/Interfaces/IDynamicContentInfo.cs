@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Sdk.Rest.Client.Client;
-using Lantedor.Sdk.Rest.Client.Client.Entities;
 /// <summary>
 /// A generated entity interface representing a RestObject Dynamic Content Info.
 /// </summary>

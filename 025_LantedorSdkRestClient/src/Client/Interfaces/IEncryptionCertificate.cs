@@ -3,7 +3,6 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using System.Diagnostics.CodeAnalysis;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Sdk.Rest.Client.Client;
-using Lantedor.Sdk.Rest.Client.Client.Entities;
 /// <summary>
 /// A generated entity interface representing a RestObject Encryption Certificate.
 /// </summary>

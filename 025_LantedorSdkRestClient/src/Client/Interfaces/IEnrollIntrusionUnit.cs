@@ -4,7 +4,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Sdk.Rest.Client.Client;
-using Lantedor.Sdk.Rest.Client.Client.Entities;
 /// <summary>
 /// A generated entity interface representing a RestObject Enroll Intrusion Unit.
 /// </summary>

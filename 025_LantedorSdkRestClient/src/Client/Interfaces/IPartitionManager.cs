@@ -1,4 +1,3 @@
-using Lantedor.Sdk.Rest.Client.Client.Rest;
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -1,5 +1,4 @@
 using Lantedor.Sdk.Rest.Client.Attributes;
-using Lantedor.Sdk.Rest.Client.Client.Rest;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using System;
 using System.Collections.Concurrent;

@@ -1,5 +1,4 @@
 using Lantedor.Sdk.Rest.Client.Attributes;
-using Lantedor.Sdk.Rest.Client.Client.Rest;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Client.Args;
 using Lantedor.Sdk.Rest.Client.Client.Reports;
-using Lantedor.Sdk.Rest.Client.Client.Rest;
 using System;
 using System.Net;
 using System.Net.Http;

@@ -1,4 +1,3 @@
-using Lantedor.Sdk.Rest.Client.Client.Reports.Columns;
 using System;
 using System.Collections.Generic;
 

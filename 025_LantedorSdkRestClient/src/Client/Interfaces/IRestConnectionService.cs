@@ -1,5 +1,4 @@
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-using Lantedor.Sdk.Rest.Client.Client.Rest;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {

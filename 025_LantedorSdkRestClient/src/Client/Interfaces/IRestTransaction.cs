@@ -1,5 +1,3 @@
-using Lantedor.Sdk.Rest.Client.Client.TransactionManagement;
-using Lantedor.Sdk.Rest.Client.Client.TransactionManagement.Enums;
 using Newtonsoft.Json.Linq;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,4 +1,3 @@
-using Lantedor.Sdk.Rest.Client.Client.TransactionManagement;
 using System.Collections.Generic;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces

@@ -1,13 +1,5 @@
-using Lantedor.Sdk.Rest.Client.Cache;
-using Lantedor.Sdk.Rest.Client.Client.Authentication;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-using Lantedor.Sdk.Rest.Client.Client.Subscription;
-using Lantedor.Sdk.Rest.Client.Client.Subscription.Interfaces;
-using Lantedor.Sdk.Rest.Client.Client.TransactionManagement;
-using Lantedor.Sdk.Rest.Client.Interfaces;
 using System;
-using IEventSubscriptionRequestInfo = Lantedor.Sdk.Rest.Client.Client.Subscription.Interfaces.IEventSubscriptionRequestInfo;
-using IStreamSubscriptionRequestInfo = Lantedor.Sdk.Rest.Client.Client.Subscription.Interfaces.IStreamSubscriptionRequestInfo;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {

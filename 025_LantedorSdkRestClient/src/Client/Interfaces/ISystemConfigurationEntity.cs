@@ -2,10 +2,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {
     using Newtonsoft.Json;
     using Lantedor.Sdk.Rest.Client.Attributes;
-    using Lantedor.Sdk.Rest.Client.Client.Interfaces.Interfaces.SystemConfiguration.ValueTypes;
-    using Lantedor.Sdk.Rest.Client.Entities;
     using Lantedor.Sdk.Rest.Client.Helpers;
-    using Lantedor.Sdk.Rest.Client.QueryFilters;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

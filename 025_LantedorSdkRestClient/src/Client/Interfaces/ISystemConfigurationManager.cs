@@ -1,11 +1,7 @@
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {
     using Newtonsoft.Json;
-    using Lantedor.Sdk.Rest.Client.ClientData;
-    using Lantedor.Sdk.Rest.Client.Entities;
-    using Lantedor.Sdk.Rest.Client.EventArgs;
     using Lantedor.Sdk.Rest.Client.Helpers;
-    using Lantedor.Sdk.Rest.Client.QueryFilters;
     using System;
     using System.Threading;
     using System.Threading.Tasks;

@@ -1,7 +1,6 @@
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {
     using Newtonsoft.Json;
-    using Lantedor.Sdk.Rest.Client.Entities;
     using System.Threading.Tasks;
 
     /// <summary>

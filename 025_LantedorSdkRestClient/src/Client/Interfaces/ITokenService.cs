@@ -2,8 +2,6 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {
     using Newtonsoft.Json;
     using Lantedor.Sdk.Rest.Client.Connection;
-    using Lantedor.Sdk.Rest.Client.Entities;
-    using Lantedor.Sdk.Rest.Client.EventArgs;
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;

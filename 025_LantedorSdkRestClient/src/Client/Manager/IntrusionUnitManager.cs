@@ -7,7 +7,6 @@ using Newtonsoft.Json.Linq;
 using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Model;
-using Lantedor.Sdk.Rest.Client.Http;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using System.Threading;
 using System.Threading.Tasks;

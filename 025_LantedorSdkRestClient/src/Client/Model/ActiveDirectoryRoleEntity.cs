@@ -1,6 +1,5 @@
 using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-using Lantedor.Sdk.Rest.Client.Client.Results;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Newtonsoft.Json.Linq;
 using System;

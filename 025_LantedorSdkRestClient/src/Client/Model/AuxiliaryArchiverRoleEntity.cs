@@ -4,8 +4,6 @@ using System.Threading.Tasks;
 using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-using Lantedor.Sdk.Rest.Client.Client.Interfaces.EntityFactory;
-using Lantedor.Sdk.Rest.Client.Client.ModelFactory;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Model
 {

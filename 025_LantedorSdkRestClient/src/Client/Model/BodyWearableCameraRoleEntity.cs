@@ -9,10 +9,8 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 // ReSharper disable once RedundantUsingDirective
 // ReSharper disable once RedundantUsingDirective
-using Lantedor.Sdk.Rest.Client.Client.Model.Extensions;
 // ReSharper disable once RedundantUsingDirective
 // ReSharper disable once RedundantUsingDirective
-using Lantedor.Sdk.Rest.Client.Client.Model.Definitions;
 
 // ReSharper disable once CheckNamespace
 namespace Lantedor.Sdk.Rest.Client.Client.Model

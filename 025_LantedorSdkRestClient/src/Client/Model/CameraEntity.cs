@@ -4,7 +4,6 @@ using Lantedor.Sdk.Rest.Client.Connection;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Newtonsoft.Json.Linq;
 using System.Collections.ObjectModel;
-using JsonExtensions = Lantedor.Sdk.Rest.Client.Helpers.JsonExtensions;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Model
 {

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Model;
-using Lantedor.Sdk.Rest.Client.Client.Relations;
 using Lantedor.Sdk.Rest.Client.Connection;
 using Lantedor.Sdk.Rest.Client.Helpers;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Model;
-using Lantedor.Sdk.Rest.Client.Exceptions;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Newtonsoft.Json.Linq;
 

@@ -5,7 +5,6 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
     using System.Web;
     using Lantedor.Sdk.Rest.Client.Attributes;
     using Lantedor.Sdk.Rest.Client.Client;
-    using Lantedor.Sdk.Rest.Client.Client.Exceptions;
     using Lantedor.Sdk.Rest.Client.Client.Interfaces;
     using Lantedor.Sdk.Rest.Client.Helpers;
 

@@ -23,6 +23,19 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
     public class Entity : RestObject, IEntity
     {
         /// <summary>
+        /// Validity flags of the cardholder and group data groups, for FieldValidFlags arguments.
+        /// </summary>
+        public static class EntityValidFlags
+        {
+            public const uint Properties = 0x1u;
+            public const uint Picture = 0x2u;
+            public const uint Listing = 0x4u;
+            public const uint Accesses = 0x8u;
+            public const uint Credentials = 0x10u;
+            public const uint Flags = 0x20u;
+        }
+
+        /// <summary>
         /// Describes an event generated on the video server.
         /// </summary>
         public class HealthEvent : FieldObject, IHealthEvent

@@ -1,7 +1,6 @@
 using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Helpers;
-using Lantedor.Sdk.Rest.Client.Transaction;
 using Newtonsoft.Json.Linq;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Model

@@ -2,6 +2,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 {
     using Lantedor.Sdk.Rest.Client.Attributes;
     using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+    using Lantedor.Sdk.Rest.Client.Helpers;
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;

@@ -306,7 +306,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
     /// Represents a Output behavior entity.
     /// </summary>
     [EntityType("OutputBehaviors", typeof(IOutputBehaviorEntity), typeof(OutputBehaviorEntity))]
-    public class OutputBehaviorEntity : Entity
+    public class OutputBehaviorEntity : Entity, IOutputBehaviorEntity
     {
         #region Constructors
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-using Lantedor.Sdk.Rest.Client.Client.Model.Entity;
+using static Lantedor.Sdk.Rest.Client.Client.Model.Entity;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Newtonsoft.Json.Linq;
 using System;

@@ -12,7 +12,6 @@ using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Model;
 using Lantedor.Sdk.Rest.Client.Helpers;
-using Lantedor.Sdk.Rest.Client.Extensions;
 using Lantedor.Sdk.Rest.Client.Connection;
 using System.Collections.ObjectModel;
 using CustomEntities = Lantedor.Sdk.Rest.Client.Client.Manager.CustomEntitiesManager;

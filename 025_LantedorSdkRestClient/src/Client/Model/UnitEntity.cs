@@ -5,9 +5,6 @@ using System.Threading.Tasks;
 
 using Lantedor.Sdk.Rest.Client.Attributes;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-using Lantedor.Sdk.Rest.Client.Client.Model.Queries;
-using Lantedor.Sdk.Rest.Client.Client.Params;
-using Lantedor.Sdk.Rest.Client.Core;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -4,9 +4,6 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using Lantedor.Sdk.Rest.Client.Helpers;
-using Lantedor.Sdk.Rest.Client.Role.Commons;
-using Lantedor.Sdk.Rest.Client.Workstate.Resources.LPRAlarmLists;
-using Lantedor.Sdk.Rest.Client.Workstate.Resources.LPRHitLists;
 using Newtonsoft.Json.Linq;
 
 namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration

@@ -1,4 +1,4 @@
-using Lantedor.Sdk.Rest.Client.Client.Model.PluginRoleEntity;
+using static Lantedor.Sdk.Rest.Client.Client.Model.PluginRoleEntity;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Sdk.Rest.Client.Role.CodeGeneration;
 using Newtonsoft.Json.Linq;

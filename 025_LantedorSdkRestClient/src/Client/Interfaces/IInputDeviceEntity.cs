@@ -1,0 +1,22 @@
+using Lantedor.Sdk.Rest.Client.Attributes;
+using Lantedor.Sdk.Rest.Client.Helpers;
+using Newtonsoft.Json.Linq;
+
+namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
+{
+    /// <summary>
+    /// The attribute maps the IInputDeviceEntity interface to this class. Reading InputState is
+    /// only meaningful when the entity was fetched with flag 1024. The getter and setter go through
+    /// the shared field store.
+    /// </summary>
+    public interface IInputDeviceEntity : IDeviceEntity
+    {
+        /// <summary>
+        /// Input state of a hardware input.
+        /// <para>Valid for flags: 1024. </para>
+        /// </summary>
+        [Field(nameof(InputState))]
+        [FieldValidFlags(1024)]
+        string InputState { get; set; }
+    }
+}
