@@ -55,9 +55,14 @@ public class FeedbackLoopTests
     {
         var entered = new ConcurrentQueue<IState>();
         var idleRuns = 0;
+        var workingRuns = 0;
         using var loop = Build(
-            Feedback.OnEnterState<Idle>((ExecutionContext<Idle> _) => Interlocked.Increment(ref idleRuns)),
-            Feedback.OnEnterState<Working>((ExecutionContext<Working> context) => (IEvent)new Finished($"job {context.State.Job}")));
+            Feedback.OnEnterState<Idle>((ExecutionContext<Idle> _) => Interlocked.Increment(ref idleRuns), FeedbackFlags.None),
+            Feedback.OnEnterState<Working>((ExecutionContext<Working> context) =>
+            {
+                Interlocked.Increment(ref workingRuns);
+                return (IEvent)new Finished($"job {context.State.Job}");
+            }));
         loop.StateChanged += (_, state) => entered.Enqueue(state);
 
         loop.Start();
@@ -66,7 +71,8 @@ public class FeedbackLoopTests
         var done = await WaitForState<Done>(loop);
         Assert.Equal("job 7", done.Result);
         Assert.Equal(new IState[] { new Idle(), new Working(7), new Done("job 7") }, entered.ToArray());
-        Assert.Equal(1, idleRuns);
+        for (var i = 0; i < 500 && Volatile.Read(ref idleRuns) == 0; i++) await Task.Delay(10);
+        Assert.Equal((1, 1), (idleRuns, workingRuns));
     }
 
     [Fact]
@@ -86,17 +92,19 @@ public class FeedbackLoopTests
     [InlineData(FeedbackFlags.None, true)]
     public async Task An_event_fed_back_after_its_state_was_left_is_dropped_when_the_feedback_cancels_on_new_state(FeedbackFlags flags, bool applied)
     {
+        var started = new TaskCompletionSource();
         var release = new TaskCompletionSource();
         var returning = new TaskCompletionSource();
         using var loop = Build(Feedback.OnEnterState<Working>(async (ExecutionContext<Working> context) =>
         {
+            started.SetResult();
             await release.Task;
             returning.SetResult();
             return (IEvent)new Finished("late");
         }, flags));
         loop.Start();
         loop.Publish(new Start(1));
-        await WaitForState<Working>(loop);
+        await started.Task.WaitAsync(TimeSpan.FromSeconds(5));
         loop.Publish(new Stop());
         await WaitForState<Idle>(loop);
 
