@@ -59,6 +59,31 @@ namespace Lantedor.Media.Gateway.Client.Common
         }
 
         /// <summary>
+        /// Checks if this range shares at least one time with <paramref name="range"/>. Edge times are included.
+        /// </summary>
+        public bool ContainsPartialRange(IDateTimeRange range)
+        {
+            return StartTime <= range.EndTime && EndTime >= range.StartTime;
+        }
+
+        /// <summary>
+        /// Clears the Kind of both bounds, as the server writes them; the values stay UTC.
+        /// </summary>
+        public void SanitizeUtcTime()
+        {
+            m_startTime = DateTime.SpecifyKind(m_startTime, DateTimeKind.Unspecified);
+            m_endTime = DateTime.SpecifyKind(m_endTime, DateTimeKind.Unspecified);
+        }
+
+        /// <summary>
+        /// A range is valid when its start is before or equal to its end.
+        /// </summary>
+        public bool Validate()
+        {
+            return StartTime <= EndTime;
+        }
+
+        /// <summary>
         /// Allows for a more detailed string representation of this range.
         /// </summary>
         /// <param name="detailed">Flag that ouputs a more detailed output. "Time -> Time" instead of "span approximation".</param>

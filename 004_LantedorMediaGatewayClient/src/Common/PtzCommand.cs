@@ -7,7 +7,7 @@ namespace Lantedor.Media.Gateway.Client.Common
         /// <summary>
         /// Both axes are needed to move; if either is missing, the command is Stop.
         /// </summary>
-        public PtzCommandType Type => (Pan.HasValue && Tilt.HasValue) ? PtzCommandType.PanTilt : PtzCommandType.Stop;
+        public PtzCommandType Type => (Pan.HasValue && Tilt.HasValue) ? PtzCommandType.StartPanTilt : PtzCommandType.StopPanTilt;
         public double? Pan { get; }
         public double? Tilt { get; }
 
@@ -23,7 +23,7 @@ namespace Lantedor.Media.Gateway.Client.Common
         /// <summary>
         /// A null zoom means stop zooming.
         /// </summary>
-        public PtzCommandType Type => (Zoom.HasValue) ? PtzCommandType.ContinuousZoom : PtzCommandType.StopZoom;
+        public PtzCommandType Type => (Zoom.HasValue) ? PtzCommandType.StartZoom : PtzCommandType.StopZoom;
         public double? Zoom { get; }
 
         public ZoomPtzCommand(double? zoom = null)
@@ -37,7 +37,7 @@ namespace Lantedor.Media.Gateway.Client.Common
         /// <summary>
         /// The same three values mean target coordinates when absolute and offsets when relative.
         /// </summary>
-        public PtzCommandType Type => (IsAbsolute) ? PtzCommandType.GoToPositionAbsolute : PtzCommandType.GoToPositionRelative;
+        public PtzCommandType Type => (IsAbsolute) ? PtzCommandType.GoToAbsolutePosition : PtzCommandType.GoToRelativePosition;
         public bool IsAbsolute { get; }
         public double Pan { get; }
         public double Tilt { get; }
@@ -95,7 +95,7 @@ namespace Lantedor.Media.Gateway.Client.Common
         /// <summary>
         /// A null operation means stop the iris; the speed is then ignored.
         /// </summary>
-        public PtzCommandType Type => Operation != null ? PtzCommandType.IrisOperation : PtzCommandType.StopIris;
+        public PtzCommandType Type => Operation != null ? PtzCommandType.StartIris : PtzCommandType.StopIris;
 
         public IrisOperation? Operation
         {
@@ -129,7 +129,7 @@ namespace Lantedor.Media.Gateway.Client.Common
         /// <summary>
         /// A null distance means stop focusing.
         /// </summary>
-        public PtzCommandType Type => Distance != null ? PtzCommandType.FocusOperation : PtzCommandType.StopFocus;
+        public PtzCommandType Type => Distance != null ? PtzCommandType.StartFocus : PtzCommandType.StopFocus;
 
         public FocusDistance? Distance
         {

@@ -6,7 +6,7 @@ namespace Lantedor.Media.Gateway.Client.Interfaces
     /// <summary>
     /// A bookmark on the timeline; equality is declared against other bookmarks only.
     /// </summary>
-    public interface IBookmarkEvent : ITimelineEvent, IEquatable<IBookmarkEvent>
+    public partial interface IBookmarkEvent : ITimelineEvent, IEquatable<IBookmarkEvent>
     {
         string Details { get; }
     }

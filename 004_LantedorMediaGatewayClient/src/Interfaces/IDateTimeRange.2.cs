@@ -5,7 +5,7 @@ namespace Lantedor.Media.Gateway.Client.Interfaces
     /// <summary>
     /// Base interface for DateTime range
     /// </summary>
-    public interface IDateTimeRange : IComparable<IDateTimeRange>
+    public partial interface IDateTimeRange : IComparable<IDateTimeRange>
     {
         /// <summary>
         /// Both bounds are settable, so nothing in the contract forces StartTime to stay before
@@ -13,10 +13,7 @@ namespace Lantedor.Media.Gateway.Client.Interfaces
         /// </summary>
         DateTime StartTime { get; set; }
         DateTime EndTime { get; set; }
-        TimeSpan SpanBetweenBoundaries { get; }
 
-        bool ContainsTime(DateTime dateTime);
-        bool ContainsRange(IDateTimeRange range);
         string ToString(bool detailed, bool toLocalTime = false);
         /// <summary>
         /// Returns a range rather than changing this one, so callers must use the result.

@@ -5,18 +5,8 @@ namespace Lantedor.Media.Gateway.Client.Interfaces
     /// <summary>
     /// Defines a range of date times
     /// </summary>
-    public interface IDateTimeRange
+    public partial interface IDateTimeRange
     {
-        /// <summary>
-        /// Value in UTC for the lower boundary of the range.
-        /// </summary>
-        DateTime StartTime { get; }
-
-        /// <summary>
-        /// Value in UTC for the upper boundary of the range.
-        /// </summary>
-        DateTime EndTime { get; }
-
         /// <summary>
         /// Duration between the two boundaries of the range.
         /// </summary>

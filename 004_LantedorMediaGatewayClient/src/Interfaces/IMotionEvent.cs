@@ -6,7 +6,7 @@ namespace Lantedor.Media.Gateway.Client.Interfaces
     /// <summary>
     /// Value carries the motion level reported for this event.
     /// </summary>
-    public interface IMotionEvent : ITimelineEvent, IEquatable<IMotionEvent>
+    public partial interface IMotionEvent : ITimelineEvent, IEquatable<IMotionEvent>
     {
         int Value { get; }
     }

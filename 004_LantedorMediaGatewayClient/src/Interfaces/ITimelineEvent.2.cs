@@ -7,23 +7,8 @@ namespace Lantedor.Media.Gateway.Client.Interfaces
     /// Shared shape of motion and bookmark events; Range is expected to span EventTime to EventTime
     /// plus Duration.
     /// </summary>
-    public interface ITimelineEvent
+    public partial interface ITimelineEvent
     {
-        /// <summary>
-        /// The start time of the event.
-        /// </summary>
-        DateTime EventTime { get; }
-
-        /// <summary>
-        /// The duration of the event.
-        /// </summary>
-        TimeSpan Duration { get; }
-
-        /// <summary>
-        /// DateTime range
-        /// </summary>
-        IDateTimeRange Range { get; }
-
         /// <summary>
         /// Role of underlying operations in this timeline event.
         /// </summary>

@@ -5,7 +5,7 @@ namespace Lantedor.Media.Gateway.Client.Interfaces
     /// <summary>
     /// Defines a time range of sequences within a recording span.
     /// </summary>
-    public interface ISequenceEvent : ITimelineEvent
+    public partial interface ISequenceEvent : ITimelineEvent
     {
         
     }
@@ -13,29 +13,21 @@ namespace Lantedor.Media.Gateway.Client.Interfaces
     /// <summary>
     /// Defines a time position of bookmark within a recording span.
     /// </summary>
-    public interface IBookmarkEvent : ITimelineEvent
+    public partial interface IBookmarkEvent : ITimelineEvent
     {
-        /// <summary>
-        /// User provided detatils for the bookmark.
-        /// </summary>
-        string Details { get; }
     }
 
     /// <summary>
     /// Defines a time position of a motion event within a recording span.
     /// </summary>
-    public interface IMotionEvent : ITimelineEvent
+    public partial interface IMotionEvent : ITimelineEvent
     {
-        /// <summary>
-        /// Effective value of the motion.
-        /// </summary>
-        uint Value { get; }
     }
 
     /// <summary>
     /// Base class for different events found in the recording span
     /// </summary>
-    public interface ITimelineEvent 
+    public partial interface ITimelineEvent 
     {
         /// <summary>
         /// Span of time of interested.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Lantedor.Media.Gateway.Client.Common;
 using System.Threading.Tasks;
+using Stream = Lantedor.Media.Gateway.Client.Common.Stream;
 
 namespace Lantedor.Media.Gateway.Client.Interfaces
 {

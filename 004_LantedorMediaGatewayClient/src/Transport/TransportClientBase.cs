@@ -203,7 +203,7 @@ namespace Lantedor.Media.Gateway.Client.Transport
 			if (!string.IsNullOrEmpty(body) && (request.Method == "POST" || request.Method == "PUT"))
 			{
 				request.ContentType = "text/json";
-				using (Stream requestStream = await request.GetRequestStreamAsync().ConfigureAwait(continueOnCapturedContext: false))
+				using (System.IO.Stream requestStream = await request.GetRequestStreamAsync().ConfigureAwait(continueOnCapturedContext: false))
 				{
 					using StreamWriter streamWriter = new StreamWriter(requestStream);
 					await streamWriter.WriteAsync(body).ConfigureAwait(continueOnCapturedContext: false);
