@@ -28,6 +28,12 @@ namespace Lantedor.Plugins.Correlation.DatumVisualization
         /// Represents an expression based icon
         /// </summary>
         [EnumMember(Value = "Expression")]
-        Expression
+        Expression,
+
+        /// <summary>
+        /// Represents an icon the host has already drawn into a buffered image
+        /// </summary>
+        [EnumMember(Value = "BufferedImage")]
+        BufferedImage
     }
 }

@@ -21,5 +21,11 @@ namespace Lantedor.Plugins.Correlation.Searching
         Region = 10,
         Entity = 11,
         Categorical = 12,
+        Generic = 13,
+        HyperlinkImage = 14,
+        HyperlinkAudio = 15,
+        HyperlinkVideo = 16,
+        HyperlinkWebPage = 17,
+        HyperlinkLocalFile = 18,
     }
 }

@@ -53,7 +53,7 @@ namespace Lantedor.Plugins.Correlation.DatumVisualization.Caching
         }
 
 
-        public TimedCache(TimeSpan? refreshRate)
+        public TimedCache(TimeSpan? refreshRate = null)
         {
             _lock = new object();
             _disposed = false;

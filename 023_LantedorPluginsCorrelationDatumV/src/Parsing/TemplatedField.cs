@@ -216,7 +216,7 @@ namespace Lantedor.Plugins.Correlation.DatumVisualization.Parsing
             return false;
         }
 
-        internal static DatumTextField ConvertItem(KeyValuePair<string, object> kv)
+        internal static DatumFieldValue ConvertItem(KeyValuePair<string, object> kv)
         {
             return new DatumTextField { Display = kv.Key, Text = kv.Value?.ToString() };
         }
