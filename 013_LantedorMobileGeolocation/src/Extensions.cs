@@ -1,4 +1,3 @@
-using Android.Locations;
 using System.Collections.Generic;
 
 namespace Lantedor.Mobile.Geolocation

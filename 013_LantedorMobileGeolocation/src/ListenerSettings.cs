@@ -1,4 +1,3 @@
-using Android.Locations;
 using System;
 
 namespace Lantedor.Mobile.Geolocation
