@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using Lantedor.Sdk.Rest.Client.Role.CodeGeneration;
 
 namespace Lantedor.Sdk.Rest.Client.Attributes
@@ -6,9 +7,10 @@ namespace Lantedor.Sdk.Rest.Client.Attributes
     {
         public string Name { get; }
         /// <summary>
-        /// Passes false to the base parameter attribute for every field.
+        /// Passes false to the base parameter attribute for every field. Without a name, the field
+        /// takes the name of the member it marks.
         /// </summary>
-        public FieldAttribute(string name) : base(false)
+        public FieldAttribute([CallerMemberName] string name = null) : base(false)
         {
             Name = name;
         }

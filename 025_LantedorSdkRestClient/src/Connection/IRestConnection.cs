@@ -93,7 +93,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection
         void ConfigureStreamer();
         Client.Interfaces.IRestTransaction CreateTransaction();
         System.Threading.Tasks.Task DisposeAsync();
-        System.Threading.Tasks.Task<Client.Interfaces.IRestResponse> ExecuteRequestAsync(string uri, string verb, string body, System.Threading.CancellationToken? cancelToken = null, string contentType = null);
+        System.Threading.Tasks.Task<Client.Interfaces.IRestResponse> ExecuteRequestAsync(string uri, string verb = "GET", string body = null, System.Threading.CancellationToken? cancelToken = null, string contentType = null);
         System.Threading.Tasks.Task<Client.Interfaces.IRestResponse> ExecuteRequestAsync(string uri, string verb, string body, System.Action<System.Net.HttpWebRequest> modifyRequest, System.Threading.CancellationToken? cancelToken = null, string contentType = null);
         /// <summary>
         /// Builds on the two retry settings above; the cancel token, when given, also stops the

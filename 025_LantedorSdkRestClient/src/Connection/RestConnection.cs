@@ -167,6 +167,17 @@ namespace Lantedor.Sdk.Rest.Client.Connection
         }
 
         /// <summary>
+        /// The HTTP verbs the REST SDK server answers, as passed to ExecuteRequestAsync.
+        /// </summary>
+        public static class HttpMethod
+        {
+            public const string GET = "GET";
+            public const string POST = "POST";
+            public const string PUT = "PUT";
+            public const string DELETE = "DELETE";
+        }
+
+        /// <summary>
         /// Setup of the connection to the REST SDK server.
         /// </summary>
         /// <param name="streamerType">Type of streaming socket to establish. Default value is 'SignalR'</param>
@@ -401,7 +412,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection
         /// <param name="cancelToken">Cancellation token to pass to the underlying CancellationTokenSource.</param>
         /// <param name="contentType">Content-Type of the request</param>
         /// <returns>The response from the Restful command.</returns>
-        public virtual Task<IRestResponse> ExecuteRequestAsync(string uri, string verb, string body, CancellationToken? cancelToken = null, string contentType = null)
+        public virtual Task<IRestResponse> ExecuteRequestAsync(string uri, string verb = "GET", string body = null, CancellationToken? cancelToken = null, string contentType = null)
         {
             return ExecuteHttpRequestAsync(uri, verb, body, null, cancelToken, contentType);
         }
@@ -874,7 +885,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection
             if (method.ToUpper() == "GET" && uri.Length > MaxUriLength)
             {
                 string[] splittedOp = uri.Split('?');
-                request = new HttpRequestMessage(HttpMethod.Post, AppendToURL(RestServerUrl, splittedOp[0]));
+                request = new HttpRequestMessage(System.Net.Http.HttpMethod.Post, AppendToURL(RestServerUrl, splittedOp[0]));
                 request.Headers.Add("X-HTTP-Method-Override", "GET");
                 JObject newBody = new JObject();
                 newBody.Add("query", splittedOp[1]);
@@ -882,7 +893,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection
             }
             else
             {
-                request = new HttpRequestMessage(new HttpMethod(method), AppendToURL(RestServerUrl, uri));
+                request = new HttpRequestMessage(new System.Net.Http.HttpMethod(method), AppendToURL(RestServerUrl, uri));
             }
 
             // The Authorization header is skipped when null, so requests can go out
@@ -913,8 +924,8 @@ namespace Lantedor.Sdk.Rest.Client.Connection
 
             if (body != null)
             {
-                if (request.Method == HttpMethod.Post ||
-                    request.Method == HttpMethod.Put)
+                if (request.Method == System.Net.Http.HttpMethod.Post ||
+                    request.Method == System.Net.Http.HttpMethod.Put)
                 {
                     if (body is string)
                     {

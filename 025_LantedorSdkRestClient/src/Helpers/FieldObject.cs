@@ -931,7 +931,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
         /// Observable list bound to one field of its parent; edits mark that field dirty once
         /// change detection is enabled.
         /// </summary>
-        internal class FieldCollection<TImpl, T> : ObservableCollection<T>, IFieldCollection where TImpl : FieldObject, new()
+        internal class FieldCollection<TImpl, T> : ObservableCollection<T>, IFieldCollection
         {
             public string FieldId { get; private set; }
 

@@ -166,7 +166,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                 foreach (var pair in data)
                 {
                     var obj = new TValueImpl();
-                    obj.LoadFields(pair.Value.ToJson(sparse: false));
+                    obj.LoadFields(pair.Value.ToJson(false));
                     collection.Add(pair.Key, (TValue)pair.Value);
                 }
                 collection.DetectChanges();
@@ -195,7 +195,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
             if (_object is FieldObject.IFieldDictionary dictionary)
                 return dictionary.ToJson();
             if (_object is IFieldObject obj)
-                return obj.ToJson(sparse: false);
+                return obj.ToJson(false);
             if (_object == null)
                 return null;
             return JToken.FromObject(_object);

@@ -39,7 +39,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
         /// <summary>
         /// Serializes every item with sparse false, so all fields are written.
         /// </summary>
-        public static JContainer ToJson<T>(System.Collections.Generic.List<T> source) where T : IFieldObject
+        public static JContainer ToJson<T>(this System.Collections.Generic.List<T> source) where T : IFieldObject
         {
             var result = new System.Collections.Generic.List<JObject>();
             source.ForEach(x => result.Add(x.ToJson(false)));

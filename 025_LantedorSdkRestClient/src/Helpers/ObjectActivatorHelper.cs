@@ -10,7 +10,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers;
 public static class ObjectActivatorHelper
 {
     public delegate T ObjectActivator<T>(params object[] args);
-    public static ObjectActivator<T> GetActivator<T>(ConstructorInfo ctor)
+    public static ObjectActivator<T> GetActivator<T>(this ConstructorInfo ctor)
     {
         Type type = ctor.DeclaringType;
         ParameterInfo[] paramsInfo = ctor.GetParameters();

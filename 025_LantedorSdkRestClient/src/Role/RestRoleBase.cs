@@ -193,7 +193,7 @@ namespace Lantedor.Sdk.Rest.Client.Role
             RoleClient = BuildRoleClient();
             // An empty session id header is present from the start. Marking it sensitive tells the
             // client to treat its value as sensitive.
-            RoleClient.AddAdditionalHeader("DedicatedSessionId", Guid.Empty.ToString(), isSensitive: true);
+            RoleClient.AddAdditionalHeader("DedicatedSessionId", Guid.Empty.ToString(), normalized: false);
             RoleClient.CertificateValidationRequested += (sender, e) =>
             {
                 e.IsValid = ValidateServerCertificate(sender, e.CertificateValidatationData.Certificate, e.CertificateValidatationData.Chain, e.CertificateValidatationData.Errors);
@@ -356,7 +356,7 @@ namespace Lantedor.Sdk.Rest.Client.Role
                     }
                     else
                     {
-                        await _logger.LogErrorAsync($"Unknown state {e.State}").ConfigureAwait(false);
+                        await _logger.LogErrorAsync($"Unknown state {e.State}", string.Empty).ConfigureAwait(false);
                     }
                 }
             }
@@ -460,7 +460,7 @@ namespace Lantedor.Sdk.Rest.Client.Role
         {
             // A new 2048-bit RSA key pair is made on every start. The public half goes out as a
             // header on the role client below.
-            Helpers.RSAHelper.GetKeys(2048, out _publicKey, out _privateKey);
+            Lantedor.Sdk.Rest.Client.Helpers.RSAHelper.GetKeys(2048, out _publicKey, out _privateKey);
 
             _serverCertThumbprint = certThumbprint;
             // The main server's thumbprint is accepted before any logon, because the certificate
@@ -472,7 +472,7 @@ namespace Lantedor.Sdk.Rest.Client.Role
             RoleAuthToken = token;
             MainProxyUrl = restUrl;
 
-            RoleClient.AddAdditionalHeader("PublicKey", _publicKey, isSensitive: false);
+            RoleClient.AddAdditionalHeader("PublicKey", _publicKey, normalized: false);
 
             if (pluginAssemblies != null)
             {
@@ -707,7 +707,7 @@ namespace Lantedor.Sdk.Rest.Client.Role
                     // check since the role was last available.
                     if (_startRoleFailureCount > MaxStartAttempt)
                     {
-                        await _logger.LogErrorAsync("Max reconnection attempts, restarting host\r\n").ConfigureAwait(false);
+                        await _logger.LogErrorAsync("Max reconnection attempts, restarting host\r\n", string.Empty).ConfigureAwait(false);
                         // host will kill itself and restarts
                         FireRequestRestart();
                     }
@@ -1160,7 +1160,7 @@ namespace Lantedor.Sdk.Rest.Client.Role
                     var transResult = await transaction.ExecuteAsync().ConfigureAwait(false);
                     if (transResult.StatusCode != System.Net.HttpStatusCode.OK)
                     {
-                        await _logger.LogErrorAsync($"Transaction failed {transResult.StatusCode}\r\n").ConfigureAwait(false);
+                        await _logger.LogErrorAsync($"Transaction failed {transResult.StatusCode}\r\n", string.Empty).ConfigureAwait(false);
                     }
                 }
             }

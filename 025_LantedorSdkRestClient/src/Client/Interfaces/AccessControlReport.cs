@@ -6,17 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
-{
-    public interface IAccessControlReport : IBaseReport
-    {
-        bool? DisableExpansion { get; set; }
-        List<Guid> Areas { get; }
-        List<string> Events { get; }
-        List<int> CustomEvents { get; }
-    }
-}
-
 namespace Lantedor.Sdk.Rest.Client.Client.Reports
 {
     /// <summary>

@@ -5,44 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http.Headers;
 
-namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
-{
-    public interface IAccessControlReportResult: IReportResult
-    {
-        List<IAccessControlEvent> Events { get; }
-    }
-
-    public interface IAccessControlEvent: IReportInstanceResult
-    {
-        int EventID { get; set; }
-        DateTime EventTimestamp { get; set; }
-        string EventType { get; set; }
-        int CustomEventId { get; set; }
-        DateTime LocalEventTimestamp { get; set; }
-        string TimeZone { get; set; }
-        Guid UnitGuid { get; set; }
-        Guid DeviceGuid { get; set; }
-        Guid AccessPointGuid { get; set; }
-        Guid AccessPointGroupGuid { get; set; }
-        Guid CredentialGuid { get; set; }
-        Guid CredentialGuid2 { get; set; }
-        Guid CardholderGuid { get; set; }
-        Guid RuleGuid { get; set; }
-        string CredentialUniqueID { get; set; }
-        byte Status { get; set; }
-        Guid SourceEntityGuid { get; set; }
-        string XmlData { get; set; }
-        int OfflinePeriod { get; set; }
-        Guid EscortCredentialGuid { get; set; }
-        Guid EscortCredentialGuid2 { get; set; }
-        Guid EscortCardholderGuid { get; set; }
-        bool LicensePlateMatch { get; set; }
-        bool UnderDuress { get; set; }
-        DateTime InsertionTimestamp { get; set; }
-        string AccessDecisionAuthority { get; set; }
-    }
-}
-
 namespace Lantedor.Sdk.Rest.Client.Client.Reports
 {
     /// <summary>

@@ -6,16 +6,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
-{
-    public interface IDoorActivitiesReport : IAccessControlReport
-    {
-        List<Guid> Cardholders { get; }
-        List<Guid> CardholderGroups { get; }
-        List<Guid> Doors { get; }
-        List<Guid> Credentials { get; }
-    }
-}
 namespace Lantedor.Sdk.Rest.Client.Client.Reports
 {
     /// <summary>

@@ -17,11 +17,6 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
         LogonState CurrentLogonState { get; set; }
 
         /// <summary>
-        /// True while logged on or logged on again after a reconnection.
-        /// </summary>
-        bool IsLoggedOn { get; }
-
-        /// <summary>
         /// Raised on each logon state transition.
         /// </summary>
         event EventHandler<LogonStateChangedArgs> LogonStateChanged;

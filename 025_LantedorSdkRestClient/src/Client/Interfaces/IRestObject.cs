@@ -49,7 +49,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 		/// <summary>
 		/// Execute the rest request
 		/// </summary>
-		Task<IRestResponse> ExecuteRequestAsync(string uri, string verb, string body, CancellationToken? token = null);
+		Task<IRestResponse> ExecuteRequestAsync(string uri, string verb = "GET", string body = null, CancellationToken? token = null);
 		/// <summary>
 		/// Load rest client data
 		/// </summary>

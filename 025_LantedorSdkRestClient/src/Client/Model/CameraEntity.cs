@@ -564,7 +564,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                 // The route is built from this configuration's ScheduleId, so the zones relation
                 // is only meaningful after ScheduleId has been loaded. With Guid.Empty it points
                 // at the empty-guid schedule.
-                return GetFieldObjectRelationAsync<MotionDetectionZone, IMotionDetectionZone>($"MotionDetections/{ScheduleId}/Zones", primaryKey: "Id", canUpdate: false, canModifyRelation: true);
+                return GetFieldObjectRelationAsync<MotionDetectionZone, IMotionDetectionZone>($"MotionDetections/{ScheduleId}/Zones", elementId: "Id", readOnly: false, allowValueUpdate: false);
             }
 
             /// <inheritdoc />
@@ -1202,7 +1202,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             }
             // ToJson(false) serialises the ad-hoc field object as the request body for the
             // AddBookmark action.
-            return ExecuteRequestTransactionAsync(action: "AddBookmark", httpVerb: HttpRequestType.POST, message: fo.ToJson(false), responseHandler: response, token: token);
+            return ExecuteRequestTransactionAsync(uri: "AddBookmark", verb: HttpRequestType.POST, body: fo.ToJson(false), responseHandler: response, token: token);
         }
 
         /// <summary>
@@ -1211,7 +1211,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// <param name="query">The query filter to be used.</param>
         public Task<ObservableCollection<IEntity>> GetArchivedStreamsAsync(IQueryFilter? query = null)
         {
-            return GetGuidRelationAsync("ArchivedStreams", canUpdate: true, query: query);
+            return GetGuidRelationAsync("ArchivedStreams", "Id", readOnly: false, query: query);
         }
 
         /// <summary>
@@ -1220,7 +1220,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// <param name="query">The query filter to be used.</param>
         public Task<ObservableCollection<IEntity>> GetAttachedCashRegistersAsync(IQueryFilter? query = null)
         {
-            return GetGuidRelationAsync("AttachedCashRegisters", canUpdate: true, query: query);
+            return GetGuidRelationAsync("AttachedCashRegisters", "Id", readOnly: false, query: query);
         }
 
         /// <summary>
@@ -1228,7 +1228,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// </summary>
         public Task<ObservableCollection<IPtzInfo>> GetAuxAsync()
         {
-            return GetFieldObjectRelationAsync<PtzInfo, IPtzInfo>("Aux", primaryKey: "Id", canUpdate: true, canModifyRelation: true);
+            return GetFieldObjectRelationAsync<PtzInfo, IPtzInfo>("Aux", elementId: "Id", readOnly: false, allowValueUpdate: true);
         }
 
         /// <summary>
@@ -1251,7 +1251,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             fo.SetField("Start", start);
             fo.SetField("End", end);
             fo.SetField("BlockingLevel", blockingLevel);
-            return ExecuteRequestTransactionAsync(action: "Block", httpVerb: HttpRequestType.POST, message: fo.ToJson(false), responseHandler: response, token: token);
+            return ExecuteRequestTransactionAsync(uri: "Block", verb: HttpRequestType.POST, body: fo.ToJson(false), responseHandler: response, token: token);
         }
 
         /// <summary>
@@ -1260,7 +1260,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [FieldValidFlags(FieldFlags.Dynamic1)]
         public Task<IBlockInfo> GetBlockCameraInfoAsync()
         {
-            return GetDataRelationAsync<BlockInfo, IBlockInfo>("BlockCameraInfo", canUpdate: false);
+            return GetDataRelationAsync<BlockInfo, IBlockInfo>("BlockCameraInfo", updateSupported: false);
         }
 
         /// <summary>
@@ -1276,7 +1276,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             });
 
             // This action sends no body; a null message means the POST is sent without content.
-            return ExecuteRequestTransactionAsync(action: "BoostQualityAsScheduled", httpVerb: HttpRequestType.POST, message: null, responseHandler: response, token: token);
+            return ExecuteRequestTransactionAsync(uri: "BoostQualityAsScheduled", verb: HttpRequestType.POST, body: null, responseHandler: response, token: token);
         }
 
         /// <summary>
@@ -1308,7 +1308,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             });
             // The body is the command object's own fields. UserAppId and UserId default to
             // Guid.Empty, not null, when the object was built through InitializeAllFields.
-            return ExecuteRequestTransactionAsync(action: "ControlPtz", httpVerb: HttpRequestType.POST, message: value.ToJson(false), responseHandler: response, token: token);
+            return ExecuteRequestTransactionAsync(uri: "ControlPtz", verb: HttpRequestType.POST, body: value.ToJson(false), responseHandler: response, token: token);
         }
 
         /// <summary>
@@ -1327,7 +1327,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // The id is sent in the body, while the route is still this camera's DonateArchives
             // action.
             fo.SetField("Id", id);
-            return ExecuteRequestTransactionAsync(action: "DonateArchives", httpVerb: HttpRequestType.POST, message: fo.ToJson(false), responseHandler: response, token: token);
+            return ExecuteRequestTransactionAsync(uri: "DonateArchives", verb: HttpRequestType.POST, body: fo.ToJson(false), responseHandler: response, token: token);
         }
 
         /// <summary>
@@ -1337,7 +1337,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // Certificates are read-only here: updating is off and the relation cannot be
             // modified.
-            return GetFieldObjectRelationAsync<EncryptionCertificate, IEncryptionCertificate>("EncryptionCertificates", primaryKey: "Id", canUpdate: false, canModifyRelation: false);
+            return GetFieldObjectRelationAsync<EncryptionCertificate, IEncryptionCertificate>("EncryptionCertificates", elementId: "Id", readOnly: true, allowValueUpdate: false);
         }
 
         /// <summary>
@@ -1345,7 +1345,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// </summary>
         public Task<ObservableCollection<IFeatureCapability>> GetFeatureCapabilitiesAsync()
         {
-            return GetFieldObjectRelationAsync<FeatureCapability, IFeatureCapability>("FeatureCapabilities", primaryKey: "Id", canUpdate: true, canModifyRelation: false);
+            return GetFieldObjectRelationAsync<FeatureCapability, IFeatureCapability>("FeatureCapabilities", elementId: "Id", readOnly: true, allowValueUpdate: true);
         }
 
         /// <summary>
@@ -1354,7 +1354,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public Task<ObservableCollection<IUserInfo>> GetFederationUserMultilevelInfoAsync()
         {
             // The key is "Id", but UserInfo declares no Id field; its identifier is UserId.
-            return GetFieldObjectRelationAsync<UserInfo, IUserInfo>("FederationUserInfo", primaryKey: "Id", canUpdate: true, canModifyRelation: false);
+            return GetFieldObjectRelationAsync<UserInfo, IUserInfo>("FederationUserInfo", elementId: "Id", readOnly: true, allowValueUpdate: true);
         }
 
         /// <summary>
@@ -1392,14 +1392,14 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                 {
                     // The exception carries only the status code, so the response body is not
                     // available to whoever catches it.
-                    throw new RestResponseException(response: new RestResponse(httpStatusCode: response.StatusCode));
+                    throw new RestResponseException(response: new RestResponse(code: response.StatusCode));
                 }
             });
 
             // The request object is serialised whole, so unset nullable fields go out according to
             // how ToJson writes them. Fields filled by InitializeAllFields go out as MinValue and
             // zero, not as absent.
-            return ExecuteRequestTransactionAsync(action: "GenerateThumbnails", httpVerb: HttpRequestType.POST, message: value.ToJson(false), responseHandler: response, token: token);
+            return ExecuteRequestTransactionAsync(uri: "GenerateThumbnails", verb: HttpRequestType.POST, body: value.ToJson(false), responseHandler: response, token: token);
         }
 
         /// <summary>
@@ -1412,7 +1412,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             {
                 return Task.FromResult(response);
             });
-            return ExecuteRequestTransactionAsync(action: "GotoHome", httpVerb: HttpRequestType.POST, message: null, responseHandler: response, token: token);
+            return ExecuteRequestTransactionAsync(uri: "GotoHome", verb: HttpRequestType.POST, body: null, responseHandler: response, token: token);
         }
 
         /// <summary>
@@ -1422,7 +1422,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // A plain FieldObject is used because the shape of the hardware config is not
             // modelled; the fields are whatever the server returns.
-            return GetDataRelationAsync<FieldObject, IFieldObject>("HardwareConfigData", canUpdate:false);
+            return GetDataRelationAsync<FieldObject, IFieldObject>("HardwareConfigData", updateSupported: false);
         }
 
         /// <summary>
@@ -1432,7 +1432,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [FieldValidFlags(FieldFlags.Dynamic1)]
         public Task<ILensInfo> GetLensAsync()
         {
-            return GetDataRelationAsync<LensInfo, ILensInfo>("Lens", canUpdate: false);
+            return GetDataRelationAsync<LensInfo, ILensInfo>("Lens", updateSupported: false);
         }
 
         /// <summary>
@@ -1441,7 +1441,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// <param name="query">The query filter to be used.</param>
         public Task<ObservableCollection<IEntity>> GetMetadataStreamsAsync(IQueryFilter? query = null)
         {
-            return GetGuidRelationAsync("MetadataStreams", canUpdate: true, query: query);
+            return GetGuidRelationAsync("MetadataStreams", "Id", readOnly: false, query: query);
         }
 
         /// <summary>
@@ -1451,7 +1451,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // Motion detection entries are keyed by ScheduleId, not Id, so one entry exists per
             // schedule.
-            return GetFieldObjectRelationAsync<MotionDetection, IMotionDetection>("MotionDetections", primaryKey: "ScheduleId", canUpdate: false,canModifyRelation: true);
+            return GetFieldObjectRelationAsync<MotionDetection, IMotionDetection>("MotionDetections", elementId: "ScheduleId", readOnly: false, allowValueUpdate: false);
         }
 
         /// <summary>
@@ -1459,7 +1459,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// </summary>
         public Task<ObservableCollection<IPtzInfo>> GetPatternsAsync()
         {
-            return GetFieldObjectRelationAsync<PtzInfo, IPtzInfo>("Patterns", primaryKey: "Id", canUpdate: false, canModifyRelation: true);
+            return GetFieldObjectRelationAsync<PtzInfo, IPtzInfo>("Patterns", elementId: "Id", readOnly: false, allowValueUpdate: false);
         }
 
         /// <summary>
@@ -1467,7 +1467,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// </summary>
         public Task<ObservableCollection<IPtzInfo>> GetPresetsAsync()
         {
-            return GetFieldObjectRelationAsync<PtzInfo, IPtzInfo>("Presets", primaryKey: "Id", canUpdate: false, canModifyRelation: true);
+            return GetFieldObjectRelationAsync<PtzInfo, IPtzInfo>("Presets", elementId: "Id", readOnly: false, allowValueUpdate: false);
         }
 
         /// <summary>
@@ -1482,7 +1482,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                 return Task.FromResult(response);
             });
 
-            return ExecuteRequestTransactionAsync(action: "ProtectVideoPlayback", httpVerb: HttpRequestType.POST, message: value.ToJson(false), responseHandler: response, token: token);
+            return ExecuteRequestTransactionAsync(uri: "ProtectVideoPlayback", verb: HttpRequestType.POST, body: value.ToJson(false), responseHandler: response, token: token);
         }
 
         /// <summary>
@@ -1491,7 +1491,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public Task<IPtzCapabilitiesInfo> GetPtzCapabilitiesAsync()
         {
             // This is a single object relation, not a collection; it is read-only.
-            return GetDataRelationAsync<PtzCapabilitiesInfo, IPtzCapabilitiesInfo>("PtzCapabilities", canUpdate:false);
+            return GetDataRelationAsync<PtzCapabilitiesInfo, IPtzCapabilitiesInfo>("PtzCapabilities", updateSupported: false);
         }
 
         /// <summary>
@@ -1502,7 +1502,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // Recording modes are keyed by the integer Id, so two modes with the same Id collapse
             // into one entry.
-            return GetFieldObjectRelationAsync<RecordingMode, IRecordingMode>("RecordingModes", primaryKey: "Id", canUpdate: false, canModifyRelation: true);
+            return GetFieldObjectRelationAsync<RecordingMode, IRecordingMode>("RecordingModes", elementId: "Id", readOnly: false, allowValueUpdate: false);
         }
 
         /// <summary>
@@ -1516,7 +1516,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                 return Task.FromResult(response);
             });
 
-            return ExecuteRequestTransactionAsync(action: "StartLiveStreaming", httpVerb: HttpRequestType.POST, message: null, responseHandler: response, token: token);
+            return ExecuteRequestTransactionAsync(uri: "StartLiveStreaming", verb: HttpRequestType.POST, body: null, responseHandler: response, token: token);
         }
 
         /// <summary>
@@ -1530,7 +1530,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                 return Task.FromResult(response);
             });
 
-            return ExecuteRequestTransactionAsync(action: "StartRecording", httpVerb: HttpRequestType.POST, message: null, responseHandler: response, token: token);
+            return ExecuteRequestTransactionAsync(uri: "StartRecording", verb: HttpRequestType.POST, body: null, responseHandler: response, token: token);
         }
 
         /// <summary>
@@ -1543,7 +1543,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             {
                 return Task.FromResult(response);
             });
-            return ExecuteRequestTransactionAsync(action: "StopLiveStreaming", httpVerb: HttpRequestType.POST, message: null, responseHandler: response, token: token);
+            return ExecuteRequestTransactionAsync(uri: "StopLiveStreaming", verb: HttpRequestType.POST, body: null, responseHandler: response, token: token);
         }
 
         /// <summary>
@@ -1557,7 +1557,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             {
                 return Task.FromResult(response);
             });
-            return ExecuteRequestTransactionAsync(action: "StopRecording", httpVerb: HttpRequestType.POST, message: null, responseHandler: response, token: token);
+            return ExecuteRequestTransactionAsync(uri: "StopRecording", verb: HttpRequestType.POST, body: null, responseHandler: response, token: token);
         }
 
         /// <summary>
@@ -1569,7 +1569,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // Streams is the only relation here that allows both updating and modifying, and it is
             // keyed by the entity Id.
-            return GetFieldObjectRelationAsync<StreamUsageInfo, IStreamUsageInfo>("Streams", primaryKey: "Id", canUpdate: true, canModifyRelation: true);
+            return GetFieldObjectRelationAsync<StreamUsageInfo, IStreamUsageInfo>("Streams", elementId: "Id", readOnly: false, allowValueUpdate: true);
         }
 
         /// <summary>
@@ -1578,7 +1578,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// <param name="query">The query filter to be used.</param>
         public Task<ObservableCollection<IEntity>> GetTransferGroupsAsync(IQueryFilter? query = null)
         {
-            return GetGuidRelationAsync("TransferGroups", canUpdate: true, query: query);
+            return GetGuidRelationAsync("TransferGroups", "Id", readOnly: false, query: query);
         }
 
         /// <summary>
@@ -1598,7 +1598,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // Only the period is sent; unlike BlockAsync, no level is included.
             fo.SetField("Start", start);
             fo.SetField("End", end);
-            return ExecuteRequestTransactionAsync(action: "Unblock", httpVerb: HttpRequestType.POST, message: fo.ToJson(false), responseHandler: response, token: token);
+            return ExecuteRequestTransactionAsync(uri: "Unblock", verb: HttpRequestType.POST, body: fo.ToJson(false), responseHandler: response, token: token);
         }
 
         /// <summary>
@@ -1607,7 +1607,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public Task<ObservableCollection<IVideoAttribute>> GetVideoAttributesAsync()
         {
             // Video attributes are likewise keyed per schedule through ScheduleId.
-            return GetFieldObjectRelationAsync<VideoAttribute, IVideoAttribute>("VideoAttributes", primaryKey: "ScheduleId", canUpdate: false, canModifyRelation: true);
+            return GetFieldObjectRelationAsync<VideoAttribute, IVideoAttribute>("VideoAttributes", elementId: "ScheduleId", readOnly: false, allowValueUpdate: false);
         }
 
         /// <summary>

@@ -282,6 +282,6 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// Uses the same relation helper as the delete, with POST and the picture as the value.
         /// </summary>
         public Task<ICardholderPicture> AddPictureAsync(ICardholderPicture value)
-            => UpdateDataRelation2Async<CardholderPicture, ICardholderPicture>("Picture",method:"POST", value:value);
+            => UpdateDataRelation2Async<CardholderPicture, ICardholderPicture>("Picture",verb:"POST", value:value);
     }
 }

@@ -103,9 +103,9 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // string.
             return await ExecuteRequestTransactionAsync<string>(
                 uri: "ValidationKey",
-                method: "POST",
+                verb: "POST",
                 body: fieldObject.ToJson(false),
-                transform: HandleResponse,
+                responseHandler: HandleResponse,
                 token: token);
         }
     }

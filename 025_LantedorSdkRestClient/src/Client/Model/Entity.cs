@@ -285,7 +285,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             /// <value>
             /// The GUID.
             /// </value>
-            [Field(nameof(ICustomIcon.Guid))]
+            [Field("Guid")]
             public System.Guid GuidValue { get => GetField<System.Guid>(); set => SetField(value); }
 
             /// <summary>
@@ -307,7 +307,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             {
                 // The JSON key is "Guid" while the property is GuidValue; the attribute ties them
                 // together, so renaming the property does not change the wire name.
-                SetField(nameof(ICustomIcon.Guid), (JToken)System.Guid.Empty);
+                SetField("Guid", (JToken)System.Guid.Empty);
                 SetField(nameof(ICustomIcon.DataSmall), (JToken)"");
                 SetField(nameof(ICustomIcon.DataLarge), (JToken)"");
             }

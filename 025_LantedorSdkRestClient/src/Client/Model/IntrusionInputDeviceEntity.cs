@@ -64,7 +64,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // the raw response back unchanged, so the caller must check whether it succeeded.
             // Local fields such as BypassedState are not updated here; reload the entity with flag
             // 8388608 to see the new state.
-            return ExecuteRequestTransactionAsync("BypassInput", "POST", completionFunc: response => Task.FromResult(response), token:token);
+            return ExecuteRequestTransactionAsync("BypassInput", "POST", body: null, responseHandler: response => Task.FromResult(response), token:token);
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // Mirrors BypassInputAsync with the "UnbypassInput" action. It uses the same
             // raw-response handling and does not update BypassedState locally.
-            return ExecuteRequestTransactionAsync("UnbypassInput", "POST", completionFunc: response => Task.FromResult(response), token:token);
+            return ExecuteRequestTransactionAsync("UnbypassInput", "POST", body: null, responseHandler: response => Task.FromResult(response), token:token);
         }
         #endregion
 

@@ -139,11 +139,14 @@ public class RestObject : FieldObject, IRestObject
     /// <param name="elementId">Name of the element in the response representing the collection of items</param>
     /// <param name="readOnly"></param>
     /// <param name="allowValueUpdate"> </param>
+    /// <param name="useCache">False to read the relation again rather than reuse the one already read</param>
     /// <returns></returns>
-    public async Task<ObservableCollection<U>> GetFieldObjectRelationAsync<T, U>(string relationId, string elementId, bool readOnly, bool allowValueUpdate)
+    public async Task<ObservableCollection<U>> GetFieldObjectRelationAsync<T, U>(string relationId, string elementId, bool readOnly = false, bool allowValueUpdate = false, bool useCache = true)
             where T : FieldObject, new()
             where U : class, IFieldObject
     {
+        // Without the cache, the relation is read again from the server.
+        if (!useCache) ResetRelation(relationId);
         var relationTracker = GetRelation(relationId, () => new RelationFieldObjectTracker<T, U>(this, relationId, elementId, readOnly, allowValueUpdate));
 
         // Outside a transaction the value is fetched now; inside one the read is queued and null
@@ -257,7 +260,7 @@ public class RestObject : FieldObject, IRestObject
 
         return result;
     }
-    public Task<U> UpdateDataRelation2Async<T, U>(string relationId, string verb, bool updateSupported, U value) where T : FieldObject, new() where U : class, IFieldObject
+    public Task<U> UpdateDataRelation2Async<T, U>(string relationId, string verb, bool updateSupported = false, U value = null) where T : FieldObject, new() where U : class, IFieldObject
     {
         var relationTracker = GetRelation(relationId, () => new RelationSimpleFieldObjectTracker<T, U>(this, relationId, updateSupported));
         // The operation is recorded on the tracker synchronously and nothing is sent here; the
@@ -265,8 +268,9 @@ public class RestObject : FieldObject, IRestObject
         return Task.FromResult(relationTracker.AddOperation(verb, value));
     }
 
-    public async Task<U> GetDataRelationAsync<T, U>(string relationId, bool updateSupported = false) where T : FieldObject, new() where U : class, IFieldObject
+    public async Task<U> GetDataRelationAsync<T, U>(string relationId, bool updateSupported = false, bool useCache = true) where T : FieldObject, new() where U : class, IFieldObject
     {
+        if (!useCache) ResetRelation(relationId);
         var relationTracker = GetRelation(relationId, () => new RelationSimpleFieldObjectTracker<T, U>(this, relationId, updateSupported));
         if (TransactionContext == null)
         {
@@ -301,7 +305,7 @@ public class RestObject : FieldObject, IRestObject
     /// <param name="body">Data transmitted in the body</param>
     /// <param name="token">Request cancellation</param>
     /// <returns>Relation data</returns>
-    public virtual Task<IRestResponse> ExecuteRequestAsync(string uri, string verb, string body, CancellationToken? token = default)
+    public virtual Task<IRestResponse> ExecuteRequestAsync(string uri, string verb = "GET", string body = null, CancellationToken? token = default)
     {
         // The relative uri is appended after a slash, so "v2" plus "entity" gives "v2/entity"; uri
         // should not start with a slash.

@@ -858,7 +858,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                             // registered. Its handler only returns the cached value, so the
                             // transaction gets an entry for this call just as it would for a real
                             // request.
-                            TransactionContext.AddTransactionOperation<bool>(code: null, contentType: null, content: null,
+                            TransactionContext.AddTransactionOperation<bool>(uri: null, verb: null, body: null,
                                     responseHandler: response => { return Task.FromResult(cachedValue.Item2); }); //return cached value
                             return cachedValue.Item2;
                         }

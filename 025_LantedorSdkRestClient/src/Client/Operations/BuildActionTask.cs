@@ -191,7 +191,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildSendMessageActionAsync(Guid destination, string message, int? timeoutDuration, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.SendMessage.Name;
+            action.ActionType = ActionType.SendMessage;
             // The message target goes in Destination, not in a named field.
             action.Destination = destination;
             action.SetField("Message", message);
@@ -216,7 +216,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildEmergencyDoorReset(System.Guid door, System.Guid unit, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.EmergencyDoorReset.Name;
+            action.ActionType = ActionType.EmergencyDoorReset;
             // The door and unit are sent as named fields rather than through Destination. The
             // emergency door builders below use the same layout.
             action.SetField("door", door);
@@ -239,7 +239,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildEmergencyDoorKeepAlive(Guid door, Guid unit, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.EmergencyDoorKeepAlive.Name;
+            action.ActionType = ActionType.EmergencyDoorKeepAlive;
             action.SetField("door", door);
             action.SetField("unit", unit);
 
@@ -261,7 +261,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildDoorStartTest(Guid door, Guid unit, int mode, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.DoorStartTest.Name;
+            action.ActionType = ActionType.DoorStartTest;
             action.SetField("door", door);
             action.SetField("unit", unit);
             // The mode value is passed through unchecked, so any int reaches the server.
@@ -283,7 +283,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildAckIntrusionAlarm(Guid intrusionArea, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.AckIntrusionAlarm.Name;
+            action.ActionType = ActionType.AckIntrusionAlarm;
             // Single-target builders like this one put the target entity in Destination and add no
             // fields.
             action.Destination = intrusionArea;
@@ -304,7 +304,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildAbortMacro(Guid macroId, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.AbortMacro.Name;
+            action.ActionType = ActionType.AbortMacro;
             action.Destination = macroId;
 
             if (send)
@@ -323,7 +323,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildClearTasks(List<Guid> monitorList, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.ClearTasks.Name;
+            action.ActionType = ActionType.ClearTasks;
             // The list goes through SetFieldArray, not SetField. Every List<Guid> parameter in
             // this class is handled the same way.
             action.SetFieldArray("monitorList", monitorList);
@@ -345,7 +345,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildClearTileContent(int monitorId, int tileId, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.SetTileContent.Name;
+            action.ActionType = ActionType.SetTileContent;
             // Monitor and tile are int indexes, not Guids, and the action type is SetTileContent.
             action.SetField("monitorId", monitorId);
             action.SetField("tileId", tileId);
@@ -368,7 +368,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildCustomAcknowledgeAlarm(Guid alarm, int ackReason, int alarmInstanceId, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.CustomAcknowledgeAlarm.Name;
+            action.ActionType = ActionType.CustomAcknowledgeAlarm;
             // The alarm Guid, reason code and int instance id are all sent as separate named
             // fields, with no Destination.
             action.SetField("alarm", alarm);
@@ -395,7 +395,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildCustomAction(List<System.Guid> recipients, string name, string description, Guid customActionType, string payload, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.Custom.Name;
+            action.ActionType = ActionType.Custom;
             // The recipients list and the custom action type Guid are what route this action.
             // Name, description and payload are passed through as given.
             action.SetFieldArray("recipients", recipients);
@@ -420,7 +420,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildArmZone(Guid zone, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.ArmZone.Name;
+            action.ActionType = ActionType.ArmZone;
             action.Destination = zone;
 
             if (send)
@@ -439,7 +439,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildDisarmIntrusionArea(Guid intrusionArea, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.DisarmIntrusionArea.Name;
+            action.ActionType = ActionType.DisarmIntrusionArea;
             action.Destination = intrusionArea;
 
             if (send)
@@ -462,7 +462,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildDisplayEntity(List<Guid> recipients, List<Guid> entities, string forceDisplay, string annotationMessage, string enableAudio, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.DisplayEntity.Name;
+            action.ActionType = ActionType.DisplayEntity;
             action.SetFieldArray("recipients", recipients);
             action.SetFieldArray("entities", entities);
             // The force-display and audio flags are strings here, not bools, so the text is sent
@@ -488,7 +488,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildEditAlarmContext(int instanceId, string context, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.EditAlarmContext.Name;
+            action.ActionType = ActionType.EditAlarmContext;
             // The alarm instance is an int id sent as a field. There is no Destination for this
             // action.
             action.SetField("instanceId", instanceId);
@@ -511,7 +511,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildExternalSystemEditAlarmContext(int instanceId, string context, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.ExternalSystemEditAlarmContext.Name;
+            action.ActionType = ActionType.ExternalSystemEditAlarmContext;
             action.SetField("instanceId", instanceId);
             action.SetField("context", context);
 
@@ -534,7 +534,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildSetTileContent(string xmlContent, int monitorId, int tileId, string forceDisplay, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.SetTileContent.Name;
+            action.ActionType = ActionType.SetTileContent;
             // The XML content is passed as a plain string and is not checked for being well-formed
             // here.
             action.SetField("xmlContent", xmlContent);
@@ -560,7 +560,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildShuntDevice(Guid recipient, bool shunt, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.ShuntDevice.Name;
+            action.ActionType = ActionType.ShuntDevice;
             action.Destination = recipient;
             // The shunt state travels as a bool field beside the Destination device.
             action.SetField("shunt", shunt);
@@ -584,7 +584,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
             List<Guid> recipients, Guid guidReport, string format, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.SendEmailReport.Name;
+            action.ActionType = ActionType.SendEmailReport;
             action.SetFieldArray("recipients", recipients);
             // The field name "ReportId" uses a different casing from the other fields in this
             // method. Field names are sent exactly as written.
@@ -610,7 +610,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
             List<Guid> recipients, Guid guidCamera, string format, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.SendEmailSnapshotReport.Name;
+            action.ActionType = ActionType.SendEmailSnapshotReport;
             action.SetFieldArray("recipients", recipients);
             // The camera goes under the field name "CameraId", and the recipients go in an array
             // field.
@@ -633,7 +633,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildRunMacro(Guid macroId, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.RunMacro.Name;
+            action.ActionType = ActionType.RunMacro;
             action.Destination = macroId;
 
             if (send)
@@ -652,7 +652,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildExportReport(Guid guidReport, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.ExportReport.Name;
+            action.ActionType = ActionType.ExportReport;
             action.Destination = guidReport;
 
             if (send)
@@ -671,7 +671,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildAntiPassbackExemption(Guid entity, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.AntiPassbackExemption.Name;
+            action.ActionType = ActionType.AntiPassbackExemption;
             action.Destination = entity;
 
             if (send)
@@ -690,7 +690,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildGenerateAndChangePassword(List<Guid> unitGuids, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.GenerateAndChangePassword.Name;
+            action.ActionType = ActionType.GenerateAndChangePassword;
             // Unit Guids go under the field "Units". BuildGetPasswordAttempts and
             // BuildRecoverPassword use the same field name.
             action.SetFieldArray("Units", unitGuids);
@@ -713,7 +713,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildUnitAssistantMessage(Guid recipient, int messageType, string payload, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.UnitAssistantMessage.Name;
+            action.ActionType = ActionType.UnitAssistantMessage;
             action.Destination = recipient;
             // The message type is an int code and the payload is a string, both passed through
             // unchanged.
@@ -736,7 +736,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildGetPasswordAttempts(List<Guid> unitGuids, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.GetPasswordAttempts.Name;
+            action.ActionType = ActionType.GetPasswordAttempts;
             action.SetFieldArray("Units", unitGuids);
             if (send)
             {
@@ -754,7 +754,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildRecoverPassword(List<Guid> unitGuids, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.RecoverPassword.Name;
+            action.ActionType = ActionType.RecoverPassword;
             action.SetFieldArray("Units", unitGuids);
             if (send)
             {
@@ -773,7 +773,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildGetTileContent(int monitorId, int tileId, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.GetTileContent.Name;
+            action.ActionType = ActionType.GetTileContent;
             // Like BuildClearTileContent, this uses int monitor and tile indexes.
             action.SetField("monitorId", monitorId);
             action.SetField("tileId", tileId);
@@ -794,7 +794,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildOpen(Guid door, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.Open.Name;
+            action.ActionType = ActionType.Open;
             action.Destination = door;
 
             if (send)
@@ -813,7 +813,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildUnlockPerimeterDoorsOfArea(Guid area, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.UnlockPerimeterDoorsOfArea.Name;
+            action.ActionType = ActionType.UnlockPerimeterDoorsOfArea;
             action.Destination = area;
 
             if (send)
@@ -835,7 +835,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildOverrideLockingSchedule(Guid door, bool isUnlocking, DateTime startTime, DateTime endTime, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.OverrideLockingSchedule.Name;
+            action.ActionType = ActionType.OverrideLockingSchedule;
             action.Destination = door;
             action.SetField("isUnlocking", isUnlocking);
             // Start and end times are passed as DateTime values with no conversion to UTC and no
@@ -860,7 +860,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildPlaySound(Guid recipientId, Guid soundFileId, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.PlaySound.Name;
+            action.ActionType = ActionType.PlaySound;
             action.Destination = recipientId;
             // The sound file is a field, while the recipient goes in Destination.
             action.SetField("soundFileId", soundFileId);
@@ -882,7 +882,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildPostponeIntrusionAreaArming(Guid intrusionArea, TimeSpan postponeDelay, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.PostponeIntrusionAreaArming.Name;
+            action.ActionType = ActionType.PostponeIntrusionAreaArming;
             action.Destination = intrusionArea;
             // The delay is passed as a TimeSpan value. How it is written on the wire depends on
             // SetField and the serializer.
@@ -908,7 +908,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildProtectLprEvent(Guid eventId, Guid recipient, DateTime eventTimestampUtc, bool isHit, DateTime protectionExpiration, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.ProtectLprEvent.Name;
+            action.ActionType = ActionType.ProtectLprEvent;
             action.Destination = recipient;
             action.SetField("eventId", eventId);
             // The timestamp is used as given. The "Utc" in its field name is not enforced, because
@@ -935,7 +935,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildPeopleCountReset(Guid area, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.PeopleCountReset.Name;
+            action.ActionType = ActionType.PeopleCountReset;
             action.Destination = area;
 
             if (send)
@@ -956,7 +956,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildModifyPeopleCount(Guid area, Guid cardholder, string inAccess, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.ModifyPeopleCount.Name;
+            action.ActionType = ActionType.ModifyPeopleCount;
             action.Destination = area;
             action.SetField("cardholder", cardholder);
             // The in-access flag is a string, not a bool.
@@ -978,7 +978,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildResetParkingZoneInventory(Guid parkingZoneId, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.ResetParkingZoneInventory.Name;
+            action.ActionType = ActionType.ResetParkingZoneInventory;
             action.Destination = parkingZoneId;
             if (send)
             {
@@ -998,7 +998,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildSendEmail(List<Guid> recipients, string message, bool supportFields, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.SendEmail.Name;
+            action.ActionType = ActionType.SendEmail;
             action.SetFieldArray("recipients", recipients);
             action.SetField("message", message);
             // supportFields is sent as a bool beside the message text.
@@ -1021,7 +1021,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildSetAccessPermissionLevel(Guid accessPointGroup, int level, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.SetAccessPermissionLevel.Name;
+            action.ActionType = ActionType.SetAccessPermissionLevel;
             action.Destination = accessPointGroup;
             // The level is an int sent as is, with no range check here.
             action.SetField("level", level);
@@ -1043,7 +1043,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildSetDoorMaintenanceMode(Guid door, bool maintenanceEnabled, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.SetDoorMaintenanceMode.Name;
+            action.ActionType = ActionType.SetDoorMaintenanceMode;
             action.Destination = door;
             // true and false are both sent explicitly, so this one builder both enables and
             // disables maintenance mode.
@@ -1066,7 +1066,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildSetParkingZoneOccupancy(Guid parkingZoneId, uint occupancy, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.SetParkingZoneOccupancy.Name;
+            action.ActionType = ActionType.SetParkingZoneOccupancy;
             action.Destination = parkingZoneId;
             // Occupancy is unsigned, so a negative count cannot be passed in.
             action.SetField("occupancy", occupancy);
@@ -1090,7 +1090,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
 
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.SetThreatLevel.Name;
+            action.ActionType = ActionType.SetThreatLevel;
             // The target is a named field, not Destination. recursive decides whether the threat
             // level also applies below the target.
             action.SetField("target", target);
@@ -1113,7 +1113,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildSetUserLevel(int level, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.SetUserLevel.Name;
+            action.ActionType = ActionType.SetUserLevel;
             // This action carries only a level and has no Destination.
             action.SetField("level", level);
 
@@ -1133,7 +1133,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildShowOriginalStreamsForAllTiles(List<Guid> recipients, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.ShowOriginalStreamsForAllTiles.Name;
+            action.ActionType = ActionType.ShowOriginalStreamsForAllTiles;
             action.SetFieldArray("recipients", recipients);
 
             if (send)
@@ -1152,7 +1152,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildShowProtectedStreamsForAllTiles(List<Guid> recipients, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.ShowProtectedStreamsForAllTiles.Name;
+            action.ActionType = ActionType.ShowProtectedStreamsForAllTiles;
             action.SetFieldArray("recipients", recipients);
 
             if (send)
@@ -1171,7 +1171,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildSilenceBuzzer(Guid door, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.SilenceBuzzer.Name;
+            action.ActionType = ActionType.SilenceBuzzer;
             action.Destination = door;
 
             if (send)
@@ -1190,7 +1190,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildSoundBuzzer(Guid door, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.SoundBuzzer.Name;
+            action.ActionType = ActionType.SoundBuzzer;
             // The door goes in a "door" field here, while BuildSilenceBuzzer puts it in
             // Destination.
             action.SetField("door", door);
@@ -1211,7 +1211,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildStartRecording(Guid camera, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.StartRecording.Name;
+            action.ActionType = ActionType.StartRecording;
             action.Destination = camera;
 
             if (send)
@@ -1230,7 +1230,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildStopRecording(Guid camera, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.StopRecording.Name;
+            action.ActionType = ActionType.StopRecording;
             action.Destination = camera;
 
             if (send)
@@ -1249,7 +1249,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildTriggerIntrusionAlarm(Guid intrusionArea, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.TriggerIntrusionAlarm.Name;
+            action.ActionType = ActionType.TriggerIntrusionAlarm;
             action.Destination = intrusionArea;
 
             if (send)
@@ -1269,7 +1269,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildTriggerOutput(Guid output, Guid outputBehavior, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.TriggerOutput.Name;
+            action.ActionType = ActionType.TriggerOutput;
             action.Destination = output;
             // The output behavior is a Guid field, and the output itself is the Destination.
             action.SetField("outputBehavior", outputBehavior);
@@ -1290,7 +1290,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildLprUnitTriggerRead(Guid deviceId, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.LprUnitTriggerRead.Name;
+            action.ActionType = ActionType.LprUnitTriggerRead;
             action.Destination = deviceId;
 
             if (send)
@@ -1310,7 +1310,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildTriggerPastReadMatching(Guid lpmRoleId, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.TriggerPastReadMatching.Name;
+            action.ActionType = ActionType.TriggerPastReadMatching;
             action.Destination = lpmRoleId;
 
             if (send)
@@ -1331,7 +1331,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildExternalSystemTriggerSynchronization(string synchronizeImages, Guid roleGuid, Guid masterApplication, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.ExternalSystemTriggerSynchronization.Name;
+            action.ActionType = ActionType.ExternalSystemTriggerSynchronization;
             // synchronizeImages is a string, and the role goes in Destination.
             action.SetField("synchronizeImages", synchronizeImages);
             action.Destination = roleGuid;
@@ -1356,7 +1356,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildUnprotectLprEvent(Guid eventId, Guid recipient, DateTime readTimestampUtc, bool isHit, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.UnprotectLprEvent.Name;
+            action.ActionType = ActionType.UnprotectLprEvent;
             action.SetField("eventId", eventId);
             // The recipient is a named field here, not Destination as in BuildProtectLprEvent.
             action.SetField("recipient", recipient);
@@ -1380,7 +1380,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildEnforceParkingZoneViolation(Guid recipient, List<Guid> sessionIds, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.EnforceParkingZoneViolation.Name;
+            action.ActionType = ActionType.EnforceParkingZoneViolation;
             // The recipient is a field and the session ids are an array field.
             action.SetField("recipient", recipient);
             action.SetFieldArray("sessionIds", sessionIds);
@@ -1401,7 +1401,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildBypassInput(Guid input, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.BypassInput.Name;
+            action.ActionType = ActionType.BypassInput;
             action.Destination = input;
 
             if (send)
@@ -1422,7 +1422,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildFederatedCommunicationsAction(Guid proxyAppGuid, Guid proxyUserGuid, Guid contact, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.FederatedCommunicationsAction.Name;
+            action.ActionType = ActionType.FederatedCommunicationsAction;
             // All three ids are named fields, and Destination stays unset.
             action.SetField("proxyAppGuid", proxyAppGuid);
             action.SetField("proxyUserGuid", proxyUserGuid);
@@ -1444,7 +1444,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildSilenceIntrusionAlarm(Guid intrusionArea, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.SilenceIntrusionAlarm.Name;
+            action.ActionType = ActionType.SilenceIntrusionAlarm;
             action.Destination = intrusionArea;
 
             if (send)
@@ -1463,7 +1463,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildUnbypassInput(Guid input, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.UnbypassInput.Name;
+            action.ActionType = ActionType.UnbypassInput;
             action.Destination = input;
 
             if (send)
@@ -1484,7 +1484,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildIdentityManualConfirmation(Guid door, Guid unit, string accepted, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.IdentityManualConfirmation.Name;
+            action.ActionType = ActionType.IdentityManualConfirmation;
             action.SetField("door", door);
             action.SetField("unit", unit);
             // The acceptance value is a string, sent exactly as given.
@@ -1507,7 +1507,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildEmergencyDoorUnlockPostpone(Guid door, Guid unit, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.EmergencyDoorUnlockPostpone.Name;
+            action.ActionType = ActionType.EmergencyDoorUnlockPostpone;
             action.SetField("door", door);
             action.SetField("unit", unit);
             if (send)
@@ -1527,7 +1527,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildEmergencyDoorGrantRex(Guid door, Guid unit, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.EmergencyDoorGrantRex.Name;
+            action.ActionType = ActionType.EmergencyDoorGrantRex;
             action.SetField("door", door);
             action.SetField("unit", unit);
             if (send)
@@ -1547,7 +1547,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildAddBookmark(Guid camera, string message, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.AddBookmark.Name;
+            action.ActionType = ActionType.AddBookmark;
             action.Destination = camera;
             action.SetField("message", message);
             if (send)
@@ -1568,7 +1568,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildDeleteBookmark(Guid camera, string message, DateTime timestamp, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.DeleteBookmark.Name;
+            action.ActionType = ActionType.DeleteBookmark;
             action.Destination = camera;
             action.SetField("message", message);
             // The bookmark timestamp is sent together with the message and camera.
@@ -1591,7 +1591,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildEditBookmark(Guid camera, string message, DateTime timestamp, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.EditBookmark.Name;
+            action.ActionType = ActionType.EditBookmark;
             action.Destination = camera;
             action.SetField("message", message);
             // The timestamp is passed as given, with no DateTimeKind conversion.
@@ -1628,7 +1628,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildDisarmZone(Guid zone, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.DisarmZone.Name;
+            action.ActionType = ActionType.DisarmZone;
             action.Destination = zone;
             if (send)
             {
@@ -1647,7 +1647,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildDisplayOnAnalogMonitor(Guid monitor, Guid entity, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.DisplayOnAnalogMonitor.Name;
+            action.ActionType = ActionType.DisplayOnAnalogMonitor;
             action.Destination = monitor;
             // The entity to show is a field, and the monitor is the Destination.
             action.SetField("entity", entity);
@@ -1667,7 +1667,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildGoHomeZone(Guid camera, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.GoHome.Name;
+            action.ActionType = ActionType.GoHome;
             action.Destination = camera;
             if (send)
             {
@@ -1686,7 +1686,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildGotoPreset(Guid camera, int preset, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.GotoPreset.Name;
+            action.ActionType = ActionType.GotoPreset;
             action.Destination = camera;
             // The preset number is an int field that is not range-checked.
             action.SetField("preset", preset);
@@ -1706,7 +1706,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildBoostQualityOnMotion(Guid camera, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.BoostQualityOnMotion.Name;
+            action.ActionType = ActionType.BoostQualityOnMotion;
             action.Destination = camera;
             if (send)
             {
@@ -1724,7 +1724,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildBoostQualityManual(Guid camera, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.BoostQualityManual.Name;
+            action.ActionType = ActionType.BoostQualityManual;
             action.Destination = camera;
             if (send)
             {
@@ -1742,7 +1742,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildUnitReset(Guid unit, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.UnitReset.Name;
+            action.ActionType = ActionType.UnitReset;
             action.Destination = unit;
             if (send)
             {
@@ -1760,7 +1760,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildBoostQualityAsScheduled(Guid camera, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.BoostQualityAsScheduled.Name;
+            action.ActionType = ActionType.BoostQualityAsScheduled;
             action.Destination = camera;
             if (send)
             {
@@ -1779,7 +1779,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildRunPattern(Guid camera, int pattern, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.RunPattern.Name;
+            action.ActionType = ActionType.RunPattern;
             action.Destination = camera;
             // The pattern number is an int field that is not range-checked.
             action.SetField("pattern", pattern);
@@ -1799,7 +1799,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         public async Task<ISendActionBase> BuildExecuteActionPlan(Guid actionPlan, bool send)
         {
             var action = new SystemConfigurationManager.SendActionBase();
-            action.ActionType = ActionType.ExecuteActionPlan.Name;
+            action.ActionType = ActionType.ExecuteActionPlan;
             // The action plan Guid is the only data, and it goes in Destination.
             action.Destination = actionPlan;
             if (send)

@@ -183,7 +183,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         {
             _client = client;
             _defaultDownloadMask = downloadMask ?? new FieldList("*");
-            _debouncerInvalidate = new Debouncer(autoTrigger: false, async () =>
+            _debouncerInvalidate = new Debouncer(discardOnAction: false, async () =>
             {
                 await PerformCacheUpdateAsync().ConfigureAwait(false);
             }, debouncePeriod, debouncePeriodMax);

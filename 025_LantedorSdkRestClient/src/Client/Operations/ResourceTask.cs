@@ -24,7 +24,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
 
         public static async Task<List<System.Globalization.CultureInfo>> GetSupportedCulturesAsync(ISecurityCenterClient client, CancellationToken? cancellation = null)
         {
-            var response = await client.Rest.ExecuteRequestAsync($"/v2/help/enumerations/supportedcultures", cancellationToken: cancellation).ConfigureAwait(false);
+            var response = await client.Rest.ExecuteRequestAsync($"/v2/help/enumerations/supportedcultures", cancelToken: cancellation).ConfigureAwait(false);
             if (response.StatusCode == HttpStatusCode.OK)
             {
                 List<System.Globalization.CultureInfo> result = new List<System.Globalization.CultureInfo>();
@@ -66,7 +66,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
                     {
                         request += $"&culture={culture}";
                     }
-                    var response = await client.Rest.ExecuteRequestAsync(request, cancellationToken: cancellation).ConfigureAwait(false);
+                    var response = await client.Rest.ExecuteRequestAsync(request, cancelToken: cancellation).ConfigureAwait(false);
 
                     if (response.StatusCode == HttpStatusCode.OK)
                     {

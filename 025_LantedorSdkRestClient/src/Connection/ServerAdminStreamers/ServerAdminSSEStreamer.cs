@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Newtonsoft.Json.Linq;
+using ConnectionState = Lantedor.Sdk.Rest.Client.Connection.Streamers.StreamerBase.ConnectionState;
 
 namespace Lantedor.Sdk.Rest.Client.Connection.ServerAdminStreamers;
 
@@ -79,8 +80,8 @@ public class ServerAdminSSEStreamer : ServerAdminStreamerBase
         HttpResponseMessage webResponse;
         try
         {
-            webResponse = await _parent.ExecuteHttpRequestWithRetryAsync("v2/ServerAdminStream", httpMethod: "GET",
-                                       cancelToken: _startStreamerToken.Token, expectedResponseType: "text/event-stream").ConfigureAwait(false);
+            webResponse = await _parent.ExecuteHttpRequestWithRetryAsync("v2/ServerAdminStream", method: "GET", body: null,
+                                       cancelToken: _startStreamerToken.Token, contentType: "text/event-stream").ConfigureAwait(false);
 
 
             if (webResponse.StatusCode != HttpStatusCode.OK)
@@ -104,7 +105,7 @@ public class ServerAdminSSEStreamer : ServerAdminStreamerBase
             {
                 _startStreamerToken = null;
                 await StopStreamerAsync();
-                return new RestResponse(HttpStatusCode.RequestTimeout, isCancel: true);
+                return new RestResponse(HttpStatusCode.RequestTimeout, cancelled: true);
             }
             throw;
         }
@@ -154,7 +155,7 @@ public class ServerAdminSSEStreamer : ServerAdminStreamerBase
         }
     }
 
-    protected override async Task<T?> InvokeOnStreamerAsync<T>(string method, params object?[] args)
+    protected override async Task<T> InvokeOnStreamerAsync<T>(string method, params object?[] args)
     {
         // Without a session id, both invoke overloads do nothing and the typed one returns
         // default.
@@ -164,7 +165,7 @@ public class ServerAdminSSEStreamer : ServerAdminStreamerBase
             payload.Add("Method", method);
             payload.Add("Params", JArray.FromObject(args));
 
-            var response = await _parent.ExecuteRequestAsync($"v2/ServerAdminStream/{_streamerId}/invoke", httpMethod: "POST", body: payload.ToString());
+            var response = await _parent.ExecuteRequestAsync($"v2/ServerAdminStream/{_streamerId}/invoke", verb: "POST", body: payload.ToString());
 
             if (response.StatusCode != HttpStatusCode.OK)
             {
@@ -183,7 +184,7 @@ public class ServerAdminSSEStreamer : ServerAdminStreamerBase
             payload.Add("Method", method);
             payload.Add("Params", JArray.FromObject(args));
 
-            var response = await _parent.ExecuteRequestAsync($"v2/ServerAdminStream/{_streamerId}/invoke", httpMethod: "POST", body: payload.ToString());
+            var response = await _parent.ExecuteRequestAsync($"v2/ServerAdminStream/{_streamerId}/invoke", verb: "POST", body: payload.ToString());
 
             if (response.StatusCode != HttpStatusCode.OK)
             {

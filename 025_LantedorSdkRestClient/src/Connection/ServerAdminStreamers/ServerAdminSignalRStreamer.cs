@@ -8,6 +8,7 @@ using Lantedor.Sdk.Rest.Client.Connection.Streamers;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Microsoft.AspNet.SignalR.Client;
 using Newtonsoft.Json.Linq;
+using ConnectionState = Lantedor.Sdk.Rest.Client.Connection.Streamers.StreamerBase.ConnectionState;
 
 namespace Lantedor.Sdk.Rest.Client.Connection.ServerAdminStreamers;
 
@@ -160,7 +161,7 @@ public class ServerAdminSignalRStreamer : ServerAdminStreamerBase
         if (_startStreamerToken.IsCancellationRequested || cancelToken.IsCancellationRequested)
         {
             _startStreamerToken = null;
-            return new RestResponse(HttpStatusCode.RequestTimeout, isCancel: true);
+            return new RestResponse(HttpStatusCode.RequestTimeout, cancelled: true);
         }
 
         _startStreamerToken = null;
@@ -226,7 +227,7 @@ public class ServerAdminSignalRStreamer : ServerAdminStreamerBase
         return Task.CompletedTask;
     }
 
-    protected override Task<T?> InvokeOnStreamerAsync<T>(string method, params object?[] args)
+    protected override Task<T> InvokeOnStreamerAsync<T>(string method, params object?[] args)
     {
         // When not connected, calls quietly return default rather than throwing, so callers must
         // treat default as "no answer".

@@ -80,7 +80,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
             {
                 // The same GET both opens the event stream and returns the session id; its body
                 // stays open and is consumed by ReadStreamAsync.
-                webResponse = await _parent.ExecuteHttpRequestWithRetryAsync("v2/EntitiesStream?sse=true", "GET", null, authorizationHeader: null, internalToken, "text/event-stream").ConfigureAwait(false);
+                webResponse = await _parent.ExecuteHttpRequestWithRetryAsync("v2/EntitiesStream?sse=true", "GET", null, modifyRequest: null, internalToken, "text/event-stream").ConfigureAwait(false);
 
                 if (webResponse.StatusCode != HttpStatusCode.OK)
                 {
@@ -182,7 +182,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
                 payload.Add("Method", method);
                 payload.Add("Params", JArray.FromObject(args));
 
-                var response = await _parent.ExecuteRequestAsync("v2/EntitiesStream/" + _streamerId + "/invoke", "POST", payload: payload.ToString());
+                var response = await _parent.ExecuteRequestAsync("v2/EntitiesStream/" + _streamerId + "/invoke", "POST", body: payload.ToString());
 
                 // Any non-200 reply throws, so callers must expect exceptions here, unlike the
                 // SignalR path which returns a faulted or timed-out task.
@@ -203,7 +203,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
                 payload.Add("Method", method);
                 payload.Add("Params", JArray.FromObject(args));
 
-                var response = await _parent.ExecuteRequestAsync("v2/EntitiesStream/" + _streamerId + "/invoke", "POST", payload: payload.ToString());
+                var response = await _parent.ExecuteRequestAsync("v2/EntitiesStream/" + _streamerId + "/invoke", "POST", body: payload.ToString());
 
                 if (response.StatusCode != HttpStatusCode.OK)
                     throw new Exception($"InvokeOnStreamerAsync failed with {response.StatusCode}");

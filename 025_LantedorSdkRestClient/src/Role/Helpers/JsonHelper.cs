@@ -104,6 +104,21 @@ namespace Lantedor.Sdk.Rest.Client.Role.Helpers
         }
 
         /// <summary>
+        /// Extract token from JSON to return a value type; null when the token is absent and
+        /// optional.
+        /// </summary>
+        /// <typeparam name="T">type of token to return</typeparam>
+        /// <param name="obj">object that contains the token</param>
+        /// <param name="tokenId">token name to search for</param>
+        /// <param name="optional">flag to do exceptin if the token is not found</param>
+        /// <returns>the token value</returns>
+        public static T? ExtractToken<T>(JToken obj, string tokenId, bool optional)
+            where T : struct
+        {
+            return (T?)ExtractToken(obj, tokenId, typeof(T), optional);
+        }
+
+        /// <summary>
         /// Extract token from JSON to return native token value.
         /// </summary>
         /// <param name="obj">object that contains the token</param>
