@@ -1,0 +1,33 @@
+namespace Lantedor.Mobile.Core.OpenID
+{
+    /// <summary>
+    /// An OpenID Connect identity provider offered for signing in.
+    /// </summary>
+    public class OidcProviderData
+    {
+        /// <summary>
+        /// Initializes the provider data.
+        /// </summary>
+        public OidcProviderData(string displayName, string authority, string id)
+        {
+            DisplayName = displayName;
+            Authority = authority;
+            Id = id;
+        }
+
+        /// <summary>
+        /// Gets the name shown to the user.
+        /// </summary>
+        public string DisplayName { get; }
+
+        /// <summary>
+        /// Gets the address of the provider.
+        /// </summary>
+        public string Authority { get; }
+
+        /// <summary>
+        /// Gets the provider's identifier (its authentication role).
+        /// </summary>
+        public string Id { get; }
+    }
+}

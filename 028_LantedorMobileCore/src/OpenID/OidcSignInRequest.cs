@@ -1,0 +1,9 @@
+namespace Lantedor.Mobile.Core.OpenID
+{
+    /// <summary>
+    /// A request to sign in through an OpenID Connect provider.
+    /// </summary>
+    public class OidcSignInRequest
+    {
+    }
+}

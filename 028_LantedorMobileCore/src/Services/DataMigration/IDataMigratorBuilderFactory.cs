@@ -1,0 +1,6 @@
+namespace Lantedor.Mobile.Core.Services.DataMigration
+{
+    public interface IDataMigratorBuilderFactory
+    {
+    }
+}

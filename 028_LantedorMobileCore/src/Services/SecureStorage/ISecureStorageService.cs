@@ -1,0 +1,6 @@
+namespace Lantedor.Mobile.Core.Services.SecureStorage
+{
+    public interface ISecureStorageService<T>
+    {
+    }
+}

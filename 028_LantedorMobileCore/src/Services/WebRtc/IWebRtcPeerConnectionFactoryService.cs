@@ -1,0 +1,6 @@
+namespace Lantedor.Mobile.Core.Services.WebRtc
+{
+    public interface IWebRtcPeerConnectionFactoryService
+    {
+    }
+}
