@@ -71,4 +71,15 @@ public static class Globals
 
 
     public static Version MobileVersion = new Version(1, 1, 0, 0);
+
+    /// <summary>
+    /// Security Center 5.10: older servers take the legacy feature format and need the frame-ready
+    /// upload stream for JPEG video.
+    /// </summary>
+    public static readonly Version SecurityCenterVersion510 = new Version(5, 10);
+
+    /// <summary>
+    /// REST API 2.3.
+    /// </summary>
+    public static readonly Version RestVersion2_3 = new Version(2, 3);
 }

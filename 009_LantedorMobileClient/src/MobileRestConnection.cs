@@ -1,6 +1,6 @@
 using Lantedor.Media.Gateway.Client;
 using Lantedor.Media.Gateway.Client.Args;
-using Lantedor.Media.Gateway.Client.Common.SignalREvent;
+using static Lantedor.Media.Gateway.Client.Common.SignalREvent;
 using Lantedor.Mobile.Interface;
 using Lantedor.Sdk.Rest.Client.Client.Args;
 using Lantedor.Sdk.Rest.Client.Connection;
@@ -31,7 +31,7 @@ namespace Lantedor.Mobile.Client
         /// client pool are set before SetupConnection runs.
         /// </summary>
         private MobileRestConnection(ILogonStateChangeNotifiable logonStateChangeNotifiable,
-            StreamerType streamerType = StreamerType.Unspecified)
+            StreamerType streamerType = StreamerType.SignalR)
             : base(streamerType)
         {
             AppName = "Unknown";
@@ -126,7 +126,7 @@ namespace Lantedor.Mobile.Client
         /// </summary>
         public override Task OnConnectionTask(CancellationToken? cancellationToken = null)
         {
-            return _logonStateChangeNotifiable.AfterLogonOperationAsync(LogonState.Logon, cancellationToken ?? CancellationToken.None);
+            return _logonStateChangeNotifiable.AfterLogonOperationAsync(LogonState.LoggedOn, cancellationToken ?? CancellationToken.None);
         }
 
         public void OnMobileRegistered(JObject payload)

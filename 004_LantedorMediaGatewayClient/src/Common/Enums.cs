@@ -67,6 +67,14 @@ namespace Lantedor.Media.Gateway.Client.Common
     {
         WebSocket,
         SignalR,
+        /// <summary>
+        /// Frames pulled from the mobile server over one long HTTP response.
+        /// </summary>
+        Digest,
+        /// <summary>
+        /// JPEG frames pulled from the mobile server with web requests.
+        /// </summary>
+        FormatMJpeg,
     }
 
     /// <summary>

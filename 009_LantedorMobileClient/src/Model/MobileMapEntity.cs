@@ -144,7 +144,7 @@ namespace Lantedor.Mobile.Client.Model
         {
             // Asks for an octet stream because the list serializer reads a binary body; the
             // response status is not checked here.
-            using (var request = await Client.Rest.BuildHttpRequestAsync(uri, GetMethod, acceptHeader: OctetStreamContentType))
+            using (var request = await Client.Rest.BuildHttpRequestAsync(uri, GetMethod, null, r => r.Headers.Accept.ParseAdd(OctetStreamContentType)))
             using (var response = await Client.Rest.SendHttpRequestAsync(request))
             await using (var responseStream = await response.Content.ReadAsStreamAsync())
             {

@@ -2,7 +2,7 @@ namespace Lantedor.Mobile.Client.Video
 {
     using Lantedor.Media.Gateway.Client.Args;
     using Lantedor.Media.Gateway.Client.Common;
-    using Lantedor.Media.Gateway.Client.Common.SignalREvent;
+    using static Lantedor.Media.Gateway.Client.Common.SignalREvent;
     using Lantedor.Media.Gateway.Client.Transport;
     using Lantedor.Mobile.Interface;
     using Lantedor.Sdk.Rest.Client.Client.Interfaces;
@@ -120,7 +120,7 @@ namespace Lantedor.Mobile.Client.Video
 
         private bool _disposed = false;
 
-        private PlayerState _lastState = PlayerState.None;
+        private Media.Gateway.Client.Common.PlayerState _lastState = Media.Gateway.Client.Common.PlayerState.Stopped;
 
         /// <summary>
         /// Gets or sets a value indicating whether the reception score is enabled
@@ -263,7 +263,7 @@ namespace Lantedor.Mobile.Client.Video
             return JsonConvert.DeserializeObject<Lantedor.Media.Gateway.Client.Common.Stream>(response.Body);
         }
 
-        private StreamUsage _serverSelectedStreamUsage = StreamUsage.FocusedView;
+        private StreamUsage _serverSelectedStreamUsage = StreamUsage.Live;
         private int _scoreFrameIndex = -1;
         private DateTime _scoreFirstFrameTimeStamp = DateTime.MaxValue;
         private double _scoreAverageFrameDelay = 0;
@@ -726,7 +726,7 @@ namespace Lantedor.Mobile.Client.Video
                 return;
             }
 
-            this._lastState = e.State.State;
+            this._lastState = (Media.Gateway.Client.Common.PlayerState)e.State.State;
             // The lock makes sure only one pull task is started, even when player-state events
             // arrive at the same time. The first player state for the current stream is what
             // starts pulling.

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using Lantedor.Media.Gateway.Client.Args;
 using Lantedor.Sdk.Rest.Client;
 using Lantedor.Media.Gateway.Client.Common;
-using Lantedor.Media.Gateway.Client.Common.SignalREvent;
+using static Lantedor.Media.Gateway.Client.Common.SignalREvent;
 using Lantedor.Media.Gateway.Client.Transport;
 using Lantedor.Mobile.Interface;
 using Lantedor.Sdk.Rest.Client.Helpers;
@@ -40,7 +40,7 @@ namespace Lantedor.Mobile.Client.Video
 
         private Guid _streamId = Guid.Empty;
 
-        private PlayerState _lastState = PlayerState.PlayerStateStop;
+        private Media.Gateway.Client.Common.PlayerState _lastState = Media.Gateway.Client.Common.PlayerState.Stopped;
         
         private Task _pullTask = null;
         private Task _frameReadyTask = null;
@@ -158,7 +158,7 @@ namespace Lantedor.Mobile.Client.Video
         /// <summary>
         /// Server selected the stream usage.
         /// </summary>
-        private StreamUsage _serverSelectedStreamUsage = StreamUsage.LiveTransmission;
+        private StreamUsage _serverSelectedStreamUsage = StreamUsage.Live;
 
         private int _scoreFrameIndex = -1;
         private DateTime _scoreFirstFrameTimeStamp = DateTime.MaxValue;
@@ -367,7 +367,7 @@ namespace Lantedor.Mobile.Client.Video
         {
             try
             {
-                var frameReadyRequest = await _mobileClient.Rest.BuildRequestAsync($"/Mobile/framereadystream/{StreamId}", "POST").ConfigureAwait(false);
+                var frameReadyRequest = await _mobileClient.Rest.BuildRequestAsync($"/Mobile/framereadystream/{StreamId}", "POST", null).ConfigureAwait(false);
 
                 // The frame-ready request never times out and is sent chunked, because it stays
                 // open for the whole stream and carries one byte per requested frame.
@@ -529,7 +529,7 @@ namespace Lantedor.Mobile.Client.Video
                 byte[] dataBuffer = new byte[h264DataSize.Value];
                 // These body reads take no token, so only the header read is subject to the
                 // 2-second timeout.
-                if (!await streamReader.ReadStreamAsync(dataBuffer, h264DataSize.Value).ConfigureAwait(false))
+                if (!await streamReader.ReadStreamAsync(dataBuffer, h264DataSize.Value, null).ConfigureAwait(false))
                 {
                     return false;
                 }
@@ -559,7 +559,7 @@ namespace Lantedor.Mobile.Client.Video
 
                 // Read the video bytes
                 byte[] dataBuffer = new byte[h264DataSize.Value];
-                if (!await streamReader.ReadStreamAsync(dataBuffer, h264DataSize.Value).ConfigureAwait(false))
+                if (!await streamReader.ReadStreamAsync(dataBuffer, h264DataSize.Value, null).ConfigureAwait(false))
                 {
                     return false;
                 }
@@ -584,7 +584,7 @@ namespace Lantedor.Mobile.Client.Video
                 // Read the video bytes
                 byte[] dataBuffer = new byte[dataSize];
 
-                if (!await streamReader.ReadStreamAsync(dataBuffer, dataSize).ConfigureAwait(false))
+                if (!await streamReader.ReadStreamAsync(dataBuffer, dataSize, null).ConfigureAwait(false))
                 {
                     return false;
                 }
@@ -772,7 +772,7 @@ namespace Lantedor.Mobile.Client.Video
                 return;
             }
 
-            _lastState = e.State.State;
+            _lastState = (Media.Gateway.Client.Common.PlayerState)e.State.State;
 
             // The lock and the flag make sure only one pull task starts, even if several
             // player-state events arrive at once.

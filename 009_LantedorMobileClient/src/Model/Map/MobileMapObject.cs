@@ -1,6 +1,6 @@
 using Lantedor.Mobile.Interface;
 using Lantedor.Sdk.Rest.Client.Client.Model;
-using Lantedor.Sdk.Rest.Client.Client.Model.MapEntity;
+using static Lantedor.Sdk.Rest.Client.Client.Model.MapEntity;
 
 namespace Lantedor.Mobile.Client.Model.Map
 {
