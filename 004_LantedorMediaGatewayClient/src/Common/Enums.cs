@@ -56,7 +56,10 @@ namespace Lantedor.Media.Gateway.Client.Common
         RequestingEncryption, /// Asking Client to send his RSA Public Key and wait for an AES Key
         DecodingStream, /// Will Not be sent to the Client, used internally
         ConnectionNotSuccessful, /// Same as Connection timed out.
-        UnauthorizedToken // There was a problem with the token from the LPR Provider
+        UnauthorizedToken, // There was a problem with the token from the LPR Provider
+        RequestingLocalPlaybackStream, /// Requesting a played back stream from an archiver of this system.
+        RequestingRemotePlaybackStream, /// Requesting a played back stream from a remote (federated) system.
+        ConnectingToRedirector /// Connecting to the redirector that forwards the stream.
     };
 
     /// <summary>
