@@ -21,7 +21,7 @@ namespace Lantedor.Mobile.Core.Services
         {
             _serviceLocator = serviceLocator ?? throw new ArgumentNullException(nameof(serviceLocator));
             _items = serviceLocator.LocateAll<T>(LocateBehavior.AllAllowNull).Where(item => item is not null).ToList();
-            aggregatedServiceAddedEvent?.Subscribe(OnAggregatedServiceAdded, true);
+            aggregatedServiceAddedEvent?.Subscribe(OnAggregatedServiceAdded);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using Lantedor.Client.Enums;
+using Lantedor.Mobile.Core.Cache;
 
 namespace Lantedor.Mobile.Core.Services
 {
@@ -7,6 +8,13 @@ namespace Lantedor.Mobile.Core.Services
     /// </summary>
     public abstract class IconResolverBase : IIconResolver
     {
+        /// <summary>
+        /// Cache options for resolved icons: kept 10 minutes, and removed first when the cache is
+        /// full.
+        /// </summary>
+        protected static InMemoryCacheEntryOptions LowPriorityCacheOptions =>
+            new InMemoryCacheEntryOptions().SetAbsoluteExpiration(TimeSpan.FromMinutes(10)).SetPriority(InMemoryCacheItemPriority.Low);
+
         /// <summary>
         /// Initializes the resolver with its priority.
         /// </summary>

@@ -1,0 +1,13 @@
+namespace Lantedor.Mobile.Core.Diagnostics
+{
+    /// <summary>
+    /// The file format diagnostics are exported in.
+    /// </summary>
+    public enum ExportFormat
+    {
+        Csv,
+        Json,
+        PlainText,
+        Xml,
+    }
+}

@@ -1,6 +1,0 @@
-namespace Lantedor.Mobile.Core.Services.DataMigration
-{
-    public interface IDataMigrator<TFrom,TTo>
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace Lantedor.Mobile.Core.Services.SecureStorage
-{
-    public interface ISecureStorageService<T>
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace Lantedor.Mobile.Core.Services.WebRtc
-{
-    public interface IWebRtcCameraTrackControllerService
-    {
-    }
-}
