@@ -1,5 +1,6 @@
 using DryIoc;
 using IContainer = DryIoc.IContainer;
+using Lantedor.Mobile.Core.Events;
 using Lantedor.Mobile.Core.Navigation;
 using DryIocContainer = DryIoc.Container;
 
@@ -116,18 +117,9 @@ public sealed class DryIocContainerExtension : IContainerRegistry, IContainerPro
     }
 
     /// <summary>
-    /// Events are classes deriving from the event types of Lantedor.Mobile.Core.Events.
+    /// Events are the classes deriving from <see cref="BroadcastEventBase"/>.
     /// </summary>
-    private static bool IsEventType(Type type)
-    {
-        for (var baseType = type.BaseType; baseType != null && baseType != typeof(object); baseType = baseType.BaseType)
-        {
-            if (baseType.Namespace == "Lantedor.Mobile.Core.Events" && baseType.Name.Contains("Event", StringComparison.Ordinal))
-                return true;
-        }
-
-        return false;
-    }
+    private static bool IsEventType(Type type) => typeof(BroadcastEventBase).IsAssignableFrom(type);
 
     /// <summary>
     /// Key of one aggregated registration: unique, so aggregated registrations never replace each other.
