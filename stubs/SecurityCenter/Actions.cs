@@ -137,6 +137,7 @@ public static class Actions
         {
             var user = store.Find(id);
             if (user == null || (string)user["EntityType"] != "Users") return Resp.NotFound($"User {id}");
+            if (req.Caller.UserId != id && (bool?)req.Caller.User["IsAdministrator"] != true) return Resp.Error(403, "Only the user or an administrator may change this password");
             if ((string)user["Password"] != (string)body["Old"]) return Resp.Json(new JObject { ["LogonResult"] = "InvalidCredentials", ["Message"] = "The old password is wrong" }, 400);
             var newPassword = (string)body["New"] ?? "";
             if (!Auth.MeetsRules(store, newPassword)) return Resp.Json(new JObject { ["Message"] = "The new password breaks the password rules", ["PasswordConstraints"] = Auth.Constraints(store) }, 400);

@@ -58,7 +58,7 @@ public static class RoutesSession
         var requested = req.Q("Privileges")?.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(Guid.Parse).ToHashSet();
         var cookie = req.Headers["DeviceCookie"].ToString();
         if (string.IsNullOrEmpty(cookie)) cookie = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
-        var token = new TokenInfo(Convert.ToBase64String(RandomNumberGenerator.GetBytes(32)), req.Caller.UserId,
+        var token = new TokenInfo(Convert.ToHexString(RandomNumberGenerator.GetBytes(32)), req.Caller.UserId,
             DateTime.UtcNow.AddMilliseconds(duration), req.Q("ApplicationType"), cookie, requested);
         lock (store.Lock) store.Tokens[token.Token] = token;
         return Resp.Json(new JObject

@@ -23,6 +23,9 @@ public sealed class StreamSession
     public HashSet<string> EntityTypes { get; } = new(StringComparer.OrdinalIgnoreCase);
     public long MessageId;
     public bool Closed;
+    /// <summary>Open connect or poll requests; a hub session with none for two minutes is dropped.</summary>
+    public int Active;
+    public DateTime LastSeen = DateTime.UtcNow;
 
     public bool Wants(StoreChange change)
     {
@@ -91,6 +94,10 @@ public sealed class Streams
 
     private void OnChanged(StoreChange change)
     {
+        foreach (var stale in _sessions.Values.Where(s => s.Active == 0 && DateTime.UtcNow - s.LastSeen > TimeSpan.FromMinutes(2)).ToList())
+        {
+            Close(stale.Id);
+        }
         foreach (var session in _sessions.Values.Where(s => !s.Closed && s.Wants(change)))
         {
             var flags = 4294967295L;
@@ -129,8 +136,8 @@ public sealed class Streams
         app.MapGet("/v2/EntitiesStream", SseAsync);
         app.MapPost("/v2/EntitiesStream/{id}/invoke", InvokeSseAsync);
         app.MapGet("/signalr/negotiate", NegotiateAsync);
-        app.MapGet("/signalr/connect", ConnectAsync);
-        app.MapGet("/signalr/reconnect", ConnectAsync);
+        app.MapMethods("/signalr/connect", new[] { "GET", "POST" }, ConnectAsync);
+        app.MapMethods("/signalr/reconnect", new[] { "GET", "POST" }, ConnectAsync);
         app.MapMethods("/signalr/poll", new[] { "GET", "POST" }, PollAsync);
         app.MapGet("/signalr/start", ctx => WriteJsonAsync(ctx, 200, new JObject { ["Response"] = "started" }));
         app.MapGet("/signalr/ping", ctx => WriteJsonAsync(ctx, 200, new JObject { ["Response"] = "pong" }));
@@ -187,6 +194,7 @@ public sealed class Streams
     private async Task PumpAsync(HttpContext ctx, StreamSession session, Func<JObject, string> frame, JObject idle, JObject first = null, string preamble = null)
     {
         var token = ctx.RequestAborted;
+        Interlocked.Increment(ref session.Active);
         try
         {
             if (preamble != null) await WriteAsync(ctx, preamble, token);
@@ -215,6 +223,8 @@ public sealed class Streams
         }
         finally
         {
+            Interlocked.Decrement(ref session.Active);
+            session.LastSeen = DateTime.UtcNow;
             if (session.HubName == null) Close(session.Id);
         }
     }
@@ -332,6 +342,7 @@ public sealed class Streams
             return;
         }
         var messages = new List<JObject>();
+        session.LastSeen = DateTime.UtcNow;
         using var wait = CancellationTokenSource.CreateLinkedTokenSource(ctx.RequestAborted);
         wait.CancelAfter(TimeSpan.FromSeconds(10));
         try
@@ -359,8 +370,9 @@ public sealed class Streams
             await WriteJsonAsync(ctx, 400, new JObject { ["Message"] = "Unknown connection token" });
             return;
         }
-        var form = await ctx.Request.ReadFormAsync();
-        var call = JObject.Parse(form["data"].FirstOrDefault() ?? "{}");
+        // The body is form-encoded (data=...), sent with or without a content type.
+        var form = Microsoft.AspNetCore.WebUtilities.QueryHelpers.ParseQuery("?" + await new StreamReader(ctx.Request.Body).ReadToEndAsync());
+        var call = JObject.Parse(form.TryGetValue("data", out var data) ? data.ToString() : "{}");
         var answer = new JObject { ["I"] = call["I"] };
         try
         {
