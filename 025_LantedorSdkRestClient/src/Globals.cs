@@ -53,6 +53,12 @@ namespace Lantedor.Sdk.Rest.Client
         public const int SSEIdleTimerPeriod = 5000;
 
         /// <summary>
+        /// First Security Center version whose answers use the current formats; older servers need
+        /// the legacy parsers.
+        /// </summary>
+        public static readonly System.Version SecurityCenterVersion510 = new System.Version(5, 10);
+
+        /// <summary>
         /// Query size limit; the value 1000 is a count, not a byte size.
         /// </summary>
         public const int QuerySizeThreshold = 1000;

@@ -10,7 +10,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
         /// object rather than as raw JSON; the list serializers pick their column types from these
         /// typed values.
         /// </summary>
-        public void ExpandValueForSerialization()
+        public virtual void ExpandValueForSerialization()
         {
             foreach (var property in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {

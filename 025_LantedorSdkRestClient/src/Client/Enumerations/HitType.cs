@@ -31,6 +31,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Enumerations
         /// </summary>
         public const string SharedPermit = "SharedPermit";
 
+        /// <summary>
+        /// Constant PermitRule for HitType: a hit raised by a permit rule rather than by one permit
+        /// </summary>
+        public const string PermitRule = "PermitRule";
+
 
         /// <value>
         /// The <see cref="List{String}" /> value
@@ -40,7 +45,8 @@ namespace Lantedor.Sdk.Rest.Client.Client.Enumerations
             "Hotlist",
             "Overtime",
             "Permit",
-            "SharedPermit"
+            "SharedPermit",
+            "PermitRule"
         };
     }
 

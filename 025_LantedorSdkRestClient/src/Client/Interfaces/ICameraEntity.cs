@@ -29,6 +29,18 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 		[Field("AutomaticCleanup")]
 		bool AutomaticCleanup { get; set; }
 
+		/// <summary>
+		/// True when the camera comes from a federated directory.
+		/// </summary>
+		[Field("IsFederatedDirectory")]
+		bool IsFederatedDirectory { get; }
+
+		/// <summary>
+		/// How the camera's web address is shown to users.
+		/// </summary>
+		[Field("UrlDisplayMode")]
+		string UrlDisplayMode { get; }
+
 		[Field("CameraSubType")]
 		string CameraSubType
 		{

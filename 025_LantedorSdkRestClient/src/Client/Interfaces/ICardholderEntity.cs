@@ -13,7 +13,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
     /// Cardholder entity. The FieldValidFlags on each member tie it to the group of data that must
     /// be loaded for the value to be valid.
     /// </summary>
-    public interface ICardholderEntity : IEntity
+    public interface ICardholderEntity : ICardholderSummaryEntity
     {
         /// <summary>
         /// Gets or sets the access permission level.

@@ -8,7 +8,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 	/// <summary>
 	/// Represents the read-only properties and methods available to a visitor entity.
 	/// </summary>
-	public interface IVisitorEntity : IEntity
+	public interface IVisitorEntity : IVisitorModifiableEntity
 	{
 		/// <summary>
 		/// Gets or sets the access permission level of the entity, if not inherited.

@@ -1043,6 +1043,16 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [Field("CameraSubType")]
         public string CameraSubType { get => GetField(); }
         /// <summary>
+        /// True when the camera comes from a federated directory.
+        /// </summary>
+        [Field("IsFederatedDirectory")]
+        public bool IsFederatedDirectory { get => GetField<bool>(); }
+        /// <summary>
+        /// How the camera's web address is shown to users.
+        /// </summary>
+        [Field("UrlDisplayMode")]
+        public string UrlDisplayMode { get => GetField(); }
+        /// <summary>
         /// These recording times are unsigned, so negative values cannot be set.
         /// </summary>
         [Field("DefaultManualRecordingTime")]
