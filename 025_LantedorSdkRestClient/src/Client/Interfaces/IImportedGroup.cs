@@ -8,7 +8,9 @@ using System.Collections.ObjectModel;
 
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {
-    ///<inheritdoc/>
+    /// <summary>
+    /// A group imported from a directory service.
+    /// </summary>
     public interface IImportedGroup : IFieldObject
     {
         ///<inheritdoc/>

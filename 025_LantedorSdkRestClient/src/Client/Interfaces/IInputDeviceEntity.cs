@@ -5,9 +5,7 @@ using Newtonsoft.Json.Linq;
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {
     /// <summary>
-    /// The attribute maps the IInputDeviceEntity interface to this class. Reading InputState is
-    /// only meaningful when the entity was fetched with flag 1024. The getter and setter go through
-    /// the shared field store.
+    /// An input device entity; InputState is only meaningful when the entity was read with its runtime flag.
     /// </summary>
     public interface IInputDeviceEntity : IDeviceEntity
     {

@@ -1,7 +1,7 @@
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {
     /// <summary>
-    /// This class is used to wrap all IntrusionArea events.
+    /// An event raised by an intrusion area.
     /// </summary>
     public interface IIntrusionAreaEvent : ITimezoneEvent
     {

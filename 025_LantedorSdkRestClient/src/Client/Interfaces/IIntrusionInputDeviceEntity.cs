@@ -9,8 +9,7 @@ using Newtonsoft.Json.Linq;
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {
     /// <summary>
-    /// The attribute maps the interface to this class. The class adds intrusion commands and alarm
-    /// and bypass fields on top of the plain input state.
+    /// An intrusion input: a plain input plus intrusion commands and alarm and bypass fields.
     /// </summary>
     public interface IIntrusionInputDeviceEntity : IInputDeviceEntity
     {

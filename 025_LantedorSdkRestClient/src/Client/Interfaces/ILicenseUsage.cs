@@ -18,7 +18,7 @@ using CustomEntities = Lantedor.Sdk.Rest.Client.Client.Manager.CustomEntitiesMan
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {
     /// <summary>
-    /// This class alleviates the need to set field manually. It implements the <see cref="FieldObject"/> class and will initialize every fields of the <see cref="ILicenseUsage"/> interface to their default values.
+    /// Use of one licence item: how much of it the system uses and how much it may use.
     /// </summary>
     public interface ILicenseUsage : IFieldObject
     {

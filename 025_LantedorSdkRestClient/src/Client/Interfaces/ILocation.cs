@@ -8,7 +8,7 @@ using Lantedor.Sdk.Rest.Client.Helpers;
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {
     /// <summary>
-    /// Location class used to create Location object within the overall LprReadEvent object.
+    /// Where a plate read took place, as carried inside an LPR read event.
     /// </summary>
     public interface ILocation : IFieldObject
     {

@@ -8,12 +8,8 @@ using System.Threading.Tasks;
 namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 {
     /// <summary>
-    /// Class LprUnitManager.
-    /// Implements the <see cref="EntityManager" />
-    /// Implements the <see cref="ILprUnitManager" />
+    /// Manager for the LPR units endpoint; it enrolls LPR units.
     /// </summary>
-    /// <seealso cref="EntityManager" />
-    /// <seealso cref="Interfaces.ILprUnitManager" />
     public interface ILprUnitManager : IEntityManager
     {
         /// <summary>
