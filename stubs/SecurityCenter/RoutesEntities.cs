@@ -77,7 +77,8 @@ public static class RoutesEntities
             if (req.Q("Guids") is string g)
             {
                 var ids = g.Split(',').Select(Guid.Parse).ToList();
-                items = ids.Select(store.Find).Where(e => e != null && items.Contains(e));
+                var candidates = items.ToHashSet();
+                items = ids.Select(store.Find).Where(e => e != null && candidates.Contains(e));
             }
             if (req.Q("ExcludedGuids") is string ex)
             {
