@@ -17,7 +17,7 @@ using Lantedor.Mobile.General.Services.Streams.HttpStreamWriters;
 using Lantedor.Mobile.Interface;
 using Lantedor.Mobile.Interface.Configuration;
 using Lantedor.Mobile.Interfaces;
-using Lantedor.Mobile.Interfaces.Pages;
+using static Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Windows.Controls.Maps.Javascript.Model;
 using Lantedor.Mobile.Windows.Controls.EntityBrowser.Views;

@@ -5,7 +5,7 @@ using Lantedor.Mobile.Video.Pages.Views;
 using Lantedor.Workspace.Modules;
 using Lantedor.Mobile.Interface.Configuration;
 using Lantedor.Mobile.Interfaces;
-using Lantedor.Mobile.Interfaces.Pages;
+using static Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Video.Components;
 using Lantedor.Mobile.Video.Components.Notifications;
 using Lantedor.Mobile.Video.Interfaces;

@@ -8,7 +8,6 @@ using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Interfaces;
 using Lantedor.Mobile.Interfaces.Maps;
-using Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
 using Lantedor.Mobile.Maps.Pages;

@@ -3,7 +3,6 @@ using Lantedor.Resources;
 using Lantedor.Workspace.Pages;
 using System;
 using Lantedor.Mobile.Core.Navigation;
-using Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Windows.Controls.Tiles.Views;
 
 namespace Lantedor.Mobile.Windows.Controls.Tiles

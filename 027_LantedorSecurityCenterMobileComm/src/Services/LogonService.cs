@@ -11,7 +11,7 @@ using Lantedor.Mobile.Interfaces;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Enums;
 using Lantedor.Mobile.Interfaces.Events;
-using Lantedor.Mobile.Interfaces.Pages;
+using static Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
 using Lantedor.Sdk.Rest.Client.Client.Args;

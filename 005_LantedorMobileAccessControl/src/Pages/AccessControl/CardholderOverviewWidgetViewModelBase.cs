@@ -25,7 +25,7 @@ using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Extensions;
-using Lantedor.Mobile.Interfaces.Pages;
+using static Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.UI;
 using Lantedor.Mobile.Windows.Controls;

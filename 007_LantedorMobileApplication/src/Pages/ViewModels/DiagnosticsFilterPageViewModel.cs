@@ -8,7 +8,6 @@ using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Interfaces.Data;
-using Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Windows.Controls.Controls.ViewModels;
 using Lantedor.Mobile.Windows.Controls.Data;
 using Lantedor.Mobile.Windows.Controls.Pages;

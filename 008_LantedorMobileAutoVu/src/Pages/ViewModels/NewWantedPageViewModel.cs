@@ -14,7 +14,7 @@ using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.General.Module.ViewModels;
 using Lantedor.Mobile.Interfaces;
-using Lantedor.Mobile.Interfaces.Pages;
+using static Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Windows.Controls;
 using Lantedor.Mobile.Windows.Controls.Attributes;

@@ -18,7 +18,6 @@ using Lantedor.Mobile.Geolocation;
 using Lantedor.Mobile.Interfaces;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Maps;
-using Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
 using Lantedor.Mobile.Interface.ElementSelection;

@@ -5,7 +5,7 @@ using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
-using Lantedor.Mobile.Interfaces.Pages;
+using static Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.MissionControl.Enums;
 using Lantedor.Mobile.MissionControl.Extension;

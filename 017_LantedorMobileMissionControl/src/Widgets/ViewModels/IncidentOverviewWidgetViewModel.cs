@@ -21,7 +21,7 @@ using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Interfaces;
 using Lantedor.Mobile.Interfaces.Data;
-using Lantedor.Mobile.Interfaces.Pages;
+using static Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.MissionControl.Data;
 using Lantedor.Mobile.MissionControl.Enums;

@@ -13,7 +13,7 @@ using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Core.Services.PersistentSettings;
 using Lantedor.Mobile.Interfaces.Constants;
 using Lantedor.Mobile.Interfaces.Data;
-using Lantedor.Mobile.Interfaces.Pages;
+using static Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.PersistentSettings;
 using Lantedor.Mobile.Interfaces.Services.Role;

@@ -15,7 +15,7 @@ using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Interfaces.Data;
-using Lantedor.Mobile.Interfaces.Pages;
+using static Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.PersistentSettings;
 using Lantedor.Mobile.Interfaces.Services.Role;
