@@ -97,11 +97,11 @@ public static class Program
         var app = builder.Build();
 
         streams.MapEndpoints(app);
-        app.Map("/{**path}", async context => await ServeAsync(context, store, router));
+        app.Map("/{**path}", async context => await ServeAsync(context, store, router, streams));
         return app;
     }
 
-    private static async Task ServeAsync(HttpContext context, Store store, Router router)
+    private static async Task ServeAsync(HttpContext context, Store store, Router router, Streams streams)
     {
         var request = context.Request;
         var method = request.Method;
@@ -126,6 +126,13 @@ public static class Program
         if (auth.Caller == null)
         {
             resp = Resp.Json(auth.Body, auth.Status);
+        }
+        else if (method == "POST" && (request.Path.Value ?? "").TrimEnd('/').EndsWith("Roles/executeapirequest", StringComparison.OrdinalIgnoreCase)
+                 && JObject.Parse(string.IsNullOrEmpty(body) ? "{}" : body) is JObject call && string.Equals(((string)call["Url"])?.Trim('/'), "v2/sse", StringComparison.OrdinalIgnoreCase))
+        {
+            // A plug-in role's event stream stays open.
+            await streams.PluginStreamAsync(context, RoutesPlugins.FindRole(store, call));
+            return;
         }
         else
         {

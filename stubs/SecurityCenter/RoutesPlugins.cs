@@ -9,6 +9,9 @@ namespace SecurityCenter;
 /// matched to the longest collection name it starts with; what follows is an item id and, below an
 /// item, a list inside the item ("v2/Incidents/{id}/Events"). Lists answer {Results,
 /// TotalResultsCount} pages (offset, limit), or a plain array when the role sets "_ListShape": "Array".
+/// A command posted to an item is written into it and logged in the item's "Events" as
+/// {Id, Type, IncidentId, ProcessTimeUtc, InstigatorId, ...}; "_CommandEvents" maps command types
+/// to event types. Those events also go to the role's event stream (Url "v2/sse").
 /// </summary>
 public static class RoutesPlugins
 {
@@ -17,22 +20,31 @@ public static class RoutesPlugins
         r.Add("POST", "v2/entities/Roles/executeapirequest", (req, m) => Execute(store, req));
     }
 
+    /// <summary>The plug-in role a request names, by id or else by role type.</summary>
+    public static Guid FindRole(Store store, JObject body)
+    {
+        lock (store.Lock)
+        {
+            var roleId = Guid.TryParse((string)body["RoleId"], out var rid) ? rid : Guid.Empty;
+            if (roleId == Guid.Empty && Guid.TryParse((string)body["RoleType"], out var type))
+            {
+                roleId = store.OfType("Roles").Where(role => Guid.TryParse((string)role["RoleTypeId"], out var t) && t == type)
+                    .Select(role => (Guid)role["Id"]).FirstOrDefault(id => store.Plugins.ContainsKey(id));
+            }
+            return roleId;
+        }
+    }
+
     public static Resp Execute(Store store, Req req)
     {
         var body = req.JsonObject();
         var method = ((string)body["Method"] ?? "GET").ToUpperInvariant();
         var url = ((string)body["Url"] ?? "").TrimStart('/');
         var content = (string)body["Content"];
-        Guid roleId;
+        var roleId = FindRole(store, body);
         JObject data;
         lock (store.Lock)
         {
-            roleId = Guid.TryParse((string)body["RoleId"], out var rid) ? rid : Guid.Empty;
-            if (roleId == Guid.Empty && Guid.TryParse((string)body["RoleType"], out var type))
-            {
-                roleId = store.OfType("Roles").Where(role => Guid.TryParse((string)role["RoleTypeId"], out var t) && t == type)
-                    .Select(role => (Guid)role["Id"]).FirstOrDefault(id => store.Plugins.ContainsKey(id));
-            }
             if (!store.Plugins.TryGetValue(roleId, out data)) return Resp.Error(404, "No plug-in role answers this request");
         }
 
@@ -41,6 +53,7 @@ public static class RoutesPlugins
         var query = q < 0 ? new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase) : Router.ParseQuery(url.Substring(q));
         Resp resp;
         string changed = null;
+        JObject itemEvent = null;
         lock (store.Lock)
         {
             var key = data.Properties().Select(p => p.Name).Where(k => !k.StartsWith('_') && (path.Equals(k, StringComparison.OrdinalIgnoreCase) || path.StartsWith(k + "/", StringComparison.OrdinalIgnoreCase)))
@@ -55,6 +68,10 @@ public static class RoutesPlugins
 
             if (rest.Length == 0)
             {
+                if (method is "POST" or "PUT" && data["_CommandEvents"]?[(string)input["Type"] ?? ""] is JToken createdType)
+                {
+                    itemEvent = new JObject { ["Id"] = Guid.NewGuid(), ["Type"] = createdType, ["ProcessTimeUtc"] = DateTime.UtcNow, ["InstigatorId"] = req.Caller.UserId };
+                }
                 resp = method switch
                 {
                     "GET" => Page(list, query, arrayShape),
@@ -86,13 +103,18 @@ public static class RoutesPlugins
                             resp = Resp.Ok();
                             break;
                         default:
-                            Command(item, input, req.Caller);
+                            itemEvent = Command(data, item, input, req.Caller);
                             changed = rest[0];
                             resp = Resp.Json(item);
                             break;
                     }
                 }
             }
+        }
+        if (itemEvent != null)
+        {
+            itemEvent["IncidentId"] ??= changed;
+            store.RaisePluginEvent(roleId, itemEvent);
         }
         if (changed != null)
         {
@@ -131,20 +153,24 @@ public static class RoutesPlugins
     }
 
     /// <summary>A command on an item: its fields (other than Type and ids) are written to the item and logged.</summary>
-    private static void Command(JObject item, JObject input, Caller caller)
+    private static JObject Command(JObject data, JObject item, JObject input, Caller caller)
     {
         foreach (var p in input.Properties().Where(p => p.Name is not "Type" and not "Id" and not "IncidentId" and not "Comment"))
         {
             Store.SetField(item, p.Name, p.Value.DeepClone());
         }
         if (item["Events"] is not JArray events) item["Events"] = events = new JArray();
-        events.Add(new JObject
+        var ev = new JObject
         {
             ["Id"] = Guid.NewGuid(),
-            ["EventType"] = input["Type"],
-            ["Comment"] = input["Comment"],
-            ["UserId"] = caller.UserId,
-            ["TimestampUtc"] = DateTime.UtcNow,
-        });
+            ["Type"] = data["_CommandEvents"]?[(string)input["Type"] ?? ""] ?? input["Type"],
+            ["IncidentId"] = item["Id"],
+            ["ProcessTimeUtc"] = DateTime.UtcNow,
+            ["InstigatorId"] = caller.UserId,
+        };
+        foreach (var p in input.Properties().Where(p => p.Name is not "Type" and not "Id" and not "IncidentId")) ev[p.Name] = p.Value.DeepClone();
+        if (input["Comment"] != null) ev["CommentId"] = Guid.NewGuid();
+        events.Add(ev);
+        return ev;
     }
 }

@@ -30,6 +30,11 @@ public sealed class Store
     /// <summary>Raised for every entity added, changed or removed and for every event.</summary>
     public event Action<StoreChange> Changed;
 
+    /// <summary>Raised for every item event of a plug-in role (role id, event), for its own event streams.</summary>
+    public event Action<Guid, JObject> PluginEvent;
+
+    public void RaisePluginEvent(Guid roleId, JObject ev) => PluginEvent?.Invoke(roleId, ev);
+
     public static Store Load(string path)
     {
         var root = JObject.Parse(File.ReadAllText(path));

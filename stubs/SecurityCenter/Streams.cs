@@ -76,10 +76,56 @@ public sealed class Streams
     private readonly ConcurrentDictionary<Guid, ConcurrentQueue<JObject>> _mailbox = new();
     private readonly Store _store;
 
+    private readonly ConcurrentDictionary<Guid, (Guid Role, Channel<JObject> Out)> _pluginListeners = new();
+
     public Streams(Store store, Router router)
     {
         _store = store;
         store.Changed += OnChanged;
+        store.PluginEvent += (role, ev) =>
+        {
+            foreach (var listener in _pluginListeners.Values.Where(l => l.Role == role)) listener.Out.Writer.TryWrite(ev);
+        };
+    }
+
+    /// <summary>
+    /// A plug-in role's own event stream (executeapirequest with Url "v2/sse"): one JSON object per
+    /// item event, back to back, with {"Type":1000} keep-alives, until the client goes away.
+    /// </summary>
+    public async Task PluginStreamAsync(HttpContext ctx, Guid roleId)
+    {
+        var id = Guid.NewGuid();
+        var channel = Channel.CreateUnbounded<JObject>();
+        _pluginListeners[id] = (roleId, channel);
+        ctx.Response.StatusCode = 200;
+        ctx.Response.ContentType = "application/json";
+        var token = ctx.RequestAborted;
+        try
+        {
+            await ctx.Response.Body.FlushAsync(token);
+            while (!token.IsCancellationRequested)
+            {
+                using var wait = CancellationTokenSource.CreateLinkedTokenSource(token);
+                wait.CancelAfter(TimeSpan.FromSeconds(10));
+                JObject message;
+                try
+                {
+                    message = await channel.Reader.ReadAsync(wait.Token);
+                }
+                catch (OperationCanceledException) when (!token.IsCancellationRequested)
+                {
+                    message = new JObject { ["Type"] = 1000, ["ProcessTimeUtc"] = DateTime.UtcNow };
+                }
+                await WriteAsync(ctx, message.ToString(Formatting.None) + "\n", token);
+            }
+        }
+        catch (OperationCanceledException)
+        {
+        }
+        finally
+        {
+            _pluginListeners.TryRemove(id, out _);
+        }
     }
 
     public IEnumerable<JObject> DrainMailbox(Guid user)
