@@ -1,4 +1,3 @@
-using Lantedor.Mobile.Core.Media;
 
 namespace Lantedor.Mobile.Interfaces.Services;
 
