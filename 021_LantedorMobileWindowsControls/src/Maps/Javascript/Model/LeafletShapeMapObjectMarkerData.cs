@@ -6,7 +6,7 @@ using Lantedor.Sdk.Rest.Client.Client.Enumerations;
 using Lantedor.Workspace.Components.Maps;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using IMapObject = Lantedor.Mobile.Interfaces.Maps.IMapObject;
+using IMapObject = Lantedor.Sdk.Rest.Client.Client.Interfaces.IMapObject;
 
 namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript.Model;
 
