@@ -1,0 +1,35 @@
+namespace Lantedor.Workspace.RestWrappers.Enumerations;
+
+/// <summary>
+/// The state of an input, named as Security Center reports it.
+/// </summary>
+public enum InputStateId
+{
+    /// <summary>The state is not known.</summary>
+    [StateColor(0)]
+    NotDefined,
+
+    /// <summary>Normal.</summary>
+    [StateColor(1, "#FF43A047")]
+    Normal,
+
+    /// <summary>Active.</summary>
+    [StateColor(2, "#FFE53935")]
+    ActiveNoMask,
+
+    /// <summary>In trouble and active.</summary>
+    [StateColor(3, "#FFFB8C00")]
+    TroubleActive,
+
+    /// <summary>In trouble, otherwise normal.</summary>
+    [StateColor(4, "#FFFB8C00")]
+    TroubleNormal,
+
+    /// <summary>In trouble, active and masked.</summary>
+    [StateColor(5, "#FFFB8C00")]
+    TroubleActiveMasked,
+
+    /// <summary>Unavailable.</summary>
+    [StateColor(6, "#FF9E9E9E")]
+    Unavailable,
+}
