@@ -1,3 +1,4 @@
+using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Services;
 
 namespace Lantedor.Mobile.Core.Navigation;
@@ -29,7 +30,8 @@ public class GenNavigationPage : NavigationPage
 
     /// <summary>
     /// Gets whether the page on top (the top modal page when one is open) keeps the back button
-    /// for itself, as a popup that must not be dismissed does.
+    /// for itself: its view model handles it, or the page does, as a popup that must not be
+    /// dismissed does.
     /// </summary>
     protected bool IsViewModelBlockingNavigation()
     {
@@ -39,7 +41,9 @@ public class GenNavigationPage : NavigationPage
             page = navigationPage.CurrentPage;
         }
 
-        return page != null && !ReferenceEquals(page, this) && page.SendBackButtonPressed();
+        return page != null && !ReferenceEquals(page, this)
+            && (page.BindingContext is ViewModelBase viewModel && viewModel.OnAndroidBackButtonPressed()
+                || page.SendBackButtonPressed());
     }
 
     /// <summary>
