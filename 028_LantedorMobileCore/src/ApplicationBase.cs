@@ -15,7 +15,6 @@ public abstract class ApplicationBase : Application
     {
         ContainerRegistry = InstanceResolver.ContainerRegistry;
         ContainerProvider = InstanceResolver.ContainerProvider;
-        ContainerRegistry.RegisterInstance(typeof(ApplicationBase), this);
 
         RegisterTypes(ContainerRegistry);
         InitializeModules();
