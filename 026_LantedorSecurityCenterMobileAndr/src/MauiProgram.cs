@@ -1,5 +1,6 @@
 using Camera.MAUI;
 using CommunityToolkit.Maui;
+using Lantedor.Mobile.Core.Container;
 using Microsoft.Maui.Controls.Hosting;
 using Microsoft.Maui.Hosting;
 
@@ -12,7 +13,8 @@ public static class MauiProgram
         MauiAppBuilder builder = MauiApp.CreateBuilder();
 
         builder
-            .UseMauiApp<App>()
+            .UseMauiApp<AndroidApp>()
+            .UseSecurityCenterMobileAndroid(InstanceResolver.ContainerRegistry)
             .UseMauiCommunityToolkit()
             .UseMauiCameraView()
             .ConfigureFonts(fonts =>
