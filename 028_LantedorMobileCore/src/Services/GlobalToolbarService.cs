@@ -17,6 +17,7 @@ namespace Lantedor.Mobile.Core.Services
         private readonly IThreadService _threadService;
         private readonly Dictionary<string, ToolbarItem> _items = new();
         private readonly HashSet<Page> _pagesShowingItems = new();
+        private readonly HashSet<ToolbarItem> _removedItems = new();
         private Application _observedApplication;
 
         public GlobalToolbarService(IThreadService threadService)
@@ -68,6 +69,8 @@ namespace Lantedor.Mobile.Core.Services
                 return;
             }
 
+            _removedItems.Add(item);
+
             foreach (var page in _pagesShowingItems.ToList())
             {
                 page.ToolbarItems.Remove(item);
@@ -95,8 +98,17 @@ namespace Lantedor.Mobile.Core.Services
             _observedApplication.PageAppearing += OnPageAppearing;
         }
 
+        /// <summary>
+        /// A page may get back toolbar items it showed before (pages keep their items across
+        /// navigation), so removed global icons are taken off it again.
+        /// </summary>
         private void OnPageAppearing(object sender, Page page)
         {
+            foreach (var staleItem in page.ToolbarItems.Where(_removedItems.Contains).ToList())
+            {
+                page.ToolbarItems.Remove(staleItem);
+            }
+
             foreach (var item in _items.Values)
             {
                 AddTo(page, item);
