@@ -1,0 +1,52 @@
+// Stands in for the phone and MAUI's Android platform: the browser tab an OpenID sign-in runs in.
+using Lantedor.Mobile.Core.OpenID;
+
+namespace Lantedor.Host.DeviceServices;
+
+/// <summary>
+/// Prints the sign-in address to open in a browser, then asks (as a prompt on the screen) for the
+/// address the browser ends on; an address starting with the end URL completes the sign-in.
+/// </summary>
+public sealed class HostOidcBrowser : IOidcBrowser
+{
+    private readonly ConsoleDialogs _dialogs;
+    private readonly TextWriter _output;
+
+    public HostOidcBrowser(ConsoleDialogs dialogs, TextWriter output)
+    {
+        _dialogs = dialogs;
+        _output = output;
+    }
+
+    public async Task<OidcBrowserResult> InvokeAsync(OidcBrowserOptions options, CancellationToken cancellationToken = default)
+    {
+        _output.WriteLine($"[browser] {options.StartUrl}");
+        ConsoleDialogs.Dialog dialog = null;
+        void Capture(ConsoleDialogs.Dialog opened) => dialog ??= opened;
+        _dialogs.Opened += Capture;
+        var prompt = _dialogs.ShowPrompt(null, new Microsoft.Maui.Controls.Internals.PromptArguments(
+            "Browser",
+            $"Open the address above in a browser and sign in; then give the address it ends on (it starts with {options.EndUrl}).",
+            "OK", "Cancel", options.EndUrl, -1, Keyboard.Url, string.Empty));
+        _dialogs.Opened -= Capture;
+
+        string address;
+        using (cancellationToken.Register(() => dialog?.Answer(null)))
+        {
+            address = await prompt;
+        }
+
+        if (string.IsNullOrWhiteSpace(address))
+        {
+            return new OidcBrowserResult { ResultType = OidcBrowserResultType.UserCancel };
+        }
+
+        address = address.Trim();
+        if (!string.IsNullOrEmpty(options.EndUrl) && !address.StartsWith(options.EndUrl, StringComparison.OrdinalIgnoreCase))
+        {
+            return new OidcBrowserResult { ResultType = OidcBrowserResultType.UserDefined_Error, Error = $"The browser did not end on {options.EndUrl}." };
+        }
+
+        return new OidcBrowserResult { ResultType = OidcBrowserResultType.Success, Response = address };
+    }
+}
