@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.Reflection;
 using Lantedor.Mobile.Client;
 using Lantedor.Mobile.Core.Container;
+using Lantedor.Mobile.Core.Events;
 using Lantedor.Mobile.Core.Modules;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Interfaces.Data;
@@ -111,6 +112,8 @@ public sealed class Workspace : IWorkspace, IDisposable
             _loadLock.Release();
         }
 
+        // The services that aggregate the modules' implementations pick up those just registered.
+        _containerProvider.Resolve<AggregatedServiceAddedEvent>().Publish(null, false);
         ModulesLoaded?.Invoke(this, EventArgs.Empty);
     }
 

@@ -22,7 +22,7 @@ internal static class ModuleHelper
         Application.Current.Trace(nameof(AlprImageManagerModuleValidity), "Info",
                                   "Fetching parking apis to make sure module is properly configured.");
 
-        var response = await queryService.BuildAndExecuteRequest(HttpVerbs.GET, $"/");
+        var response = await queryService.BuildAndExecuteRequest(HttpVerbs.Get, $"/");
 
         return response.StatusCode is HttpStatusCode.OK;
     }

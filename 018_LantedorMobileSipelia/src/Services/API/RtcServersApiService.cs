@@ -34,7 +34,7 @@ internal sealed class RtcServersApiService : IRtcServersApiService
     {
         try
         {
-            IRestResponse response = await _restQueryService.BuildAndExecuteRequest(HttpVerbs.GET, STUN_SERVER_ENDPOINT);                                
+            IRestResponse response = await _restQueryService.BuildAndExecuteRequest(HttpVerbs.Get, STUN_SERVER_ENDPOINT);                                
 
             // A 200 response with no body is treated as an error, the same as any other status.
             if (response.StatusCode == HttpStatusCode.OK && response.Body != null)
@@ -66,7 +66,7 @@ internal sealed class RtcServersApiService : IRtcServersApiService
     {
         try
         {
-            IRestResponse response = await _restQueryService.BuildAndExecuteRequest(HttpVerbs.GET, TURN_SERVER_ENDPOINT);
+            IRestResponse response = await _restQueryService.BuildAndExecuteRequest(HttpVerbs.Get, TURN_SERVER_ENDPOINT);
 
             if (response.StatusCode == HttpStatusCode.OK
                 && response.Body != null)

@@ -94,7 +94,7 @@ internal sealed class SipeliaServerSentEventListener : ISipeliaServerSentEventLi
             {
                 RoleId = _roleId,
                 Url = ENDPOINT,
-                Method = HttpVerbs.GET.ToString(),
+                Method = HttpVerbs.Get.ToString(),
                 ContentType = CONTENT_TYPE,
             };
 
@@ -123,7 +123,7 @@ internal sealed class SipeliaServerSentEventListener : ISipeliaServerSentEventLi
 
                 return await _serverSentEventReceiver.ReceiveStreamedEventsAsync(
                     uri: uri,
-                    httpVerb: HttpVerbs.POST.ToString(),
+                    httpVerb: HttpVerbs.Post.ToString(),
                     content: request.ToJson().ToString(),
                     onEventReceivedAsync: (serverSentEvent) =>
                     {

@@ -43,7 +43,7 @@ internal sealed class HistoryApiService : IHistoryApiService
                 relativePath += "&plateNumber=" + plateNumber;
             }
 
-            var response = await _restQueryService.BuildAndExecuteRequest(verb: HttpVerbs.GET, relativePath: relativePath, null).ConfigureAwait(false);
+            var response = await _restQueryService.BuildAndExecuteRequest(verb: HttpVerbs.Get, relativePath: relativePath, null).ConfigureAwait(false);
             return _responseService.HandleApiResponse<IList<ParkingInfo>>(response);
         }
         catch (Exception ex)
@@ -58,7 +58,7 @@ internal sealed class HistoryApiService : IHistoryApiService
         try
         {
             var relativePath = ApiConstants.History.HistoryImageUrl + "/" + readId;
-            var response = await _restQueryService.BuildAndExecuteRequest(verb: HttpVerbs.GET, relativePath: relativePath, null).ConfigureAwait(false);
+            var response = await _restQueryService.BuildAndExecuteRequest(verb: HttpVerbs.Get, relativePath: relativePath, null).ConfigureAwait(false);
             // The image is deserialized as a JSON string, so the body must be a quoted JSON string
             // value.
             return _responseService.HandleApiResponse<string>(response);

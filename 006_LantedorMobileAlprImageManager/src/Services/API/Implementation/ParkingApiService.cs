@@ -35,7 +35,7 @@ internal sealed class ParkingApiService : IParkingApiService
             // The position is turned into the request JSON by a helper rather than serialized
             // directly.
             var content = RequestBodyHelper.GeolocationPositionToApiJsonString(position);
-            var response = await _restQueryService.BuildAndExecuteRequest(verb: HttpVerbs.POST, relativePath: ApiConstants.Parking.ParkingPermitsEndpoint, body: content).ConfigureAwait(false);
+            var response = await _restQueryService.BuildAndExecuteRequest(verb: HttpVerbs.Post, relativePath: ApiConstants.Parking.ParkingPermitsEndpoint, body: content).ConfigureAwait(false);
             return _responseService.HandleApiResponse<ParkingPermits>(response);
         }
         catch (Exception ex)
@@ -58,7 +58,7 @@ internal sealed class ParkingApiService : IParkingApiService
             // SearchCriteria is serialized with default options, so the JSON property names are
             // the C# names.
             var body = JsonSerializer.Serialize(searchCriteria);
-            var response = await _restQueryService.BuildAndExecuteRequest(verb: HttpVerbs.POST, relativePath: relativePath, body: body).ConfigureAwait(false);
+            var response = await _restQueryService.BuildAndExecuteRequest(verb: HttpVerbs.Post, relativePath: relativePath, body: body).ConfigureAwait(false);
             return _responseService.HandleApiResponse<ParkingInfo>(response);
         }
         catch (Exception ex)

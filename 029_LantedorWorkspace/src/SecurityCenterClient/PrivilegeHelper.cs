@@ -1,0 +1,29 @@
+namespace Lantedor.Workspace.SecurityCenterClient;
+
+/// <summary>
+/// The privileges the widgets check on each kind of entity, requested together for the entities
+/// a drawer shows.
+/// </summary>
+public static class PrivilegeHelper
+{
+    public static readonly IList<Guid> CameraPrivileges = Privileges(
+        "{b1e51df7-a180-4cde-90c7-6f925b819838}", "{6ab50ae5-c1b0-4c68-b95d-f5d31b1f6911}", "{47fab8f5-db1a-4754-aa89-4da5d01c10ff}",
+        "{09f6cec5-c339-4248-b675-3ef52fd5883a}", "{7E137A7F-5E6B-40B2-BABF-003FF65BAC94}", "{b93970a3-18d1-4888-8daf-a812ccb3fe06}",
+        "{22750895-0efa-421f-aac3-0935ebebe3a2}", "{acaa8270-2deb-4654-860f-c027acfed80d}", "{b04cddbe-b774-4735-ac7d-32c1adbabd2b}");
+
+    public static readonly IList<Guid> DoorPrivileges = Privileges(
+        "{89488826-4ffd-4110-8c6e-e1eaa9f7d95d}", "{6c5daa2a-f973-4f02-91bd-629e01423d00}", "{7d5fbfa3-5b0d-4e1d-b80c-6ef089902793}",
+        "{95355180-a73a-4059-9e77-b129a2d37051}");
+
+    public static readonly IList<Guid> IntrusionInputDevicePrivileges = Privileges(
+        "{29FF7A66-0B39-4F1F-B169-6E7DFC57B10F}", "{29bc30eb-34d0-45d5-a00f-82384a89f8b3}");
+
+    public static readonly IList<Guid> IntrusionOutputDevicePrivileges = Privileges(
+        "{1e86af99-963d-410e-9307-8a04fd3222af}", "{2e01687e-8049-4ca5-9c17-947a8da71abe}");
+
+    public static readonly IList<Guid> LprUnitPrivileges = Privileges("{9BF029F4-5402-45BE-B283-9FC5CD5DA7CB}");
+
+    public static readonly IList<Guid> PatrollerPrivileges = Privileges("{9BF029F4-5402-45BE-B283-9FC5CD5DA7CB}");
+
+    private static IList<Guid> Privileges(params string[] privileges) => privileges.Select(Guid.Parse).ToList().AsReadOnly();
+}

@@ -1,0 +1,344 @@
+using System.Reflection;
+using Lantedor.Mobile.Client;
+using Lantedor.Mobile.Core;
+using Lantedor.Mobile.Core.Services.Analytics;
+using Lantedor.Mobile.Interfaces.Data;
+using Lantedor.Mobile.Interfaces.Enums;
+using Lantedor.Mobile.Interfaces.Services;
+using Lantedor.Sdk.Rest.Client.Attributes;
+using Lantedor.Sdk.Rest.Client.Client;
+using Lantedor.Sdk.Rest.Client.Client.Action;
+using Lantedor.Sdk.Rest.Client.Client.Args;
+using Lantedor.Sdk.Rest.Client.Client.Enumerations;
+using Lantedor.Sdk.Rest.Client.Client.Event;
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+using Lantedor.Sdk.Rest.Client.Client.Manager;
+using Lantedor.Sdk.Rest.Client.Client.Model;
+using Lantedor.Sdk.Rest.Client.Connection;
+using Lantedor.Sdk.Rest.Client.Helpers;
+using Lantedor.Sdk.Rest.Client.Standard.Connection;
+using Lantedor.Workspace.Services.SignIn;
+using Microsoft.Extensions.Logging;
+using Newtonsoft.Json.Linq;
+using Notification = Lantedor.Mobile.Client.Model.Notifications.Notification;
+
+namespace Lantedor.Workspace.SecurityCenterClient;
+
+/// <summary>
+/// The application's client of the server, over the mobile client of the SDK. Once the streamer
+/// is up it reads what the workspace needs (identity claims, licence, features), then raises
+/// <see cref="Connected"/>; it raises <see cref="Disconnected"/> when the session ends.
+/// </summary>
+public abstract class WorkspaceSecurityCenterClientBase : MobileClient, IWorkspaceSecurityCenterClient,
+    IMobileDeviceRegistrationService, IMobileCertificateValidator
+{
+    private readonly IAnalyticsService _analyticsService;
+    private readonly IUserTokenPrivilegesHelper _userTokenPrivilegesHelper;
+    private readonly ILogger _logger;
+    private AlarmManager _alarmManager;
+    private UserManager _userManager;
+    private RoleManager _roleManager;
+    private bool _connected;
+    private string _token;
+
+    protected WorkspaceSecurityCenterClientBase(IAnalyticsService analyticsService, IUserTokenPrivilegesHelper userTokenPrivilegesHelper, ILogger logger)
+    {
+        _analyticsService = analyticsService;
+        _userTokenPrivilegesHelper = userTokenPrivilegesHelper;
+        _logger = logger;
+        DiagnosticTracer = new DiagnosticTracer(GetType().Name);
+        TokenApplied += (_, token) => _token = token?.Token;
+    }
+
+    public event EventHandler<Notification> NotificationReceived;
+
+    public event EventHandler<ConnectedEventArgs> Connected;
+
+    public event EventHandler<DisconnectedEventArgs> Disconnected;
+
+    public event EventHandler ClearTokenRequested;
+
+    public event EventHandler LicenseModified;
+
+    public event EventHandler UnauthorizedAccess;
+
+    public event EventHandler RegistrationInProgress;
+
+    public event EventHandler<Exception> RegistrationFailed;
+
+    /// <summary>
+    /// Gets or sets the language the server answers in.
+    /// </summary>
+    public string Language { get; set; }
+
+    public IDiagnosticTracer DiagnosticTracer { get; }
+
+    public string Directory { get; private set; }
+
+    public string LastLoadBalancedServerUsed { get; private set; }
+
+    public IReadOnlyList<string> LoadBalancedServers { get; private set; } = [];
+
+    public Guid MobileApplicationId { get; private set; }
+
+    public Version MobileVersion { get; private set; }
+
+    public string RedirectedServer { get; private set; }
+
+    public bool PreventRedirection { get; set; }
+
+    public bool AcceptOnlyDnsNameServer { get; set; }
+
+    public SignOutMethod LastSignOutMethod { get; private set; }
+
+    public bool LastLogoffHasBeenRequested => LastSignOutMethod == SignOutMethod.ManuallySignOut;
+
+    public AlarmManager AlarmManager => _alarmManager ??= CreateManager<AlarmManager>();
+
+    public IUserManager UserManager => _userManager ??= CreateManager<UserManager>();
+
+    public IRoleManager RoleManager => _roleManager ??= CreateManager<RoleManager>();
+
+    public int InboxSizePerUser { get; private set; }
+
+    public int PasswordExpiryNotificationPeriod { get; private set; }
+
+    public LicenseDetails LicenseDetails { get; private set; }
+
+    public TokenIdentityClaims IdentityClaims { get; private set; }
+
+    public Guid DirectoryId => DirectoryGuid;
+
+    public string AuthorizationToken => _token ?? TokenOf(Rest?.AuthorizationHeader);
+
+    public MobileRegistrationInfo RegistrationInfo { get; protected set; }
+
+    public string RegistrationFailReason { get; private set; }
+
+    public override async Task<IRestResponse> LogonAsync(LogonInfo logonInfo, CancellationToken cancelToken)
+    {
+        Directory = logonInfo.Directory;
+        LoadBalancedServers = logonInfo.GetKnownLoadBalancedServers();
+        LastSignOutMethod = SignOutMethod.None;
+        RequestedPrivileges = _userTokenPrivilegesHelper?.GetRequestedPrivileges()?.ToList();
+        RegistrationInProgress?.Invoke(this, EventArgs.Empty);
+        var response = await base.LogonAsync(logonInfo, cancelToken).ConfigureAwait(false);
+        if (response.StatusCode == System.Net.HttpStatusCode.OK)
+        {
+            LastLoadBalancedServerUsed = logonInfo.Directory;
+            RedirectedServer = Rest?.RestServerUrl;
+        }
+        else
+        {
+            RegistrationFailReason = response.StatusCode.ToString();
+            RegistrationFailed?.Invoke(this, new InvalidOperationException($"Sign-in answered {response.StatusCode}"));
+        }
+
+        return response;
+    }
+
+    /// <summary>
+    /// Reads, once the streamer is up, what the session needs, then raises <see cref="Connected"/>.
+    /// </summary>
+    public override async Task AfterLogonOperationAsync(LogonState logonState, CancellationToken? token)
+    {
+        await base.AfterLogonOperationAsync(logonState, token).ConfigureAwait(false);
+        try
+        {
+            IdentityClaims = await GetTokenIdentityClaimsAsync().ConfigureAwait(false);
+            MobileApplicationId = await Rest.GetApplicationId().ConfigureAwait(false);
+            var mobileVersion = _restServiceInfo?.GetField("MobileVersion");
+            MobileVersion = Version.TryParse(mobileVersion, out var version) ? version : SecurityCenterVersion;
+
+            var systemConfiguration = await GetEntityAsync<ISystemConfigurationEntity>(Guids.SystemConfiguration, token,
+                "PasswordExpiryNotificationPeriod").ConfigureAwait(false);
+            PasswordExpiryNotificationPeriod = systemConfiguration?.GetField<int>("PasswordExpiryNotificationPeriod") ?? 0;
+            var licenseFields = systemConfiguration == null ? null : await systemConfiguration.GetLicenseDetailsAsync().ConfigureAwait(false);
+            LicenseDetails = new LicenseDetails(licenseFields);
+            LicenseModified?.Invoke(this, EventArgs.Empty);
+
+            if (FeatureManager is FeatureManager featureManager)
+            {
+                await featureManager.LoadFeaturesAsync().ConfigureAwait(false);
+            }
+        }
+        catch (Exception exception)
+        {
+            _logger?.LogError(exception, "The session information could not be read");
+        }
+
+        _connected = true;
+        _analyticsService?.TrackEvent("Connected", new Dictionary<string, string> { ["Version"] = SecurityCenterVersion?.ToString() });
+        Connected?.Invoke(this, new ConnectedEventArgs(0));
+    }
+
+    [Obsolete("Use SignOutAsync instead")]
+    public Task ManualLogoffAsync() => SignOutAsync(SignOutMethod.ManuallySignOut);
+
+    public async Task SignOutAsync(SignOutMethod method)
+    {
+        LastSignOutMethod = method;
+        if (method == SignOutMethod.ManuallySignOut)
+        {
+            ClearTokenRequested?.Invoke(this, EventArgs.Empty);
+        }
+
+        await LogoffAsync().ConfigureAwait(false);
+        OnDisconnected();
+    }
+
+    public Task<Guid> AddFilter(EventFilter filter) => AddToSignalRFilterAsync(filter);
+
+    public Task RemoveFilter(Guid filterId) => RemoveFromSignalRFilterAsync(filterId);
+
+    public Task RemoveFilters(IEnumerable<Guid> filterIds) => RemoveFromSignalRFilterAsync(filterIds);
+
+    /// <summary>
+    /// Tells whether <paramref name="logonInfo"/>'s directory answers as a server of this product.
+    /// </summary>
+    public async Task<bool> IsDirectoryTrusted(LogonInfo logonInfo, CancellationToken cancelToken)
+    {
+        try
+        {
+            using var connection = new RestConnection(ValidateUrl(logonInfo.Directory), logonInfo.AuthorizationHeader, StreamerType);
+            var response = await connection.ExecuteRequestAsync("v2/help", "GET", null, cancelToken).ConfigureAwait(false);
+            return response.StatusCode == System.Net.HttpStatusCode.OK;
+        }
+        catch (Exception exception) when (exception is not OperationCanceledException)
+        {
+            _logger?.LogInformation(exception, "Directory {directory} did not answer", logonInfo.Directory);
+            return false;
+        }
+    }
+
+    public Task<IRestResponse> SetLanguageAsync(string language)
+    {
+        Language = language;
+        return UpdateMobileApplicationAsync(new JObject { ["Language"] = language });
+    }
+
+    public Task<IRestResponse> SuspendApplicationAsync()
+    {
+        return UpdateMobileApplicationAsync(new JObject { ["IsSuspended"] = true });
+    }
+
+    public async Task<int> GetServerLoadAsync(string url, CancellationToken cancelToken)
+    {
+        using var connection = new RestConnection(ValidateUrl(url), null, StreamerType);
+        var response = await connection.ExecuteRequestAsync("v2/help", "GET", null, cancelToken).ConfigureAwait(false);
+        if (response.StatusCode != System.Net.HttpStatusCode.OK)
+        {
+            return int.MaxValue;
+        }
+
+        return JObject.Parse(response.Body).Value<int?>("CpuAverage") ?? 0;
+    }
+
+    public bool TryGetActionFromNotification(Notification notification, out ActionBase actionObject)
+    {
+        actionObject = null;
+        if (ParsePayload(notification) is not JObject payload || payload.SelectStringToken("ActionType") is not string type)
+        {
+            return false;
+        }
+
+        actionObject = ActionTypeMapping.TryGetValue(type, out var activator) ? activator(payload) : new ActionBase(payload);
+        return true;
+    }
+
+    public bool TryGetEventFromNotification(Notification notification, out EventBase eventObject)
+    {
+        eventObject = ParsePayload(notification) is JObject payload ? BuildEvents(payload).FirstOrDefault() : null;
+        return eventObject != null;
+    }
+
+    public void RegisterEntityTypeMapping(Type interfaceType, Type modelType)
+    {
+        var activator = modelType.GetConstructors().First().GetActivator<IEntity>();
+        lock (EntityTypeDic)
+        {
+            EntityInterfaceTypeDic[interfaceType] = activator;
+            EntityInterfaceTypeDic[modelType] = activator;
+            if (modelType.GetCustomAttribute<EntityTypeAttribute>(false)?.EntityType is { Length: > 0 } entityType)
+            {
+                EntityTypeDic[entityType.ToLower()] = activator;
+            }
+        }
+    }
+
+    public bool ValidateCertificate(string serverUrl, CertificateValidationData validationData)
+    {
+        return OnRestConnectionCertificateValidationRequested(serverUrl, validationData);
+    }
+
+    protected override async Task FireLogonStateChangedAsync(LogonStateChangedArgs args)
+    {
+        await base.FireLogonStateChangedAsync(args).ConfigureAwait(false);
+        if (args.State == LogonState.LoggedOff)
+        {
+            OnDisconnected();
+        }
+    }
+
+    protected override void OnUnauthorizedAccess()
+    {
+        base.OnUnauthorizedAccess();
+        UnauthorizedAccess?.Invoke(this, EventArgs.Empty);
+    }
+
+    /// <summary>
+    /// Raises <see cref="NotificationReceived"/>.
+    /// </summary>
+    protected void OnNotificationReceived(Notification notification)
+    {
+        NotificationReceived?.Invoke(this, notification);
+    }
+
+    private void OnDisconnected()
+    {
+        if (!_connected)
+        {
+            return;
+        }
+
+        _connected = false;
+        IdentityClaims = null;
+        LicenseDetails = null;
+        Disconnected?.Invoke(this, new DisconnectedEventArgs());
+    }
+
+    private Task<IRestResponse> UpdateMobileApplicationAsync(JObject fields)
+    {
+        return Rest.ExecuteRequestAsync($"v2/Entities/{MobileApplicationId}", "PUT", fields.ToString());
+    }
+
+    private T CreateManager<T>() where T : RestObject, new()
+    {
+        var manager = new T();
+        manager.Load(this, new JObject());
+        return manager;
+    }
+
+    private static JObject ParsePayload(Notification notification)
+    {
+        if (string.IsNullOrEmpty(notification?.Payload))
+        {
+            return null;
+        }
+
+        try
+        {
+            return JObject.Parse(notification.Payload);
+        }
+        catch (Newtonsoft.Json.JsonReaderException)
+        {
+            return null;
+        }
+    }
+
+    private static string TokenOf(string authorizationHeader)
+    {
+        const string prefix = "Token ";
+        return authorizationHeader?.StartsWith(prefix, StringComparison.Ordinal) == true ? authorizationHeader.Substring(prefix.Length) : null;
+    }
+}

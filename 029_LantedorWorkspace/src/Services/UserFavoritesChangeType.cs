@@ -1,0 +1,7 @@
+namespace Lantedor.Workspace.Services;
+
+public enum UserFavoritesChangeType
+{
+    Added,
+    Removed,
+}
