@@ -11,7 +11,7 @@ using Lantedor.Mobile.Core.Services.Environments;
 using Lantedor.Mobile.Core.Services.Environments.PreProcessorSymbols;
 using Lantedor.Mobile.Core.Services.FeatureFlags;
 using Lantedor.Mobile.Core.Services.SDP;
-using Lantedor.Mobile.Core.Services.SecureStorage;
+using Lantedor.Mobile.Core.Services.DataMigration;
 using Lantedor.Mobile.Core.Services.ValueProviderOverriders;
 using Lantedor.Mobile.Core.Timers;
 
@@ -48,11 +48,14 @@ public static partial class CoreAppBuilderExtensions
         containerRegistry.RegisterSingleton(typeof(ISDPService), typeof(SDPService));
         containerRegistry.RegisterSingleton(typeof(IServiceLocator), typeof(ServiceLocator));
         containerRegistry.RegisterSingleton(typeof(IGeolocationService), typeof(GeolocationService));
+        containerRegistry.RegisterSingleton(typeof(ICompassService), typeof(CompassService));
+        containerRegistry.RegisterSingleton(typeof(ISignalProcessingService), typeof(SignalProcessingService));
+        containerRegistry.RegisterSingleton(typeof(IMemoryLeakMonitor), typeof(MemoryLeakMonitor));
         containerRegistry.RegisterSingleton(typeof(ICache), typeof(InMemoryCache));
         containerRegistry.RegisterSingleton(typeof(ITimeProvider), typeof(SystemTimeProvider));
         containerRegistry.Register(typeof(Timers.ITimer), typeof(IntervalTimer));
         containerRegistry.Register(typeof(IValueProviderOverrider<>), typeof(ValueProviderOverrider<>));
-        containerRegistry.RegisterSingleton(typeof(ISecureStorageService<>), typeof(SecureStorageService<>));
+        containerRegistry.Register(typeof(IDataMigratorBuilderFactory), typeof(DataMigratorBuilderFactory));
 
         // One call-state service answers both the application and the current-call views of it.
         containerRegistry.RegisterSingleton(typeof(AppCallStateService), typeof(AppCallStateService));
