@@ -20,7 +20,7 @@ namespace Lantedor.Mobile.Core.Commands
         {
             ArgumentNullException.ThrowIfNull(execute);
             _options = options ?? CommandOptions.Default;
-            _name = $"{execute.Method.DeclaringType?.Name}.{execute.Method.Name}";
+            _name = _options.Name ?? $"{execute.Method.DeclaringType?.Name}.{execute.Method.Name}";
             _dispatcher = GetDispatcher();
             foreach (var propertyExpression in _options.ObservedProperties)
             {

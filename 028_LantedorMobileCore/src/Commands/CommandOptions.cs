@@ -23,6 +23,11 @@ namespace Lantedor.Mobile.Core.Commands
         public bool OmitEventTracking { get; set; }
 
         /// <summary>
+        /// Name logged and tracked for the command; null to name it after its execute method.
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
         /// Hides the soft keyboard; called before each execution unless <see cref="KeepKeyboardVisible"/>.
         /// </summary>
         public Action HideKeyboard { get; set; }

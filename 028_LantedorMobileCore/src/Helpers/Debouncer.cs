@@ -69,6 +69,21 @@ namespace Lantedor.Mobile.Core.Helpers
             }
         }
 
+        /// <summary>
+        /// Drops the triggers of the current burst, so no run follows them; a run already started
+        /// finishes.
+        /// </summary>
+        public void Cancel()
+        {
+            lock (_gate)
+            {
+                _triggerCount = 0;
+                _triggeredWhileRunning = false;
+                _timer?.Change(Timeout.Infinite, Timeout.Infinite);
+                _maxTimer?.Change(Timeout.Infinite, Timeout.Infinite);
+            }
+        }
+
         /// <inheritdoc />
         public void Dispose()
         {

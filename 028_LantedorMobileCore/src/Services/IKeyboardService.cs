@@ -19,5 +19,10 @@ namespace Lantedor.Mobile.Core.Services
         /// Raised with the keyboard's new height (0 when hidden).
         /// </summary>
         event EventHandler<float> KeyboardSizeChanged;
+
+        /// <summary>
+        /// Hides the keyboard if it shows.
+        /// </summary>
+        void HideKeyboard();
     }
 }

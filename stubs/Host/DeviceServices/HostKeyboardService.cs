@@ -25,4 +25,9 @@ public sealed class HostKeyboardService : IKeyboardService
         add { }
         remove { }
     }
+
+    public void HideKeyboard()
+    {
+        // No on-screen keyboard to hide.
+    }
 }

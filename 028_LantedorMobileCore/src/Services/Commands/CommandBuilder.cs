@@ -33,6 +33,9 @@ namespace Lantedor.Mobile.Core.Services.Commands
         }
 
         /// <inheritdoc />
+        public ICommandBuilder WithName(string name) => Configure(options => options.Name = name);
+
+        /// <inheritdoc />
         public ICommandBuilder ThatKeepsKeyboardVisibleWhenExecuted() => Configure(options => options.KeepKeyboardVisible = true);
 
         /// <inheritdoc />
@@ -78,6 +81,17 @@ namespace Lantedor.Mobile.Core.Services.Commands
 
         /// <inheritdoc />
         public IAsyncCommand<T> Build<T>(Func<T, Task> execute, Func<T, bool> canExecute) => new AsyncCommand<T>(execute, canExecute, TakeOptions());
+
+        /// <summary>
+        /// Drops the set-up not yet used by a Build.
+        /// </summary>
+        public void Dispose()
+        {
+            lock (_gate)
+            {
+                _pending = null;
+            }
+        }
 
         private ICommandBuilder Configure(Action<CommandOptions> change)
         {

@@ -8,8 +8,13 @@ namespace Lantedor.Mobile.Core.Services.Commands
     /// command built and return this builder, so they can be chained; each <c>Build</c> uses the set
     /// up made since the previous one and starts the next command afresh.
     /// </summary>
-    public interface ICommandBuilder
+    public interface ICommandBuilder : IDisposable
     {
+        /// <summary>
+        /// The next command is logged and tracked under <paramref name="name"/>.
+        /// </summary>
+        ICommandBuilder WithName(string name);
+
         /// <summary>
         /// The next command re-queries its can-execute each time the property named by
         /// <paramref name="propertyExpression"/> (for example <c>() => IsBusy</c>) changes.
