@@ -225,8 +225,7 @@ public static class EssentialsStandIns
 
         public Version Version => Environment.OSVersion.Version;
 
-        // The app knows the phone platforms only; the host reports the one it stands in for.
-        public DevicePlatform Platform => DevicePlatform.Android;
+        public DevicePlatform Platform { get; } = DevicePlatform.Create("Linux");
 
         public DeviceIdiom Idiom => DeviceIdiom.Phone;
 

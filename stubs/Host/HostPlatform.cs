@@ -34,10 +34,9 @@ public static class HostPlatform
 
     /// <summary>
     /// Resolves the application (which sets <see cref="Application.Current"/>), creates its window
-    /// as the activity does, gives the window a handler and runs its created/activated steps, which
-    /// start the application.
+    /// as the activity does and gives the window a handler. <see cref="StartWindow"/> then starts it.
     /// </summary>
-    public static Window StartWindow(MauiApp mauiApp)
+    public static Window CreateWindow(MauiApp mauiApp)
     {
         var application = mauiApp.Services.GetRequiredService<IApplication>();
         var scope = mauiApp.Services.CreateScope();
@@ -54,10 +53,17 @@ public static class HostPlatform
         alertManager?.GetType().GetMethod("Subscribe", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, Type.EmptyTypes)?.Invoke(alertManager, null);
 
         EnablePages(window);
+        return window;
+    }
+
+    /// <summary>
+    /// Runs the window's created and activated steps, which start the application.
+    /// </summary>
+    public static void StartWindow(Window window)
+    {
         ((IWindow)window).Created();
         ((IWindow)window).Activated();
         EnablePages(window);
-        return window;
     }
 
     /// <summary>

@@ -48,6 +48,19 @@ public sealed class InputLoop
     }
 
     /// <summary>
+    /// The app's own handling of the hardware back button, as the platform's activity calls it:
+    /// true when the app consumed the press.
+    /// </summary>
+    public Func<Window, bool> BackButtonHandler { get; set; }
+
+    /// <summary>
+    /// Ends the session after the current command, as when the app closes itself; any thread.
+    /// </summary>
+    public void RequestQuit(string reason) => _commands.Add(QuitMarker + reason);
+
+    private const char QuitMarker = '\u0000';
+
+    /// <summary>
     /// Runs until <c>quit</c> or the end of the input. Must be called on the UI thread.
     /// </summary>
     public int Run(TextReader input, bool echo)
@@ -81,6 +94,12 @@ public sealed class InputLoop
             {
                 if (line == null)
                 {
+                    return 0;
+                }
+
+                if (line.Length > 0 && line[0] == QuitMarker)
+                {
+                    _out.WriteLine(line[1..]);
                     return 0;
                 }
 
@@ -596,6 +615,11 @@ public sealed class InputLoop
         if (root == null)
         {
             return "! no page";
+        }
+
+        if (BackButtonHandler?.Invoke(window) == true)
+        {
+            return null;
         }
 
         var flyout = FindFlyout(root);

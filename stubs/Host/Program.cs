@@ -103,7 +103,18 @@ public sealed class HostOptions
 /// </summary>
 public static class HostRunner
 {
-    public static int Run(HostOptions options, Func<HostOptions, MauiApp> createApp, Action<HostOptions, MauiApp, Window> started = null)
+    /// <summary>
+    /// Gets the running session's command loop.
+    /// </summary>
+    public static InputLoop Loop { get; private set; }
+
+    /// <summary>
+    /// Runs the app made by <paramref name="createApp"/>; <paramref name="created"/> runs once the
+    /// application and its window exist, before the window starts (as the Android activity hands
+    /// over its managed settings).
+    /// </summary>
+    public static int Run(HostOptions options, Func<HostOptions, MauiApp> createApp, Action<HostOptions, Window> created = null,
+        Func<Window, bool> backButtonHandler = null)
     {
         var output = Console.Out;
         if (options.Fresh && Directory.Exists(options.DataDirectory))
@@ -111,6 +122,7 @@ public static class HostRunner
             Directory.Delete(options.DataDirectory, true);
         }
 
+        Window window = null;
         var dispatcher = ConsoleDispatcher.Install();
         dispatcher.UnhandledException += ex => output.WriteLine($"! the app failed on the UI thread: {ex}");
         AppDomain.CurrentDomain.UnhandledException += (_, e) => output.WriteLine($"! the app failed: {e.ExceptionObject}");
@@ -127,11 +139,13 @@ public static class HostRunner
             output.WriteLine($"[phone] Security Center: {options.Server}");
         }
 
+        var loop = new InputLoop(dispatcher, () => window, HostPlatform.Dialogs, output) { BackButtonHandler = backButtonHandler };
+        Loop = loop;
         var mauiApp = createApp(options);
-        var window = HostPlatform.StartWindow(mauiApp);
-        started?.Invoke(options, mauiApp, window);
+        window = HostPlatform.CreateWindow(mauiApp);
+        created?.Invoke(options, window);
+        HostPlatform.StartWindow(window);
 
-        var loop = new InputLoop(dispatcher, () => window, HostPlatform.Dialogs, output);
         var code = loop.Run(Console.In, Console.IsInputRedirected);
 
         try
@@ -165,7 +179,7 @@ public static class Program
         }
 
 #if WITH_APP
-        return HostRunner.Run(options, AppStart.CreateMauiApp, AppStart.Started);
+        return HostRunner.Run(options, AppStart.CreateMauiApp, AppStart.Created, AppStart.BackButtonPressed);
 #else
         Console.Error.WriteLine("This build of the host carries no app. Build it with -p:WithApp=true once the app's projects compile.");
         return 2;
