@@ -1,6 +1,8 @@
 using System.Reactive.Concurrency;
+#if ANDROID
 using Android.Graphics.Drawables;
 using AndroidX.AppCompat.Widget;
+#endif
 using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Navigation;
@@ -8,10 +10,14 @@ using Lantedor.Mobile.UI.Components;
 using Lantedor.Mobile.UI.Components.Camera;
 using Lantedor.Mobile.UI.Effects;
 using Lantedor.Mobile.UI.Event;
+#if ANDROID
 using Lantedor.Mobile.UI.Handlers;
+#endif
 using Lantedor.Mobile.UI.Navigation;
+#if ANDROID
 using Lantedor.Mobile.UI.Platforms.Android.Handlers;
 using Lantedor.Mobile.UI.Renderers;
+#endif
 using Lantedor.Mobile.UI.Services;
 using Lantedor.Mobile.UI.Video;
 using Microsoft.Maui;
@@ -19,7 +25,9 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Hosting;
 using Microsoft.Maui.Handlers;
 using Microsoft.Maui.Hosting;
+#if ANDROID
 using Microsoft.Maui.Platform;
+#endif
 using IImageService = Lantedor.Mobile.UI.Services.IImageService;
 
 namespace Lantedor.Mobile.UI
@@ -54,6 +62,7 @@ namespace Lantedor.Mobile.UI
 
         private static MauiAppBuilder UseMobileUIEffects(this MauiAppBuilder builder)
         {
+#if ANDROID
             builder.ConfigureEffects(effects =>
             {
                 effects.Add<MapCameraEffect, MapCameraPlatformEffect>();
@@ -70,11 +79,13 @@ namespace Lantedor.Mobile.UI
             // Platform effects are added by a second ConfigureEffects call, which runs after the
             // shared effects above.
             builder.UsePlatformsMobileUIEffects();
+#endif
 
             return builder;
         }
         private static MauiAppBuilder UseMobileUIHandlers(this MauiAppBuilder builder)
         {
+#if ANDROID
             builder.ConfigureMauiHandlers(handlers =>
             {
                 handlers.AddHandler<ExtendedButton, ExtendedButtonHandler>();
@@ -100,13 +111,16 @@ namespace Lantedor.Mobile.UI
             // The mapper tweaks in this call change the static handler mappers, so they apply to
             // every ImageButton, Picker and TimePicker, not only the extended controls.
             builder.UsePlatformsMobileUIHandlers();
+#endif
 
             return builder;
         }
 
         private static void RegisterMobileUI(IContainerRegistry containerRegistry)
         {
+#if ANDROID
             containerRegistry.Register<IVideoDecoderFactory, VideoDecoderFactory>();
+#endif
             containerRegistry.RegisterSingleton<IElementCleanupService, ElementCleanupService>();
             // Four aggregated delegates share this interface, so a navigation lifecycle event
             // reaches each of them and not only the last one registered.
@@ -129,6 +143,7 @@ namespace Lantedor.Mobile.UI
             // appear again when a page comes back into view.
             containerRegistry.RegisterForAggregation<INavigationPageLifeCycleDelegate, ToolbarItemsOnNavigationUpdater>();
 
+#if ANDROID
             builder.ConfigureMauiHandlers(_ =>
             {
                 // Prepended so it runs before the stock ToolbarItems mapping. Existing native menu
@@ -155,10 +170,12 @@ namespace Lantedor.Mobile.UI
                     }
                 });
             });
+#endif
 
             return builder;
         }
 
+#if ANDROID
         private static MauiAppBuilder UsePlatformsMobileUIEffects(this MauiAppBuilder builder)
             => builder.ConfigureEffects(effects =>
             {
@@ -192,5 +209,6 @@ namespace Lantedor.Mobile.UI
         {
             handler.PlatformView.ClipToOutline = true;
         }
+#endif
     }
 }

@@ -2,7 +2,6 @@ using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Services;
-using Lantedor.Mobile.UI.Controls;
 
 namespace Lantedor.Mobile.UI.Behaviors;
 /// <summary>

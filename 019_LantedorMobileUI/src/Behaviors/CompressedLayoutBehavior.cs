@@ -29,7 +29,7 @@ public class CompressedLayoutBehavior : BehaviorBase<Layout>
     static CompressedLayoutBehavior()
     {
         IsCompressedProperty =
-            BindableProperty.CreateAttached(nameof(IsCompressed), typeof(bool), typeof(CompressedLayoutBehavior),
+            BindableProperty.CreateAttached("IsCompressed", typeof(bool), typeof(CompressedLayoutBehavior),
                 true, BindingMode.OneWay, propertyChanged: OnIsCompressedPropertyChanged);
 
         _visibleProperties = new List<string>

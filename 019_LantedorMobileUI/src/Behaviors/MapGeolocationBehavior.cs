@@ -156,7 +156,7 @@ public class MapGeolocationBehavior : BehaviorBase<Microsoft.Maui.Controls.Maps.
 
     private void CompassServiceOnNotSupportedExceptionHandler(object sender, NotSupportedException e)
     {
-        _toastService.DisplayLongToast(Resources.ResourcesProvider.GetString("STE_MESSAGE_ERROR_COMPASS_NOT_SUPPORTED"));
+        _toastService.DisplayLongToast(Lantedor.Resources.ResourcesProvider.GetString("STE_MESSAGE_ERROR_COMPASS_NOT_SUPPORTED"));
     }
 
     private void UpdateUserLocation(DeviceGeolocation position)

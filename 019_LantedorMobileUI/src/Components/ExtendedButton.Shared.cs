@@ -57,7 +57,7 @@ public class ExtendedButton : Button
     {
         if (Command is ExtendedCommand command)
         {
-            var binding = new Binding(nameof(ExtendedCommand.DisplayName))
+            var binding = new Binding(nameof(ExtendedCommand.Text))
             {
                 Mode = BindingMode.OneWay,
                 Source = command

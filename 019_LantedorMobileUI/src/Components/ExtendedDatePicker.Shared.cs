@@ -30,6 +30,8 @@ public class ExtendedDatePicker : DatePicker
     /// </summary>
     public static void FocusOn(ExtendedDatePicker datePicker)
     {
+#if ANDROID
         (datePicker.Handler?.PlatformView as Android.Views.View)?.PerformClick();
+#endif
     }
 }

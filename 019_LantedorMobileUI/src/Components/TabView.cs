@@ -84,7 +84,7 @@ namespace Lantedor.Mobile.UI.Components
             };
 
             Add(divider);
-            SetRow(divider, 1);
+            SetRow((BindableObject)divider, 1);
 
 
             _tabLayout = new FlexLayout
@@ -95,7 +95,7 @@ namespace Lantedor.Mobile.UI.Components
             };
 
             Add(_tabLayout);
-            SetRow(_tabLayout, 2);
+            SetRow((BindableObject)_tabLayout, 2);
         }
 
         private void UpdateTabItemsSource()

@@ -1,6 +1,8 @@
+#if ANDROID
 using Android.Content.Res;
 using Google.Android.Material.AppBar;
 using Microsoft.Maui.Platform;
+#endif
 
 namespace Lantedor.Mobile.UI.Components
 {
@@ -9,8 +11,10 @@ namespace Lantedor.Mobile.UI.Components
 		/// <summary>
 		/// Holds the tint in place before the first recolour, so ResetColor can return to it.
 		/// </summary>
+#if ANDROID
 		static ColorStateList _defaultColorStateList;
 		static bool _defaultColorStateListSet;
+#endif
 
 		/// <summary>
 		/// Sets the toolbar background color on the current platform.<br/>
@@ -34,6 +38,7 @@ namespace Lantedor.Mobile.UI.Components
 
 		static void PlatformSetColor(Color color)
 		{
+#if ANDROID
 			// Resolves only when the main page exposes a toolbar backed by a Material toolbar;
 			// otherwise nothing changes.
 			var toolbar = (Application.Current?.MainPage as IToolbarElement)?.Toolbar
@@ -50,10 +55,12 @@ namespace Lantedor.Mobile.UI.Components
 				}
 				toolbar.BackgroundTintList = ColorStateList.ValueOf(color.ToPlatform());
 			}
+#endif
 		}
 
 		static void PlatformResetColor()
 		{
+#if ANDROID
 			// if _defaultColorStateList not set, it's a no-op to avoid crash
 			if (_defaultColorStateListSet)
 			{
@@ -67,6 +74,7 @@ namespace Lantedor.Mobile.UI.Components
 					toolbar.BackgroundTintList = _defaultColorStateList;
 				}
 			}
+#endif
 		}
 	}
 }

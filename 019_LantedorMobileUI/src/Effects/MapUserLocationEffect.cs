@@ -5,6 +5,7 @@ using Lantedor.Mobile.Core.Events;
 
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Maps;
+using Map = Microsoft.Maui.Controls.Maps.Map;
 
 namespace Lantedor.Mobile.UI.Effects
 {
