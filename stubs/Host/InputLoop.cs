@@ -23,7 +23,7 @@ public sealed class InputLoop
         "  menu                    open the side menu (flyout)\n" +
         "  tab <n|text>            switch to a tab\n" +
         "  refresh                 pull to refresh the page's list\n" +
-        "  wait [seconds] [text]   let the app run (default 1 s); with text, until the screen shows it\n" +
+        "  wait [seconds] [text]   let the app run (default 1 s); with text, until the screen shows it (at most the seconds, else 10 s)\n" +
         "  show | tree | help      draw the screen again | dump its element tree | this help\n" +
         "  quit                    leave the app";
 
