@@ -221,7 +221,7 @@ public abstract class NotificationEnvelopeBase : INotificationEnvelope
             FocusOnReply = focusOnReply,
         };
 
-        return NavigateTo(Pages.Message.Id, parameters, true);
+        return NavigateTo(Lantedor.Mobile.Interfaces.Pages.Message.Id, parameters, true);
     }
 
     /// <summary>
