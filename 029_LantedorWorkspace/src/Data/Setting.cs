@@ -46,5 +46,9 @@ public class Setting<T> : Setting
     public Setting(string name, T defaultValue)
         : base(name, defaultValue, typeof(T))
     {
+        DefaultValue = defaultValue;
     }
+
+    /// <summary>Gets the value the setting has when nothing sets it.</summary>
+    public T DefaultValue { get; }
 }
