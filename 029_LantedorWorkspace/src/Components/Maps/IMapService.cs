@@ -58,7 +58,7 @@ public interface IMapService
     /// Filters the map objects on the map control (of one provider, or all when null).
     /// </summary>
     Task<IEnumerable<IMapObject>> QueryCacheAsync(Func<IMapObject, bool> predicate,
-                                                  Guid? providerId,
+                                                  Guid? providerId = null,
                                                   GeoCoordinate location = null,
                                                   int maxResults = int.MaxValue,
                                                   bool shouldPrefetchEntities = false,

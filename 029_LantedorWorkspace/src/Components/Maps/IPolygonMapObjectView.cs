@@ -1,3 +1,5 @@
+using Lantedor.Client;
+
 namespace Lantedor.Workspace.Components.Maps;
 
 /// <summary>
@@ -10,4 +12,7 @@ public interface IPolygonMapObjectView : IMapObjectView
     Thickness BorderThickness { get; }
 
     double Opacity { get; }
+
+    /// <summary>Gets the outline of the shape.</summary>
+    List<GeoCoordinate> Points { get; }
 }

@@ -1,3 +1,4 @@
+using Lantedor.Client;
 using Lantedor.Mobile.Interfaces.Maps;
 
 namespace Lantedor.Workspace.Components.Maps;
@@ -34,6 +35,9 @@ public class PolygonMapObjectView : MapObjectViewBase<IPolygonMapObject>, IPolyg
 
     /// <inheritdoc />
     public double Opacity { get; }
+
+    /// <inheritdoc />
+    public List<GeoCoordinate> Points => MapObject.Points;
 
     /// <inheritdoc />
     public Guid EntityId => (MapObject as IEntityMapObject)?.EntityId ?? Guid.Empty;
