@@ -1,4 +1,3 @@
-using Lantedor.Mobile.UI.Styles;
 using Microsoft.Maui.Graphics;
 using Color = Microsoft.Maui.Graphics.Color;
 

@@ -1,3 +1,5 @@
+using Lantedor.Mobile.Core.Mvvm;
+
 namespace Lantedor.Mobile.Windows.Controls.Behaviors;
 
 /// <summary>

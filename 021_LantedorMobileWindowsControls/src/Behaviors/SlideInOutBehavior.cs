@@ -1,3 +1,6 @@
+using Lantedor.Mobile.Core.Mvvm;
+using Lantedor.Mobile.Windows.Controls.Helpers;
+
 namespace Lantedor.Mobile.Windows.Controls.Behaviors;
 
 /// <summary>

@@ -1,3 +1,10 @@
+using System.Collections.Concurrent;
+using System.Reflection;
+using Lantedor.Mobile.Interfaces.Data;
+using Lantedor.Mobile.Windows.Controls.Attributes;
+using Lantedor.Mobile.Windows.Controls.Data;
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+
 namespace Lantedor.Mobile.Windows.Controls.Builders;
 /// <summary>
 /// Finds the list-item class whose EntityAttribute matches an entity's EntityType string, then

@@ -1,3 +1,6 @@
+using Lantedor.Mobile.Interfaces.Data;
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+
 namespace Lantedor.Mobile.Windows.Controls.Builders;
 public interface IEntityItemBuilder
 {

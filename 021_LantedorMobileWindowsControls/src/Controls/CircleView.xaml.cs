@@ -6,7 +6,6 @@ using SkiaSharp.Views.Maui;
 
 namespace Lantedor.Mobile.Windows.Controls.Controls
 {
-    [XamlFilePath("Controls/CircleView.xaml")]
     public partial class CircleView : ExtendedContentView
     {
         public static BindableProperty FillColorProperty = BindableProperty.Create(

@@ -23,7 +23,7 @@ namespace Lantedor.Mobile.Windows.Controls.Converters
             {
                 RunningState.Running => RunningColor,
                 RunningState.Warning => WarningColor,
-                RunningState.Disabled => NotRunningColor,
+                RunningState.NotRunning => NotRunningColor,
                 RunningState.Maintenance => MaintenanceColor,
                 _ => UnknownColor,
             };

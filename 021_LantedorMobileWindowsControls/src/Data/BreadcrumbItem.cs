@@ -8,7 +8,7 @@ namespace Lantedor.Mobile.Windows.Controls.Data;
 /// <param name="id">The entity id.</param>
 /// <param name="name">The entity name.</param>
 /// <param name="isLast">Whether this is the last item.</param>
-public class BreadcrumbItem(Guid id, string name, bool isLast) : Bindable
+public class BreadcrumbItem(Guid id, string name, bool isLast = false) : Bindable
 {
     /// <summary>
     /// Constructor values are held in fields so the setters below can raise change notifications

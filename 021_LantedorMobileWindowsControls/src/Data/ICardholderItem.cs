@@ -1,3 +1,9 @@
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using Lantedor.Mobile.Interfaces.Data;
+using Lantedor.Sdk.Rest.Client.Client;
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+
 namespace Lantedor.Mobile.Windows.Controls.Data;
 
 public interface ICardholderItem : IEntityItem

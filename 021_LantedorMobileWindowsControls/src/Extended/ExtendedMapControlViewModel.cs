@@ -183,7 +183,7 @@ namespace Lantedor.Mobile.Windows.Controls.Extended
             RegisterToUpdateShowLocation();
 
             // Runs in the background; failures are only logged.
-            _ = CheckTrackingStatusAsync().OnException(exc => { Logger.LogError(exc, "There was an error trying to check the tracking status"); }).FireAndForget();
+            CheckTrackingStatusAsync().OnException(exc => { Logger.LogError(exc, "There was an error trying to check the tracking status"); }).FireAndForget();
         }
         #endregion
 
@@ -315,7 +315,7 @@ namespace Lantedor.Mobile.Windows.Controls.Extended
             
             if (_correlationService != null && _datumFormattingService != null)
             {
-                var results = await _correlationService.QueryAsync(location);
+                var results = await _correlationService.QueryAsync(location, null);
             
                 if (results != null)
                 {

@@ -46,7 +46,7 @@ namespace Lantedor.Mobile.Windows.Controls.Helpers
         /// default and is shown by its raw name, so adding a category without a case here still
         /// displays something.
         /// </summary>
-        public static string GetFriendlyName(string entityType)
+        public static string GetFriendlyName(this string entityType)
         {
             switch(entityType)
             {

@@ -1,3 +1,8 @@
+using Lantedor.Client;
+using Lantedor.Mobile.Core.Geolocation;
+using Lantedor.Mobile.Windows.Controls.Maps;
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+
 namespace Lantedor.Mobile.Windows.Controls.Interfaces;
 
 public interface IExtendedMapEngine : IGeolocatingMapEngine

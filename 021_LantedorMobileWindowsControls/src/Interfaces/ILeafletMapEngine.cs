@@ -1,3 +1,6 @@
+using Lantedor.Mobile.Windows.Controls.Maps;
+using Lantedor.Mobile.Windows.Controls.Maps.Javascript;
+
 namespace Lantedor.Mobile.Windows.Controls.Interfaces;
 
 /// <summary>

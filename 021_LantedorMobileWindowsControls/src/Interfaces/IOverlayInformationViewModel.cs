@@ -1,3 +1,5 @@
+using Lantedor.Mobile.Core.Mvvm;
+
 namespace Lantedor.Mobile.Windows.Controls.Interfaces;
 
 public interface IOverlayInformationViewModel : IViewModel

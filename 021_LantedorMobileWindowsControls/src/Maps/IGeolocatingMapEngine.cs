@@ -1,3 +1,5 @@
+using Lantedor.Mobile.Core.Geolocation;
+
 namespace Lantedor.Mobile.Windows.Controls.Maps;
 
 /// <summary>

@@ -1,3 +1,6 @@
+using Lantedor.Client;
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+
 namespace Lantedor.Mobile.Windows.Controls.Maps;
 
 /// <summary>

@@ -1,3 +1,11 @@
+using System.ComponentModel;
+using Lantedor.Client;
+using Lantedor.Mobile.Core.Commands;
+using Lantedor.Mobile.Core.Geolocation;
+using Lantedor.Mobile.Interfaces.Maps;
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+using Lantedor.Workspace.Components.Maps;
+
 namespace Lantedor.Mobile.Windows.Controls.Maps;
 
 /// <summary>

@@ -1,8 +1,5 @@
 using Lantedor.Client;
 using Lantedor.Client.Extensions;
-using Lantedor.Mobile.Client.EntityLocators;
-using Lantedor.Mobile.Client.EntityTasks;
-using Lantedor.Mobile.Client.Utils;
 using Lantedor.Mobile.Core.Events;
 using Lantedor.Mobile.Core.Geolocation;
 using Lantedor.Mobile.Core.Mvvm;
@@ -145,8 +142,8 @@ namespace Lantedor.Mobile.Windows.Controls.Maps
             _userIdentityClaimsService = userIdentityClaimsService;
             _providerId = _emptyProvider;
             _toastMessageService = toastMessageService;
-            _invalidatesDebouncer = new Debouncer(true, OnPerformInvalidates);
-            _prefetchEntitiesDebouncer = new Debouncer(true, OnPrefetchAddedEntities);
+            _invalidatesDebouncer = new Debouncer(true, OnPerformInvalidates, 250, 2000);
+            _prefetchEntitiesDebouncer = new Debouncer(true, OnPrefetchAddedEntities, 250, 2000);
             _isiOSDevice = deviceInfoService.DeviceOS == DeviceOS.iOS;
 
             _mapService.SelectedLocatableObjectChanged += OnSelectedLocatableObjectChanged;
@@ -251,7 +248,7 @@ namespace Lantedor.Mobile.Windows.Controls.Maps
             // The bounds are cropped to the control's width/height ratio before fitting, so the
             // stored ViewArea matches what is shown. For example, a 400x800 control crops to a 0.5
             // ratio.
-            var cropped = adjustedBounds.CropBoundsToAspectRatio(MapWidth / MapHeight);
+            var cropped = GeoMath.CropBoundsToAspectRatio(adjustedBounds, MapWidth / MapHeight);
 
             // ViewArea is updated and ViewChanged is raised right away, without waiting for
             // Leaflet's own view callback.
@@ -592,7 +589,7 @@ namespace Lantedor.Mobile.Windows.Controls.Maps
         {
             // An invalid Image provider is still accepted. Any other invalid provider, or a
             // missing one, fails validation.
-            bool mapProviderMissing = mapProviderInfo == null || (!mapProviderInfo.IsValid && mapProviderInfo.Type != Javascript.LeafletMapJSHandler.MapProvidersType.Image);
+            bool mapProviderMissing = mapProviderInfo == null || (!mapProviderInfo.IsValid && mapProviderInfo.Type != MapProviderType.Image);
 
             return !mapProviderMissing;
         }

@@ -25,6 +25,8 @@ using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Workspace.Components.Maps;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.Devices;
+using GeolocationError = Lantedor.Mobile.Geolocation.GeolocationError;
+using Timer = System.Timers.Timer;
 
 namespace Lantedor.Mobile.Windows.Controls.Maps;
 

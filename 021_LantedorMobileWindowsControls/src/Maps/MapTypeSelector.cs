@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Lantedor.Mobile.Interfaces.Maps;
 using Lantedor.Workspace.Components.Maps;
 using Lantedor.Workspace.Services;
 using Microsoft.Extensions.Logging;

@@ -1,6 +1,5 @@
 using System;
 using Lantedor.Mobile.Core.Data;
-using Lantedor.Mobile.Core.Localization;
 using Lantedor.Mobile.Core.Navigation;
 using Microsoft.Maui.Controls;
 

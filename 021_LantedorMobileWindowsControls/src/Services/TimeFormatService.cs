@@ -22,7 +22,7 @@ public class TimeFormatService : ITimeFormatService
 {
     const int SecondInAMinute = 60;
     const int SecondInAnHour = SecondInAMinute * 60;
-    readonly Interfaces.Services.IWorkspaceSecurityCenterClient _scClient;
+    readonly Mobile.Interfaces.Services.IWorkspaceSecurityCenterClient _scClient;
     readonly INativeTimeFormatService _nativeTimeFormatService;
     /// <summary>
     /// Trailing AM/PM markers are removed while seconds and milliseconds are added, then put back
@@ -30,7 +30,7 @@ public class TimeFormatService : ITimeFormatService
     /// </summary>
     private readonly string[] _remove = [" AM", " PM"];
     const int SecondInADay = SecondInAnHour * 24;
-    public TimeFormatService(Interfaces.Services.IWorkspaceSecurityCenterClient client, INativeTimeFormatService nativeTimeFormatService)
+    public TimeFormatService(Mobile.Interfaces.Services.IWorkspaceSecurityCenterClient client, INativeTimeFormatService nativeTimeFormatService)
     {
         _scClient = client;
         _nativeTimeFormatService = nativeTimeFormatService;

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using Lantedor.Mobile.Core.Commands;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Services.Commands;
-using Lantedor.Mobile.Windows.Controls.Constants;
 using Lantedor.Mobile.Windows.Controls.Data;
 using Lantedor.Sdk.Rest.Client.Helpers;
 

@@ -143,7 +143,7 @@ public sealed class OverlayInformationControlViewModel : ViewModelBase, IOverlay
             // Copies only the displayed items, so nothing is copied while the overlay is hidden.
             var serializedInfo = JsonConvert.SerializeObject(this.InformationItemsSource);
             await _clipboardService.SetTextAsync(serializedInfo);
-            _toastService.DisplayShortToast(ResourcesProvider.GetString(nameof(Strings.STR_COPIED_TO_CLIPBOARD)));
+            _toastService.DisplayShortToast(ResourcesProvider.GetString("STR_COPIED_TO_CLIPBOARD"));
         }
         catch (Exception ex)
         {

@@ -10,7 +10,6 @@ using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Graphics;
 namespace Lantedor.Mobile.Windows.Controls.EntityBrowser.DataTemplates;
 
-[XamlFilePath("EntityBrowser/DataTemplates/EntityTemplate.xaml")]
 public partial class EntityTemplate : DataTemplate
 {
 	/// <summary>

@@ -4,7 +4,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace Lantedor.Mobile.Windows.Controls.EntityBrowser.DataTemplates;
 
-[XamlFilePath("EntityBrowser/DataTemplates/HeaderTemplate.xaml")]
 public partial class HeaderTemplate : DataTemplate
 {
     /// <summary>

@@ -1,8 +1,7 @@
 using Lantedor.Client;
-using Lantedor.Client.Methods;
+using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Commands;
 using Lantedor.Mobile.Core.Container;
-using Lantedor.Mobile.Core.Exceptions;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
@@ -15,7 +14,6 @@ using Lantedor.Mobile.Interfaces.Services.PersistentSettings;
 using Lantedor.Mobile.Interfaces.Services.Role;
 using Lantedor.Mobile.Windows.Controls.Controls.ViewModels;
 using Lantedor.Mobile.Windows.Controls.Helpers;
-using Lantedor.Sdk.Rest.Client.Client.Entities;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Data;

@@ -1,3 +1,4 @@
+using Lantedor.Client.Enums;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Interfaces.Services;
@@ -25,7 +26,7 @@ namespace Lantedor.Mobile.Windows.Controls.EntityBrowser.ViewModels
         {
             _workspaceSecurityCenterClient = workspaceSecurityCenterClient;
             _roleAdvancedSettingsService = roleAdvancedSettingsService;
-            RootImage = Icons.entity_hierarchic_navigation.GetIcon(true);
+            RootImage = Icons.Home.GetIcon(true);
         }
 
         private readonly Guid _rootEntityId = Guids.SystemConfiguration;

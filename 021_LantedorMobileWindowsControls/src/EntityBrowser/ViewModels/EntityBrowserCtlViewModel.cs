@@ -32,10 +32,12 @@ using Lantedor.Workspace;
 using Lantedor.Workspace.Data;
 using Lantedor.Workspace.Services;
 using Microsoft.Extensions.Logging;
-using Resources = Lantedor.Resources.Resources.Resources;
+using Debouncer = Lantedor.Sdk.Rest.Client.Helpers.Debouncer;
 
 namespace Lantedor.Mobile.Windows.Controls.EntityBrowser.ViewModels
 {
+    using Resources = Lantedor.Resources.Resources.Resources;
+
     public sealed class EntityBrowserCtlViewModel : ViewModelBase, IRefreshable
     {
         #region Variables
@@ -159,7 +161,7 @@ namespace Lantedor.Mobile.Windows.Controls.EntityBrowser.ViewModels
         /// and display filter read, such as RunningState, HiddenFromUI and UrlDisplayMode.
         /// </summary>
         private string[] EntriesQueryFields =>
-            _entriesQueryFields ??= new FieldList(_workspaceSecurityCenterClient.DefaultFields).AddField("Description",
+            _entriesQueryFields ??= new FieldList(_workspaceSecurityCenterClient.DefaultFields.ToArray().Concat(new[] { "Description",
                                         "Maintenance",
                                         "RunningState",
                                         "HiddenFromUI",
@@ -175,7 +177,7 @@ namespace Lantedor.Mobile.Windows.Controls.EntityBrowser.ViewModels
                                         "LastName",
                                         "WebClientLanguage",
                                         "EmailAddress",
-                                        "UrlDisplayMode")
+                                        "UrlDisplayMode" }).ToArray())
                                     .ToArray();
 
         #endregion

@@ -67,7 +67,7 @@ public partial class AreaViewPage
     {
         // Any state other than the enum default clears the margin as a slide begins, so the list
         // is not squeezed during the move.
-        if (_drawer.CurrentState != default(Interfaces.Data.DrawerState))
+        if (_drawer.CurrentState != default(Mobile.Interfaces.Data.DrawerState))
         {
             _entityBrowserCtl.Margin = new Thickness();
         }
@@ -76,7 +76,7 @@ public partial class AreaViewPage
     private void OnSlideFinished(object sender, EventArgs e)
     {
         // Only apply margin if the state is completely collapsed
-        if (_drawer.CurrentState == Interfaces.Data.DrawerState.Collapsed)
+        if (_drawer.CurrentState == Mobile.Interfaces.Data.DrawerState.Compact)
         {
             var OFFSET = 6;
 

@@ -4,7 +4,7 @@ namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript
     /// <summary>
     /// An interface for an handler that will execute javascripts on the hybrid webview
     /// </summary>
-    public interface IJSHandler : IDisposable
+    public partial interface IJSHandler : IDisposable
     {
         #region Properties
         /// <summary>

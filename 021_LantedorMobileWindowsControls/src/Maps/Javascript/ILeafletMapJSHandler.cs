@@ -1,13 +1,14 @@
 using Lantedor.Client;
 using Lantedor.Mobile.Windows.Controls.Maps.Javascript.MapProviders;
 using Lantedor.Mobile.Windows.Controls.Maps.Javascript.Options;
+using Lantedor.Workspace.Components.Maps;
 
 namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript
 {
     /// <summary>
     /// An interface to execute javascript on a leaflet map inside a webview
     /// </summary>
-    public interface ILeafletMapJSHandler
+    public partial interface ILeafletMapJSHandler
     {
         #region Events
 

@@ -6,7 +6,6 @@ using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Interfaces.Data;
-using Lantedor.Mobile.Windows.Controls.Pages.ViewModels.Helpers;
 using Lantedor.Resources;
 using Microsoft.Extensions.Logging;
 

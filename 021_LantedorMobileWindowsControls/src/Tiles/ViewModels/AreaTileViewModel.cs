@@ -7,7 +7,6 @@ using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
-using Lantedor.Mobile.Interfaces.Pages.SimpleViews;
 using Lantedor.Mobile.Windows.Controls.Tiles.ViewModels;
 using Microsoft.Maui.Controls;
 
@@ -83,7 +82,7 @@ namespace Lantedor.Mobile.Windows.Controls.Tiles.ViewModels
 
                         };
 
-                        await _navigationService.NavigateAsync(Interfaces.Pages.Tiles.Id, tilePageParameters);
+                        await _navigationService.NavigateAsync(Mobile.Interfaces.Pages.Tiles.Id, tilePageParameters);
                     }
                 }
 

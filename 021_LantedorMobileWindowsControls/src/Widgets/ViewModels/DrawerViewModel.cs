@@ -14,9 +14,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Lantedor.Mobile.Core.Mvvm.Models;
 using Microsoft.Maui.Controls;
-using Lantedor.Mobile.Core.Widgets.ViewModels;
 using Microsoft.Maui.Devices;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Helpers;
@@ -394,6 +392,14 @@ namespace Lantedor.Mobile.Windows.Controls.Widgets.ViewModels
         private void RaiseDrawerCloseRequested()
         {
             DrawerCloseRequested?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The drawer is sliding down from fully open to its compact height; it stays shown.
+        /// </summary>
+        internal void RaiseDrawerClosing()
+        {
+            _logger.LogDebug("Drawer closing");
         }
 
         internal void RaiseDrawerShown()

@@ -1,4 +1,3 @@
-using Lantedor.Authorization;
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Core.Services;

@@ -256,8 +256,8 @@ namespace Lantedor.Mobile.Windows.Controls.Widgets.ViewModels
             // to the server when the entity is not cached.
             return value switch
             {
-                IEntity entity => await this.EntityCache.GetEntityAsync<IEntity>(entity.Id, fallbackToServer: true) as T,
-                IEntityMapObject mapObject => await this.EntityCache.GetEntityAsync<IEntity>(mapObject.EntityId, fallbackToServer: true) as T,
+                IEntity entity => await this.EntityCache.GetEntityAsync<IEntity>(entity.Id) as T,
+                IEntityMapObject mapObject => await this.EntityCache.GetEntityAsync<IEntity>(mapObject.EntityId) as T,
                 _ => null
             };
         }
@@ -318,7 +318,7 @@ namespace Lantedor.Mobile.Windows.Controls.Widgets.ViewModels
         {
             // Only commands whose CanExecute is true count. The value is recomputed only when the
             // collection changes, so a change in CanExecute alone does not update it.
-            AreActionsAvailable = SecondaryActions.Count(a => a.CanExecute()) > 0;
+            AreActionsAvailable = SecondaryActions.Count(a => a.CanExecute(null)) > 0;
         }
 
         #region Overrides of ViewModelBase

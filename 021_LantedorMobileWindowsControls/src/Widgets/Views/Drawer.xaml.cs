@@ -48,7 +48,7 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
         PanEffect.SetPanUpdatedCommand(_gripperFrame, builder.ThatOmitsEventTracking().Build<PanUpdatedEventArgs>(OnPanUpdated));
         MultiTapEffect.SetSingleTapCommand(_gripperFrame, builder.Build<TouchArgs>(ExecuteOnSingleTapCommandAsync));
 
-        ResetDrawerToState(DrawerState.Closed);
+        ResetDrawerToState(DrawerState.Hidden);
     }
 
     #endregion
@@ -59,7 +59,7 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
     {
         try
         {
-            await SlideAsync(_currentState == DrawerState.Mid ? DrawerState.Compact : DrawerState.Mid, true);
+            await SlideAsync(_currentState == DrawerState.SlidedUp ? DrawerState.Compact : DrawerState.SlidedUp, true);
         }
         catch (Exception ex)
         {
@@ -112,7 +112,7 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
 
     private async void OnViewModelDrawerOpenRequested(object? sender, EventArgs e)
     {
-        var otherOpenDrawerState = OpenInState == DrawerState.Compact ? DrawerState.Mid : DrawerState.Compact;
+        var otherOpenDrawerState = OpenInState == DrawerState.Compact ? DrawerState.SlidedUp : DrawerState.Compact;
         if (CurrentState != otherOpenDrawerState)
             await SlideAsync(OpenInState);
     }
@@ -152,7 +152,7 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
         }
 
         DrawerViewModel?.RaiseDrawerClosed(false);
-        await SlideAsync(DrawerState.Closed, fromUser);
+        await SlideAsync(DrawerState.Hidden, fromUser);
     }
 
     private void ComputeDrawerHeight()
@@ -193,9 +193,9 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
     {
         return neededState switch
         {
-            DrawerState.Mid => 0,
+            DrawerState.SlidedUp => 0,
             DrawerState.Compact => CalculateDrawerHeightFor(CompactModeScreenRatio),
-            DrawerState.Closed => CalculateDrawerHeightFor(1),
+            DrawerState.Hidden => CalculateDrawerHeightFor(1),
             _ => CalculateDrawerHeightFor(1)
         };
     }
@@ -207,7 +207,7 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
             ComputeDrawerHeight();
             switch (_currentState)
             {
-                case DrawerState.Closed:
+                case DrawerState.Hidden:
                     if (DrawerViewModel != null)
                     {
                         DrawerViewModel.Reset();
@@ -215,7 +215,7 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
                     }
 
                     break;
-                case DrawerState.Mid:
+                case DrawerState.SlidedUp:
                     if (executeActionOnSlidedUp && OnSlideUpExecuteActionWidget())
                         Dispatcher.DispatchDelayed(TimeSpan.FromSeconds(1), Compact);
                     if (DrawerViewModel != null) DrawerViewModel.IsShown = true;
@@ -250,7 +250,7 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
             // nothing to do, except if we want fade in/fade out and we must execute the action on slideup
             switch (neededState)
             {
-                case DrawerState.Mid when CanExecuteActionWidget(fromUser):
+                case DrawerState.SlidedUp when CanExecuteActionWidget(fromUser):
                     FadeToBlack();
                     break;
                 case DrawerState.Compact:
@@ -266,11 +266,11 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
         {
             SlideStarted?.Invoke(this, EventArgs.Empty);
 
-            var otherOpenDrawerState = OpenInState == DrawerState.Mid ? DrawerState.Compact : DrawerState.Mid;
+            var otherOpenDrawerState = OpenInState == DrawerState.SlidedUp ? DrawerState.Compact : DrawerState.SlidedUp;
             shouldExecuteActionOnSlideUp = _currentState != otherOpenDrawerState;
         }
 
-        this._currentState = neededState == DrawerState.Mid && !CanExecuteActionWidget(fromUser)
+        this._currentState = neededState == DrawerState.SlidedUp && !CanExecuteActionWidget(fromUser)
             ? DrawerState.Compact
             : neededState;
         _slideInProgress = this._currentState;
@@ -279,7 +279,7 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
         uint animationSpeed = _animationSpeed;
         switch (neededState)
         {
-            case DrawerState.Mid:
+            case DrawerState.SlidedUp:
                 animationSpeed = 400;
                 FadeToBlack();
                 break;
@@ -393,7 +393,7 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
         _isSlidingDown = calculatedDeltaY > 0;
         _isPanning = true;
         var shouldKeepIgnoringPanForScrollViewScrolling =
-            CurrentState == DrawerState.Mid && !_isSlidingDown && _widgetsScrollView.ScrollEnabled;
+            CurrentState == DrawerState.SlidedUp && !_isSlidingDown && _widgetsScrollView.ScrollEnabled;
         if (shouldKeepIgnoringPanForScrollViewScrolling)
             return;
         EnableScrolling(false);
@@ -456,7 +456,7 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
                 return;
             }
 
-            var shouldGoToCompact = _currentState == DrawerState.Mid && freeYAxisScreenSpaceRatio >= 0;
+            var shouldGoToCompact = _currentState == DrawerState.SlidedUp && freeYAxisScreenSpaceRatio >= 0;
             if (shouldGoToCompact)
             {
                 await SlideAsync(DrawerState.Compact, true);
@@ -467,7 +467,7 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
                 _currentState == DrawerState.Compact && freeYAxisScreenSpaceRatio <= CompactModeScreenRatio;
             if (shouldGoToSlidedUp)
             {
-                await SlideAsync(DrawerState.Mid, true);
+                await SlideAsync(DrawerState.SlidedUp, true);
                 return;
             }
 

@@ -6,5 +6,11 @@ public enum MarkerIconStyle
 {
     Default,
     Blank,
-    Pinned
+    Pinned,
+
+    /// <summary>
+    /// Shape of a marker icon: a pin or a circle.
+    /// </summary>
+    Pin,
+    Circle
 }
