@@ -21,6 +21,26 @@ namespace Lantedor.Mobile.Client
         }
 
         /// <summary>
+        /// Whether a failed connection may be tried again: it may when the server could not be
+        /// reached or answered with a passing error, not when it refused the logon (a logon result,
+        /// unauthorized, forbidden) or its certificate is not trusted.
+        /// </summary>
+        public static bool CanRetryConnection(this IRestResponse restResponse)
+        {
+            if (!string.IsNullOrEmpty(restResponse.LogonResult) && restResponse.LogonResult != "Success")
+            {
+                return false;
+            }
+
+            if (restResponse.WebExceptionStatus != WebExceptionStatus.Success)
+            {
+                return restResponse.WebExceptionStatus != WebExceptionStatus.TrustFailure;
+            }
+
+            return restResponse.StatusCode != HttpStatusCode.Unauthorized && restResponse.StatusCode != HttpStatusCode.Forbidden;
+        }
+
+        /// <summary>
         /// Replace this to localise or reword messages; the basic version below gives fixed English
         /// text.
         /// </summary>
