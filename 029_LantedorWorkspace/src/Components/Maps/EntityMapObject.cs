@@ -38,24 +38,25 @@ public class EntityMapObject : IEntityMapObject, IClusterableMapObject
 
         if (source is not null)
         {
-            GuidValue = source.GuidValue;
-            Data = source.Data;
-            File = source.File;
-            Latitude = source.Latitude;
-            Longitude = source.Longitude;
-            _link = source.Link;
-            RelativeHeight = source.RelativeHeight;
-            RelativeWidth = source.RelativeWidth;
-            Rotation = source.Rotation;
-            ShowFov = source.ShowFov;
-            FovDistance = source.FovDistance;
-            FovMaxDistance = source.FovMaxDistance;
-            FovElevation = source.FovElevation;
-            FovOrientation = source.FovOrientation;
-            FovWidth = source.FovWidth;
-            Type = source.Type;
-            StateColors = source.StateColors;
-            Name = (source as IMobileMapObject)?.Name;
+            // A map object downloaded minimized lacks some fields; those keep their defaults.
+            GuidValue = Read(() => source.GuidValue);
+            Data = Read(() => source.Data);
+            File = Read(() => source.File);
+            Latitude = Read(() => source.Latitude);
+            Longitude = Read(() => source.Longitude);
+            _link = Read(() => source.Link);
+            RelativeHeight = Read(() => source.RelativeHeight);
+            RelativeWidth = Read(() => source.RelativeWidth);
+            Rotation = Read(() => source.Rotation);
+            ShowFov = Read(() => source.ShowFov);
+            FovDistance = Read(() => source.FovDistance);
+            FovMaxDistance = Read(() => source.FovMaxDistance);
+            FovElevation = Read(() => source.FovElevation);
+            FovOrientation = Read(() => source.FovOrientation);
+            FovWidth = Read(() => source.FovWidth);
+            Type = Read(() => source.Type);
+            StateColors = Read(() => source.StateColors);
+            Name = Read(() => (source as IMobileMapObject)?.Name);
         }
 
         _link ??= entityId;
@@ -121,7 +122,7 @@ public class EntityMapObject : IEntityMapObject, IClusterableMapObject
             return;
 
         Entity = entity;
-        Name = entity.Name ?? Name;
+        Name = Read(() => entity.Name) ?? Name;
         var wasPrefetched = IsPrefetched;
         IsPrefetched = true;
         RaisePropertyChanged(this, new PropertyChangedEventArgs(nameof(Entity)));
@@ -221,6 +222,18 @@ public class EntityMapObject : IEntityMapObject, IClusterableMapObject
     public JObject GetCreateBody() => _source?.GetCreateBody() ?? new JObject();
 
     public void ClearSerializedValues() => _source?.ClearSerializedValues();
+
+    private static T Read<T>(Func<T> read)
+    {
+        try
+        {
+            return read();
+        }
+        catch (FieldMissingException)
+        {
+            return default;
+        }
+    }
 
     private IMapObject Holder() => _source ?? throw new InvalidOperationException($"{GetType().Name} has no source map object to hold fields.");
 

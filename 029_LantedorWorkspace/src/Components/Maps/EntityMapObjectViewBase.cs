@@ -1,4 +1,5 @@
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+using Lantedor.Sdk.Rest.Client.Helpers;
 
 namespace Lantedor.Workspace.Components.Maps;
 
@@ -24,8 +25,7 @@ public abstract class EntityMapObjectViewBase<T> : MapObjectViewBase<T>, IEntity
             TintColor = tintColor;
         }
 
-        Name = entityMapObject.Entity?.Name ?? entityMapObject.Name;
-        Description = entityMapObject.Entity?.Description;
+        Name = NameOf(entityMapObject.Entity) ?? entityMapObject.Name;
         entityMapObject.Prefetched += OnMapObjectPrefetched;
     }
 
@@ -46,13 +46,27 @@ public abstract class EntityMapObjectViewBase<T> : MapObjectViewBase<T>, IEntity
     /// </summary>
     protected virtual void OnEntityMapObjectPrefetched()
     {
-        if (Entity is { } entity)
+        if (NameOf(Entity) is { } name)
         {
-            Name = entity.Name;
-            Description = entity.Description;
+            Name = name;
         }
 
         RaiseUpdatedEvent();
+    }
+
+    /// <summary>
+    /// Gets the name of an entity, or null when the entity or its name was not fetched.
+    /// </summary>
+    protected static string NameOf(IEntity entity)
+    {
+        try
+        {
+            return entity?.Name;
+        }
+        catch (FieldMissingException)
+        {
+            return null;
+        }
     }
 
     private void OnMapObjectPrefetched(object sender, EventArgs e) => OnEntityMapObjectPrefetched();

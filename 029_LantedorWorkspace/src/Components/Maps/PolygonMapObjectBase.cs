@@ -16,14 +16,14 @@ public abstract class PolygonMapObjectBase : EntityMapObject, IPolygonMapObject
     protected PolygonMapObjectBase(Guid providerId, IMapObject source, Guid? link)
         : base(providerId, source, link)
     {
-        var data = MapObjectShapeData.Parse(source?.Data);
+        var data = MapObjectShapeData.Parse(Data);
 
         Background = data.Background ?? Colors.Transparent;
         BorderColor = data.BorderColor ?? Colors.Black;
         BorderThickness = data.BorderThickness is { } thickness ? new Thickness(thickness) : DefaultBorderThickness;
         Opacity = data.Opacity ?? 1d;
-        Width = data.Width ?? source?.RelativeWidth ?? 0d;
-        Height = data.Height ?? source?.RelativeHeight ?? 0d;
+        Width = data.Width ?? RelativeWidth;
+        Height = data.Height ?? RelativeHeight;
         Links = data.Links;
         AssociatedAreaId = data.AssociatedAreaId;
         Points = data.Points.Count > 0 ? data.Points : CreateOutline();

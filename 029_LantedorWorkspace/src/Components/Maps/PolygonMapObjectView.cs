@@ -22,7 +22,7 @@ public class PolygonMapObjectView : MapObjectViewBase<IPolygonMapObject>, IPolyg
 
         if (mapObject is IEntityMapObject entityMapObject)
         {
-            Name = entityMapObject.Entity?.Name ?? entityMapObject.Name;
+            Name = entityMapObject.Name;
             entityMapObject.Prefetched += OnMapObjectPrefetched;
         }
     }
@@ -47,8 +47,8 @@ public class PolygonMapObjectView : MapObjectViewBase<IPolygonMapObject>, IPolyg
 
     private void OnMapObjectPrefetched(object sender, EventArgs e)
     {
-        if ((MapObject as IEntityMapObject)?.Entity is { } entity)
-            Name = entity.Name;
+        if ((MapObject as IEntityMapObject)?.Name is { } name)
+            Name = name;
 
         RaiseUpdatedEvent();
     }
