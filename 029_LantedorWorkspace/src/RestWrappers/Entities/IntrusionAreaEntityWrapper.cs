@@ -29,6 +29,16 @@ public class IntrusionAreaEntityWrapper : IntrusionAreaEntity
     public ArmingStateId ArmingStateId => Enum.TryParse(ArmingState, out ArmingStateId id) ? id : ArmingStateId.Unknown;
 
     /// <summary>
+    /// Gets whether the area is in alarm, entry delay included.
+    /// </summary>
+    public bool IsInAlarm => AlarmStateId != AlarmStateId.Normal;
+
+    /// <summary>
+    /// Gets whether the alarm of the area was silenced.
+    /// </summary>
+    public bool IsAreaAlarmSilenced => string.Equals(AlarmState, "Silenced", StringComparison.OrdinalIgnoreCase);
+
+    /// <summary>
     /// Gets whether the area is being armed.
     /// </summary>
     public bool IsArming => ArmingStateId == ArmingStateId.Arming;

@@ -24,6 +24,16 @@ public class IntrusionInputDeviceEntityWrapper : IntrusionInputDeviceEntity
     public AlarmStateId AlarmStateId => Enum.TryParse(AlarmState, out AlarmStateId id) ? id : AlarmStateId.Normal;
 
     /// <summary>
+    /// Gets the input state; <see cref="InputStateId.NotDefined"/> when unknown.
+    /// </summary>
+    public InputStateId InputStateId => Enum.TryParse(InputState, out InputStateId id) ? id : InputStateId.NotDefined;
+
+    /// <summary>
+    /// Gets whether the input is in alarm.
+    /// </summary>
+    public bool IsAlarmActive => AlarmStateId != AlarmStateId.Normal;
+
+    /// <summary>
     /// Gets whether the input is bypassed.
     /// </summary>
     public BypassStateId BypassStateId => Enum.TryParse(BypassedState, out BypassStateId id) ? id : BypassStateId.NotBypassed;

@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Model;
 
@@ -16,4 +17,19 @@ public class IntrusionOutputDeviceEntityWrapper : OutputDeviceEntity
         : base(entity)
     {
     }
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="IntrusionOutputDeviceEntityWrapper"/> class
+    /// from the output it copies and the behaviours it can be triggered with.
+    /// </summary>
+    public IntrusionOutputDeviceEntityWrapper(IOutputDeviceEntity entity, IEnumerable<OutputBehavior> outputBehaviors)
+        : base(entity)
+    {
+        OutputBehaviors = new ObservableCollection<OutputBehavior>(outputBehaviors ?? []);
+    }
+
+    /// <summary>
+    /// Gets the behaviours the output can be triggered with; null when they were not given.
+    /// </summary>
+    public ObservableCollection<OutputBehavior> OutputBehaviors { get; }
 }
