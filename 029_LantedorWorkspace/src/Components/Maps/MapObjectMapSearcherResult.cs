@@ -1,8 +1,6 @@
 using Lantedor.Client;
 using Lantedor.Client.Enums;
-using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Core.Services.Commands;
-using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Maps;
 using Lantedor.Sdk.Rest.Client.Client.Enumerations;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
@@ -40,8 +38,6 @@ public class MapObjectMapSearcherResult : MapSearcherResult
 
     /// <summary>Gets the distance from the user to the object.</summary>
     public Distance Distance { get; }
-
-    public override MapSearchType Type => MapSearchType.Entities;
 
     private async Task OnSearchResultTappedAsync()
     {
