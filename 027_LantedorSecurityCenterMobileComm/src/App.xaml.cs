@@ -412,7 +412,7 @@ public partial class App : ApplicationBase, IDiagnosticHost
             if (!environmentService.IsHorizonEnvironmentActive())
             {
                 // In Horizon the streamer type is left as the client sets it.
-                _scClient.StreamerType = RestConnection.StreamerType.Newterop;
+                _scClient.StreamerType = RestConnection.StreamerType.SSE;
             }
         }
         else

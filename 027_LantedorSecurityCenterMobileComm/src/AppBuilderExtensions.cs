@@ -3,7 +3,7 @@ using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Environments;
 using Lantedor.Mobile.Core.Services.Environments.PreProcessorSymbols.Detectors;
-using Lantedor.Mobile.General.PersistentSettings;
+// waits for the module to build: using Lantedor.Mobile.General.PersistentSettings;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.PersistentSettings;
 using Lantedor.Mobile.Interfaces.Services.Role;
@@ -93,7 +93,7 @@ namespace Lantedor.SecurityCenterMobile.Common
             // Each settings singleton is registered under its own interface and also aggregated as
             // IPersistentSettings, so code that walks every IPersistentSettings reaches it.
             containerRegistry.RegisterSingletonForAggregation<ILogonPersistentSettings, IPersistentSettings, LogonPersistentSettings>();
-            containerRegistry.RegisterSingletonForAggregation<IGeneralPersistentSettings, IPersistentSettings, GeneralPersistentSettings>();
+            // waits for the module to build: containerRegistry.RegisterSingletonForAggregation<IGeneralPersistentSettings, IPersistentSettings, GeneralPersistentSettings>();
             containerRegistry.RegisterSingletonForAggregation<IApplicationPersistentSettings, IPersistentSettings, ApplicationPersistentSettings>();
             containerRegistry.RegisterSingletonForAggregation<IHorizonEndpointPersistentSettings, IPersistentSettings, HorizonEndpointPersistentSettings>();
             containerRegistry.RegisterSingleton<Lantedor.Mobile.Windows.Controls.Services.IThemeService, Lantedor.Mobile.Windows.Controls.Services.ThemeService>();
@@ -119,6 +119,8 @@ namespace Lantedor.SecurityCenterMobile.Common
             containerRegistry.Register<ILeafletMapJSHandler, LeafletMapJSHandler>();
             containerRegistry.Register<IEntityItemBuilder, EntityItemBuilder>();
             containerRegistry.Register<IScFontIconService, Services.ScFontIconService>();
+            containerRegistry.RegisterSingleton<Services.IViewLocatorService, Services.ViewLocatorService>();
+            containerRegistry.RegisterSingleton<Lantedor.Mobile.Core.Biometrics.IBiometricsService, Services.BiometricsService>();
             containerRegistry.Register<IMapObjectMapSearcherResultFactory, MapObjectMapSearcherResult.Factory>();
             containerRegistry.Register<Lantedor.Workspace.Services.IPinIconService, Services.PinIconService>();
 

@@ -1,4 +1,5 @@
 using Lantedor.Media.Gateway.Client.Common;
+using Stream = System.IO.Stream;
 
 namespace Lantedor.SecurityCenterMobile.Common.Helpers;
 

@@ -1,31 +1,25 @@
 using System;
 using System.Threading.Tasks;
 using Lantedor.Mobile.Core;
-using Lantedor.Mobile.Core.Container;
-using Lantedor.Mobile.Core.Events;
-using Lantedor.Mobile.Interfaces.Pages.Startup;
-using Lantedor.Mobile.Interfaces.Services;
-using Lantedor.Mobile.Windows.Controls.Services;
+using Lantedor.Mobile.Core.Biometrics;
 using Lantedor.Resources;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
-using Application = Xamarin.Forms.Application;
+using Application = Microsoft.Maui.Controls.Application;
 
 namespace Lantedor.SecurityCenterMobile.Common.Services
 {
 	/// <summary>
-	/// Tracks sign-in state and lifecycle events so it can re-prompt for biometrics when the app
-	/// returns after inactivity; Dispose removes the event subscriptions made in the constructor.
+	/// Prompts for the device's biometrics (Face Id / fingerprint). A success is given back again,
+	/// without a new prompt, for the reuse time span the caller allows; re-prompting on resume is
+	/// the biometrics enforcement service's part.
 	/// </summary>
-	public class BiometricsService : IBiometricsService, IDisposable
+	public class BiometricsService : IBiometricsService
 	{
-		private readonly IPersistentSettingsService _persistentSettingsService;
-		private readonly IEventAggregator _eventAggregator;
-
 		/// <summary>
-		/// Set and cleared only by the logon/logoff events; resume prompts are skipped while false.
+		/// When the last prompt succeeded; MinValue until one does.
 		/// </summary>
-		private bool _isLoggedOn = false;
+		private DateTime _lastAuthenticationSuccess = DateTime.MinValue;
 
 		/// <summary>
 		/// Gets if biometrics prompt is currently open
@@ -37,40 +31,13 @@ namespace Lantedor.SecurityCenterMobile.Common.Services
 		/// </summary>
 		public bool FallbackRequested { get; private set; }
 
-		/// <summary>
-		/// Gets if user has biometrics enabled
-		/// </summary>
-		public bool BiometricsAreEnabled
-		{
-			get
-			{
-				return _persistentSettingsService.UseBiometrics;
-			}
-		}
-
-		private bool IsResumeLifeCycleStep(AppLifeCycleStep lifecycleStep)
-		{
-			return lifecycleStep == AppLifeCycleStep.Resume;
-		}
-
-		public BiometricsService(IPersistentSettingsService persistentSettingsService, IEventAggregator eventAggregator)
-		{
-			_persistentSettingsService = persistentSettingsService;
-			_eventAggregator = eventAggregator;
-			_eventAggregator.GetEvent<UserLoggedOnEvent>().Subscribe(OnUserLoggedOnEvent);
-			_eventAggregator.GetEvent<UserLoggedOffEvent>().Subscribe(OnUserLoggedOffEvent);
-			// The filter limits delivery to Resume steps, and the handler runs on the UI thread
-			// because it may show a prompt and navigate.
-			_eventAggregator.GetEvent<AppLifeCycleEvent>().Subscribe(OnApplicationResume, EventAggregator.CallOnUIThread, keepSubscriberReferenceAlive: true, filter: IsResumeLifeCycleStep);
-		}
-
-		public async Task<bool> IsAvailableAsync()
+		public bool IsAvailable()
 		{
 			try
 			{
 				// Any status other than Available, and any exception, yields false, so callers
 				// never see a partial answer.
-				FingerprintAvailability availability = await CrossFingerprint.Current.GetAvailabilityAsync(false).ConfigureAwait(false);
+				FingerprintAvailability availability = Task.Run(() => CrossFingerprint.Current.GetAvailabilityAsync(false)).GetAwaiter().GetResult();
 				if (availability == FingerprintAvailability.Available)
 				{
 					return true;
@@ -88,19 +55,22 @@ namespace Lantedor.SecurityCenterMobile.Common.Services
 		/// <summary>
 		/// Triggers biometrics prompt
 		/// </summary>
-		/// <param name="message">Prompt message</param>
-		/// <param name="reason">Prompt reason</param>
-		/// <param name="allowAlternativeAuthentication"> Indicates if prompts allows alternative authentication</param>
-		/// <param name="overrideAuthenticationRequestConfiguration"> Overrides default prompt configuration</param>
+		/// <param name="biometricsAuthenticationConfig">Prompt title and reason (defaults when empty), and how long a recent success is reused</param>
 		/// <returns>Biometrics authentication result</returns>
-		public async Task<FingerprintAuthenticationResult> AuthenticateAsync(string message = "", string reason = "", bool allowAlternativeAuthentication = true, AuthenticationRequestConfiguration overrideAuthenticationRequestConfiguration = null)
+		public async Task<BiometricsAuthenticationResult> AuthenticateAsync(BiometricsAuthenticationConfig biometricsAuthenticationConfig = null)
 		{
-			// Stays null if the availability check or the prompt throws, so callers must handle a
-			// null result.
+			// A success within the allowed reuse time span is given back without prompting again.
+			if (biometricsAuthenticationConfig?.AuthenticationResultReuseTimeSpan is TimeSpan reuseTimeSpan &&
+				DateTime.Now - _lastAuthenticationSuccess <= reuseTimeSpan)
+			{
+				return new BiometricsAuthenticationResult(true);
+			}
+
+			// Stays null if the availability check or the prompt throws, which reads as a failure.
 			FingerprintAuthenticationResult result = null;
 			try
 			{
-				if (await IsAvailableAsync().ConfigureAwait(false))
+				if (IsAvailable())
 				{
 					// Reset before each prompt so a fallback from an earlier prompt does not carry
 					// over.
@@ -108,13 +78,13 @@ namespace Lantedor.SecurityCenterMobile.Common.Services
 					IsPromptingForBiometrics = true;
 
 					// User has biometrics set up, trigger biometrics authentication
-					string promptMessage = string.IsNullOrWhiteSpace(message) ? ResourcesProvider.GetString("STE_LABEL_AUTHENTICATION") : message;
-					string promptReason = string.IsNullOrWhiteSpace(reason) ? ResourcesProvider.GetString("STE_LABEL_AUTHENTICATE_WITH_BIOMETRICS") : reason;
+					string promptMessage = string.IsNullOrWhiteSpace(biometricsAuthenticationConfig?.Title) ? ResourcesProvider.GetString("STE_LABEL_AUTHENTICATION") : biometricsAuthenticationConfig.Title;
+					string promptReason = string.IsNullOrWhiteSpace(biometricsAuthenticationConfig?.Reason) ? ResourcesProvider.GetString("STE_LABEL_AUTHENTICATE_WITH_BIOMETRICS") : biometricsAuthenticationConfig.Reason;
 
 					// Get authentication request configuration
-					AuthenticationRequestConfiguration authenticationRequestConfiguration = overrideAuthenticationRequestConfiguration ?? new AuthenticationRequestConfiguration(promptMessage, promptReason)
+					AuthenticationRequestConfiguration authenticationRequestConfiguration = new AuthenticationRequestConfiguration(promptMessage, promptReason)
 					{
-						AllowAlternativeAuthentication = allowAlternativeAuthentication,
+						AllowAlternativeAuthentication = true,
 						FallbackTitle = ResourcesProvider.GetString("STE_LABEL_USE_PASSWORD"),
 					};
 
@@ -150,66 +120,12 @@ namespace Lantedor.SecurityCenterMobile.Common.Services
 				IsPromptingForBiometrics = false;
 			}
 
-			return result;
-		}
-
-		/// <summary>
-		/// async void because it is an event handler; the catch below is the only thing keeping an
-		/// exception here from reaching the caller's context.
-		/// </summary>
-		private async void OnApplicationResume(AppLifeCycleStep lifecycleStep)
-		{
-			try
+			if (result?.Authenticated == true)
 			{
-				// Skipped while a prompt is already open, so a resume caused by the system dialog
-				// itself does not stack a second prompt.
-				bool canPrompt = BiometricsAreEnabled && !IsPromptingForBiometrics && _isLoggedOn;
-				// Example: last active at 10:00 with an automatic lock of 5 minutes means a resume
-				// must come after 10:05 to prompt.
-				bool wasInactiveLongEnough = DateTime.Now > _persistentSettingsService.LastActive + _persistentSettingsService.AutomaticLock;
-
-				if (canPrompt && wasInactiveLongEnough)
-				{
-					// Gives the user a chance for a smooth transition between the Biometrics prompt and the App
-					await Task.Delay(1000);
-
-					FingerprintAuthenticationResult biometricsResult = await AuthenticateAsync();
-					// A null result (an exception in AuthenticateAsync), a cancel and a fallback
-					// all count as failure and sign the user out.
-					if (biometricsResult?.Authenticated != true)
-					{
-						// If we can't authenticate proceed to log off, app cannot be used without biometrics validating the user as he/she may not be logged in any more
-						Parameters pageParameters = new Parameters()
-						{
-							Startup = false,
-							AutoSignIn = false,
-							BiometricsEnterPasswordRequested = true
-						};
-						await InstanceResolver<ILogonService>.Resolve().LogoffManuallyAsync(pageParameters);
-					}
-				}
+				_lastAuthenticationSuccess = DateTime.Now;
 			}
-			catch (Exception exception)
-			{
-				Application.Current.Trace("An error has occurred while authenticating biometrics on resuming app", exception);
-			}
-		}
 
-		private void OnUserLoggedOnEvent()
-		{
-			_isLoggedOn = true;
-		}
-
-		private void OnUserLoggedOffEvent()
-		{
-			_isLoggedOn = false;
-		}
-
-		public void Dispose()
-		{
-			_eventAggregator.GetEvent<UserLoggedOnEvent>().Unsubscribe(OnUserLoggedOnEvent);
-			_eventAggregator.GetEvent<UserLoggedOffEvent>().Unsubscribe(OnUserLoggedOffEvent);
-			_eventAggregator.GetEvent<AppLifeCycleEvent>().Unsubscribe(OnApplicationResume);
+			return new BiometricsAuthenticationResult(result?.Authenticated == true, result?.ErrorMessage);
 		}
 	}
 }

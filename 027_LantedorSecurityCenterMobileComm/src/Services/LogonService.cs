@@ -22,6 +22,7 @@ using Lantedor.Sdk.Rest.Client.Standard.Connection;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Data;
 using Lantedor.Workspace.Events;
+using NavigationType = Lantedor.Mobile.Core.Services.NavigationType;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Net;
@@ -160,11 +161,11 @@ public partial class LogonService : ILogonService
     {
         _scClient.LogonStateChanged += (_, eventArgs) =>
         {
-            if (eventArgs.State == LogonState.Reconnecting)
+            if (eventArgs.State == LogonState.ReloggingOn)
             {
                 _logger.LogInformation("Relogging on");
             }
-            if(eventArgs.State == LogonState.Online)
+            if(eventArgs.LoggedOn)
             {
                 // Reaching Online re-arms ReturnToLoginAsync and clears the inactivity flag for
                 // the next suspension.
@@ -376,7 +377,7 @@ public partial class LogonService : ILogonService
 
                     //A timer is involved here and we adjust retry duration so we do not lock up phones. 
                     //Locking up has been encountered during a test when Maui could not open a popup/page and so TokenExpired does not go forward as expected and code doesn't call following sleep period.
-                    if (_scClient.CurrentLogonState == LogonState.Online)
+                    if (_scClient.IsLoggedOn)
                     {
                         _scClient.RenewTokenAsync().FireAndForget();
                     }
@@ -388,7 +389,7 @@ public partial class LogonService : ILogonService
 
                 try
                 {
-                    if (_scClient.CurrentLogonState == LogonState.Online)
+                    if (_scClient.IsLoggedOn)
                     {
                         await _scClient.SuspendApplicationAsync();
                     }

@@ -46,14 +46,11 @@ namespace Lantedor.SecurityCenterMobile.Common.Services
         private SKBitmap CreateBitmapFromText(string fonticon, ScFontIconArgs args)
         {
             using (SKPaint paint = new SKPaint())
+            using (SKFont font = new SKFont(this._typeface, args.FontSize))
             {
-                paint.TextSize = args.FontSize;
-                paint.TextAlign = SKTextAlign.Center;
                 paint.Color = args.FontColor.ToSKColor();
 
-                SKRect textBounds = new SKRect();
-                paint.Typeface = this._typeface;
-                paint.MeasureText(fonticon, ref textBounds);
+                font.MeasureText(fonticon, out SKRect textBounds, paint);
 
                 //Add some safety around the icon
                 int margin = args.Margin;
@@ -71,7 +68,7 @@ namespace Lantedor.SecurityCenterMobile.Common.Services
                     canvas.Clear();
                     // Text is centred horizontally by TextAlign.Center. Offsetting the baseline by
                     // -Top puts the glyph's top edge exactly at the margin.
-                    canvas.DrawText(fonticon, width / 2, -textBounds.Top + margin, paint);
+                    canvas.DrawText(fonticon, width / 2, -textBounds.Top + margin, SKTextAlign.Center, font, paint);
                     return bitmap;
                 }
             }

@@ -7,7 +7,8 @@ using Lantedor.Mobile.Core.Permissions;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Resources;
-using Xamarin.Forms;
+using Lantedor.Mobile.Video.BroadcastEvents;
+using Lantedor.Mobile.Video.Interfaces.Services;
 
 namespace Lantedor.SecurityCenterMobile.Common.Services
 {
@@ -91,8 +92,7 @@ namespace Lantedor.SecurityCenterMobile.Common.Services
                     // Save to photo album
                     bool result = await photosService.SaveToPhotosAlbumAsync( snapshot,
                                                                               ResourcesProvider.GetString( "STR_SNAPSHOT_CAPTURED" ),
-                                                                              ResourcesProvider.GetString( "STR_TAP_TO_VIEW_SNAPSHOT" ),
-                                                                              ResourcesProvider.GetString( "STR_SHARE" ) );
+                                                                              ResourcesProvider.GetString( "STR_TAP_TO_VIEW_SNAPSHOT" ) );
                     if ( result )
                     {
                         _toastMessageService.DisplayShortToast( ResourcesProvider.GetString( "STR_SNAPSHOT_SAVED" ) );

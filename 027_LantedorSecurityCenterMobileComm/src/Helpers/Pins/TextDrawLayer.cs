@@ -9,6 +9,8 @@ internal class TextDrawLayer : DrawLayer
 {
     private readonly string _text;
     private readonly SKPaint _paint;
+    private readonly SKFont _font;
+    private readonly SKTextAlign _textAlign;
 
     public int X
     {
@@ -28,14 +30,13 @@ internal class TextDrawLayer : DrawLayer
         _text  = text;
         _paint = new SKPaint
                  {
-                     Color     = args.TextColor,
-                     TextSize  = args.FontSize,
-                     TextAlign = ToSKTextAlign(args.HorizontalTextAlignment)
+                     Color     = args.TextColor
                  };
+        _font      = new SKFont { Size = args.FontSize };
+        _textAlign = ToSKTextAlign(args.HorizontalTextAlignment);
 
         // Width and Height come from the measured glyph bounds, truncated to whole pixels.
-        var textBounds = new SKRect();
-        _paint.MeasureText(text, ref textBounds);
+        _font.MeasureText(text, out var textBounds, _paint);
 
         Width  = (int)textBounds.Width;
         Height = (int)textBounds.Height;
@@ -75,7 +76,7 @@ internal class TextDrawLayer : DrawLayer
 
     public override void DrawOn(SKCanvas canvas)
     {
-        canvas.DrawText(_text, X, Y, _paint);
+        canvas.DrawText(_text, X, Y, _textAlign, _font, _paint);
     }
 
     /// <summary>
@@ -88,6 +89,7 @@ internal class TextDrawLayer : DrawLayer
         if (disposing)
         {
             _paint.Dispose();
+            _font.Dispose();
         }
     }
 

@@ -1,11 +1,9 @@
-using Lantedor.Mobile.Core.Services.ExceptionMapping;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Interface;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
 using Lantedor.Sdk.Rest.Client.Role.Config;
 using Microsoft.Extensions.Logging;
-using Lantedor.Sdk.Rest.Client.Operations;
 
 namespace Lantedor.SecurityCenterMobile.Common.Services.Role;
 

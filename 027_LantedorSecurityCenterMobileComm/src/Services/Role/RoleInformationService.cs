@@ -1,4 +1,3 @@
-using Lantedor.Mobile.Core.Services.Sessions;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
 

@@ -1,5 +1,4 @@
 using Lantedor.Mobile.Client;
-using Lantedor.Mobile.Core.Services.RoleAdvancedSettings;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
 
