@@ -114,7 +114,9 @@ public sealed class Workspace : IWorkspace, IDisposable
 
         // The services that aggregate the modules' implementations pick up those just registered.
         _containerProvider.Resolve<AggregatedServiceAddedEvent>().Publish(null, false);
-        ModulesLoaded?.Invoke(this, EventArgs.Empty);
+
+        // Raised on the main thread after the pages and components queued there were added.
+        await _threadService.InvokeOnMainThreadAsync(() => ModulesLoaded?.Invoke(this, EventArgs.Empty)).ConfigureAwait(false);
     }
 
     /// <summary>
