@@ -1,5 +1,6 @@
 global using Lantedor.Mobile.Application.Events;
 global using Lantedor.Mobile.Application.ExternalActions;
+using Lantedor.FeedbackLoop;
 using Lantedor.Mobile.Application.Extensions;
 using Lantedor.Mobile.Application.FeedbackLoop.SideEffects.AttemptSignIn;
 using Lantedor.Mobile.Application.Horizon;
@@ -25,7 +26,6 @@ using Lantedor.Mobile.Application.Services;
 using Lantedor.Mobile.Application.Services.Analytics;
 using Lantedor.Mobile.Application.Services.Biometrics;
 using Lantedor.Mobile.Core.Container;
-using Lantedor.Mobile.Core.ExternalActions;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Analytics;
@@ -149,6 +149,8 @@ public sealed class Module : WorkspaceModuleBase
         Register<SupportPage>(containerRegistry => containerRegistry.RegisterForNavigation<SupportPage>(Pages.Pages.Support.Id));
         Register<WhatsNewSettingsPage>(containerRegistry => containerRegistry.RegisterForNavigation<WhatsNewSettingsPage>(Pages.Pages.WhatsNewPopupSettings.Id));
         Register<WhatsNewFeaturePage>(containerRegistry => containerRegistry.RegisterForNavigation<WhatsNewFeaturePage>(Pages.Pages.WhatsNewFeaturePage.Id));
+        // Each builder keeps adding the feedbacks it is given, so every loop builder gets its own.
+        Register<IFeedbackLoopBuilder>(containerRegistry => containerRegistry.Register<IFeedbackLoopBuilder, FeedbackLoopBuilder>());
         Register<IAttemptSignInFeedbackLoopBuilder>(containerRegistry => containerRegistry.Register<IAttemptSignInFeedbackLoopBuilder, AttemptSignInFeedbackLoopBuilder>());
         Register<SignInLandingPage>(containerRegistry => containerRegistry.RegisterForNavigation<SignInLandingPage>(Pages.Pages.SignInLandingPage.Id));
         Register<ISignInLandingPageFeedbackLoopBuilder>(containerRegistry => containerRegistry.Register<ISignInLandingPageFeedbackLoopBuilder, SignInLandingPageFeedbackLoopBuilder>());

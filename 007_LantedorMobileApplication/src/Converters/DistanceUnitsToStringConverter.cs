@@ -15,12 +15,12 @@ namespace Lantedor.Mobile.Application.Converters
         {
             switch (value)
             {
-                case DistanceUnits.Imperial:
+                case DistanceUnits.Miles:
                 {
                     return Resources.ResourcesProvider.GetString("STR_IMPERIAL");
                 }
 
-                case DistanceUnits.Metric:
+                case DistanceUnits.Kilometers:
                 {
                     return Resources.ResourcesProvider.GetString("STR_METRIC");
                 }
@@ -37,18 +37,18 @@ namespace Lantedor.Mobile.Application.Converters
             {
                 if (value == Resources.ResourcesProvider.GetString("STR_IMPERIAL"))
                 {
-                        return DistanceUnits.Imperial;
+                        return DistanceUnits.Miles;
                 }
 
                 if (value ==Resources.ResourcesProvider.GetString("STR_METRIC"))
                 {
-                    return DistanceUnits.Metric;
+                    return DistanceUnits.Kilometers;
                 }
             }
 
             // Null, empty or unrecognized text converts back to Imperial, so the round trip is not
             // exact for unknown values.
-            return DistanceUnits.Imperial;
+            return DistanceUnits.Miles;
         }
     }
 }

@@ -4,7 +4,6 @@ using Lantedor.Client.Enums;
 using Lantedor.Mobile.Application.Pages;
 using Lantedor.Mobile.Application.Pages.Login;
 using Lantedor.Mobile.Application.Services;
-using Lantedor.Mobile.Application.Services.Permission;
 using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Helpers;
 using Lantedor.Mobile.Core.Navigation;
@@ -20,6 +19,7 @@ using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Workspace.Attributes;
 using Lantedor.Workspace.ExternalActions.ExternalActionContexts;
 using Microsoft.Extensions.Logging;
+using ILogonService = Lantedor.Mobile.Interfaces.Services.ILogonService;
 
 namespace Lantedor.Mobile.Application.ExternalActions
 {

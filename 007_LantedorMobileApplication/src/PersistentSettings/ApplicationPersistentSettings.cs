@@ -132,7 +132,7 @@ public sealed class ApplicationPersistentSettings : PersistentSettingsBase, IApp
     }
 
     /// <inheritdoc />
-    [EnforcedSetting]
+    [EnforcedSetting(nameof(DirectoryName))]
     public string DirectoryName
     {
         get => ReadSetting(DirectoryNameKey, EnforcedSettingDefinitions.DirectoryName.DefaultValue);
@@ -140,7 +140,7 @@ public sealed class ApplicationPersistentSettings : PersistentSettingsBase, IApp
     }
 
     /// <inheritdoc />
-    [EnforcedSetting]
+    [EnforcedSetting(nameof(Username))]
     public string Username
     {
         get => ReadSetting(UsernameKey, EnforcedSettingDefinitions.Username.DefaultValue);
@@ -148,7 +148,7 @@ public sealed class ApplicationPersistentSettings : PersistentSettingsBase, IApp
     }
 
     /// <inheritdoc />
-    [EnforcedSetting]
+    [EnforcedSetting(nameof(HomePage))]
     public Guid HomePage
     {
         get => ReadSetting(HomePageKey, EnforcedSettingDefinitions.HomePage.DefaultValue);

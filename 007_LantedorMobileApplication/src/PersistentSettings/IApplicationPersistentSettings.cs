@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Lantedor.Mobile.Client.Model.LogWeb;
 using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Diagnostics;
 using Lantedor.Mobile.Core.Services;

@@ -28,7 +28,7 @@ public sealed class LogonPersistentSettings : PersistentSettingsBase, ILogonPers
     public bool PreventRedirectionEnforced { get; set; }
 
     /// <inheritdoc />
-    [EnforcedSetting]
+    [EnforcedSetting(nameof(PreventRedirection))]
     [SuppressMessage("Style", "IDE0032:Use auto property", Justification = "Setting should not be auto property because of enforcement")]
     public bool PreventRedirection
     {

@@ -25,7 +25,7 @@ public sealed class OpenIdPersistentSettings : PersistentSettingsBase, IOpenIdPe
     public bool CustomUrlSchemeEnforced { get; set; }
 
     /// <inheritdoc />
-    [EnforcedSetting]
+    [EnforcedSetting(nameof(CustomUrlScheme))]
     public string? CustomUrlScheme
     {
         // Reads as an empty string, not null, when nothing is stored.

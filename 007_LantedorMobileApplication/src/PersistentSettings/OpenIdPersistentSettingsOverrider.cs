@@ -31,7 +31,7 @@ public sealed class OpenIdPersistentSettingsOverrider : IOpenIdPersistentSetting
     }
 
     /// <inheritdoc />
-    [EnforcedSetting]
+    [EnforcedSetting(nameof(CustomUrlScheme))]
     public string? CustomUrlScheme
     {
         get

@@ -16,6 +16,6 @@ namespace Lantedor.Mobile.Application.Services
         /// <param name="username">Target username.</param>
         /// <param name="passwordConstraints">Server password constraints.</param>
         /// <returns>Whether the password was changed, along with an error message.</returns>
-        Task<(bool Success, string ErrorMessage)> TryChangePasswordAsync(string directory, string username, IPasswordConstraints passwordConstraints);
+        Task<(bool Success, string Password)> TryChangePasswordAsync(string directory, string username, IPasswordConstraints passwordConstraints);
     }
 }

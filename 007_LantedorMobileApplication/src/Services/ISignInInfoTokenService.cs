@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Lantedor.Mobile.Application.Data;
 using Lantedor.Mobile.Interfaces.Data;
-using Lantedor.Mobile.Interfaces.PersistentSettings;
 
 namespace Lantedor.Mobile.Application.Services;
 

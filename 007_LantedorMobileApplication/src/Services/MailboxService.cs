@@ -1,9 +1,6 @@
 using System.Collections.Specialized;
 
-using CommunityToolkit.Maui.Extensions;
 
-using Lantedor.Mobile.Application.Components.Envelopes;
-using Lantedor.Mobile.Application.Components.Templates;
 using Lantedor.Mobile.Client;
 using Lantedor.Mobile.Client.Model.Notifications;
 using Lantedor.Mobile.Core.Mvvm;
@@ -306,7 +303,7 @@ internal sealed class MailboxService : Bindable, IMailboxService
     {
         ///We need to wipe the data if user logoff, but not if user change page since the data used to create 
         ///the envelope is the same.
-        if (_workspaceSecurityCenterClient.LastSignOutMethod == SignOutMethod.LogOff)
+        if (_workspaceSecurityCenterClient.LastSignOutMethod == SignOutMethod.ManuallySignOut)
         {
             EmptyInternalAsync()
                 .OnException(e => _logger.LogError(e, "An exception has occurred while clearing mailbox"))

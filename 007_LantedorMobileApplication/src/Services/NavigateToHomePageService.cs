@@ -2,6 +2,7 @@ using Lantedor.Mobile.Application.Events;
 using Lantedor.Mobile.Application.PersistentSettings;
 using Lantedor.Mobile.Core.Helpers;
 using Lantedor.Mobile.Core.Timers;
+using ITimer = Lantedor.Mobile.Core.Timers.ITimer;
 using Lantedor.Workspace;
 
 using Microsoft.Extensions.Logging;

@@ -17,11 +17,12 @@ using Lantedor.Mobile.Interfaces.Services.Role;
 using Lantedor.Resources;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Connection;
-using Lantedor.Sdk.Rest.Client.Entities.Filters;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Data;
 using Lantedor.Workspace.SecurityCenterClient;
 using Microsoft.Extensions.Logging;
+using ILogonService = Lantedor.Mobile.Interfaces.Services.ILogonService;
+using GeolocationError = Lantedor.Mobile.Geolocation.GeolocationError;
 
 namespace Lantedor.Mobile.Application.Services;
 

@@ -24,7 +24,7 @@ internal sealed class SignInDataUsernameResolverService : ISignInDataUsernameRes
         _signInInfoTokenService = signInInfoTokenService;
     }
 
-    public async Task<(bool resolved, string username)> TryResolveAsync(ISignInData signInData)
+    public async Task<(bool Success, string Username)> TryResolveAsync(ISignInData signInData)
     {
         // Basic sign-in data carries its user name directly, so no storage lookup is needed.
         if (signInData is Lantedor.Workspace.Services.SignIn.Data.SignInData.BasicSignInData basicSignInData)

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Lantedor.Mobile.Application.Services.Biometrics;
 using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Extensions;
-using Lantedor.Mobile.Core.UserAuthorization;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Enums;
 using Lantedor.Mobile.Interfaces.Services;
@@ -151,7 +150,7 @@ internal sealed class SignInFlowService : ISignInFlowService
     private async Task<SignInResult> SignOutWhileCancellationRequestedAsync()
     {
         _logger?.LogDebug("Early cancellation requested");
-        await _restSignInService.SignOutAsync(SignOutMethod.Cancel);
+        await _restSignInService.SignOutAsync(SignOutMethod.SilentlyDisconnect);
         return SignInResult.CreateCancelledSignInResult();
     }
 }

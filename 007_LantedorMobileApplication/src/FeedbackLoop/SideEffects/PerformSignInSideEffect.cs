@@ -1,7 +1,6 @@
 using Lantedor.FeedbackLoop;
 using Lantedor.Mobile.Application.Services;
 using Lantedor.Mobile.Core;
-using Lantedor.Mobile.Core.Controls.MemoryCleanup;
 using Lantedor.Mobile.Core.Diagnostics;
 using Lantedor.Mobile.Core.Events;
 using Lantedor.Mobile.Core.FeedbackLoop.SideEffects;

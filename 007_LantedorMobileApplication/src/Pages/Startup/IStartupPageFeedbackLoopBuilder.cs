@@ -1,8 +1,6 @@
 using Lantedor.FeedbackLoop;
 using Lantedor.Mobile.Application.Data;
 using Lantedor.Mobile.Application.FeedbackLoop.SideEffects;
-using Lantedor.Mobile.Application.Helpers;
-using Lantedor.Mobile.Application.Pages.Startup.SideEffects;
 using Lantedor.Workspace.Browsers;
 using Lantedor.Workspace.Services.SignIn;
 using Lantedor.Mobile.Application.Services;

@@ -81,9 +81,9 @@ namespace Lantedor.Mobile.Application.Pages.Startup
                 .WithFeedbacks(
                     Feedback.OnEnterState<UnknownAppStartupState>(PerformCommonAppStartupSteps()),
                     Feedback.OnEnterState<HorizonAppStartupState>(PersistSelectedHorizonPortalEndpoint()),
-                    Feedback.OnEnterState<HorizonAppStartupState>(NotifyThatTheBrowserIsOpened(), FeedbackFlags.Never),
-                    Feedback.OnEnterState<HorizonAppStartupState>(PromptUserToSelectAnOrganization(horizonOidcBrowser), FeedbackFlags.Never),
-                    Feedback.OnEnterState<BrowserOpenedState>(FetchHorizonPortalEndpoints(), FeedbackFlags.Never),
+                    Feedback.OnEnterState<HorizonAppStartupState>(NotifyThatTheBrowserIsOpened(), FeedbackFlags.None),
+                    Feedback.OnEnterState<HorizonAppStartupState>(PromptUserToSelectAnOrganization(horizonOidcBrowser), FeedbackFlags.None),
+                    Feedback.OnEnterState<BrowserOpenedState>(FetchHorizonPortalEndpoints(), FeedbackFlags.None),
                     Feedback.OnEnterState<RetrieveOrganizationLantedorOneOpenIdProviderState>(RetrieveOrganizationLantedorOneOpenIdProvider()),
                     Feedback.OnEnterState<AttemptSignInState>(AttemptSignIn(horizonOidcBrowser)),
                     Feedback.OnEnterState<HorizonSignInSucceededState>(NavigateToHomePage()),

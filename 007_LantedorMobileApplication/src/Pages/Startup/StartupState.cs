@@ -26,7 +26,7 @@ internal sealed record BrowserClosedState(IEnumerable<Workspace.Data.Horizon.Hor
 /// </summary>
 /// <param name="IsTestEnvironment">Whether this is for a Test environment.</param>
 /// <param name="SelectedHorizonPortalEndpoint">The Horizon Portal Endpoint User selected.</param>
-internal sealed record HorizonAppStartupState(bool IsTestEnvironment, string SelectedHorizonPortalEndpoint) : IState;
+internal sealed record HorizonAppStartupState(bool IsTestEnvironment, string SelectedHorizonPortalEndpoint = null) : IState;
 
 /// <summary>
 /// The state indicating that this app is retrieving available Identity Providers for the organization in Horizon.

@@ -1,8 +1,4 @@
-using Lantedor.Mobile.Application.Contracts;
 using Lantedor.Mobile.Application.Pages.Diagnostics;
-using Lantedor.Mobile.Application.Util;
-using Lantedor.Mobile.Breadcrumbs;
-using Lantedor.Mobile.Breadcrumbs.Sections;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;

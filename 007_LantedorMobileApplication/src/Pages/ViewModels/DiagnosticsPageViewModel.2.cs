@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using Lantedor.Mobile.Client.ViewModels;
 using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Helpers;
 using Lantedor.Mobile.Core.Mvvm;

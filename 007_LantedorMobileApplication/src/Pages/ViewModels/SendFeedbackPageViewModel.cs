@@ -62,7 +62,7 @@ public class SendFeedbackPageViewModel : PageViewModelBase
         _analyticsService = analyticsService;
         _logger = logger;
 
-        Title = ResourcesProvider.GetString(ResourceConstants.STR_SEND_FEEDBACK);
+        Title = ResourcesProvider.GetString("STR_SEND_FEEDBACK");
 
         // ThatObservesProperty re-checks CanExecute on every FeedbackText change, so Submit
         // becomes enabled as soon as any text is typed.
@@ -114,7 +114,7 @@ public class SendFeedbackPageViewModel : PageViewModelBase
             // OnEmailServiceEmailError.
             if (success)
             {
-                _toastMessageService.DisplayLongToast(ResourcesProvider.GetString(ResourceConstants.STE_MESSAGE_INFO_FEEDBACK_SUCCESS));
+                _toastMessageService.DisplayLongToast(ResourcesProvider.GetString("STE_MESSAGE_INFO_FEEDBACK_SUCCESS"));
             }
         }
         catch (Exception ex)
@@ -162,11 +162,11 @@ public class SendFeedbackPageViewModel : PageViewModelBase
         switch (e.Error)
         {
             case EmailErrorType.DeviceDoesNotSupport:
-                _toastMessageService.DisplayLongToast(ResourcesProvider.GetString(ResourceConstants.STE_MESSAGE_ERROR_FEEDBACK_FEATURE_NOT_SUPPORTED));
+                _toastMessageService.DisplayLongToast(ResourcesProvider.GetString("STE_MESSAGE_ERROR_FEEDBACK_FEATURE_NOT_SUPPORTED"));
                 break;
 
             case EmailErrorType.OtherError:
-                _toastMessageService.DisplayLongToast(ResourcesProvider.GetString(ResourceConstants.STE_MESSAGE_ERROR_FEEDBACK_ERROR));
+                _toastMessageService.DisplayLongToast(ResourcesProvider.GetString("STE_MESSAGE_ERROR_FEEDBACK_ERROR"));
                 _logger.LogError(e.Exception, "An error has occurred while sending feedback");
                 break;
         }

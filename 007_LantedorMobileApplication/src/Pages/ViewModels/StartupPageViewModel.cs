@@ -6,12 +6,10 @@ using Lantedor.Mobile.Application.PersistentSettings;
 using Lantedor.Mobile.Application.Pages.Calls;
 using Lantedor.Mobile.Application.Pages.SignIn.LandingPage;
 using Lantedor.Mobile.Application.Pages.SignIn.LandingPage.SideEffects;
-using Lantedor.Mobile.Application.Pages.SignInLandingPage.ViewModels;
 using Lantedor.Mobile.Application.Services;
 using Lantedor.Mobile.Core.Commands;
 using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Core.FeedbackLoop;
-using Lantedor.Mobile.Core.Library;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Permissions;
@@ -216,7 +214,7 @@ internal sealed partial class StartupPageViewModel
                 CanCancelSignIn = true;
                 IsSigningIn = true;
                 // The label names the directory of the sign-in in progress.
-                ConnectingToDirectoryString = string.Format(ResourcesProvider.GetString(ResourceConstants.STE_LABEL_CONNECTING_TO_DIRECTORY), performSignInState.SignInInfo.Directory);
+                ConnectingToDirectoryString = string.Format(ResourcesProvider.GetString("STE_LABEL_CONNECTING_TO_DIRECTORY"), performSignInState.SignInInfo.Directory);
                 break;
                     
             }
@@ -263,6 +261,24 @@ internal sealed partial class StartupPageViewModel
     {
         // Does nothing when no auto sign-in loop exists.
         _autoSignInFeedbackLoop?.Publish(new CancelEvent());
+    }
+
+    /// <summary>
+    /// Signs in again to the system last signed into, through the landing page loop: the stored
+    /// token is checked, then used. Returns false when there is no such system, and the sign-in
+    /// page is shown instead.
+    /// </summary>
+    private bool TrySignInWithAutoSignIn()
+    {
+        var lastSignInInfo = _signInHistoryService.GetLastSignedInWith();
+        if (lastSignInInfo is null)
+        {
+            return false;
+        }
+
+        RebuildAutoSignInFeedbackLoop();
+        _autoSignInFeedbackLoop.Publish(new ServerSelectedEvent(lastSignInInfo, GetTokenInfoAsync));
+        return true;
     }
 
     private void RebuildAutoSignInFeedbackLoop()

@@ -7,7 +7,6 @@ using Lantedor.Mobile.Application.Pages.Diagnostics;
 using Lantedor.Mobile.Application.Services;
 using Lantedor.Mobile.Client;
 using Lantedor.Mobile.Core.Commands;
-using Lantedor.Mobile.Core.Events.Priority;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
@@ -126,6 +125,12 @@ internal partial class TestNetworkPageViewModel : PageViewModelBase
     public IActionCommand ShareCommand { get; }
 
     public IActionCommand OnCancelCommand { get; }
+
+    /// <summary>
+    /// True when a caller opened the page to wait for its results; the page then shows its own
+    /// header with a cancel action.
+    /// </summary>
+    public bool IsModalPage => _taskCompletion is not null;
 
     private async Task ExecuteShareCommandAsync()
     {
@@ -389,6 +394,7 @@ internal partial class TestNetworkPageViewModel : PageViewModelBase
         if (parameters is TestNetworkParameters pageParameters)
         {
             _taskCompletion = pageParameters.TaskCompletion;
+            RaisePropertyChanged(nameof(IsModalPage));
         }
     }
 

@@ -1,13 +1,9 @@
-using Lantedor.Mobile.Core.Debug;
 using Lantedor.Mobile.Application.Pages.ViewModels;
-using Lantedor.Mobile.Application.Services.Contracts;
-using Lantedor.Mobile.Framework.MVPVMC;
 using Lantedor.Mobile.Interfaces;
 using Lantedor.Mobile.UI;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using Lantedor.Mobile.UI.Components;
-using CommunityToolkit.Maui.Layouts;
 
 namespace Lantedor.Mobile.Application.Pages.Views
 {

@@ -13,4 +13,25 @@ public partial class TestNetworkPage : global::Microsoft.Maui.Controls.ContentPa
         // call.
         this.InitializeComponent();
     }
+
+    /// <summary>
+    /// Builds one row of the test log: a read-only cell with the log line in small yellow text on
+    /// the list's black background.
+    /// </summary>
+    private sealed class LogItemTemplate
+    {
+        internal TestNetworkPage root;
+        internal object[] parentValues;
+
+        internal object LoadDataTemplate()
+        {
+            var label = new global::Microsoft.Maui.Controls.Label
+            {
+                FontSize = global::Microsoft.Maui.Controls.Device.GetNamedSize(global::Microsoft.Maui.Controls.NamedSize.Micro, typeof(global::Microsoft.Maui.Controls.Label)),
+                TextColor = global::Microsoft.Maui.Graphics.Colors.Yellow,
+            };
+            label.SetBinding(global::Microsoft.Maui.Controls.Label.TextProperty, new global::Microsoft.Maui.Controls.Binding("."));
+            return new global::Lantedor.Mobile.UI.Components.ExtendedViewCell { IsEnabled = false, View = label };
+        }
+    }
 }

@@ -7,6 +7,7 @@ using Lantedor.Mobile.Core.Events;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
+using NavigationType = Lantedor.Mobile.Core.Services.NavigationType;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Workspace.Pages;
 using Microsoft.Extensions.Logging;

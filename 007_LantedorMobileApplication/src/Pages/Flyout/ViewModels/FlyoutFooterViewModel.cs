@@ -3,6 +3,7 @@ using Lantedor.Mobile.Application.Pages.Settings;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
+using NavigationType = Lantedor.Mobile.Core.Services.NavigationType;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.UI.ExternalModuleActions;
 using Lantedor.Workspace.ExternalActions.ExternalActionContexts;

@@ -8,7 +8,6 @@ using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.UI.Components.ViewModels;
 using Lantedor.Resources;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-using Lantedor.Sdk.Rest.Client.Extensions;
 using Lantedor.Workspace.Attributes;
 using Microsoft.Extensions.Logging;
 using System;

@@ -82,7 +82,7 @@ namespace Lantedor.Mobile.Application.Pages.Login.ViewModels
                         await _notificationService.UnregisterFromPushNotificationsAsync()
                             .OnException(e => { _logger.LogError(e, "Unable to UnregisterFromPushNotificationsAsync"); });
 
-                        await _workspaceSecurityCenterClient.SignOutAsync(SignOutMethod.UserRequest);
+                        await _workspaceSecurityCenterClient.SignOutAsync(SignOutMethod.ManuallySignOut);
                         await _notificationService.RefreshPushHandleTokenAsync();
                     }
                 }

@@ -10,7 +10,6 @@ using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
-using Lantedor.Mobile.Interfaces.Discovery;
 using Lantedor.Resources;
 using Microsoft.Extensions.Logging;
 

@@ -1,3 +1,24 @@
+using System.ComponentModel;
+using Lantedor.Client.Extensions;
+using Lantedor.Mobile.Application.Converters;
+using Lantedor.Mobile.Application.PersistentSettings;
+using Lantedor.Mobile.Application.Services;
+using Lantedor.Mobile.Application.Services.Biometrics;
+using Lantedor.Mobile.Core.Commands;
+using Lantedor.Mobile.Core.Events;
+using Lantedor.Mobile.Core.Extensions;
+using Lantedor.Mobile.Core.Mvvm;
+using Lantedor.Mobile.Core.Navigation;
+using Lantedor.Mobile.Core.Services;
+using Lantedor.Mobile.Core.Services.Commands;
+using Lantedor.Mobile.Core.Services.Environments;
+using Lantedor.Mobile.Interfaces.Services;
+using Lantedor.Mobile.Interfaces.Services.PersistentSettings;
+using Lantedor.Resources;
+using Lantedor.Workspace;
+using Lantedor.Workspace.Pages;
+using Microsoft.Extensions.Logging;
+
 namespace Lantedor.Mobile.Application.Pages.Settings.ViewModels;
 
 /// <summary>
@@ -384,7 +405,7 @@ public class GeneralSettingsPageViewModel : PageViewModelBase
         _cultureService = cultureService;
         _logger = logger;
         _homePages = new List<HomePage>();
-        Title = ResourcesProvider.GetString(ResourceKeys.Str_Settings); // Settings
+        Title = ResourcesProvider.GetString("Str_Settings"); // Settings
 
         // Lantedor Mobile specific options are hidden when the Horizon environment is active.
         // Security options still show in that case if biometrics enforcement is available.
@@ -561,7 +582,7 @@ public class GeneralSettingsPageViewModel : PageViewModelBase
         try
         {
             await _valueSelectionService
-                .Title(ResourcesProvider.GetString(Strings.Str_Language))
+                .Title(ResourcesProvider.GetString("Str_Language"))
                 .WithValueSelectionFactory<Language>(builder => builder
                     .UseDisplayNameConverter(new LanguageEnumToStringConverter())
                     .SelectFrom(EnumExtensions.GetValues<Language>())
@@ -574,11 +595,11 @@ public class GeneralSettingsPageViewModel : PageViewModelBase
                     if (newCulture != Culture)
                     {
                         bool result = await _pageDialogService.DisplayAlertAsync(
-                            ResourcesProvider.GetString(ResourceKeys.STR_WARNING), // Warning
+                            ResourcesProvider.GetString("STR_WARNING"), // Warning
                             ResourcesProvider.GetString(
-                                ResourceKeys.STR_APP_RESTART_AFTER_CULTURE_CHANGE), // Are you sure you want to change the app language?
-                            ResourcesProvider.GetString(Strings.STR_OK), // OK
-                            ResourcesProvider.GetString(Strings.STR_CANCEL)); // Cancel
+                                "STR_APP_RESTART_AFTER_CULTURE_CHANGE"), // Are you sure you want to change the app language?
+                            ResourcesProvider.GetString("STR_OK"), // OK
+                            ResourcesProvider.GetString("STR_CANCEL")); // Cancel
 
                         if (result)
                         {
@@ -598,7 +619,7 @@ public class GeneralSettingsPageViewModel : PageViewModelBase
         try
         {
             await _valueSelectionService
-                .Title(ResourcesProvider.GetString(Strings.STR_DISTANCE_UNIT))
+                .Title(ResourcesProvider.GetString("STR_DISTANCE_UNIT"))
                 .WithValueSelectionFactory<DistanceUnits>(builder =>
                     builder.UseDisplayNameConverter(new DistanceUnitsToStringConverter())
                         .SelectFrom(EnumExtensions.GetValues<DistanceUnits>())
@@ -615,7 +636,7 @@ public class GeneralSettingsPageViewModel : PageViewModelBase
     {
         try
         {
-            var title = ResourcesProvider.GetString(ResourceKeys.Str_DefaultPage);
+            var title = ResourcesProvider.GetString("Str_DefaultPage");
             await _valueSelectionService
                 .Title(title)
                 .WithValueSelectionFactory<string>(builder =>

@@ -7,10 +7,9 @@ namespace Lantedor.Mobile.Application.Pages.Settings.Views
 {
     public partial class GeneralSettingsPage : ContentPage
     {
-        public GeneralSettingsPage()
+        // Called from the constructor after InitializeComponent, which sets the cell field.
+        private void SetHomePageCellPlatformState()
         {
-            // The cell lookup below needs the fields that InitializeComponent sets.
-            InitializeComponent();
             if (DeviceInfo.DevicePlatform == DevicePlatform.Android)
             {
                 // On Android the home page cell is forced into the disabled visual state, whatever

@@ -12,22 +12,15 @@ using Microsoft.Maui.Controls.Xaml;
 /// <summary>
 /// Settings page for the general settings section
 /// </summary>
-[XamlFilePath("Pages/Settings/GeneralSettingsPage.xaml")]
 public partial class GeneralSettingsPage : ContentPage
 {
-    [GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-    private ExtendedTableView _settingsTable;
-    [GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-    private TableSection _GeneralSection;
-    [GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-    private NavigationCell _homePageCell;
-
     /// <summary>
     /// ctor
     /// </summary>
     public GeneralSettingsPage()
     {
         this.InitializeComponent();
+        SetHomePageCellPlatformState();
         Device.BeginInvokeOnMainThread(this.HideOfflineOptions);
     }
 

@@ -101,13 +101,13 @@ internal sealed class AddOrModifyASystemPageFeedbackLoopBuilder : IAddOrModifyAS
 			.WithLoggerFactory(_loggerFactory)
 			.WithFeedbacks(
 				Feedback.OnEnterState<ValidateServerStatusState>(new ValidateServerStatusSideEffect(_serverStatusService, _loggerFactory).ExecuteAsync,
-					FeedbackFlags.DisposeOnStateChange),
+					FeedbackFlags.CancelOnNewState),
 				Feedback.OnEnterState<ValidateServerStatusState>(CheckServerTimeSync(), FeedbackFlags.None),
-				Feedback.OnEnterState<PerformSignInState>(PerformSignInAsync(), FeedbackFlags.DisposeOnStateChange),
-				Feedback.OnEnterState<ModifyUserState>(RetrieveOpenIdProviders(), FeedbackFlags.DisposeOnStateChange),
-				Feedback.OnEnterState<SignInSucceededState>(StoreSignInInfoInSignInHistory(), FeedbackFlags.DisposeOnStateChange),
-				Feedback.OnEnterState<RefreshOpenIdTokenState>(RefreshOpenIdToken(), FeedbackFlags.DisposeOnStateChange),
-				Feedback.OnEnterState<TrapState>(new SignOutSideEffect(_restSignInService, SignOutMethod.CanceledSignIn).ExecuteAsync, FeedbackFlags.DisposeOnStateChange)
+				Feedback.OnEnterState<PerformSignInState>(PerformSignInAsync(), FeedbackFlags.CancelOnNewState),
+				Feedback.OnEnterState<ModifyUserState>(RetrieveOpenIdProviders(), FeedbackFlags.CancelOnNewState),
+				Feedback.OnEnterState<SignInSucceededState>(StoreSignInInfoInSignInHistory(), FeedbackFlags.CancelOnNewState),
+				Feedback.OnEnterState<RefreshOpenIdTokenState>(RefreshOpenIdToken(), FeedbackFlags.CancelOnNewState),
+				Feedback.OnEnterState<TrapState>(new SignOutSideEffect(_restSignInService, SignOutMethod.SilentlyDisconnect).ExecuteAsync, FeedbackFlags.CancelOnNewState)
 			).Build(initialNavigationState, stateReducer);
 	}
 

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Lantedor.FeedbackLoop;
 using Lantedor.Mobile.Application.Data;
 using Lantedor.Mobile.Application.FeedbackLoop.SideEffects;
-using Lantedor.Mobile.Application.Helpers;
 using Lantedor.Mobile.Application.Pages.SignIn.AddOrModifyASystemPage.SideEffects;
 using Lantedor.Mobile.Application.Services;
 using Lantedor.Mobile.Application.Services.Biometrics;

@@ -4,7 +4,6 @@ using Lantedor.FeedbackLoop;
 using Lantedor.Mobile.Application.Data;
 using Lantedor.Mobile.Application.FeedbackLoop.SideEffects;
 using Lantedor.Mobile.Application.FeedbackLoop.SideEffects.AttemptSignIn;
-using Lantedor.Mobile.Application.Helpers;
 using Lantedor.Mobile.Application.Pages.SignIn.LandingPage.SideEffects;
 using Lantedor.Mobile.Application.Services;
 using Lantedor.Mobile.Application.Services.Biometrics;

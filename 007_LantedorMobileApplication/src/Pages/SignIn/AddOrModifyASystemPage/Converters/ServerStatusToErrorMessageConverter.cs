@@ -19,7 +19,7 @@ namespace Lantedor.Mobile.Application.Pages.SignIn.AddOrModifyASystemPage.Conver
                 // non-ServerStatus value, yields an empty string, so nothing is shown.
                 return serverStatus switch
                 {
-                    ServerStatus.NotTrusted => ResourcesProvider.GetString(UntrustedServerErrorMessageResourceId),
+                    ServerStatus.Untrusted => ResourcesProvider.GetString(UntrustedServerErrorMessageResourceId),
                     ServerStatus.Unreachable => ResourcesProvider.GetString(UnreachableServerErrorMessageResourceId),
                     _ => string.Empty
                 };

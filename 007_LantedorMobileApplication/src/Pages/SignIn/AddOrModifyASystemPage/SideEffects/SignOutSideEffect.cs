@@ -20,6 +20,6 @@ namespace Lantedor.Mobile.Application.Pages.SignIn.AddOrModifyASystemPage.SideEf
             _signOutMethod = signOutMethod;
         }
 
-        public Task ExecuteAsync(ExecutionContext arg) => _restSignInService.SignOutAsync(_signOutMethod);
+        public Task ExecuteAsync(Lantedor.FeedbackLoop.ExecutionContext arg) => _restSignInService.SignOutAsync(_signOutMethod);
     }
 }

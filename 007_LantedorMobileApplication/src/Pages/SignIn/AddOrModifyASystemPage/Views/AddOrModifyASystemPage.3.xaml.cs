@@ -4,7 +4,6 @@ using CommunityToolkit.Maui.Views;
 
 using Lantedor.Mobile.Application.Pages.SignIn.AddOrModifyASystemPage.ViewModels;
 using Lantedor.Mobile.Core.Mvvm;
-using Lantedor.Mobile.Interfaces.Services.SystemConnection.Model;
 using Lantedor.Workspace.Services.SignIn.Options.Methods;
 
 namespace Lantedor.Mobile.Application.Pages.SignIn.AddOrModifyASystemPage.Views

@@ -7,5 +7,5 @@ namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.SideEffects;
 /// </summary>
 internal sealed class ForceServerRefreshSideEffect
 {
-    internal IEvent Execute( FeedbackLoop.ExecutionContext _ ) => new ForceServerRefreshEvent();
+    internal IEvent Execute( Lantedor.FeedbackLoop.ExecutionContext _ ) => new ForceServerRefreshEvent();
 }

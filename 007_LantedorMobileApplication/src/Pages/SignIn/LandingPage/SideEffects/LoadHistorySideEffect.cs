@@ -21,7 +21,7 @@ internal sealed class LoadHistorySideEffect
     /// </summary>
     /// <param name="executionContext">The execution context.</param>
     /// <returns>An event with the sign-in history.</returns>
-    internal IEvent Execute( FeedbackLoop.ExecutionContext executionContext ) => new SignInHistoryFetchedEvent( _signInInfoGetter() );
+    internal IEvent Execute( Lantedor.FeedbackLoop.ExecutionContext executionContext ) => new SignInHistoryFetchedEvent( _signInInfoGetter() );
 
     /// <summary>
     /// Represents the event for fetching sign-in history.

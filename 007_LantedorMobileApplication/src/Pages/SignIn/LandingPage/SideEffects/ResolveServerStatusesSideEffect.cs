@@ -41,7 +41,7 @@ internal sealed class ResolveServerStatusesSideEffect
     /// Executes the specified execution context.
     /// </summary>
     /// <param name="executionContext">The execution context.</param>
-    public async Task ExecuteAsync(FeedbackLoop.ExecutionContext<ResolveServerStatusesState> executionContext)
+    public async Task ExecuteAsync(Lantedor.FeedbackLoop.ExecutionContext<ResolveServerStatusesState> executionContext)
     {
         var state = executionContext.State;
 

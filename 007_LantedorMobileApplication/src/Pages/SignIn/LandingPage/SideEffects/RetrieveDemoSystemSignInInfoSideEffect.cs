@@ -9,12 +9,12 @@ using Microsoft.Extensions.Logging;
 
 namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.SideEffects;
 
-internal sealed record RetrieveDemoSystemSignInInfoState : FeedbackLoop.IState;
+internal sealed record RetrieveDemoSystemSignInInfoState : Lantedor.FeedbackLoop.IState;
 
 /// <summary>
 /// Both values are null when the demo configuration is missing or could not be read.
 /// </summary>
-internal sealed record DemoSystemSignInInfoRetrievedEvent(SignInData? SignInData, SignInInfo? SignInInfo) : FeedbackLoop.IEvent
+internal sealed record DemoSystemSignInInfoRetrievedEvent(SignInData? SignInData, SignInInfo? SignInInfo) : Lantedor.FeedbackLoop.IEvent
 {
     /// <summary>
     /// Callers use this to tell a usable demo sign-in apart from the failure event.
@@ -55,7 +55,7 @@ internal sealed class RetrieveDemoSystemSignInInfoSideEffect
     ///     Executes the specified execution context.
     /// </summary>
     /// <param name="executionContext">The execution context.</param>
-    public FeedbackLoop.IEvent Execute(FeedbackLoop.ExecutionContext? executionContext = null)
+    public Lantedor.FeedbackLoop.IEvent Execute(Lantedor.FeedbackLoop.ExecutionContext? executionContext = null)
     {
         try
         {

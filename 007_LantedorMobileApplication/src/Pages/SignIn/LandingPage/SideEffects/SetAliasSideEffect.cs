@@ -3,11 +3,11 @@ using Lantedor.Mobile.Application.Data;
 
 namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.SideEffects;
 
-internal sealed record SetAliasState(SignInInfo SignInInfo, string NewAlias) : FeedbackLoop.IState;
+internal sealed record SetAliasState(SignInInfo SignInInfo, string NewAlias) : Lantedor.FeedbackLoop.IState;
 
-internal sealed record SetAliasEvent(SignInInfo SignInInfo, string NewAlias) : FeedbackLoop.IEvent;
+internal sealed record SetAliasEvent(SignInInfo SignInInfo, string NewAlias) : Lantedor.FeedbackLoop.IEvent;
 
-internal sealed record AliasSetEvent() : FeedbackLoop.IEvent;
+internal sealed record AliasSetEvent() : Lantedor.FeedbackLoop.IEvent;
 
 /// <summary>
 /// Renames a saved connection through the setter it is given and always reports completion.
@@ -21,7 +21,7 @@ internal sealed class SetAliasSideEffect
         _aliasSetter = aliasSetter;
     }
 
-    internal FeedbackLoop.IEvent Execute(FeedbackLoop.ExecutionContext<SetAliasState> executionContext)
+    internal Lantedor.FeedbackLoop.IEvent Execute(Lantedor.FeedbackLoop.ExecutionContext<SetAliasState> executionContext)
     {
         var state = executionContext.State;
         // Any exception from the setter is not caught here and reaches the caller.

@@ -17,7 +17,6 @@ using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Core.FeedbackLoop;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
-using Lantedor.Mobile.Core.Resources;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Interfaces.Data;
@@ -27,21 +26,20 @@ using Microsoft.Extensions.Logging;
 
 using Lantedor.FeedbackLoop;
 
-using Lantedor.Mobile.Core.Compatibility;
 
 namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.ViewModels
 {
     internal sealed class SignInLandingPageViewModel : PageViewModelBase
     {
-        private readonly string LABEL_REMOVE_SYSTEM = Resources.ResourcesProvider.GetString(Resources.StringKey.STE_LABEL_REMOVE_SYSTEM);
-        private readonly string LABEL_SET_ALIAS = Resources.ResourcesProvider.GetString(Resources.StringKey.STE_LABEL_SET_ALIAS);
-        private readonly string LABEL_CLEAR_ALIAS = Resources.ResourcesProvider.GetString(Resources.StringKey.STE_LABEL_CLEAR_ALIAS);
-        private readonly string LABEL_OPTIONS = Resources.ResourcesProvider.GetString(Resources.StringKey.STE_LABEL_OPTIONS);
-        private readonly string LABEL_APPLY = Resources.ResourcesProvider.GetString(Resources.StringKey.STR_APPLY);
-        private readonly string LABEL_CANCEL = Resources.ResourcesProvider.GetString(Resources.StringKey.STR_CANCEL);
-        private readonly string LABEL_UNEXPECTED_ERROR = Resources.ResourcesProvider.GetString(Resources.StringKey.STE_MESSAGE_ERROR_VIDEO_BUILD_UNKNOWN);
-        internal readonly string LABEL_SERVER_UNREACHABLE = Resources.ResourcesProvider.GetString(Resources.StringKey.STE_MESSAGE_ERROR_SYSTEM_UNREACHABLE);
-        internal readonly string LABEL_SERVER_UNKNOWN = Resources.ResourcesProvider.GetString(Resources.StringKey.STE_MESSAGE_ERROR_SYSTEM_UNKNOWN);
+        private readonly string LABEL_REMOVE_SYSTEM = Resources.ResourcesProvider.GetString("STE_LABEL_REMOVE_SYSTEM");
+        private readonly string LABEL_SET_ALIAS = Resources.ResourcesProvider.GetString("STE_LABEL_SET_ALIAS");
+        private readonly string LABEL_CLEAR_ALIAS = Resources.ResourcesProvider.GetString("STE_LABEL_CLEAR_ALIAS");
+        private readonly string LABEL_OPTIONS = Resources.ResourcesProvider.GetString("STE_LABEL_OPTIONS");
+        private readonly string LABEL_APPLY = Resources.ResourcesProvider.GetString("STR_APPLY");
+        private readonly string LABEL_CANCEL = Resources.ResourcesProvider.GetString("STR_CANCEL");
+        private readonly string LABEL_UNEXPECTED_ERROR = Resources.ResourcesProvider.GetString("STE_MESSAGE_ERROR_VIDEO_BUILD_UNKNOWN");
+        internal readonly string LABEL_SERVER_UNREACHABLE = Resources.ResourcesProvider.GetString("STE_MESSAGE_ERROR_SYSTEM_UNREACHABLE");
+        internal readonly string LABEL_SERVER_UNKNOWN = Resources.ResourcesProvider.GetString("STE_MESSAGE_ERROR_SYSTEM_UNKNOWN");
 
         private readonly ILogger _logger;
         private readonly IFeedbackLoop _feedbackLoop;
@@ -199,7 +197,7 @@ namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.ViewModels
             if (parameters is SignInLandingPageParameters pageParameters)
             {
                 // A startup launch uses the long animation and any other arrival the medium one.
-                AnimationDuration = pageParameters.Startup ? AnimationHelper.AnimationDuration.Long : AnimationHelper.AnimationDuration.Medium;
+                AnimationDuration = pageParameters.Startup ? AnimationHelper.AnimationDuration.Long : AnimationHelper.AnimationDuration.Short;
                 // An invalid sign-in info passed in is published as a failed validation, so the
                 // loop starts from that system.
                 if (pageParameters.InvalidSignInInfo != null)
@@ -207,7 +205,7 @@ namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.ViewModels
                     _feedbackLoop.Publish(
                         new SignInInfoValidatedEvent(
                             false,
-                            initialSignInInfo: pageParameters.InvalidSignInInfo));
+                            pageParameters.InvalidSignInInfo, null));
                 }
             }
         }
@@ -248,7 +246,7 @@ namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.ViewModels
                 // Statuses reset to Idle before the refresh is published, so no status from before
                 // the refresh stays on screen. IsRefreshing goes true and back to false within
                 // this synchronous call, so it does not wait for the statuses to arrive.
-                SignInRowEntries.ForEach(rowEntry => rowEntry.ServerStatus = ServerStatus.Idle);
+                SignInRowEntries.ForEach(rowEntry => rowEntry.ServerStatus = ServerStatus.Unknown);
                 _feedbackLoop.Publish(new ForceServerRefreshEvent());
             }
             catch (Exception ex)
@@ -362,7 +360,7 @@ namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.ViewModels
                 // Newly listed systems start Idle until OnServerStatusReceived delivers a resolved
                 // status for them.
                 stillExistingRowEntries.UnionWith(signInInfosToBeAdded.Select(signInInfo =>
-                    SignInHistoryRowEntryItem.Create(signInInfo, ServerStatus.Idle)));
+                    SignInHistoryRowEntryItem.Create(signInInfo, ServerStatus.Unknown)));
 
                 var orderedSignInRowEntries = OrderSignInRowEntries(stillExistingRowEntries);
                 SignInRowEntries = orderedSignInRowEntries;
@@ -438,7 +436,7 @@ namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.ViewModels
             }
 
             // The new row shows Busy because a sign-in to it follows immediately.
-            var newRowEntry = SignInHistoryRowEntryItem.Create(theAddedOrModifiedSystem, ServerStatus.Busy);
+            var newRowEntry = SignInHistoryRowEntryItem.Create(theAddedOrModifiedSystem, ServerStatus.Unknown);
 
             // Union keeps the list free of duplicate instances and is re-sorted so the new row
             // lands in order.

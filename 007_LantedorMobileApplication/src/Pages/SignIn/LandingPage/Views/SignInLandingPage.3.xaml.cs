@@ -1,6 +1,4 @@
 using Lantedor.Mobile.Core.Mvvm;
-using Lantedor.Mobile.UI.Components.Containers;
-using Lantedor.Mobile.UI.Components.Containers.NavigationPage;
 using Lantedor.Mobile.Windows.Controls;
 using Lantedor.Mobile.Application.Pages.SignIn.LandingPage.ViewModels;
 

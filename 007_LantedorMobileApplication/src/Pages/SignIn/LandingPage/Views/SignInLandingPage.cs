@@ -8,6 +8,8 @@ using Lantedor.Mobile.UI.Behaviors;
 using Lantedor.Mobile.UI.Components;
 using Lantedor.Mobile.UI.Converters;
 using Lantedor.Mobile.Windows.Controls;
+using Lantedor.Mobile.Windows.Controls.Controls;
+using Lantedor.Mobile.Application.Pages.SignIn.Data;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
@@ -213,16 +215,7 @@ public partial class SignInLandingPage : ContentPage, IDestructible
                         }
                     }
 
-                    signInHistory.SetValue(ItemsView.ItemTemplateProperty, new DataTemplate(() =>
-                    {
-                        View rowView = new VerticalStackLayout
-                        {
-                            Spacing = 0,
-                            Margin = 0,
-                            Padding = 0
-                        };
-                        return rowView;
-                    }));
+                    signInHistory.SetValue(ItemsView.ItemTemplateProperty, new DataTemplate(CreateSignInHistoryRow));
                 }
 
                 signInHistoryRefreshView.Content = signInHistory;
@@ -385,5 +378,44 @@ public partial class SignInLandingPage : ContentPage, IDestructible
 
         SignInLandingPageCtl.SetValue(ViewModelHelper.AutowireViewModelProperty, (bool?)true);
         SignInLandingPageCtl.Content = _mainGrid;
+    }
+
+    /// <summary>
+    /// One saved system: display name, user name and, when aliased, the directory; the status icon
+    /// takes the server status colour, and the options icon gives way to a spinner while signing
+    /// in. Taps and options go to the page view model found up the tree.
+    /// </summary>
+    private View CreateSignInHistoryRow()
+    {
+        var pageViewModel = new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(SignInLandingPageViewModel));
+        var pageSideMargins = (double)Resources["pageSideMarginsInPixels"];
+
+        var row = new ActionableViewCell
+        {
+            HeightRequest = 60,
+            PrimaryInfoTextSize = 20,
+            SecondaryInfoTextSize = 17,
+            TertiaryInfoTextSize = 17,
+            Icon = (string)((IMarkupExtension)new IconExtension { Source = Icons.Server }).ProvideValue(null),
+            IconSize = 24,
+            IconVerticalAlignment = TextAlignment.Start,
+            IsSeparatorVisible = true,
+            RowSpacing = 5,
+            Padding = new Thickness(pageSideMargins, 0, pageSideMargins, 0),
+        };
+        row.SetBinding(ActionableViewCell.PrimaryInfoProperty, nameof(SignInHistoryRowEntryItem.SystemDisplayName));
+        row.SetBinding(ActionableViewCell.SecondaryInfoProperty, "SignInInfo.Username");
+        row.SetDynamicResource(ActionableViewCell.SecondaryInfoTextColorProperty, "ForegroundDisabledOpaqueColor");
+        row.SetBinding(ActionableViewCell.TertiaryInfoProperty, "SignInInfo.Directory");
+        row.SetDynamicResource(ActionableViewCell.TertiaryInfoTextColorProperty, "ForegroundDisabledOpaqueColor");
+        row.SetBinding(ActionableViewCell.ShowTertiaryInfoProperty, nameof(SignInHistoryRowEntryItem.HasAlias));
+        row.SetBinding(ActionableViewCell.IconColorProperty, nameof(SignInHistoryRowEntryItem.ServerStatus), converter: (IValueConverter)Resources["ServerStatusToColorConverter"]);
+        row.SetBinding(ActionableViewCell.IsOptionsIconVisibleProperty, nameof(SignInHistoryRowEntryItem.IsBeingLoggedInto), converter: (IValueConverter)Resources["NotConverter"]);
+        row.SetBinding(ActionableViewCell.ActivityIndicatorVisibleProperty, nameof(SignInHistoryRowEntryItem.IsBeingLoggedInto));
+        row.SetBinding(Lantedor.Mobile.UI.Behaviors.TapGesture.CommandProperty, new Binding(nameof(SignInLandingPageViewModel.SelectServerEntryCommand), source: pageViewModel));
+        row.SetBinding(Lantedor.Mobile.UI.Behaviors.TapGesture.CommandParameterProperty, Binding.SelfPath);
+        row.SetBinding(ActionableViewCell.OptionsCommandProperty, new Binding(nameof(SignInLandingPageViewModel.ShowServerSettingsCommand), source: pageViewModel));
+        row.SetBinding(ActionableViewCell.OptionsCommandParameterProperty, Binding.SelfPath);
+        return row;
     }
 }

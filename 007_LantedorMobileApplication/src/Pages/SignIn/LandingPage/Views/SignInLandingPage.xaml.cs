@@ -1,7 +1,6 @@
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Services;
-using Lantedor.Mobile.Core.StateMachine;
 using Lantedor.Mobile.UI.Components;
 using Lantedor.Mobile.Windows.Controls.Helpers;
 using Lantedor.Mobile.Windows.Controls.Services;
@@ -21,7 +20,7 @@ namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.Views
 
         private AnimationHelper.AnimationDuration AnimationDuration
         {
-            get { return (BindingContext as ViewModels.SignInLandingPageViewModel)?.AnimationDuration ?? AnimationHelper.AnimationDuration.Instant; }
+            get { return (BindingContext as ViewModels.SignInLandingPageViewModel)?.AnimationDuration ?? AnimationHelper.AnimationDuration.None; }
         }
 
         public bool IsDestroyed { get; private set; }
@@ -72,7 +71,7 @@ namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.Views
         {
             _threadService.QueueOnMainThread(() =>
             {
-                var delay = AnimationDuration == AnimationHelper.AnimationDuration.Slow ? 500 : 300;
+                var delay = AnimationDuration == AnimationHelper.AnimationDuration.Long ? 500 : 300;
                 AnimationHelper.TranslateTo(_logoSection, 0, -1 * _translation, (uint)delay, _ => OnSlideUpCompleted());
             });
         }
@@ -93,11 +92,11 @@ namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.Views
             InitializeLogoAnimationTranslation();
             // Slow mode waits 300 ms before sliding; instant mode never starts a slide, so the
             // sign-in controls are not faded in by this page.
-            if (AnimationDuration == AnimationHelper.AnimationDuration.Slow)
+            if (AnimationDuration == AnimationHelper.AnimationDuration.Long)
             {
                 _initialTimer = new Timer(InitialDelayTick, null, 300, Timeout.Infinite);
             }
-            else if (AnimationDuration != AnimationHelper.AnimationDuration.Instant)
+            else if (AnimationDuration != AnimationHelper.AnimationDuration.None)
             {
                 StartInitialShow();
             }
