@@ -103,7 +103,7 @@ internal sealed class CachedDiagnosticService : ICachedDiagnosticService
     {
         // Caching runs off the caller's thread. Failures are only logged, so a bad entry never
         // reaches the tracer.
-        _ = _threadService.InvokeOnBackgroundThreadAsync(() => AddCachedDiagnosticEntry(e.DiagnosticData))
+        _threadService.InvokeOnBackgroundThreadAsync(() => AddCachedDiagnosticEntry(e.DiagnosticData))
         .OnException(exc => _logger.LogWarning(exc, "Exception thrown while trying to add to the cached diagnostics"))
         .FireAndForget();
     }

@@ -37,12 +37,12 @@ internal class CertificateValidationContextService : ICertificateValidationConte
             //Before creating the Context Session, delay the validation to allow the user to correctly choose a certificate.
             certificateValidatorService.DelayValidation = true;
             _internalCertificateContextSession = CertificateHandler.CreateContextSession(certificateValidatorService.GetCertificateValidationDelegate(args),
-                OnCertificateTrusted: () =>
+                onTrusted: () =>
                 {
                     certificateValidatorService.DelayValidation = false; //If the certificate validation was successful, re-enable the certificate validation.
                     _isTrusted = true;
                 },
-                OnCertificateUntrusted: () =>
+                onRejected: () =>
                 {
                     _isTrusted = false;
                 });

@@ -60,7 +60,7 @@ internal sealed class MailboxService : Bindable, IMailboxService
         ILogger<MailboxService> logger)
     {
         ///These values are subjected to change after more profiling
-        _updateCountDebouncer = new(firstCallGoesThrough: true, OnDebouncerUpdateBadgeCount, 250, 1000);
+        _updateCountDebouncer = new(false, OnDebouncerUpdateBadgeCount, 250, 1000);
         _envelopeBuilderService = envelopeBuilderService;
         _toastService = toastService;
         _workspaceSecurityCenterClient = scClient;
@@ -109,7 +109,7 @@ internal sealed class MailboxService : Bindable, IMailboxService
         // leaves an empty mailbox instead of stale entries.
         await EmptyInternalAsync();
 
-        _badgeService.SetBadge(UnreadCount);
+        _badgeService.SetBadge((int)UnreadCount);
 
         var notifications = await _pushNotificationsManager.GetNotificationsAsync();
 
@@ -324,7 +324,7 @@ internal sealed class MailboxService : Bindable, IMailboxService
 
     private void OnDebouncerUpdateBadgeCount()
     {
-        _badgeService.SetBadge(UnreadCount);
+        _badgeService.SetBadge((int)UnreadCount);
     }
 
     //Will be triggered when the user change the UnreadStatus of an envelope

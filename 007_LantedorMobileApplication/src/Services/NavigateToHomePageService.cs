@@ -50,7 +50,8 @@ internal sealed class NavigateToHomePageService : INavigateToHomePageService, ID
     public async Task NavigateToHomePageAsync(CancellationToken cancellationToken)
     {
         // The token ends the scope, and the loop polls HasEnded to stop early.
-        using var scope = _executionScopeService.BeginScope(new() { EndScopeToken = cancellationToken });
+        using var scope = _executionScopeService.BeginScope();
+        using var endScopeRegistration = cancellationToken.Register(scope.Dispose);
 
         _currentScope = scope;
 

@@ -248,7 +248,7 @@ internal sealed class NewFeatureAwarenessService : INewFeatureAwarenessService, 
 			// stored entries for features no longer in the file or whose flag is off are dropped
 			// from settings.
 			_featureItems.Clear();
-			_featureItems.AddRange(featureItemsToAdd);
+			featureItemsToAdd.ForEach(_featureItems.Add);
 		}
 		catch (Exception exception)
 		{

@@ -195,7 +195,7 @@ internal sealed class PushNotificationRegistrationService : IPushNotificationSer
     {
         var pushNotificationRegistration = new PushNotificationRegistration
         (
-            _deviceInfoService.DeviceOS == DeviceOS.iOS ? PushNotificationServiceType.Apns : PushNotificationServiceType.Fcm,
+            _deviceInfoService.DeviceOS == DeviceOS.iOS ? PushNotificationServiceType.Apns : PushNotificationServiceType.Gcm,
             _mobileDeviceRegistrationService.RegistrationInfo.UniqueDeviceId,
             pushToken,
             _appInfoService.PackageName,

@@ -158,9 +158,9 @@ internal sealed partial class ShareLocationService : IShareLocationService, IGeo
 
         // The debouncer fires the upload without awaiting it. UpdatePositionToServerAsync handles
         // all of its own exceptions.
-        _positionDebouncer = new Debouncer(callback: () => UpdatePositionToServerAsync().FireAndForget(),
-            debounceTimeInMs: (int)_trackingMinimumRefreshDelay.TotalMilliseconds,
-            maxWaitTimeInMs: (int)TimeSpan.FromSeconds(10).TotalMilliseconds);
+        _positionDebouncer = new Debouncer(false, () => UpdatePositionToServerAsync().FireAndForget(),
+            (int)_trackingMinimumRefreshDelay.TotalMilliseconds,
+            (int)TimeSpan.FromSeconds(10).TotalMilliseconds);
 
         appLifeCycleEvent.Subscribe(OnAppResumed);
         applicationPersistentSettings.PropertyChanged += ApplicationPersistentSettingsOnPropertyChanged;
@@ -552,6 +552,11 @@ internal sealed partial class ShareLocationService : IShareLocationService, IGeo
         .OnException(ex => _logger.LogWarning(ex, "Unable to restart tracking"))
         .FireAndForget();
     }
+
+    /// <summary>
+    /// The system last signed into, or null when there is none.
+    /// </summary>
+    private SignInInfo GetLastSignedInWith() => _signInHistoryService.GetLastSignedInWith();
 
     private Task<TokenInfo> GetTokenInfoAsync(SignInInfo signInInfo)
     {

@@ -51,12 +51,11 @@ internal sealed class SignInDataUsernameResolverService : ISignInDataUsernameRes
     }
 
     /// <summary>
-    /// Only the last signed-in entry is searched when remember-me is off, because then the full
-    /// history is not the source to use.
+    /// Every saved sign-in is searched; the history always holds the last one signed into.
     /// </summary>
     private async Task<Dictionary<SignInInfo, string>> GetSignInInfoTokenDictionaryAsync()
     {
-        var allSignInInfo = _applicationPersistentSettings.RememberMeEnabled ? _signInHistoryService.GetSignInHistory() : [_signInHistoryService.GetLastSignedInWith()];
+        var allSignInInfo = _signInHistoryService.GetSignInHistory();
 
         // Null entries are dropped before keying the dictionary, since a null key would throw;
         // every key starts with an empty token until its lookup finishes.

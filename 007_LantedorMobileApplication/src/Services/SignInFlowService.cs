@@ -135,7 +135,8 @@ internal sealed class SignInFlowService : ISignInFlowService
 
         // Declining to enter a new password ends the flow as cancelled with the expired-password
         // message.
-        if (!(await _changePasswordService.TryChangePasswordAsync(directory, username, passwordConstraints)).Out(out string? newPassword))
+        (bool passwordChanged, string? newPassword) = await _changePasswordService.TryChangePasswordAsync(directory, username, passwordConstraints);
+        if (!passwordChanged)
         {
             // User did not provide new password.
             return SignInResult.CreateCancelledSignInResult(ResourcesProvider.GetString("STR_PASSWORD_EXPIRED"));

@@ -79,7 +79,7 @@ public sealed class PerformSignInSideEffect
             // A REST failure keeps the server response; any other exception becomes a cancelled
             // result with the access-denied text.
             if (e is RestResponseException restResponseException)
-                signInResult = new SignInResult(restResponseException.Response);
+                signInResult = SignInResult.FromResponse(restResponseException.Response);
             else
             {
                 signInResult = SignInResult.CreateCancelledSignInResult(ResourcesProvider.GetString("STR_ACCESS_DENIED"));

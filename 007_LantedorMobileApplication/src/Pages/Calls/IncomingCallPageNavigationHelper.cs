@@ -29,7 +29,7 @@ public static class IncomingCallPageNavigationHelper
 
         // The navigation task is not awaited, so this method returns before navigation finishes
         // and the caller cannot catch its errors; onException is the only route for failures.
-        navigationService.NavigateAsync(IncomingCallPage.Id, navigationParameter).OnException(onException).FireAndForget();
+        navigationService.NavigateAsync(Pages.IncomingCallPage.Id, navigationParameter).OnException(onException).FireAndForget();
     }
 
     /// <summary>
@@ -45,6 +45,6 @@ public static class IncomingCallPageNavigationHelper
         };
 
         // Awaiting here lets navigation exceptions reach the caller.
-        await navigationService.NavigateAsync(IncomingCallPage.Id, navigationParameter);
+        await navigationService.NavigateAsync(Pages.IncomingCallPage.Id, navigationParameter);
     }
 }

@@ -17,7 +17,7 @@ public sealed class DiagnosticsFilterParameters :
     public DiagnosticsFilterParameters(
         DiagnosticFilterContext previousFilterContext,
         TimeFilter initialValue) : base(initialValue,
-        new TimeRange[] { TimeRange.Time1, TimeRange.Time2, TimeRange.Time3 })
+        new TimeRange[] { TimeRange.LastHour, TimeRange.Last24Hours, TimeRange.Last7Days })
     {
         PreviousFilterContext = previousFilterContext;
     }

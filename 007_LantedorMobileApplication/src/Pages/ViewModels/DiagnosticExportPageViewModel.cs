@@ -174,7 +174,7 @@ public sealed class DiagnosticExportPageViewModel : PageViewModelBase
         {
             IsBusy = true;
             await _valueSelectionService.Title(ResourcesProvider.GetString("STR_EXPORT_FORMAT"))
-                 .WithValueSelectionFactory(builder =>
+                 .WithValueSelectionFactory<ExportFormat>(builder =>
                     builder.UseDisplayNameConverter(new ExportFormatToStringConverter())
                            .SelectFrom(EnumExtensions.GetValues<ExportFormat>())
                            .WithInitialSelection(SelectedExportFormat))

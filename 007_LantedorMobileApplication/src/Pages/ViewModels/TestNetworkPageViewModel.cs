@@ -386,6 +386,11 @@ internal partial class TestNetworkPageViewModel : PageViewModelBase
         }
     }
 
+    /// <summary>
+    /// Directory of the system last signed into, or empty when there is none.
+    /// </summary>
+    private string GetLastSystemDirectory() => _signInHistoryService.GetLastSignedInWith()?.Directory ?? string.Empty;
+
     public override async Task OnNavigatedTo(NavigationParameters parameters)
     {
         await base.OnNavigatedTo(parameters);

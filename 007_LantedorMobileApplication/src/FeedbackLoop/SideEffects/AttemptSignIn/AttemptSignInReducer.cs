@@ -140,5 +140,5 @@ internal sealed class AttemptSignInReducer : IStateReducer
     private SignInData CreateSignInData(SignInInfo signInInfo, string token) => new SignInData.TokenSignInData(
         signInInfo.Directory,
         token,
-        (IEnumerable<string>)signInInfo.LoadBalancedDirectories);
+        signInInfo.LoadBalancedDirectories);
 }

@@ -56,17 +56,21 @@ namespace Lantedor.Mobile.Application.Pages.Flyout.ViewModels
 			get => _selectedItem;
 			// Moves the IsSelected flag from the old node to the new one, so at most one node set
 			// through this property is shown as selected.
-			private set => SetProperty(ref _selectedItem, value, (oldNode, newNode) =>
+			private set
 			{
-				if (oldNode != null)
+				var oldNode = _selectedItem;
+				SetProperty(ref _selectedItem, value, () =>
 				{
-					oldNode.IsSelected = false;
-				}
-				if (newNode != null)
-				{
-					newNode.IsSelected = true;
-				}
-			});
+					if (oldNode != null)
+					{
+						oldNode.IsSelected = false;
+					}
+					if (value != null)
+					{
+						value.IsSelected = true;
+					}
+				});
+			}
 		}
 
 		public ICommand SelectItemCommand { get; }

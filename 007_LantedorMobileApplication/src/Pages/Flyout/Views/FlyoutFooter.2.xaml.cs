@@ -12,8 +12,30 @@ using Lantedor.Mobile.Application.Converters;
 
 public sealed partial class FlyoutFooter : ContentView
 {
+    /// <summary>
+    /// The footer itself, as named in its view tree.
+    /// </summary>
+    private FlyoutFooter ctl;
+
+    public FlyoutFooter()
+    {
+        // Builds the view tree in code; the view model comes from AutowireViewModel set there.
+        InitializeComponent();
+    }
+
+    /// <summary>
+    /// Builds one external module action tile; the footer is the first place its resources are
+    /// looked up.
+    /// </summary>
+    private object LoadDataTemplate() => new ExternalModuleActionTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
+
     private sealed partial class ExternalModuleActionTemplate
     {
+        /// <summary>
+        /// Elements whose resources are searched, in order, before the application's.
+        /// </summary>
+        internal object[] parentValues;
+
         /// <summary>
         /// Builds one footer tile per external module action. Every binding is by name against
         /// IExternalModuleActionItem, so the tile's binding context must be such an item.

@@ -108,7 +108,7 @@ namespace Lantedor.Mobile.Application.Pages.Flyout.Views
 			});
 			newFeaturesGrid.SetValue(Grid.ColumnSpacingProperty, 0d);
 			newFeaturesGrid.SetValue(VisualElement.HeightRequestProperty, 45d);
-			newFeaturesGrid.SetValue(Layout.PaddingProperty, new Thickness(0));
+			newFeaturesGrid.SetValue(Microsoft.Maui.Controls.Layout.PaddingProperty, new Thickness(0));
 			newFeaturesGrid.SetValue(View.MarginProperty, new Thickness(10, 0, 10, 10));
 			newFeaturesGrid.SetValue(Grid.RowSpacingProperty, 0d);
 			newFeaturesGrid.SetDynamicResource(VisualElement.BackgroundColorProperty, "NotificationBackground");

@@ -174,7 +174,7 @@ public sealed class ConnectingPopupPageViewModel : PageViewModelBase
         ResetMessages(showConnectionLostMessage, showResuming);
 
         // Busy indicator and resume message only make sense while the logon service is resuming.
-        _isTryingToResume = _logonService.State is LogonServiceState.Resuming;
+        _isTryingToResume = _logonService.State is LogonServiceState.LoggingOn;
         IsBusy = _isTryingToResume;
             
         if (!_isTryingToResume)
@@ -229,7 +229,7 @@ public sealed class ConnectingPopupPageViewModel : PageViewModelBase
                 .OnException(exception => _logger.LogWarning(exception, "Trying to change state when trying to resume connection failed."))
                 .FireAndForget();
         }
-        else if (e.State is LogonServiceState.Resuming)
+        else if (e.State is LogonServiceState.LoggingOn)
         {
             SetupState(false, false);
 

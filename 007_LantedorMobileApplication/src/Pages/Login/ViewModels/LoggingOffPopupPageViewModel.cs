@@ -100,5 +100,26 @@ namespace Lantedor.Mobile.Application.Pages.Login.ViewModels
             }
         }
         #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// Removes the stored token of the system last signed into, so the next sign-in to it asks
+        /// for the password again. With Horizon the sign-in cookies of the browser go too.
+        /// </summary>
+        private async Task ClearTokenForCurrentSignedInUserAsync()
+        {
+            var signInInfo = _signInHistoryService.GetLastSignedInWith();
+            if (signInInfo is not null)
+            {
+                await _signInInfoTokenService.RemoveTokenInfoAsync(signInInfo);
+            }
+
+            if (_environmentService.IsHorizonEnvironmentActive())
+            {
+                _horizonWebBrowserCookieStorageService.ClearCookies();
+            }
+        }
+        #endregion
     }
 }

@@ -231,6 +231,14 @@ namespace Lantedor.Mobile.Application.Pages.Login.ViewModels
     }
 
     /// <summary>
+    /// True for the entry last signed into.
+    /// </summary>
+    private bool IsLatest(SignInInfo signInInfo)
+    {
+      return signInInfo.Equals(_signInHistoryService.GetLastSignedInWith());
+    }
+
+    /// <summary>
     /// With no alias given, this clears the alias; the record copy with the new alias replaces the
     /// old entry in the history.
     /// </summary>

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Lantedor.Client.Extensions;
 using Lantedor.Mobile.Application.Converters;
 using Lantedor.Mobile.Application.PersistentSettings;
 using Lantedor.Mobile.Application.Services;
@@ -18,6 +17,7 @@ using Lantedor.Resources;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Pages;
 using Microsoft.Extensions.Logging;
+using EnumExtensions = Lantedor.Client.Extensions.EnumExtensions;
 
 namespace Lantedor.Mobile.Application.Pages.Settings.ViewModels;
 

@@ -10,11 +10,11 @@ namespace Lantedor.Mobile.Application.Pages.Settings.Views
         // Called from the constructor after InitializeComponent, which sets the cell field.
         private void SetHomePageCellPlatformState()
         {
-            if (DeviceInfo.DevicePlatform == DevicePlatform.Android)
+            if (DeviceInfo.Platform == DevicePlatform.Android)
             {
                 // On Android the home page cell is forced into the disabled visual state, whatever
                 // its binding to HomePageEnforced says.
-                VisualStateManager.GoToState(_homePageCell, NavigationCell.StateDisabled);
+                VisualStateManager.GoToState(_homePageCell.View, VisualStateManager.CommonStates.Disabled);
             }
         }
     }

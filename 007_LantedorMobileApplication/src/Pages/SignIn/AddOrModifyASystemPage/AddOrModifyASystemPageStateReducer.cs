@@ -67,7 +67,7 @@ namespace Lantedor.Mobile.Application.Pages.SignIn.AddOrModifyASystemPage
         private IState HandleOpenIdSignInOptionSelected(OpenIdSignInOptionSelectedEvent openIdSignInOptionSelectedEvent)
         {
             var openIdSignInOption = openIdSignInOptionSelectedEvent.OpenIdSignInOption;
-            var signInInfo = new Data.SignInInfo(openIdSignInOption.Directory)
+            var signInInfo = new Application.Data.SignInInfo(openIdSignInOption.Directory)
             {
                 OpenIdProviderId = openIdSignInOptionSelectedEvent.OpenIdSignInOption.ProviderId
             };

@@ -1,4 +1,5 @@
 using Lantedor.FeedbackLoop;
+using Lantedor.Mobile.Core.OpenID;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Workspace.Services.SignIn;
 using Lantedor.Workspace.Services.SignIn.Options.Methods;
