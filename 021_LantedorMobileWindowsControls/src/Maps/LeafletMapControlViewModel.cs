@@ -631,7 +631,7 @@ namespace Lantedor.Mobile.Windows.Controls.Maps
             // The image provider is always present at the front of the list, keyed by Guid.Empty.
             var providersInfo = new List<IMapProviderInfo> { new ImageMapProviderInfo(Guid.Empty, WorkspaceSecurityCenterClient, () => _userIdentityClaimsService.UserToken.Token) }; //Always add image provider
 
-            var systemConfig = await WorkspaceSecurityCenterClient.GetEntityAsync<ISystemConfigurationEntity>(SystemConfiguration, nameof(ISystemConfigurationEntity.MappingType));
+            var systemConfig = await WorkspaceSecurityCenterClient.GetEntityAsync<ISystemConfigurationEntity>(SystemConfiguration, "MappingType");
 
             if (systemConfig != null)
             {

@@ -12,6 +12,7 @@ namespace Lantedor.Mobile.Core.Services
     {
         private readonly IServiceLocator _serviceLocator;
         private readonly object _lock = new();
+        private AggregatedServiceAddedEvent _aggregatedServiceAddedEvent;
         private List<T> _items;
 
         /// <summary>
@@ -21,7 +22,17 @@ namespace Lantedor.Mobile.Core.Services
         {
             _serviceLocator = serviceLocator ?? throw new ArgumentNullException(nameof(serviceLocator));
             _items = serviceLocator.LocateAll<T>(LocateBehavior.AllAllowNull).Where(item => item is not null).ToList();
+            _aggregatedServiceAddedEvent = aggregatedServiceAddedEvent;
             aggregatedServiceAddedEvent?.Subscribe(OnAggregatedServiceAdded);
+        }
+
+        /// <summary>
+        /// Stops following the implementations that modules add later.
+        /// </summary>
+        public void Dispose()
+        {
+            _aggregatedServiceAddedEvent?.Unsubscribe(OnAggregatedServiceAdded);
+            _aggregatedServiceAddedEvent = null;
         }
 
         /// <summary>

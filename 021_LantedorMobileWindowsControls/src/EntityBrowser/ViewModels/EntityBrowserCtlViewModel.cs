@@ -1174,12 +1174,12 @@ namespace Lantedor.Mobile.Windows.Controls.EntityBrowser.ViewModels
 
                 var result = await _userFavoritesService.AddFavoritesAsync(itemIdsToFavorite);
 
-                switch (result.Result)
+                switch (result)
                 {
                     case FavoriteOperationResult.Success:
                         itemsToFavorite.ForEach(entityItem => entityItem.IsFavorite = true);
                         _toastService.DisplayShortToast(string.Format(Resources.STR_ADDED_X_TO_FAVORITES,
-                            result.Count));
+                            numOfNoneFavorites));
                         break;
                     case FavoriteOperationResult.MaxRetries:
                         _toastService.DisplayShortToast(string.Format(Resources.STR_LIMIT_X_FAVORITES_REACHED, 30));
@@ -1197,12 +1197,12 @@ namespace Lantedor.Mobile.Windows.Controls.EntityBrowser.ViewModels
                 // Removal sends every selected id, including items that cannot be favorited.
                 var result = await _userFavoritesService.RemoveFavoritesAsync(SelectedItems.Select(selectedItem => selectedItem.Entity.Id));
 
-                switch (result.Result)
+                switch (result)
                 {
                     case FavoriteOperationResult.Success:
                         SelectedItems.ForEach(selectedItem => selectedItem.IsFavorite = false);
                         _toastService.DisplayShortToast(string.Format(Resources.STR_REMOVED_X_FROM_FAVORITES,
-                            result.Count));
+                            SelectedItems.Count));
                         break;
                     case FavoriteOperationResult.Failure:
                         _toastService.DisplayShortToast(Resources.STR_FAILED_TO_UPDATE_FAVORITES);

@@ -145,7 +145,7 @@ namespace Lantedor.Mobile.Windows.Controls.EntityBrowser.ViewModels
         {
             await _valueSelectionService
                 .Title(ResourcesProvider.GetString("STR_ENTITY_TYPES", false))
-                .WithSelectionMode(SelectionModeFlags.MultipleWithMultiList)
+                .WithSelectionMode(SelectionModeFlags.Multiple)
                 .WithValueSelectionFactory<string>(builder => builder.UseDisplayNameConverter(new EntityTypeToStringConverter())
                                                                     .SelectFrom(_defaultEntityTypes)
                                                                     .WithInitialSelection(SelectedEntityTypes))
