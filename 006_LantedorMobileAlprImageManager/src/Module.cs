@@ -1,6 +1,7 @@
 using System.Reflection;
 using Lantedor.Mobile.AlprImageManager.Helpers;
 using Lantedor.Mobile.AlprImageManager.Services.API;
+using Lantedor.Mobile.AlprImageManager.Services.API.Implementation;
 using Lantedor.Mobile.AlprImageManager.Services.API.Interfaces;
 using Lantedor.Mobile.AlprImageManager.Services.Exceptions;
 using Lantedor.Mobile.AlprImageManager.Services.Exceptions.Interfaces;
@@ -16,7 +17,6 @@ using Lantedor.Mobile.AlprImageManager.Components.Widgets.PermitSelection;
 using Lantedor.Mobile.AlprImageManager.Components.Widgets.PlateReadResult;
 using Lantedor.Mobile.AlprImageManager.Data;
 using Lantedor.Mobile.AlprImageManager.Pages;
-using Lantedor.Mobile.AlprImageManager.Pages.Pages;
 using Lantedor.Mobile.AlprImageManager.Pages.Views;
 using Lantedor.Mobile.AlprImageManager.Data.Converters;
 using Lantedor.Mobile.AlprImageManager.Data.Converters.Interfaces;
@@ -82,6 +82,8 @@ namespace Lantedor.Mobile.AlprImageManager
             
             // Uses a delegate so the connection details are built at resolve time from the current
             // plugin id, not captured at registration.
+            Register<ScQueryServiceFactory>(containerRegistry => containerRegistry.Register<ScQueryServiceFactory, ScQueryServiceFactory>());
+
             Register<IScQueryServiceFactory>(containerRegistry =>
                                   containerRegistry.RegisterDelegate<IScQueryServiceFactory>(instanceResolver =>
                                   {
@@ -107,6 +109,10 @@ namespace Lantedor.Mobile.AlprImageManager
 
             Register<IConverter<Data.API.ReadInfo, ReadInfoModel>>(containerRegistry => containerRegistry.Register<IConverter<Data.API.ReadInfo, ReadInfoModel>, ReadInfoDataToModelConverter>());
             
+            Register<ParkingInfoDataToModelConverter>(containerRegistry => containerRegistry.Register<ParkingInfoDataToModelConverter, ParkingInfoDataToModelConverter>());
+
+            Register<ReadInfoDataToModelConverter>(containerRegistry => containerRegistry.Register<ReadInfoDataToModelConverter, ReadInfoDataToModelConverter>());
+
             Register<IDeviceIdProvider>(containerRegistry => containerRegistry.Register<IDeviceIdProvider, DeviceIdProvider>());
             
             RegisterComponent<PermitSelectionWidgetBuilder>();

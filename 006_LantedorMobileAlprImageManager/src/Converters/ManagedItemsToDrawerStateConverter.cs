@@ -23,9 +23,9 @@ namespace Lantedor.Mobile.AlprImageManager.Converters
             // types.
             return result switch
             {
-                ParkingPermitSelectionModel _ => DrawerState.Dismissed,
-                ParkingInfoModel _ => DrawerState.HalfExpanded,
-                _ => DrawerState.Collapsed,
+                ParkingPermitSelectionModel _ => DrawerState.Hidden,
+                ParkingInfoModel _ => DrawerState.Compact,
+                _ => DrawerState.Hidden,
             };
         }
     }

@@ -19,7 +19,7 @@ internal static class ModuleHelper
     /// <returns>True if api requests works; otherwise, False</returns>
     public static async Task<bool> IsUserConfigureToRequestParkingData(IRestQueryService queryService)
     {
-        Application.Current.Trace(nameof(AlprImageManagerModuleValidity), "Info",
+        Application.Current.Trace("AlprImageManagerModuleValidity", "Info",
                                   "Fetching parking apis to make sure module is properly configured.");
 
         var response = await queryService.BuildAndExecuteRequest(HttpVerbs.Get, $"/");

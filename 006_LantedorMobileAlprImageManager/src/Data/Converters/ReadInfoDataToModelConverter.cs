@@ -182,8 +182,8 @@ namespace Lantedor.Mobile.AlprImageManager.Data.Converters
         {
             try
             {
-                var time = _timeFormatService.ToTimeString(dateTime, isShortTime: true, isTwoDigitHour: false, isWordyRelativeDateFormat: false, cultureInfo: null) ?? string.Empty;
-                var date = _timeFormatService.ToDateString(dateTime, isShortDate: false, isWordyRelativeDateFormat: true, isTwoDigitDay: false, cultureInfo: null) ?? string.Empty;
+                var time = _timeFormatService.ToTimeString(dateTime, convertToLocal: false, showSeconds: false, culture: null) ?? string.Empty;
+                var date = _timeFormatService.ToDateString(dateTime, convertToLocal: false, showYear: true, isMonthTextual: true, culture: null) ?? string.Empty;
                 // The two parts are trimmed because the formatter output may carry padding that
                 // would misalign the two-line label.
                 return $"{time.Trim()}\n{date.Trim()}";

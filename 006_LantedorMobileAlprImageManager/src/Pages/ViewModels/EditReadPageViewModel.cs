@@ -1,6 +1,6 @@
 using System.Windows.Input;
 using Lantedor.Client.Extensions;
-using Lantedor.Mobile.AlprImageManager.Components.Popups;
+using SearchableDropdownPopup = Lantedor.Mobile.AlprImageManager.Components.Popups.SearchableDropdownPopup;
 using Lantedor.Mobile.AlprImageManager.Data.Models;
 using Lantedor.Mobile.AlprImageManager.Resources;
 using Lantedor.Mobile.Core.Commands;

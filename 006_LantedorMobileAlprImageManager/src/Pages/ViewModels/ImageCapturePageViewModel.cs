@@ -1,5 +1,5 @@
 using Lantedor.Client.Extensions;
-using Lantedor.Client.FeatureFlags;
+using Lantedor.Client;
 using Lantedor.Mobile.AlprImageManager.Data.Converters;
 using Lantedor.Mobile.AlprImageManager.Data.Converters.Interfaces;
 using Lantedor.Mobile.AlprImageManager.Data.Domain;
@@ -264,13 +264,13 @@ namespace Lantedor.Mobile.AlprImageManager.Pages.ViewModels
             // whose resources were not released.
             if (!_isCameraResourceReleased)
             {
-                _ = NavigationService.NavigateAsync(Pages.AlprImageManager.Id, null, false, false, NavigationType.Replace);
+                _ = NavigationService.NavigateAsync(Pages.AlprImageManager.Id, null, false, false, Lantedor.Mobile.Core.Services.NavigationType.Replace);
             }
         }
 
         public override Task OnNavigatedTo(NavigationParameters? parameters)
         {
-            if (_cameraService.State != CameraServiceState.Stopped)
+            if (_cameraService.State != CameraState.Closed)
             {
                 _cameraService.StopCameraCapture();
 
@@ -383,7 +383,7 @@ namespace Lantedor.Mobile.AlprImageManager.Pages.ViewModels
             // clears MustSelectParkingPermit.
             var parkingPermitsGroupModel = ParkingPermitsGroupModel.FromParkingPermitsData(parkingPermits, parkingPermitModel => ChangeSelectedPermit(parkingPermitModel));
 
-            var parkingPermitSelection = new ParkingPermitSelectionModel(parkingPermitsGroupModel, selectedPermitType: SelectedParkingPermit.Type);
+            var parkingPermitSelection = new ParkingPermitSelectionModel(parkingPermitsGroupModel, selectedParkingPermit: SelectedParkingPermit.Type);
 
             // If no drawer is attached, the permits are fetched but nothing is shown.
             if (DrawerViewModel is not null)
@@ -538,7 +538,7 @@ namespace Lantedor.Mobile.AlprImageManager.Pages.ViewModels
                 var requestedChanges = currentReadInfo.CopyWith(
                     editedRead.ReadInfo.PlateNumber,
                     editedRead.ReadInfo.PlateState,
-                    editedReadResultFields: editedRead.ReadInfo.EditedFields);
+                    originalValues: editedRead.ReadInfo.EditedFields);
 
                 WaitingForPictureResults = true;
 

@@ -9,6 +9,7 @@ using Lantedor.Mobile.Core.Services;
 using Lantedor.Resources;
 
 using Microsoft.Extensions.Logging;
+using ResourcesStrings = Lantedor.Resources.Resources.Resources;
 
 namespace Lantedor.Mobile.AlprImageManager.Services.Exceptions;
 

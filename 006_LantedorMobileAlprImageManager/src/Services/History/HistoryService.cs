@@ -31,7 +31,7 @@ internal sealed class HistoryService : IHistoryService
     /// <summary>
     /// A null or empty plate number returns the whole device history, up to the server-side limit.
     /// </summary>
-    public async Task<(bool Success, IList<ParkingInfo> Results)> TryGetReadHistoryAsync(string? plateNumber = null)
+    public async Task<(bool isSuccess, IList<ParkingInfo> value)> TryGetReadHistoryAsync(string? plateNumber = null)
     {
         try
         {
@@ -55,7 +55,7 @@ internal sealed class HistoryService : IHistoryService
         return (false, new List<ParkingInfo>());
     }
 
-    public async Task<(bool Success, string Result)> TryGetReadImageAsync(string readId)
+    public async Task<(bool isSuccess, string value)> TryGetReadImageAsync(string readId)
     {
         try
         {

@@ -56,7 +56,7 @@ internal sealed class ParkingService : IParkingService
     /// Returns Success false with a default ParkingInfo on any failure; the guards run outside the
     /// try, so a blank permit id or null image throws to the caller.
     /// </summary>
-    public async Task<(bool Success, ParkingInfo Result)> TryGetParkingInfoAsync(string parkingPermitId, ImageData image)
+    public async Task<(bool isSuccess, ParkingInfo value)> TryGetParkingInfoAsync(string parkingPermitId, ImageData image)
     {
         Guard.IsNotNullOrWhiteSpace(parkingPermitId);
         Guard.IsNotNull(image);
@@ -124,7 +124,7 @@ internal sealed class ParkingService : IParkingService
     /// Lists permits near the current position, falling back to the default position when none is
     /// available.
     /// </summary>
-    public async Task<(bool Success, ParkingPermits Result)> TryGetParkingPermitsAsync()
+    public async Task<(bool isSuccess, ParkingPermits value)> TryGetParkingPermitsAsync()
     {
         try
         {

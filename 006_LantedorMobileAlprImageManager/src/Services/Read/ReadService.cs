@@ -26,7 +26,7 @@ internal sealed class ReadService : IReadService
     /// Returns (true, result) only when the API call completes. The result itself may still be
     /// null.
     /// </summary>
-    public async Task<(bool isSuccessful, ParkingInfo? updatedParkingInfo)> TryUpdateReadAsync(ReadInfo readInfo)
+    public async Task<(bool isSuccess, ParkingInfo value)> TryUpdateReadAsync(ReadInfo readInfo)
     {
         try
         {

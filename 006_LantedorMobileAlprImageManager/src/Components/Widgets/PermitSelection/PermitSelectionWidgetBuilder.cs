@@ -1,5 +1,5 @@
 using Lantedor.Mobile.AlprImageManager.Data.Models;
-using Lantedor.Mobile.AlprImageManager.Pages.Pages;
+using static Lantedor.Mobile.AlprImageManager.Pages.Pages;
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Windows.Controls.Widgets;
@@ -18,8 +18,8 @@ namespace Lantedor.Mobile.AlprImageManager.Components.Widgets.PermitSelection;
 /// </summary>
 public sealed class PermitSelectionWidgetBuilder : WidgetBuilderBase
 {
-    public PermitSelectionWidgetBuilder(IContainerProvider container, int priority)
-        : base(container, priority)
+    public PermitSelectionWidgetBuilder(IContainerProvider container)
+        : base(container, 0)
     {
 
     }

@@ -32,7 +32,7 @@ public sealed class PermitSelectionWidgetViewModel(IWorkspaceSecurityCenterClien
         {
             // The panel closes before the caller's callback runs, even when the value is cleared
             // to null.
-            OnCloseRequested();
+            OnCloseRequested(false);
             value?.OnSelected?.Invoke();
         });
     }
