@@ -15,6 +15,11 @@ public static class PrivilegeHelper
         "{89488826-4ffd-4110-8c6e-e1eaa9f7d95d}", "{6c5daa2a-f973-4f02-91bd-629e01423d00}", "{7d5fbfa3-5b0d-4e1d-b80c-6ef089902793}",
         "{95355180-a73a-4059-9e77-b129a2d37051}");
 
+    public static readonly IList<Guid> IntrusionAreaPrivileges = Privileges(
+        "{D2EF70FF-0708-4572-B0A6-5DF91AC07E85}", "{C92A01D5-17D6-4112-B7FA-339A1AD3EB7E}", "{5ab0955f-19f9-404f-9215-9d5e0dedb3fd}",
+        "{d9ae66a3-ea94-408c-9434-c61db6088433}", "{81b04e90-6797-466f-a267-ce08c7959f97}", "{A1FFF9F8-818A-4CA2-A6AC-093F8DC45C14}",
+        "{59418401-D108-45DA-9A27-B03B93283E6A}");
+
     public static readonly IList<Guid> IntrusionInputDevicePrivileges = Privileges(
         "{29FF7A66-0B39-4F1F-B169-6E7DFC57B10F}", "{29bc30eb-34d0-45d5-a00f-82384a89f8b3}");
 
