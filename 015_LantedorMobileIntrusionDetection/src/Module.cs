@@ -1,6 +1,6 @@
 namespace Lantedor.Mobile.IntrusionDetection;
 
-using Client;
+using global::Lantedor.Client;
 using Controls;
 using DataTemplates;
 using global::Lantedor.Mobile.Core.Container;

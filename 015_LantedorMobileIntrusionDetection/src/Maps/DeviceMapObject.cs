@@ -7,6 +7,11 @@ namespace Lantedor.Mobile.IntrusionDetection.Maps
 {
     internal class DeviceMapObject : EntityMapObject, IDeviceMapObject
     {
+        public DeviceMapObject(System.Guid providerId, Lantedor.Sdk.Rest.Client.Client.Interfaces.IMapObject source, System.Guid? entityId)
+            : base(providerId, source, entityId)
+        {
+        }
+
         #region Properties
 
         /// <summary>

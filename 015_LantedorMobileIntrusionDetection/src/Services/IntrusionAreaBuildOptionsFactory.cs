@@ -1,4 +1,3 @@
-using Lantedor.Mobile.Core.Enumerations;
 using Lantedor.Mobile.IntrusionDetection.Controls;
 using Lantedor.Sdk.Rest.Client.Client.Enumerations;
 using Lantedor.Workspace.Components.Tiles;

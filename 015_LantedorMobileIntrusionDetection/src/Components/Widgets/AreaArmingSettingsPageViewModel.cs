@@ -226,12 +226,16 @@ public class AreaArmingSettingsPageViewModel : PageViewModelBase
     private async void OnArmCommandExecute()
     {
         IsBusy = true;
+        var armed = false;
 
         try
         {
             // SelectedScope must be set before arming; if it is null, .Value throws and the error
             // toast is shown.
-            await _intrusionAreaArmingService.ArmArea( IntrusionAreaEntityWrapper, SelectedScope.Value, SelectedType, SelectedDelay );
+            armed = await _intrusionAreaArmingService.ArmArea( IntrusionAreaEntityWrapper, SelectedScope.Value, SelectedType, SelectedDelay );
+            // A failed arming saves nothing and shows the error toast.
+            if( !armed )
+                throw new InvalidOperationException( "The intrusion area could not be armed" );
 
             try
             {
@@ -260,9 +264,10 @@ public class AreaArmingSettingsPageViewModel : PageViewModelBase
         {
             IsBusy = false;
 
-            // The page goes back whether arming succeeded or failed, after IsBusy has been
-            // cleared.
-            await _navigationService.GoBackAsync( animate: true );
+            // The page goes back once the area is armed, after IsBusy has been cleared; a failed
+            // arming keeps it open.
+            if( armed )
+                await _navigationService.GoBackAsync( animate: true );
         }
     }
     

@@ -15,6 +15,7 @@ using Grid = Microsoft.Maui.Controls.Grid;
 
 namespace Lantedor.Mobile.IntrusionDetection.Components.Widgets {
     public partial class IntrusionAreaWidget : Widget {
+        private IntrusionAreaWidget @this;
 
         /// <summary>
         /// Builds the card in code: one converter instance per kind, shared by several bindings.
@@ -162,13 +163,7 @@ namespace Lantedor.Mobile.IntrusionDetection.Components.Widgets {
             inputsView.VerticalScrollBarVisibility = ScrollBarVisibility.Always;
             inputsView.VerticalOptions = LayoutOptions.Start;
 
-            var itemTemplate = new DataTemplate();
-            var templateLoader = new InputDeviceTemplate {
-                parentValues = new object[] { itemTemplate, inputsView, detailsLayout, this },
-                root = this
-            };
-            itemTemplate.LoadTemplate = templateLoader.LoadDataTemplate;
-            inputsView.ItemTemplate = itemTemplate;
+            inputsView.ItemTemplate = LoadDataTemplate();
 
             detailsLayout.Children.Add(inputsView);
             SetValue(Widget.DetailsContentProperty, detailsLayout);

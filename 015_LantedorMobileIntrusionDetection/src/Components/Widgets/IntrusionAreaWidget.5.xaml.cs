@@ -88,6 +88,13 @@ namespace Lantedor.Mobile.IntrusionDetection.Components.Widgets
                 // The row's own item is the command parameter, so ShowActionsCommand on the
                 // ancestor view model receives the device that was tapped.
                 cell.SetBinding(ActionableViewCell.OptionsCommandParameterProperty, new Binding("."));
+                // Tapping the row itself opens the drawer of the input it shows.
+                var navigateGesture = new TapGestureRecognizer();
+                navigateGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(
+                    nameof(IntrusionAreaWidgetViewModel.NavigateToIntrusionInputCommand),
+                    source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(IntrusionAreaWidgetViewModel))));
+                navigateGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+                cell.GestureRecognizers.Add(navigateGesture);
                 cell.Triggers.Add(new DataTrigger(typeof(ActionableViewCell))
                 {
                     Binding = new Binding("IsBypassed"),

@@ -5,6 +5,7 @@ using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.IntrusionDetection.Maps;
 using Lantedor.Mobile.Windows.Controls.Widgets;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+using Lantedor.Sdk.Rest.Client.Queries;
 using Lantedor.Workspace;
 using Lantedor.Workspace.RestWrappers.Entities;
 using System.Linq;
@@ -37,17 +38,18 @@ public sealed class OutputDrawerContext : DrawerContextBase
             IntrusionOutputDeviceEntityWrapper output = null;
             switch (item)
             {
-                // Map objects keep their behaviors on the wrapper; plain entities get none.
+                // Map objects keep their behaviors on the wrapper; plain entities get every
+                // behavior of the system.
                 case IDeviceMapObject mapObject:
                     // Both branches reload the entity through the cache by id, so the wrapper
                     // holds the cached instance rather than the item passed in.
                     var entity = await EntityCache.GetEntityAsync<IOutputDeviceEntity>(mapObject.EntityId, true);
-                    output = new IntrusionOutputDeviceEntityWrapper(entity, mapObject.Behaviors);
+                    output = new IntrusionOutputDeviceEntityWrapper(entity, mapObject.Behaviors ?? await GetOutputBehaviorsAsync());
                     break;
 
                 case IOutputDeviceEntity outputDeviceEntity:
                     entity = await EntityCache.GetEntityAsync<IOutputDeviceEntity>(outputDeviceEntity.Id, true);
-                    output = new IntrusionOutputDeviceEntityWrapper(entity, null);
+                    output = new IntrusionOutputDeviceEntityWrapper(entity, await GetOutputBehaviorsAsync());
                     break;
             }
 
@@ -59,6 +61,18 @@ public sealed class OutputDrawerContext : DrawerContextBase
         }
 
         return result;
+    }
+
+    /// <summary>
+    /// Output behaviours are entities of their own, and an output can be triggered with any of
+    /// them; an output opened without its map object gets them all from the server.
+    /// </summary>
+    private async Task<IEnumerable<OutputBehavior>> GetOutputBehaviorsAsync()
+    {
+        var query = new EntityQuery();
+        query.EntityTypes.Add("OutputBehaviors");
+        var behaviors = await WorkspaceSecurityCenterClient.GetEntitiesAsync<IEntity>(query);
+        return behaviors?.Select(behavior => new OutputBehavior { OutputBehaviorId = behavior.Id, Name = behavior.Name }).ToList();
     }
 
     public override IEntitiesPrivileges GetMainEntitiesPrivileges(IList<object> items)

@@ -12,8 +12,6 @@ using IconLabelButton = Lantedor.Mobile.Windows.Controls.IconLabelButton;
  
 #if WINDOWS
 using View=Microsoft.Maui.Controls.View;
-#else
-using View = Microsoft.Maui.Controls.CustomView;
 #endif
 
 namespace Lantedor.Mobile.IntrusionDetection.Components.Widgets;

@@ -277,9 +277,9 @@ public sealed class InputWidgetViewModel : WidgetViewModel
         {
             if (InputArea is not null)
             {
-                // limitRange is false so the cache is queried without the range limit, and an area
+                // No location is given, so the cache is queried without the range limit, and an area
                 // map object is preferred when one exists.
-                var intrusionAreaMapObjects = await _mapService.QueryCacheAsync(mapObject => (mapObject as IEntityMapObject)?.EntityId == InputArea.Id, limitRange: false);
+                var intrusionAreaMapObjects = await _mapService.QueryCacheAsync(mapObject => (mapObject as IEntityMapObject)?.EntityId == InputArea.Id, location: null);
                 // When no map object matches, navigation falls back to the area entity itself.
                 object? itemToNavigateTo = (object?)intrusionAreaMapObjects?.FirstOrDefault() ?? InputArea;
                 if (itemToNavigateTo is not null)

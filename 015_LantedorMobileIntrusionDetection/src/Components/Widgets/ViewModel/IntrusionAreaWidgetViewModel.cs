@@ -1,25 +1,22 @@
-using Lantedor.Mobile.Callbacks;
 using Lantedor.Mobile.Core.Commands;
 using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Core.Modules;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
-using Lantedor.Mobile.Interfaces.Callbacks;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.IntrusionDetection.Components.Widgets.ViewModel;
 using Lantedor.Mobile.IntrusionDetection.Interfaces.Services;
 using Lantedor.Mobile.IntrusionDetection.Pages;
-using Lantedor.Mobile.UI.Utils;
 using Lantedor.Mobile.Windows.Controls.Widgets.ViewModels;
 using Lantedor.Resources;
 using Lantedor.Sdk.Rest.Client.Client;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-using Lantedor.Sdk.Rest.Client.Client.ListQueries;
 using Lantedor.Sdk.Rest.Client.Client.Queries;
 using Lantedor.Workspace.RestWrappers.Entities;
 using Lantedor.Workspace.RestWrappers.Enumerations;
 using Microsoft.Extensions.Logging;
+using ResourcesLabels = Lantedor.Resources.Resources.Resources;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Net;
@@ -102,7 +99,7 @@ public sealed class IntrusionAreaWidgetViewModel : WidgetViewModel
     /// This is false when there is no primary action. It is re-raised whenever PrimaryAction is
     /// assigned.
     /// </summary>
-    public bool CanExecutePrimaryAction => PrimaryAction?.CanExecute() ?? false;
+    public bool CanExecutePrimaryAction => PrimaryAction?.CanExecute(null) ?? false;
 
     public ExtendedCommand DisarmAreaCommand { get; }
 
@@ -432,14 +429,39 @@ public sealed class IntrusionAreaWidgetViewModel : WidgetViewModel
         try
         {
             // DisarmZoneAsync is not awaited. The catch here sees only exceptions thrown
-            // synchronously before the task starts. IsBusy is cleared by the next state change.
-            _intrusionAreaWrapper.DisarmZoneAsync().OnException(e => throw e).FireAndForget();
+            // synchronously before the task starts; later failures are shown by
+            // ShowAreaActionFailureAsync. IsBusy is cleared by the next state change.
+            ShowAreaActionFailureAsync(_intrusionAreaWrapper.DisarmZoneAsync(), "disarming").FireAndForget();
         }
         catch (Exception exception)
         {
             Logger.LogInformation(exception,
                 "Error while disarming intrusion area {IntrusionAreaName} ({IntrusionAreaId})",
                 _intrusionAreaWrapper?.Name, _intrusionAreaWrapper?.Id);
+            _toastService?.DisplayShortToast(ResourcesProvider.GetString(nameof(ResourcesLabels.STR_ERROR_EXECUTE_ACTION)));
+            IsBusy = false;
+        }
+    }
+
+    /// <summary>
+    /// Waits for an area action sent without waiting; a failed call or an answer other than 200 OK
+    /// is logged and shown as the error toast, and the widget stops being busy.
+    /// </summary>
+    private async Task ShowAreaActionFailureAsync(Task<IRestResponse> request, string action)
+    {
+        try
+        {
+            var response = await request;
+            if (response?.StatusCode != HttpStatusCode.OK)
+            {
+                throw new Exception($"Error while {action} intrusion area. Status Code: {response?.StatusCode}");
+            }
+        }
+        catch (Exception exception)
+        {
+            Logger.LogInformation(exception,
+                "Error while {Action} intrusion area {IntrusionAreaName} ({IntrusionAreaId})",
+                action, _intrusionAreaWrapper?.Name, _intrusionAreaWrapper?.Id);
             _toastService?.DisplayShortToast(ResourcesProvider.GetString(nameof(ResourcesLabels.STR_ERROR_EXECUTE_ACTION)));
             IsBusy = false;
         }
@@ -458,7 +480,7 @@ public sealed class IntrusionAreaWidgetViewModel : WidgetViewModel
         IsBusy = true;
         try
         {
-            _intrusionAreaWrapper.SilenceIntrusionAlarmAsync().OnException(e => throw e).FireAndForget();
+            ShowAreaActionFailureAsync(_intrusionAreaWrapper.SilenceIntrusionAlarmAsync(), "silencing").FireAndForget();
         }
         catch (Exception exception)
         {
@@ -482,7 +504,7 @@ public sealed class IntrusionAreaWidgetViewModel : WidgetViewModel
         IsBusy = true;
         try
         {
-            _intrusionAreaWrapper.AcknowledgeIntrusionAlarmAsync().OnException(e => throw e).FireAndForget();
+            ShowAreaActionFailureAsync(_intrusionAreaWrapper.AcknowledgeIntrusionAlarmAsync(), "acknowledging alarm on").FireAndForget();
         }
         catch (Exception exception)
         {
@@ -507,7 +529,7 @@ public sealed class IntrusionAreaWidgetViewModel : WidgetViewModel
         IsBusy = true;
         try
         {
-            _intrusionAreaWrapper.TriggerIntrusionAlarmAsync().OnException(e => throw e).FireAndForget();
+            ShowAreaActionFailureAsync(_intrusionAreaWrapper.TriggerIntrusionAlarmAsync(), "triggering alarm on").FireAndForget();
         }
         catch (Exception exception)
         {
@@ -534,7 +556,7 @@ public sealed class IntrusionAreaWidgetViewModel : WidgetViewModel
             var actions = new List<string>();
             foreach (ExtendedCommand secondaryAction in SecondaryActions)
             {
-                if (secondaryAction.CanExecute())
+                if (secondaryAction.CanExecute(null))
                     actions.Add(secondaryAction.ToString());
             }
 
@@ -547,7 +569,7 @@ public sealed class IntrusionAreaWidgetViewModel : WidgetViewModel
             // The chosen sheet entry is matched back to a command by its display text. A cancel
             // result, or one that matches nothing, executes nothing.
             var command = _commands.Cast<ExtendedCommand>().Where(x => string.Equals(x.ToString(), result));
-            command.FirstOrDefault()?.Execute();
+            command.FirstOrDefault()?.Execute(null);
         }
         catch (Exception exception)
         {
