@@ -1,5 +1,6 @@
 using Lantedor.Client.Enums;
 using Lantedor.Mobile.Client.Model.Notifications;
+using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.General.Pages;

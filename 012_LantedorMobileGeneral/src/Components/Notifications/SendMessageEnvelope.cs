@@ -32,6 +32,9 @@ public class SendMessageEnvelope : ActionEnvelope
         // Set after the base constructor, so it replaces any icon the base class assigned.
         Icon = Icons.Message;
     }
+    /// <inheritdoc />
+    protected override string FailToNavigateErrorMessage => $"An error has occurred while displaying message from {SourceEntity?.Name} ({SourceEntity?.Id})";
+
     protected override async Task ExecuteDefaultAction()
     {
         // Passes false to the shared display command from the base class.

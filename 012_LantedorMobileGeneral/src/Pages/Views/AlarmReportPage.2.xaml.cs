@@ -243,7 +243,7 @@ public partial class AlarmReportPage : ContentPage
 
         var slideBehavior = new SlideInOutBehavior();
         slideBehavior.SetValue(BindingBehavior<VisualElement>.PropertyNameProperty, "IsMultiSelectMode");
-        slideBehavior.SlideDirection = SlideDirection.Bottom;
+        slideBehavior.SlideDirection = SlideDirection.Down;
         slideBehavior.ConditionValue = true;
         actionView.Behaviors.Add(slideBehavior);
 

@@ -1,11 +1,6 @@
-using Lantedor.Mobile.General.Components.Widgets.ListItem.Support;
-using Lantedor.Mobile.Interfaces.Actions;
-using Lantedor.Mobile.Interfaces.Tasks;
 using Lantedor.Mobile.UI.Components;
 using Lantedor.Mobile.General.Pages.ViewModels;
 using Microsoft.Maui.Layouts;
-using Lantedor.Mobile.Interfaces.Notifications;
-using Lantedor.Sdk.Workspace.Tasks;
 
 namespace Lantedor.Mobile.General.Pages.Views;
 

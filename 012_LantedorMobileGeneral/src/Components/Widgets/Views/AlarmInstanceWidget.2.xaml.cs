@@ -5,8 +5,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace Lantedor.Mobile.General.Components.Widgets.Views
 {
-    [AttachedViewModel(typeof(AlarmInstanceWidgetViewModel))]
-    [XamlFilePath("Components/Widgets/Alarm/AlarmInstanceWidget.xaml")]
     public partial class AlarmInstanceWidget : Widget
     {
     }

@@ -8,7 +8,6 @@ using Microsoft.Maui.Controls.Xaml;
 namespace Lantedor.Mobile.General.Components.Widgets.Views;
 
 [AttachedViewModel(typeof(AlarmInstanceWidgetViewModel))]
-[XamlFilePath("Components/Widgets/Alarm/AlarmInstanceWidget.xaml")]
 [SuppressMessage("ReSharper", "RedundantExtendsListEntry")]
 public partial class AlarmInstanceWidget : Widget
 {

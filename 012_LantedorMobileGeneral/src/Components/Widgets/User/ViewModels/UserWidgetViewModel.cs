@@ -186,7 +186,7 @@ namespace Lantedor.Mobile.General.Components.Widgets.User.ViewModels
             {
                 if (_user is not null)
                 {
-                    IRestResponse result = await _user.SendMessageAsync(Message);
+                    IRestResponse result = await _user.SendMessageAsync(Message, null);
 
                     // Only 200 counts as success. Any other status, including other 2xx codes, is
                     // reported to the operator as a failure.

@@ -10,7 +10,6 @@ using Microsoft.Maui.Controls.Xaml;
 namespace Lantedor.Mobile.General.Components.Widgets.User.Views
 {
     [AttachedViewModel(typeof(UserWidgetViewModel))]
-    [XamlFilePath("Components/Widgets/User/UserWidget.xaml")]
     public partial class UserWidget : Widget
     {
         /// <summary>
