@@ -1,8 +1,15 @@
+using System.Reflection;
+using Lantedor.Mobile.Core.Container;
+using Lantedor.Mobile.Interfaces.Data;
+using Lantedor.Mobile.Interfaces.Services;
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+using Lantedor.Workspace.Attributes;
+
 namespace Lantedor.Workspace.SecurityCenterClient;
 
 /// <summary>
-/// The privileges the widgets check on each kind of entity, requested together for the entities
-/// a drawer shows.
+/// The privileges the widgets check on each kind of entity, and the checks of those privileges
+/// on the server for the signed-in user.
 /// </summary>
 public static class PrivilegeHelper
 {
@@ -16,9 +23,9 @@ public static class PrivilegeHelper
         "{95355180-a73a-4059-9e77-b129a2d37051}");
 
     public static readonly IList<Guid> IntrusionAreaPrivileges = Privileges(
-        "{D2EF70FF-0708-4572-B0A6-5DF91AC07E85}", "{C92A01D5-17D6-4112-B7FA-339A1AD3EB7E}", "{5ab0955f-19f9-404f-9215-9d5e0dedb3fd}",
-        "{d9ae66a3-ea94-408c-9434-c61db6088433}", "{81b04e90-6797-466f-a267-ce08c7959f97}", "{A1FFF9F8-818A-4CA2-A6AC-093F8DC45C14}",
-        "{59418401-D108-45DA-9A27-B03B93283E6A}");
+        "{29bc30eb-34d0-45d5-a00f-82384a89f8b3}", "{D2EF70FF-0708-4572-B0A6-5DF91AC07E85}", "{C92A01D5-17D6-4112-B7FA-339A1AD3EB7E}",
+        "{5ab0955f-19f9-404f-9215-9d5e0dedb3fd}", "{d9ae66a3-ea94-408c-9434-c61db6088433}", "{81b04e90-6797-466f-a267-ce08c7959f97}",
+        "{29FF7A66-0B39-4F1F-B169-6E7DFC57B10F}");
 
     public static readonly IList<Guid> IntrusionInputDevicePrivileges = Privileges(
         "{29FF7A66-0B39-4F1F-B169-6E7DFC57B10F}", "{29bc30eb-34d0-45d5-a00f-82384a89f8b3}");
@@ -29,6 +36,74 @@ public static class PrivilegeHelper
     public static readonly IList<Guid> LprUnitPrivileges = Privileges("{9BF029F4-5402-45BE-B283-9FC5CD5DA7CB}");
 
     public static readonly IList<Guid> PatrollerPrivileges = Privileges("{9BF029F4-5402-45BE-B283-9FC5CD5DA7CB}");
+
+    private static readonly Dictionary<string, IList<Guid>> PrivilegesByEntityType = new(StringComparer.OrdinalIgnoreCase)
+    {
+        ["Cameras"] = CameraPrivileges,
+        ["Doors"] = DoorPrivileges,
+        ["IntrusionAreas"] = IntrusionAreaPrivileges,
+        ["LprUnits"] = LprUnitPrivileges,
+        ["Patrollers"] = PatrollerPrivileges,
+    };
+
+    /// <summary>
+    /// Gets the privileges checked on the entities of <paramref name="entityType"/>.
+    /// </summary>
+    public static bool TryGetPrivilegesGuids(string entityType, out IList<Guid> privileges)
+    {
+        return PrivilegesByEntityType.TryGetValue(entityType ?? string.Empty, out privileges);
+    }
+
+    /// <summary>
+    /// Asks the server which of <paramref name="privileges"/> the user holds on each entity of
+    /// <paramref name="entities"/>, in one transaction.
+    /// </summary>
+    public static async Task<IEntitiesPrivileges> GetEntitiesPrivileges(IList<object> entities, IList<Guid> privileges)
+    {
+        var result = new EntitiesPrivileges();
+        foreach (var entity in entities.OfType<IEntity>())
+        {
+            result.AddRequest(entity, privileges);
+        }
+
+        var client = InstanceResolver.Resolve<IWorkspaceSecurityCenterClient>();
+        using (var transaction = client.CreateTransaction())
+        {
+            foreach (var privilegeData in result.PrivilegeData)
+            {
+                foreach (var privilege in privilegeData.RequestedPrivileges)
+                {
+                    await transaction.QueueAsync(privilegeData.Entity.HasPrivilegesAsync(new List<Guid> { privilege }), (bool granted) =>
+                    {
+                        if (granted)
+                        {
+                            privilegeData.GrantedPrivileges.Add(privilege);
+                        }
+
+                        return Task.CompletedTask;
+                    }).ConfigureAwait(false);
+                }
+            }
+
+            await transaction.ExecuteAsync().ConfigureAwait(false);
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Gets the values of <typeparamref name="TEnum"/> the user may use: those whose
+    /// <see cref="PrivilegeAttribute"/> names a privilege the user holds, and those with none.
+    /// </summary>
+    public static IList<TEnum> GetAvailableEnumValuesForCurrentUser<TEnum>()
+        where TEnum : struct, Enum
+    {
+        var claims = InstanceResolver.Resolve<IUserIdentityClaimsService>();
+        return Enum.GetValues<TEnum>()
+            .Where(value => typeof(TEnum).GetField(value.ToString())?.GetCustomAttribute<PrivilegeAttribute>() is not { } attribute
+                            || claims.HasPrivilege(attribute.Privilege.ToString("B")))
+            .ToList();
+    }
 
     private static IList<Guid> Privileges(params string[] privileges) => privileges.Select(Guid.Parse).ToList().AsReadOnly();
 }
