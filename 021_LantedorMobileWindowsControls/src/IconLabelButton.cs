@@ -34,14 +34,31 @@ public class IconLabelButton : ContentView
     public static readonly BindableProperty BorderColorProperty =
         BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(IconLabelButton), Colors.Transparent);
 
+    /// <summary>
+    /// Colour of the icon; the foreground colour when not set.
+    /// </summary>
+    public static readonly BindableProperty IconColorProperty =
+        BindableProperty.Create(nameof(IconColor), typeof(Color), typeof(IconLabelButton), null,
+            propertyChanged: (bindable, _, newValue) => ((IconLabelButton)bindable).OnIconColorChanged((Color)newValue));
+
+    public static readonly BindableProperty IconFontSizeProperty =
+        BindableProperty.Create(nameof(IconFontSize), typeof(double), typeof(IconLabelButton), 20d);
+
+    public static readonly BindableProperty FontSizeProperty =
+        BindableProperty.Create(nameof(FontSize), typeof(double), typeof(IconLabelButton), 14d);
+
+    private readonly Label _icon;
+
     public IconLabelButton()
     {
-        var icon = new Label { FontFamily = "GenFont", FontSize = 20, VerticalOptions = LayoutOptions.Center };
+        var icon = _icon = new Label { FontFamily = "GenFont", VerticalOptions = LayoutOptions.Center };
+        icon.SetBinding(Label.FontSizeProperty, new Binding(nameof(IconFontSize), source: this));
         icon.SetBinding(Label.TextProperty, new Binding(nameof(Icon), source: this));
         icon.SetBinding(IsVisibleProperty, new Binding(nameof(Icon), source: this, converter: new IsStringNotEmptyToBooleanConverter()));
         icon.SetDynamicResource(Label.TextColorProperty, "ForegroundColor");
 
         var text = new Label { VerticalOptions = LayoutOptions.Center, LineBreakMode = LineBreakMode.TailTruncation };
+        text.SetBinding(Label.FontSizeProperty, new Binding(nameof(FontSize), source: this));
         text.SetBinding(Label.TextProperty, new Binding(nameof(Text), source: this));
         text.SetBinding(IsVisibleProperty, new Binding(nameof(Text), source: this, converter: new IsStringNotEmptyToBooleanConverter()));
         text.SetDynamicResource(Label.TextColorProperty, "ForegroundColor");
@@ -103,6 +120,36 @@ public class IconLabelButton : ContentView
     {
         get => (Color)GetValue(BorderColorProperty);
         set => SetValue(BorderColorProperty, value);
+    }
+
+    public Color IconColor
+    {
+        get => (Color)GetValue(IconColorProperty);
+        set => SetValue(IconColorProperty, value);
+    }
+
+    public double IconFontSize
+    {
+        get => (double)GetValue(IconFontSizeProperty);
+        set => SetValue(IconFontSizeProperty, value);
+    }
+
+    public double FontSize
+    {
+        get => (double)GetValue(FontSizeProperty);
+        set => SetValue(FontSizeProperty, value);
+    }
+
+    private void OnIconColorChanged(Color color)
+    {
+        if (color == null)
+        {
+            _icon.SetDynamicResource(Label.TextColorProperty, "ForegroundColor");
+        }
+        else
+        {
+            _icon.TextColor = color;
+        }
     }
 
     private void OnTapped()

@@ -55,6 +55,9 @@ public static partial class CoreAppBuilderExtensions
         containerRegistry.RegisterSingleton(typeof(IMemoryLeakMonitor), typeof(MemoryLeakMonitor));
         containerRegistry.RegisterSingleton(typeof(ICache), typeof(InMemoryCache));
         containerRegistry.RegisterSingleton(typeof(ITimeProvider), typeof(SystemTimeProvider));
+        containerRegistry.RegisterSingleton(typeof(ICultureService), typeof(CultureService));
+        containerRegistry.RegisterSingleton(typeof(IEnforcedSettingsService), typeof(EnforcedSettingsService));
+        containerRegistry.RegisterSingleton(typeof(IHttpsRequestService), typeof(HttpsRequestService));
         containerRegistry.Register(typeof(Timers.ITimer), typeof(IntervalTimer));
         containerRegistry.Register(typeof(IValueProviderOverrider<>), typeof(ValueProviderOverrider<>));
         containerRegistry.Register(typeof(IDataMigratorBuilderFactory), typeof(DataMigratorBuilderFactory));

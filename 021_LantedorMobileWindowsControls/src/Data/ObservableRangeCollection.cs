@@ -58,6 +58,43 @@ public class ObservableRangeCollection<T> : ObservableCollection<T>
     }
 
     /// <summary>
+    /// Inserts the items at <paramref name="index"/>, in their order. With
+    /// <see cref="NotifyCollectionChangedAction.Add"/> listeners get one Add notification carrying
+    /// the inserted items at that index; with Reset they are told to read it all again.
+    /// </summary>
+    public void InsertRange(int index, IEnumerable<T> collection, NotifyCollectionChangedAction notificationMode = NotifyCollectionChangedAction.Add)
+    {
+        if (notificationMode != NotifyCollectionChangedAction.Add && notificationMode != NotifyCollectionChangedAction.Reset)
+        {
+            throw new ArgumentException("Mode must be either Add or Reset for InsertRange.", nameof(notificationMode));
+        }
+
+        ArgumentNullException.ThrowIfNull(collection);
+        CheckReentrancy();
+
+        var itemsInserted = collection.ToList();
+        if (itemsInserted.Count == 0)
+        {
+            return;
+        }
+
+        for (var i = 0; i < itemsInserted.Count; i++)
+        {
+            Items.Insert(index + i, itemsInserted[i]);
+        }
+
+        if (notificationMode == NotifyCollectionChangedAction.Reset)
+        {
+            RaiseReset();
+            return;
+        }
+
+        OnPropertyChanged(new PropertyChangedEventArgs(nameof(Count)));
+        OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
+        OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, itemsInserted, index));
+    }
+
+    /// <summary>
     /// Removes the first occurrence of each item. Listeners are told with a single Reset, or with
     /// one Remove notification when <see cref="NotifyCollectionChangedAction.Remove"/> is asked for.
     /// </summary>

@@ -10,7 +10,7 @@ namespace Lantedor.Mobile.Windows.Controls.Services
     /// <summary>
     /// A factory that will take care of building a <see cref="ITileViewModel"/> from a <see cref="ITileViewModelBuilder"/>.
     /// </summary>
-    internal sealed class TileViewModelBuilderFactory : AggregatedService<ITileViewModelBuilder>, ITileViewModelBuilderFactory, IDisposable
+    public sealed class TileViewModelBuilderFactory : AggregatedService<ITileViewModelBuilder>, ITileViewModelBuilderFactory, IDisposable
     {
         public TileViewModelBuilderFactory(AggregatedServiceAddedEvent aggregatedServiceAddedEvent, IServiceLocator serviceLocator) : base(aggregatedServiceAddedEvent, serviceLocator)
         {

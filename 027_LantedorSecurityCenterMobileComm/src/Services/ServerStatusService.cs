@@ -81,15 +81,15 @@ namespace Lantedor.SecurityCenterMobile.Common.Services
                     if (isDirectoryTrusted)
                     {
                         _logger.LogInformation("Server is trusted");
-                        return ServerStatus.Online;
+                        return ServerStatus.Trusted;
                     }
                 }
             }
             catch (OperationCanceledException)
             {
                 // Cancellation, whether from the caller or the timeout, reports the server as
-                // Offline rather than Unknown.
-                return ServerStatus.Offline;
+                // Unreachable rather than Unknown.
+                return ServerStatus.Unreachable;
             }
             catch (Exception ex)
             {

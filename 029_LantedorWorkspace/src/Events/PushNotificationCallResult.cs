@@ -5,4 +5,4 @@ namespace Lantedor.Workspace.Events;
 /// </summary>
 /// <param name="CallId">The identifier of the call on the phone.</param>
 /// <param name="Succeeded">Whether the call was set up.</param>
-public sealed record PushNotificationCallResult(string CallId, bool Succeeded);
+public sealed record PushNotificationCallResult(Guid CallId, bool Succeeded);

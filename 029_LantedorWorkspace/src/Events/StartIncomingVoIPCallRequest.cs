@@ -10,4 +10,4 @@ namespace Lantedor.Workspace.Events;
 /// <param name="Caller">Who calls.</param>
 /// <param name="SdpOffer">The media offer of the caller.</param>
 /// <param name="IsCallAnswered">Whether the user already answered from the phone's call screen.</param>
-public sealed record StartIncomingVoIPCallRequest(string CallId, string BridgeId, ExternalContact Caller, string SdpOffer, bool IsCallAnswered);
+public sealed record StartIncomingVoIPCallRequest(Guid CallId, string BridgeId, ExternalContact Caller, string SdpOffer, bool IsCallAnswered);

@@ -25,6 +25,21 @@ public sealed class WorkspaceSecurityCenterClient : WorkspaceSecurityCenterClien
     }
 
     /// <summary>
+    /// Gives the web address of <paramref name="path"/> on the server a directory names: the
+    /// directory is an address or a host (and port), reached over HTTPS when it names no scheme.
+    /// </summary>
+    public static string ExtractUrlFromDirectory(string directory, string path)
+    {
+        var baseUrl = directory.Trim();
+        if (!baseUrl.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !baseUrl.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+        {
+            baseUrl = "https://" + baseUrl;
+        }
+
+        return string.IsNullOrEmpty(path) ? baseUrl : $"{baseUrl.TrimEnd('/')}/{path.TrimStart('/')}";
+    }
+
+    /// <summary>
     /// Gets or sets whether a sign-in the server did not answer is tried once more.
     /// </summary>
     public bool IsForceRetryLogonActive { get; set; }
