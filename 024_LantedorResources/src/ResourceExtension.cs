@@ -106,7 +106,7 @@ namespace Lantedor.Resources
         /// </summary>
         private TypedBinding<BindingSource, ImageSource> GetBindingForFileImageSource(IServiceProvider serviceProvider, string key)
         {
-            IProvideValueTarget provideValueTarget = serviceProvider.GetService(typeof(IProvideValueTarget)) as IProvideValueTarget;
+            IProvideValueTarget provideValueTarget = serviceProvider?.GetService(typeof(IProvideValueTarget)) as IProvideValueTarget;
             if (provideValueTarget?.TargetProperty is not BindableProperty targetProperty)
             {
                 return null;
