@@ -45,6 +45,7 @@ public static partial class CoreAppBuilderExtensions
         containerRegistry.RegisterSingleton(typeof(IImageProcessingService), typeof(ImageProcessingService));
         containerRegistry.RegisterSingleton(typeof(IGlobalToolbarService), typeof(GlobalToolbarService));
         containerRegistry.RegisterSingleton(typeof(IEmailService), typeof(EmailService));
+        containerRegistry.RegisterSingleton(typeof(IBrowserService), typeof(BrowserService));
         containerRegistry.RegisterSingleton(typeof(IGenFontService), typeof(GenFontService));
         containerRegistry.RegisterSingleton(typeof(Services.SecureBackground.ISecureBackgroundService), typeof(Services.SecureBackground.SecureBackgroundService));
         containerRegistry.RegisterSingleton(typeof(ISDPService), typeof(SDPService));

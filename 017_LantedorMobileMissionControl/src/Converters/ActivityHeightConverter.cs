@@ -1,3 +1,5 @@
+using System.Collections.ObjectModel;
+using System.Globalization;
 using Lantedor.Mobile.Core.Converter;
 using Lantedor.Mobile.MissionControl.Pages.ViewModels;
 
@@ -15,7 +17,7 @@ public class ActivityHeightConverter : OneWayValueConverter
         {
             return null;
         }
-        else if (activities.FirstOrDefault() is not ActivityItem activity)
+        if (activities.FirstOrDefault() is not ActivityItem activity)
         {
             return null;
         }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Lantedor.Mobile.Core.Converter;
 using Lantedor.Mobile.Windows.Controls.Converters;
 

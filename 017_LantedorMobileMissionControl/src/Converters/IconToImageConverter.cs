@@ -1,3 +1,4 @@
+using System.Globalization;
 using Lantedor.Mobile.MissionControl.Models;
 
 namespace Lantedor.Mobile.MissionControl.Converters;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Microsoft.Maui.Layouts;
 
 namespace Lantedor.Mobile.MissionControl.Converters;

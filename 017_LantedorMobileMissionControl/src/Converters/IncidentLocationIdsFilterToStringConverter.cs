@@ -1,3 +1,4 @@
+using System.Globalization;
 using Lantedor.Resources;
 
 namespace Lantedor.Mobile.MissionControl.Converters;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Lantedor.Mobile.Windows.Controls.Converters;
 using Lantedor.Resources;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
@@ -38,7 +39,7 @@ public class IncidentOwnerIdsFilterToStringConverter : IMultiValueConverter
             var availableEntity = availableEntities.FirstOrDefault(availableEntity => availableEntity.Id == entityId);
             var entityToNameConverter = new EntityToNameConverter();
 
-            return entityToNameConverter.Convert(availableEntity, null, null, null).ToString()!;
+            return ((IValueConverter)entityToNameConverter).Convert(availableEntity, null, null, null).ToString()!;
         }
         else
             return string.Format(ResourcesProvider.GetString("STR_X_SELECTED"), filteredOwners.Count);

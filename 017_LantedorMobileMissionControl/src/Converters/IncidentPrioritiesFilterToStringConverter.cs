@@ -1,3 +1,4 @@
+using System.Globalization;
 using Lantedor.Mobile.MissionControl.Models;
 using Lantedor.Resources;
 

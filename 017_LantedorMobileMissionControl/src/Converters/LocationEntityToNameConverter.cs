@@ -55,7 +55,7 @@ public class LocationEntityToNameConverter : ValueConverter<Guid, string>
 
         // The cast selects the object-typed Convert of the shared converter; its result is turned
         // into text with ToString, so a null result throws.
-        return ((ValueConverter<object, string>)new EntityToNameConverter()).Convert(entity, null, null, null).ToString();
+        return ((IValueConverter)new EntityToNameConverter()).Convert(entity, null, null, null).ToString();
     }
 
     #endregion Public Methods

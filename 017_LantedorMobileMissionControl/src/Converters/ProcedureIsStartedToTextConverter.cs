@@ -1,6 +1,5 @@
 using Lantedor.Mobile.Core.Converter;
 using Lantedor.Resources;
-using Lantedor.Sdk.Rest.Client.Client.Models.MobileMissionControl.Procedures.Types;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using System;

@@ -34,7 +34,7 @@ public class UserEntityToNameConverter : ValueConverter<Guid, string>
 		// The set must be assigned before this runs, since it is not null-checked; an unknown id
 		// passes a null entity to the name converter.
 		var entity = AvailableUsers.FirstOrDefault(user => user.Id == value);
-		var result = ((ValueConverter<object, string>)converter).Convert(entity, null, null, null);
+		var result = ((IValueConverter)converter).Convert(entity, null, null, null);
 
 		return result.ToString();
 	}

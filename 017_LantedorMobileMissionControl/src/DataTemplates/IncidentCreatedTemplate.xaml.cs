@@ -3,7 +3,6 @@ using Lantedor.Mobile.Windows.Controls.Converters;
 
 namespace Lantedor.Mobile.MissionControl.DataTemplates;
 
-[XamlFilePath("DataTemplates/IncidentCreatedTemplate.xaml")]
 public partial class IncidentCreatedTemplate : ResourceDictionary
 {
 	public IncidentCreatedTemplate()

@@ -8,7 +8,7 @@ namespace Lantedor.Mobile.MissionControl.DataTemplates
 {
 	public partial class ProcedureStepAnsweredTemplate : ResourceDictionary
 	{
-		private sealed partial class lt
+		private sealed partial class TemplateLoader
 		{
 			internal object LoadDataTemplate()
 			{

@@ -3,7 +3,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace Lantedor.Mobile.MissionControl.DataTemplates
 {
-    [XamlFilePath("DataTemplates/RecipientsAlteredTemplate.xaml")]
     public partial class RecipientsAlteredTemplate : ResourceDictionary
     {
         public RecipientsAlteredTemplate()

@@ -7,7 +7,6 @@ using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Interface;
 using Lantedor.Mobile.Interfaces.Maps;
 using Lantedor.Mobile.Interfaces.Services;
-using Lantedor.Mobile.Maps.Components.MapObjectProviders;
 using Lantedor.Mobile.MissionControl.Pages;
 using Lantedor.Mobile.MissionControl.Pages.ViewModels;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
@@ -275,7 +274,7 @@ internal sealed class IncidentMapObjectProvider : MapObjectProviderBase
 
                 // Loads the entity partially, which is enough for reading its linked maps.
                 var linkedElement =
-                    await _cacheTask.GetEntityAsync<IEntity>(entityMapObject.Link.Value, isPartialLoad: true);
+                    await _cacheTask.GetEntityAsync<IEntity>(entityMapObject.Link.Value);
                 if (linkedElement is null)
                 {
                     return null;
@@ -307,7 +306,7 @@ internal sealed class IncidentMapObjectProvider : MapObjectProviderBase
                     // cache and change this answer.
                     var containsMapInCache = await _cacheTask.ContainsEntityAsync(mapId);
 
-                    var map = await _cacheTask.GetEntityAsync<IMobileMapEntity>(mapId, isPartialLoad: true);
+                    var map = await _cacheTask.GetEntityAsync<IMobileMapEntity>(mapId);
 
                     if (map is null)
                         return ReadOnlyCollection<IMobileMapObject>.Empty;
@@ -317,10 +316,10 @@ internal sealed class IncidentMapObjectProvider : MapObjectProviderBase
                     if (!containsMapInCache)
                     {
                         await _cacheTask.DetectRelationChangeAsync(
-                            () => map.GetMapObjectsAsync(), targetRemoved: (_, _) => _cache.RemoveAsync<Guid>(mapId));
+                            () => map.GetMapObjectsAsync(true, null), null, (_, _) => _cache.RemoveAsync(mapCacheKey));
                     }
 
-                    return await map.GetMapObjectsAsync();
+                    return await map.GetMapObjectsAsync(true);
                 }, _cacheEntryOptions);
 
                 // Avoid incidents from other maps (it can happen.)

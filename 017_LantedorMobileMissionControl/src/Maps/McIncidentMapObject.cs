@@ -21,7 +21,7 @@ public sealed partial class McIncidentMapObject :
     /// Every incident map object shares one entity type id, so the map can tell incidents apart
     /// from other object kinds.
     /// </summary>
-    private static readonly Guid TypeId = Constants.MCIncidentEntityTypeId;
+    private static readonly Guid TypeId = Lantedor.Mobile.Interfaces.Constants.MCIncidentEntityTypeId;
 
     /// <inheritdoc />
     public McIncidentMapObject(IncidentItem incident, GeoCoordinate coordinates)
@@ -102,7 +102,7 @@ public sealed partial class McIncidentMapObject :
     public Guid? File { get; set; }
 
     /// <inheritdoc />
-    public IReadOnlyDictionary<string, FieldValue> Fields { get; }
+    public IReadOnlyDictionary<string, Lantedor.Sdk.Rest.Client.Helpers.FieldValue> Fields => _fieldObject.Fields;
 
     /// <inheritdoc />
     public bool IsDirty { get; set; }

@@ -220,7 +220,7 @@ public sealed class IncidentActionsService : IIncidentActionsService
     EntityBrowserSelectionParameters parameters = new()
     {
       SelectionMode = SelectionModeEnum.SingleSelection,
-      AllowedSelection = AllowedSelectionEnum.ToggleSelection,
+      AllowedSelection = AllowedSelectionEnum.Default,
       PageTitle = ResourcesProvider.GetString(nameof(ResourcesKeys.STE_SELECT_ENTITY)),
       ShowOfflineEntities = false,
       SelectedEntityTypes = entityTypes,
@@ -246,7 +246,7 @@ public sealed class IncidentActionsService : IIncidentActionsService
     EntityBrowserSelectionParameters parameters = new()
     {
       SelectionMode = SelectionModeEnum.SingleSelection,
-      AllowedSelection = AllowedSelectionEnum.ToggleSelection,
+      AllowedSelection = AllowedSelectionEnum.Default,
       PageTitle = ResourcesProvider.GetString(nameof(ResourcesKeys.STE_SELECT_ENTITY)),
       ShowOfflineEntities = false,
       SelectedEntityTypes = entityTypes,

@@ -210,13 +210,13 @@ internal class IncidentEventsReceiver : IIncidentEventsReceiver
 
     private void OnLogonStateChanged(object? sender, LogonStateChangedArgs e)
     {
-        // A Connected state stops an open stream; any state other than disconnecting or
-        // disconnected also stops it.
-        if (e.State == LogonState.Connected && _isStreamStarted)
+        // Logged on (again) starts the stream, a no-op when one is open; relogging on or logging
+        // off stops it.
+        if (e.State is LogonState.LoggedOn or LogonState.ReloggedOn)
         {
-            StopStream();
+            StartStreamAsync().FireAndForget();
         }
-        else if (e.State is not (LogonState.Disconnecting or LogonState.Disconnected))
+        else if (e.State is LogonState.ReloggingOn or LogonState.LoggedOff)
         {
             StopStream();
         }

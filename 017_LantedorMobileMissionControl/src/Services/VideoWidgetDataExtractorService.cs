@@ -38,7 +38,7 @@ internal class VideoWidgetDataExtractorService : IVideoWidgetDataExtractorServic
 
                 videos.AddRange(datas.OfType<VideoWidgetData>());
             }
-            else if (i is IAlarmInstance instance)
+            else if (i is Lantedor.Mobile.Interfaces.Services.IAlarmInstance instance)
             {
                 videos.AddRange((await _alarmService.GetRelevantEntities(instance, seekTime)).OfType<VideoWidgetData>());
             }

@@ -4,7 +4,6 @@ using Lantedor.Mobile.Windows.Controls.Widgets.Views;
 
 namespace Lantedor.Mobile.MissionControl.Widgets;
 
-[AttachedViewModel(typeof(IncidentOverviewWidgetViewModel))]
 public partial class IncidentOverviewWidget : Widget
 {
 }

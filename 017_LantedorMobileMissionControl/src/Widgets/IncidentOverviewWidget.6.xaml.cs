@@ -4,7 +4,6 @@ using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.MissionControl.Widgets.ViewModels;
 using Lantedor.Mobile.Windows.Controls.Widgets.Views;
 
-[AttachedViewModel(typeof(IncidentOverviewWidgetViewModel))]
 public partial class IncidentOverviewWidget : Widget
 {
 }

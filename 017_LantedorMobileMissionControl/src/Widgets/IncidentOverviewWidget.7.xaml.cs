@@ -1,6 +1,5 @@
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.MissionControl.Widgets.ViewModels;
-using Lantedor.Mobile.Widgets;
 using Lantedor.Mobile.Windows.Controls.Widgets.Views;
 using Microsoft.Maui.Controls.Xaml;
 
@@ -10,6 +9,4 @@ namespace Lantedor.Mobile.MissionControl.Widgets ;
 /// The view model is bound by the attribute, and the layout lives in the XAML file named by
 /// XamlFilePath.
 /// </summary>
-[AttachedViewModel(typeof(IncidentOverviewWidgetViewModel))]
-[XamlFilePath("Widgets/IncidentOverviewWidget/IncidentOverviewWidget.xaml")]
-public class IncidentOverviewWidget : Widget;
+public partial class IncidentOverviewWidget : Widget;

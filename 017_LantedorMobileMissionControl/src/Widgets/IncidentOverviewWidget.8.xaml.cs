@@ -13,8 +13,6 @@ using Microsoft.Maui.Graphics;
 
 namespace Lantedor.Mobile.MissionControl.Widgets
 {
-    [AttachedViewModel(typeof(IncidentOverviewWidgetViewModel))]
-    [XamlFilePath("Widgets/IncidentOverviewWidget/IncidentOverviewWidget.xaml")]
     public partial class IncidentOverviewWidget : Widget
     {
         /// <summary>

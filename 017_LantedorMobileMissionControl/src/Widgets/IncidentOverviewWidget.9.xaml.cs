@@ -4,31 +4,17 @@ using Lantedor.Mobile.Core.Enums;
 using Lantedor.Mobile.Core.Helpers;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Services;
-using Lantedor.Mobile.Core.Services.Configuration;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Maps;
-using Lantedor.Mobile.Maui.Helpers;
-using Lantedor.Mobile.UI.Maui.Widgets;
-using Lantedor.Mobile.UI.Maui.Windows.Widgets.Services;
 using Lantedor.Mobile.Windows.Controls.Widgets;
-using Lantedor.Mobile.Windows.Controls.Widgets.Attributes;
-using Lantedor.Mobile.Windows.Controls.Widgets.Extensions;
 using Lantedor.Mobile.Windows.Controls.Widgets.Views;
-using Lantedor.Mobile.Windows.Controls.Widgets.VideoWidget;
-using Lantedor.Mobile.Windows.Controls.Widgets.VideoWidget.Services;
-using Lantedor.Mobile.Windows.Services;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-using Lantedor.Sdk.Rest.Client.Resources.Generated;
-using Lantedor.Sdk.Rest.Client.Services;
 using Lantedor.Workspace.Components.Widgets;
-using Lantedor.Mobile.MissionControl.Components;
 using Lantedor.Mobile.MissionControl.Components.Widgets;
-using Lantedor.Mobile.MissionControl.Interfaces;
 using Lantedor.Mobile.MissionControl.Models;
 using Lantedor.Mobile.MissionControl.Pages.ViewModels;
 using Lantedor.Mobile.MissionControl.Services;
 using Lantedor.Mobile.MissionControl.Widgets.ViewModels;
-using Lantedor.Mobile.Maui.Extensions;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
@@ -39,11 +25,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
-using IEntity = Lantedor.Mobile.Maui.Helpers.IEntity;
 
 namespace Lantedor.Mobile.MissionControl.Widgets
 {
-    [AttachedViewModel(typeof(IncidentOverviewWidgetViewModel))]
     public partial class IncidentOverviewWidget : Widget
     {
     }

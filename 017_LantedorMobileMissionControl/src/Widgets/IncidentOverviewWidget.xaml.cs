@@ -16,6 +16,9 @@ namespace Lantedor.Mobile.MissionControl.Widgets
             // Builds the layout declared in the XAML file; named elements in that XAML stay null
             // until this runs.
             InitializeComponent();
+            // The attached media row: one tile per document, and the add button after them.
+            MediaCollectionView.ItemTemplate = new DataTemplate(LoadMediaItemTemplate);
+            MediaCollectionView.FooterTemplate = CreateAddMediaTemplate();
 		}
 	}
 }

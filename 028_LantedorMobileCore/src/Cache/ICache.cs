@@ -26,5 +26,10 @@ namespace Lantedor.Mobile.Core.Cache
         /// <paramref name="factory"/> and stores it. A factory that throws stores nothing.
         /// </summary>
         Task<TValue> GetOrCreateAsync<TKey, TValue>(TKey key, Func<Task<TValue>> factory, InMemoryCacheEntryOptions options = null);
+
+        /// <summary>
+        /// Drops the value under <paramref name="key"/>, if any, so the next read makes it again.
+        /// </summary>
+        Task RemoveAsync<TKey>(TKey key);
     }
 }

@@ -100,6 +100,18 @@ namespace Lantedor.Mobile.Core.Cache
         }
 
         /// <inheritdoc />
+        public Task RemoveAsync<TKey>(TKey key)
+        {
+            lock (_lock)
+            {
+                ThrowIfDisposed();
+                _entries.Remove(key);
+            }
+
+            return Task.CompletedTask;
+        }
+
+        /// <inheritdoc />
         public void Dispose()
         {
             lock (_lock)

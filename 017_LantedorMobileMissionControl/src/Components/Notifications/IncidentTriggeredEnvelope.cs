@@ -1,5 +1,4 @@
 using Lantedor.Mobile.Client.Model.Notifications;
-using Lantedor.Mobile.Client.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.MissionControl.Maps;
 using Lantedor.Mobile.MissionControl.Pages;

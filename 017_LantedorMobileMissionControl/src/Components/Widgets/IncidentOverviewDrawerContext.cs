@@ -5,7 +5,6 @@ using Lantedor.Mobile.MissionControl.Maps;
 using Lantedor.Mobile.MissionControl.Services;
 using Lantedor.Mobile.Windows.Controls.Widgets;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-using Lantedor.Workspace.Enums;
 using Lantedor.Workspace.SecurityCenterClient;
 using Lantedor.Workspace;
 using ICameraEntity = Lantedor.Sdk.Rest.Client.Client.Interfaces.ICameraEntity;

@@ -5,7 +5,6 @@ using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Interfaces.Services;
-using Lantedor.Mobile.Interfaces.Services.Entities;
 using Lantedor.Mobile.Interfaces.Services.Role;
 using Lantedor.Mobile.MissionControl.Converters;
 using Lantedor.Mobile.MissionControl.Data;
@@ -367,10 +366,10 @@ public sealed class IncidentFilterPageViewModel : PageViewModelBase
         }
         var locationParameters = new EntityBrowserSelectionParameters
         {
-            SelectionMode = SelectionModeEnum.Multiple,
-            AllowedSelection = AllowedSelectionEnum.Areas | AllowedSelectionEnum.Entities,
+            SelectionMode = SelectionModeEnum.MultiSelection,
+            AllowedSelection = AllowedSelectionEnum.AllowAll,
             PageTitle = ResourcesProvider.GetString("STR_LOCATIONS"),
-            ShowOfflineEntities = _mcPersistentSettings.IncidentTriggerFilterShowOfflineEntities && CanShowOfflineEntities,
+            ShowOfflineEntities = _mcPersistentSettings.IncidentFilterShowOfflineEntities && CanShowOfflineEntities,
             SelectedEntityTypes = entityTypes,
             DefaultEntityTypes = availableEntityTypes,
             MultiSelectableEntityTypes = availableEntityTypes,
@@ -390,8 +389,7 @@ public sealed class IncidentFilterPageViewModel : PageViewModelBase
                 // than clearing them.
                 _mcPersistentSettings.IncidentFilterAllowedEntityTypes = locationDatas.FilterSelectedEntityType;
             }
-            // This stores into IncidentFilterShowOfflineEntities, but the browser was opened using
-            // IncidentTriggerFilterShowOfflineEntities.
+            // Stored into the same setting the browser was opened with.
             _mcPersistentSettings.IncidentFilterShowOfflineEntities = locationDatas.FilterShowOfflineEntities;
 
             // Null entities leaves the current locations unchanged. An empty collection clears

@@ -14,6 +14,7 @@ using Lantedor.Mobile.Core.Cache;
 using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Services;
+using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.MissionControl.Data;
 using Lantedor.Mobile.MissionControl.Enums;
@@ -487,16 +488,18 @@ internal class IncidentProvider : Bindable, IIncidentProvider, IDisposable
     }
 
     /// <summary>
-    /// Add, Remove and Reset all reload the full recipient list from the server. Any other
+    /// Every kind of recipient alteration reloads the full recipient list from the server. Any other
     /// alteration type is ignored.
     /// </summary>
     private async Task HandleIncidentRecipientChangedAsync(RecipientAlteredEvent? recipientAlteredEvent)
     {
         switch (recipientAlteredEvent!.AlterationType)
         {
-            case AlterationType.Add:
-            case AlterationType.Remove:
-            case AlterationType.Reset:
+            case AlterationType.Alteration:
+            case AlterationType.Dispatch:
+            case AlterationType.Forward:
+            case AlterationType.Transfer:
+            case AlterationType.AutoDispatch:
                     
                 await UpdateIncidentsCollectionAsync(recipientAlteredEvent.IncidentId, UpdateRecipient);
                 break;

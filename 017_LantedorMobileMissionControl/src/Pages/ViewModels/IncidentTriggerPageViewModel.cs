@@ -195,11 +195,10 @@ namespace Lantedor.Mobile.MissionControl.Pages.ViewModels
                 {
                     this.IsResolvingArea = true;
 
-                    var incidentAreaResolvingExecutionScope = this.executionScopeService.BeginScope(new ExecutionScopeOptions
-                    {
-                        // We don't care if the task was completed or canceled
-                        ScopeEndedCallback = () => this.IsResolvingArea = false
-                    });
+                    var incidentAreaResolvingExecutionScope = this.executionScopeService.BeginScope();
+                    // We don't care if the task was completed or canceled: ending the scope
+                    // cancels its token.
+                    incidentAreaResolvingExecutionScope.CancellationToken.Register(() => this.IsResolvingArea = false);
 
                     // The resolver runs off the UI thread and can outlive the page's choices; its
                     // result is applied only if its execution scope is still open, because
@@ -288,7 +287,7 @@ namespace Lantedor.Mobile.MissionControl.Pages.ViewModels
         {
             var parameters = new IncidentTypeListParameters();
 
-            var result = await this.NavigationService.NavigateAsyncWithResult(Pages.IncidentTypeList, parameters);
+            var result = await this.NavigationService.NavigateAsyncWithResult(MissionControl.Pages.Pages.IncidentTypeList.Id, parameters);
 
             // Returning from the list without a pick keeps the previous type.
             if (result.Result != null)
@@ -322,14 +321,14 @@ namespace Lantedor.Mobile.MissionControl.Pages.ViewModels
             var pageParameters = new EntityBrowserSelectionParameters
             {
                 SelectionMode = Windows.Controls.EntityBrowser.SelectionModeEnum.SingleSelection,
-                AllowedSelection = Windows.Controls.EntityBrowser.AllowedSelectionEnum.Area,
+                AllowedSelection = Windows.Controls.EntityBrowser.AllowedSelectionEnum.AllowAll,
                 PageTitle = ResourcesProvider.GetString("STE_SELECT_ENTITY"),
                 ShowOfflineEntities = this.mcPersistentSettings.IncidentTriggerFilterShowOfflineEntities && this.CanShowOfflineEntities,
                 SelectedEntityTypes = selectedEntitiesType,
                 DefaultEntityTypes = allowedEntitiesType
             };
 
-            var result = await this.NavigationService.NavigateAsyncWithResult(Windows.Controls.Pages.Pages.EntityBrowserSelection, pageParameters);
+            var result = await this.NavigationService.NavigateAsyncWithResult(Windows.Controls.Pages.Pages.EntityBrowserSelection.Id, pageParameters);
             var selectedArea = result.Result;
             // The browser's filter choices are saved even when no entity is picked, so they
             // persist to the next visit.
@@ -378,7 +377,7 @@ namespace Lantedor.Mobile.MissionControl.Pages.ViewModels
                 MapParameters = mapParameters
             };
 
-            var coordinateResult = await this.NavigationService.NavigateAsyncWithResult(Lantedor.Mobile.Interfaces.Pages.Map, pageParameters);
+            var coordinateResult = await this.NavigationService.NavigateAsyncWithResult(Lantedor.Mobile.Interfaces.Pages.Map.Id, pageParameters);
 
             if (coordinateResult.Result == null)
             {

@@ -238,7 +238,7 @@ public class IncidentTypeListPageViewModel : PageViewModelBase
         {
             // Icons are fetched one at a time, so the list keeps the same order as the input.
             Icon icon = await _iconService.GetIconImage(type.IconId);
-            typeList.Add(new IncidentTypeItem(type.Id, type.Name, icon, type.CategoryId));
+            typeList.Add(new IncidentTypeItem(type.Id, type.Name, icon, type.CategoryId, isCategory: false));
         }
 
         return typeList;

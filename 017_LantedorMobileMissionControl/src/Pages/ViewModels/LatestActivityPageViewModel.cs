@@ -332,7 +332,8 @@ public sealed class LatestActivityPageViewModel : PageViewModelBase
 
                 // A new day's header and its item go to the top, which assumes a live event is
                 // newer than everything listed.
-                ActivityItems.InsertRange(0, [newHeader, activityItem]);
+                ActivityItems.Insert(0, activityItem);
+                ActivityItems.Insert(0, newHeader);
             }
         }
     }

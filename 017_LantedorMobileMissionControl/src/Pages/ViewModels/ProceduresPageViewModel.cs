@@ -438,7 +438,7 @@ public sealed class ProceduresPageViewModel : PageViewModelBase
                 MaxLength = 1024,
                 ValidationFunction = (string text) =>
                 {
-                    return text.Validate();
+                    return text.Validate().IsValid;
                 }
             });
             comment = answerSkipPopupResult.Result;

@@ -52,10 +52,10 @@ public partial class IncidentTypeListPage : ContentPage
         this.Resources.Add("NotConverter", notConverter);
         this.Resources.Add("IconToImageConverter", iconToImageConverter);
 
-        var categoryTemplate = new DataTemplate(this.CreateCategoryTemplateContent);
+        var categoryTemplate = new DataTemplate(this.LoadDataTemplate);
         this.Resources.Add("CategoryTemplate", categoryTemplate);
 
-        var typeTemplate = new DataTemplate(this.CreateTypeTemplateContent);
+        var typeTemplate = new DataTemplate(() => new ge { parentValues = new object[] { this } }.LoadDataTemplate());
         this.Resources.Add("TypeTemplate", typeTemplate);
 
         var rootGrid = new Grid();

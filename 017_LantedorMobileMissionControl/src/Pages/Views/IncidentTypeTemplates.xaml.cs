@@ -12,6 +12,8 @@ namespace Lantedor.Mobile.MissionControl.Pages.Views
     {
         private sealed partial class ge
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one list cell, with the icon first and then the name.
             /// </summary>

@@ -2,7 +2,6 @@ using Lantedor.Client.Enums;
 using Lantedor.Mobile.MissionControl.Pages.ViewModels;
 using Lantedor.Mobile.UI;
 using Lantedor.Mobile.UI.Components;
-using Lantedor.Mobile.UI.Components.Misc;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;

@@ -1,20 +1,13 @@
-using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Maui.Views;
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Services;
-using Lantedor.Mobile.MissionControl.Api.Dto;
-using Lantedor.Mobile.MissionControl.Popups.ViewModels;
-using Lantedor.Mobile.MissionControl.Popups.Views;
-using Lantedor.Mobile.MissionControl.ViewModels;
 using Lantedor.Mobile.UI;
 using Lantedor.Mobile.UI.Components;
-using Lantedor.Mobile.UI.Controls;
 using Lantedor.Mobile.Windows.Controls.Helpers;
 
 namespace Lantedor.Mobile.MissionControl.Pages.Views;
 
 
-[XamlFilePath("Pages/ProceduresPage.xaml")]
 public partial class ProceduresPage : ContentPage
 {
     IKeyboardService _keyboardService;
@@ -23,6 +16,9 @@ public partial class ProceduresPage : ContentPage
     public ProceduresPage()
     {
         InitializeComponent();
+        // The step's options and links are drawn with the templates built in code.
+        BindableLayout.SetItemTemplate(OptionsLayout, CreateStepOptionItemTemplate());
+        BindableLayout.SetItemTemplate(LinksLayout, new DataTemplate(CreateLinkLabel));
 
         CommentEditor.Focused += OnCommentEditorFocused;
         // Unfocused shares the focus handler, so losing focus re-runs it and, on iOS, shows the

@@ -13,7 +13,7 @@ public interface IIncidentEventsService
     Task<IEnumerable<IncidentEvent>> GetEvents(Guid incidentId, IncidentEventType type);
 
     /// <summary>
-    /// Paged by offset and limit; success is reported separately from the list.
+    /// Paged by offset and limit; done tells whether this page is the last one.
     /// </summary>
-    Task<(bool success, IList<IncidentEvent> events)> GetEvents(Guid incidentId, int offset, int limit);
+    Task<(bool done, IList<IncidentEvent> items)> GetEvents(Guid incidentId, int offset, int limit);
 }

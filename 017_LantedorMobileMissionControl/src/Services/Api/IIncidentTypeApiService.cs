@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Lantedor.Mobile.MissionControl.Models;
-using Lantedor.Mobile.MissionControl.Models.Filter;
 
 namespace Lantedor.Mobile.MissionControl.Services.Api
 {

@@ -4,7 +4,6 @@ using System.Reflection.PortableExecutable;
 using System.Threading.Tasks;
 using Lantedor.Mobile.MissionControl.Models;
 using Lantedor.Mobile.MissionControl.Models.Commands;
-using Lantedor.Mobile.MissionControl.Models.Workspace;
 
 namespace Lantedor.Mobile.MissionControl.Services.Api;
 
@@ -13,7 +12,7 @@ public interface IMCIncidentApiService : IDisposable
     /// <summary>
     /// Success is reported separately from the list, so an empty list does not signal a failure.
     /// </summary>
-    Task<(bool Success, IList<Incident> Incidents)> GetIncidents(IncidentRequestArgs incidentRequestArgs);
+    Task<(bool done, IList<Incident> results)> GetIncidents(IncidentRequestArgs incidentRequestArgs);
 
     Task<Incident?> GetIncident(Guid id);
     

@@ -14,15 +14,16 @@ public interface IMissionControlQueryService
     Task<string> GetReverseProxyEndpointAsync();
     Task<IList<T>> FetchAllAsync<T>(string url);
     /// <summary>
-    /// silent controls how failures are reported.
+    /// isSilent controls how failures are reported.
     /// </summary>
-    Task<IRestResponse> SendRequestAsync(string method, string url, string? content = null, bool silent = false);
+    Task<IRestResponse> SendRequestAsync(string method, string url, string? content = null, bool isSilent = false);
 
     Task<bool> SendMultipartFormDataAsync(MultipartFormDataContent content, string url, string method, string boundary);
     /// <summary>
-    /// readBytes tells the call to read the response body as bytes.
+    /// readBytes tells the call to read the response body as bytes; isSilent keeps failures out of
+    /// the toasts (they are still logged).
     /// </summary>
-    Task<Result<byte[]>> SendReverseProxyRequestAsync(string method, string url, CancellationToken cancelToken, bool readBytes = false);
+    Task<Result<byte[]>> SendReverseProxyRequestAsync(string method, string url, CancellationToken cancelToken, bool readBytes = false, bool isSilent = false);
 
     T? DeserializeObject<T>(string content);
 }

@@ -1,5 +1,4 @@
 using System.Reactive.Linq;
-using Lantedor.Mobile.Client.Exceptions;
 using Lantedor.Sdk.Rest.Client.Client;
 using Microsoft.Extensions.Logging;
 using Lantedor.Mobile.Core.Data;
@@ -244,7 +243,7 @@ namespace Lantedor.Mobile.MissionControl.Services.Api
                 }
                 else
                 {
-                    exception = result.Exception;
+                    exception = result.Error;
                 }
             }
             catch (Exception e)
@@ -282,7 +281,7 @@ namespace Lantedor.Mobile.MissionControl.Services.Api
                 }
                 else
                 {
-                    exception = result.Exception;
+                    exception = result.Error;
                 }
             }
             catch (System.Exception e)

@@ -1,6 +1,5 @@
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
-using Lantedor.Mobile.Client.Exceptions;
 using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.MissionControl.Exceptions;

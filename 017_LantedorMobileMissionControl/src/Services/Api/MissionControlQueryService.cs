@@ -88,7 +88,7 @@ internal sealed class MissionControlQueryService(
     /// In the error case the response has already been logged and, unless silent is set, shown as a
     /// toast.
     /// </summary>
-    public async Task<IRestResponse> SendRequestAsync(string method, string url, string content = null, bool silent = false)
+    public async Task<IRestResponse> SendRequestAsync(string method, string url, string content = null, bool isSilent = false)
     {
         if (scClient.RoleManager is null || string.IsNullOrEmpty(scClient.AuthorizationToken))
         {
@@ -109,7 +109,7 @@ internal sealed class MissionControlQueryService(
         var response = await scClient.RoleManager.ExecuteApiRequestAsync(request);
         if (!response.IsSuccessStatusCode())
         {
-            HandleInvalidResponse(method, url, response, silent);
+            HandleInvalidResponse(method, url, response, isSilent);
             return null;
         }
 
@@ -126,7 +126,7 @@ internal sealed class MissionControlQueryService(
 
         if (featureFlagService.IsFlagEnabled(FeatureFlags.UseNewClient))
         {
-            var httpRequest = await scClient.Rest.BuildHttpRequestAsync(url, method, contentType: contentType);
+            var httpRequest = await scClient.Rest.BuildHttpRequestAsync(url, method, null, contentType: contentType);
             httpRequest.Content = content;
 
             using var httpResponse = await scClient.Rest.SendHttpRequestAsync(httpRequest, timeout: Timeout.InfiniteTimeSpan);
@@ -138,7 +138,7 @@ internal sealed class MissionControlQueryService(
             return false;
         }
 
-        var request = await scClient.Rest.BuildRequestAsync(url, method);
+        var request = await scClient.Rest.BuildRequestAsync(url, method, null);
         if (request == null)
         {
             return false;
@@ -169,7 +169,7 @@ internal sealed class MissionControlQueryService(
     /// The URL is resolved relative to this role's reverse-proxy endpoint. Errors log and toast
     /// using the unprefixed URL.
     /// </summary>
-    public async Task<Result<byte[]>> SendReverseProxyRequestAsync(string method, string url, CancellationToken cancelToken, bool readBytes = false)
+    public async Task<Result<byte[]>> SendReverseProxyRequestAsync(string method, string url, CancellationToken cancelToken, bool readBytes = false, bool isSilent = false)
     {
         var endpoint = await GetReverseProxyEndpointAsync();
         var reverseProxyUrl = endpoint + url;
@@ -178,11 +178,11 @@ internal sealed class MissionControlQueryService(
         {
             try
             {
-                var httpRequest = await scClient.Rest.BuildHttpRequestAsync(reverseProxyUrl, method);
-                using var httpResponse = await scClient.Rest.SendHttpRequestAsync(httpRequest, timeout: Timeout.InfiniteTimeSpan, cancellationToken: cancelToken);
+                var httpRequest = await scClient.Rest.BuildHttpRequestAsync(reverseProxyUrl, method, null);
+                using var httpResponse = await scClient.Rest.SendHttpRequestAsync(httpRequest, timeout: Timeout.InfiniteTimeSpan, cancelToken: cancelToken);
                 if (!httpResponse.IsSuccessStatusCode)
                 {
-                    await HandleInvalidHttpResponse(method, url, httpResponse);
+                    await HandleInvalidHttpResponse(method, url, httpResponse, isSilent);
                     return Result<byte[]>.CreateFailure(new HttpRequestException($"request failed with status code {httpResponse.StatusCode}: {httpResponse.ReasonPhrase}"));
                 }
 
@@ -201,11 +201,11 @@ internal sealed class MissionControlQueryService(
             }
         }
 
-        var request = await scClient.Rest.BuildRequestAsync(reverseProxyUrl, method);
+        var request = await scClient.Rest.BuildRequestAsync(reverseProxyUrl, method, null);
         using var response = (HttpWebResponse) await request.GetResponseAsync();
         if (!response.IsSuccess())
         {
-            HandleInvalidResponse(method, url, new RestResponse(response));
+            HandleInvalidResponse(method, url, new RestResponse(response), isSilent);
             return Result<byte[]>.CreateFailure(new HttpRequestException($"Request {url} failed with status code {response.StatusCode}: {response.StatusDescription}"));
         }
 
@@ -291,11 +291,11 @@ internal sealed class MissionControlQueryService(
         }
     }
 
-    private async Task HandleInvalidHttpResponse(string method, string url, HttpResponseMessage response)
+    private async Task HandleInvalidHttpResponse(string method, string url, HttpResponseMessage response, bool silent = false)
     {
         var restResponse = new RestResponse();
         await restResponse.ParseAsync(response, true);
-        HandleInvalidResponse(method, url, restResponse);
+        HandleInvalidResponse(method, url, restResponse, silent);
     }
 
     /// <summary>
@@ -349,7 +349,7 @@ internal sealed class MissionControlQueryService(
     /// </summary>
     private string HandleInternalError(string method, IRestResponse response)
     {
-        if (scClient.SecurityCenterVersion < Globals.SecurityCenterVersion510)
+        if (scClient.SecurityCenterVersion < Lantedor.Mobile.Client.Globals.SecurityCenterVersion510)
         {
             return Resources.STR_SERVER_NOT_RESPONDING;
         }

@@ -11,10 +11,8 @@ using Lantedor.Client;
 using Lantedor.Client.Extensions;
 using Lantedor.Mobile.Core.Commands;
 using Lantedor.Mobile.Core.Data;
-using Lantedor.Mobile.Core.Devices;
 using Lantedor.Mobile.Core.Enums;
 using Lantedor.Mobile.Core.Extensions;
-using Lantedor.Mobile.Core.Model;
 using Lantedor.Mobile.Core.Medias;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
@@ -46,9 +44,7 @@ using Lantedor.Workspace.ExternalActions.ExternalActionContexts;
 using Lantedor.Mobile.MissionControl.DataTemplates;
 using Microsoft.Maui.Graphics;
 using Lantedor.Mobile.Windows.Controls.Data;
-using Lantedor.Mobile.Windows.Controls.Extensions;
 using Lantedor.Mobile.Windows.Controls.Pages;
-using Lantedor.Sdk.Rest.Client.Client.Queries.QueryFilters.AdvancedSearch;
 using Lantedor.Client.Enums;
 using System.Reactive.Linq;
 
@@ -982,7 +978,7 @@ public sealed class IncidentOverviewWidgetViewModel : WidgetViewModel
             foreach (var widget in widgetBuilders)
             {
                 var widgetViewContext =
-                    new WidgetViewContext(item.LocationEntity!, EntityCache, null) { TaskPurpose = UserTaskPurpose.LiveMonitoring };
+                    new WidgetViewContext(item.LocationEntity!, EntityCache, null) { TaskPurpose = UserTaskPurpose.Monitoring };
                 if (await widget.IsSupported(widgetViewContext))
                 {
                     return true;
@@ -1024,7 +1020,7 @@ public sealed class IncidentOverviewWidgetViewModel : WidgetViewModel
                 ZoomedEntity = Incident.Id,
                 MapObjectProviderTypeFilter = MapObjectProviders
             };
-            await _navigationService.NavigateAsync(Map.Id, pageParameters, isPushModal: true);
+            await _navigationService.NavigateAsync(Lantedor.Mobile.Interfaces.Pages.Map.Id, pageParameters, isPushModal: true);
         }
     }
 
@@ -1086,7 +1082,7 @@ public sealed class IncidentOverviewWidgetViewModel : WidgetViewModel
                                                                                   MaxLength = 1024,
                                                                                   ValidationFunction = text =>
                                                                                                         {
-                                                                                                            return text!.Validate();
+                                                                                                            return text!.Validate().IsValid;
                                                                                                         }
                                                                               });
         string comment = result.Result;
