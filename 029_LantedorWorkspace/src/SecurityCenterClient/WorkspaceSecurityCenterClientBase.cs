@@ -145,6 +145,11 @@ public abstract class WorkspaceSecurityCenterClientBase : MobileClient, IWorkspa
         await base.AfterLogonOperationAsync(logonState, token).ConfigureAwait(false);
         try
         {
+            // The session goes on with a token carrying the privileges the application checks.
+            var tokenValidity = TokenValidity == TimeSpan.Zero ? -1 : TokenValidity.TotalMilliseconds;
+            var userToken = await GetUserToken(Rest.AuthorizationHeader, TokenApplicationType, RequestedPrivileges, tokenValidity).ConfigureAwait(false);
+            await ApplyTokenAsync(userToken).ConfigureAwait(false);
+
             IdentityClaims = await GetTokenIdentityClaimsAsync().ConfigureAwait(false);
             MobileApplicationId = await Rest.GetApplicationId().ConfigureAwait(false);
             var mobileVersion = _restServiceInfo?.GetField("MobileVersion");
