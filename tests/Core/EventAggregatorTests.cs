@@ -60,14 +60,20 @@ public class EventAggregatorTests
     public async Task ThreadOptionsChooseWhereTheSubscriberRuns()
     {
         var threadEvent = new ThreadEvent();
-        var publisherThread = Environment.CurrentManagedThreadId;
-        int publisherThreadCall = -1, requestedSynchronousCall = -1;
+        int publisherThread = -1, publisherThreadCall = -1, requestedSynchronousCall = -1;
         var background = new TaskCompletionSource<int>();
         threadEvent.Subscribe(_ => publisherThreadCall = Environment.CurrentManagedThreadId);
         threadEvent.Subscribe(_ => background.TrySetResult(Environment.CurrentManagedThreadId), EventThreadOption.BackgroundThread);
         threadEvent.Subscribe(_ => requestedSynchronousCall = Environment.CurrentManagedThreadId, EventThreadOption.AsyncNonUiThreadIfRequest);
 
-        threadEvent.Publish("go", false);
+        // A dedicated publisher thread, which the background subscriber can never run on.
+        var publisher = new Thread(() =>
+        {
+            publisherThread = Environment.CurrentManagedThreadId;
+            threadEvent.Publish("go", false);
+        });
+        publisher.Start();
+        publisher.Join();
 
         Assert.Equal(publisherThread, publisherThreadCall);
         Assert.Equal(publisherThread, requestedSynchronousCall);
