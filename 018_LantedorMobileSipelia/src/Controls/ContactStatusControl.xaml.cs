@@ -2,7 +2,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace Lantedor.Mobile.Sipelia.Controls;
 
-[XamlFilePath("Controls/ContactStatusControl.xaml")]
 public partial class ContactStatusControl
 {
     public ContactStatusControl()

@@ -2,7 +2,7 @@ using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
-using Lantedor.Mobile.Sipelia.Data.Pages;
+using static Lantedor.Mobile.Sipelia.Data.Pages;
 using Lantedor.Client.Enums;
 using Lantedor.Mobile.Sipelia.Services.Calls.Interfaces;
 using Lantedor.Resources;

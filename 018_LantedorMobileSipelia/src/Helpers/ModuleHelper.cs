@@ -2,7 +2,6 @@ using System.Net;
 using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Sipelia.Data.API;
-using Lantedor.Mobile.Sipelia.Data.Services;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Sipelia.ExternalActions;
 using Lantedor.Sdk.Rest.Client.Queries;
@@ -20,7 +19,7 @@ internal static class ModuleHelper
     public static async Task<(bool, Guid)> FindSipeliaMobilePluginRoleInstanceId(
         IWorkspaceSecurityCenterClient workspaceSecurityCenterClient)
     {
-        Application.Current?.Trace(nameof(SipeliaModuleValidity), "Info", "Starting to verify the module validity");
+        Application.Current?.Trace("SipeliaModuleValidity", "Info", "Starting to verify the module validity");
 
         var pluginsId = new Guid("{276ED751-BB08-4755-9A59-82B6D855D9CE}");
         var sipeliaApiPluginSubtype = new Guid("{95c242dd-ac80-4117-8860-d133d73a4ae2}");
@@ -39,7 +38,7 @@ internal static class ModuleHelper
 
         if (sipeliaApiRole is null)
         {
-            Application.Current?.Trace(nameof(SipeliaModuleValidity), "Error",
+            Application.Current?.Trace("SipeliaModuleValidity", "Error",
                 $"Unable to find Sipelia Mobile plugin role");
             return (false, Guid.Empty);
         }
@@ -56,23 +55,23 @@ internal static class ModuleHelper
     /// </remarks>
     public static async Task<bool> IsUserConfiguredToReceiveMobileCalls(IRestQueryService queryService, ISerializationService serializationService)
     {
-        Application.Current?.Trace(nameof(SipeliaModuleValidity), "Info", $"Fetching address book to ensure user config is correct");
+        Application.Current?.Trace("SipeliaModuleValidity", "Info", $"Fetching address book to ensure user config is correct");
         
         var response = await queryService.BuildAndExecuteRequest(HttpVerbs.Get, "AddressBook");
 
         if (response.StatusCode == HttpStatusCode.OK && response.Body is not null)
         {
-            Application.Current?.Trace(nameof(SipeliaModuleValidity), "Info", $"Address book received : {response.Body}");
+            Application.Current?.Trace("SipeliaModuleValidity", "Info", $"Address book received : {response.Body}");
             var apiAddressBook = serializationService.DeserializeObject<ApiAddressBook>(response.Body);
             // The owner is found by matching the address book's Owner id against the contact list.
             var owner = apiAddressBook.Contacts.Find((c) => c.Id == apiAddressBook.Owner);
             
-            Application.Current?.Trace(nameof(SipeliaModuleValidity), "Info", $"Current user details : {owner}, HasMobile : {owner?.HasMobile}");
+            Application.Current?.Trace("SipeliaModuleValidity", "Info", $"Current user details : {owner}, HasMobile : {owner?.HasMobile}");
             
             return owner is not null && owner.HasMobile;
         }
         
-        Application.Current?.Trace(nameof(SipeliaModuleValidity), "Warn", $"Unable to obtain address book. Response from reverse proxy : {response.StatusCode}");
+        Application.Current?.Trace("SipeliaModuleValidity", "Warn", $"Unable to obtain address book. Response from reverse proxy : {response.StatusCode}");
         return false;
     }
 }

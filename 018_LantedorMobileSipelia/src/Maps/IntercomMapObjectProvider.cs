@@ -1,6 +1,6 @@
+using Lantedor.Mobile.Interface;
 using Lantedor.Mobile.Interfaces.Maps;
 using Lantedor.Mobile.Interfaces.Services;
-using Lantedor.Mobile.Maps.Components.MapObjectProviders;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Workspace;
@@ -69,7 +69,7 @@ internal sealed class IntercomMapObjectProvider :
         var mapObjects = await _contextualTilePluginProvider.GetContextualTilePluginMapObjectsAsync(
             _intercomContextId,
             context.MapId,
-            useCache: false,
+            minimize: true,
             token: token);
         
         var result = new List<IMapObject>();
@@ -94,7 +94,7 @@ internal sealed class IntercomMapObjectProvider :
         }
 
         await _cacheTask.DetectRelationChangeAsync(
-            () => map.GetMapObjectsAsync(true),
+            () => map.GetMapObjectsAsync(true, null),
             null,
             async (_,_) => {
                 await InvalidateMapObjects(mapId, token);
@@ -113,7 +113,7 @@ internal sealed class IntercomMapObjectProvider :
     {
         var intercomMapObjects = await _contextualTilePluginProvider.GetContextualTilePluginMapObjectsAsync(
             _intercomContextId, 
-            _mapService.CurrentContext.MapId);
+            _mapService.CurrentContext.MapId, true);
         
         // Intersect relies on the map objects' equality, so matches depend on how IMapObject
         // compares.
@@ -141,7 +141,7 @@ internal sealed class IntercomMapObjectProvider :
             var mapObjects = await _contextualTilePluginProvider.GetContextualTilePluginMapObjectsAsync(
                 _intercomContextId,
                 map.Id,
-                useCache: true,
+                minimize: true,
                 token: token);
 
             if (mapObjects is not null)
@@ -149,7 +149,7 @@ internal sealed class IntercomMapObjectProvider :
                 // Ids of objects that should exist; any cached pin not in this list is removed.
                 var mapObjectIds = new List<Guid>(mapObjects.Select(x => x.GuidValue)!);
                 
-                var existingMapObjects = (await _mapService.QueryCacheAsync(x => true, UniqueId, token: token))
+                var existingMapObjects = (await _mapService.QueryCacheAsync(x => true, UniqueId, cancellationToken: token))
                     .ToDictionary(item => item.GuidValue);
                 
                 foreach (KeyValuePair<Guid,IMapObject> mapObjectKeyPair in existingMapObjects)
@@ -199,7 +199,7 @@ internal sealed class IntercomMapObjectProvider :
         bool canProvide;
         if (mapObject is null || 
             mapObject.Link is null || 
-            !SupportedEntityTypes.Contains(mapObject.Type.GetEntityTypeFromGuid()))
+            !SupportedEntityTypes.Contains(mapObject.GetEntityTypeName()))
         {
             return false;
         }

@@ -1,7 +1,6 @@
 using System;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Core.Services;
-using Lantedor.Mobile.Core.Toolbox;
 using Lantedor.Mobile.Interfaces.Envelopes;
 using Lantedor.Mobile.Client.Model.Notifications;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
@@ -48,7 +47,7 @@ public class CallEnvelopeBuilder : ICustomEnvelopeBuilder
 
             // The incoming call is started without being awaited, so this method returns straight
             // away; errors from that task are not caught here.
-            _ = _callService.ProcessIncomingCallAsync(new IncomingCallRequest(incoming.CallId, caller, incoming?.Offer?.Sdp));
+            _ = _callService.ProcessIncomingCallAsync(new IncomingCallRequest(incoming.BridgeId, caller, incoming?.Offer?.Sdp));
         }
         catch (Exception ex)
         {

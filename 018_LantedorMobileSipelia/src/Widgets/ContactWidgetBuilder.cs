@@ -7,7 +7,6 @@ using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Sipelia.Data.Models;
-using Lantedor.Mobile.Sipelia.Resources;
 using Lantedor.Mobile.Sipelia.Services.AddressBook.Interfaces;
 using Lantedor.Mobile.Windows.Controls.Widgets;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
@@ -29,7 +28,7 @@ public sealed class ContactWidgetBuilder : WidgetBuilderBase
     /// Initializes a new instance of the <see cref="ContactWidgetBuilder"/> class.
     /// </summary>
     /// <param name="container">The <see cref="IContainerProvider"/> used to resolve the service required by this widget.</param>
-    public ContactWidgetBuilder(IContainerProvider container) : base(container, FeatureType.Video)
+    public ContactWidgetBuilder(IContainerProvider container) : base(container, 0)
     {
     }
 

@@ -10,7 +10,6 @@ using Lantedor.Mobile.Core.WebRtc;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Sipelia.Data.Domain;
 using Lantedor.Mobile.Sipelia.Data.Models;
-using Lantedor.Mobile.Sipelia.Resources;
 using Lantedor.Mobile.Sipelia.Services.Calls.Interfaces;
 using Lantedor.Mobile.Windows.Controls.Widgets.ViewModels;
 using Lantedor.Workspace.ExternalActions.ExternalActionContexts;

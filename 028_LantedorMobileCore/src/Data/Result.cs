@@ -36,7 +36,7 @@ namespace Lantedor.Mobile.Core.Data
 
         public static Result<T> CreateSuccess(T value) => new(true, value, null, false);
 
-        public static Result<T> CreateFailure(Exception error) => new(false, default, error, false);
+        public static Result<T> CreateFailure(Exception error = null) => new(false, default, error, false);
 
         public static Result<T> CreateCancelled() => new(false, default, null, true);
     }

@@ -5,10 +5,16 @@ namespace Lantedor.Workspace.Services;
 /// </summary>
 public sealed class ServerSentEvent
 {
-    public ServerSentEvent(string data)
+    public ServerSentEvent(string data, string eventType = null)
     {
         Data = data;
+        EventType = eventType;
     }
+
+    /// <summary>
+    /// Gets the type of the event, its "event:" line; null when it has none.
+    /// </summary>
+    public string EventType { get; }
 
     /// <summary>
     /// Gets the data of the event, its data lines joined by new lines.

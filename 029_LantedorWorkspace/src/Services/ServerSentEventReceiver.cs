@@ -6,7 +6,7 @@ namespace Lantedor.Workspace.Services;
 
 /// <summary>
 /// Reads a server-sent event stream over HTTP: events are separated by a blank line and their
-/// "data:" lines make their data.
+/// "data:" lines make their data, their "event:" line their type.
 /// </summary>
 public sealed class ServerSentEventReceiver : IServerSentEventReceiver
 {
@@ -47,6 +47,7 @@ public sealed class ServerSentEventReceiver : IServerSentEventReceiver
             using var stream = await response.Content.ReadAsStreamAsync(token).ConfigureAwait(false);
             using var reader = new StreamReader(stream);
             var data = new StringBuilder();
+            string eventType = null;
             string line;
             while ((line = await reader.ReadLineAsync(token).ConfigureAwait(false)) != null)
             {
@@ -54,11 +55,17 @@ public sealed class ServerSentEventReceiver : IServerSentEventReceiver
                 {
                     if (data.Length > 0)
                     {
-                        await onEventReceivedAsync(new ServerSentEvent(data.ToString())).ConfigureAwait(false);
+                        await onEventReceivedAsync(new ServerSentEvent(data.ToString(), eventType)).ConfigureAwait(false);
                         data.Clear();
                     }
 
+                    eventType = null;
                     continue;
+                }
+
+                if (line.StartsWith("event:", StringComparison.Ordinal))
+                {
+                    eventType = line.Substring(6).Trim();
                 }
 
                 if (line.StartsWith("data:", StringComparison.Ordinal))

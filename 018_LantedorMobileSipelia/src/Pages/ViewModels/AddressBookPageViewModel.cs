@@ -1,16 +1,12 @@
 using Lantedor.Mobile.Core.Commands;
 using Lantedor.Mobile.Core.Extensions;
-using Lantedor.Mobile.Core.Messaging;
-using Lantedor.Mobile.Core.Messaging.Messages;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
-using Lantedor.Mobile.Extensions;
 using Lantedor.Mobile.Interfaces;
 using Lantedor.Mobile.Sipelia.Data.Models;
 using Lantedor.Mobile.Sipelia.Data.Models.Interfaces;
-using Lantedor.Mobile.Sipelia.Pages.Views.Contents.Chats;
 using Lantedor.Mobile.Sipelia.Services.AddressBook.Interfaces;
 using Lantedor.Mobile.Sipelia.Services.Calls.Interfaces;
 using Lantedor.Mobile.UI.Components;
@@ -151,8 +147,7 @@ namespace Lantedor.Mobile.Sipelia.Pages.ViewModels
             {
                 DrawerViewModel
                     ?.SetRequestedAsync(
-                        new List<object> { content },
-                        reopenIfAlreadyExpanded: false)
+                        new List<object> { content })
                     .OnException(ex =>
                     {
                         _logger.LogError(ex, "Unable to display an contact in the drawer");

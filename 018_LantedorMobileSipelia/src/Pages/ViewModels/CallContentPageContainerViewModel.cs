@@ -4,7 +4,6 @@ using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
-using Lantedor.Mobile.Extensions;
 using Lantedor.Mobile.Sipelia.Data.Domain;
 using Lantedor.Mobile.Sipelia.Extensions;
 using Lantedor.Mobile.Sipelia.Pages.ViewModels.Interfaces;
@@ -36,17 +35,21 @@ namespace Lantedor.Mobile.Sipelia.Pages.ViewModels
         public ICallContentViewModel? CallContentViewModel
         {
             get => _callContentViewModel;
-            set => SetProperty(
+            set
+            {
+                var oldViewModel = _callContentViewModel;
+                SetProperty(
                 ref _callContentViewModel,
                 value,
-                (oldViewModel, newViewModel) =>
+                () =>
                 {
                     oldViewModel?.Destroy();
-                    newViewModel?.InitializeAsync(CallInfo?.ToCallInfoParameter())
+                    value?.InitializeAsync(CallInfo?.ToCallInfoParameter())
                         .OnException(ex => _logger?.LogError(ex, "An error occured while initializing next callContent viewmodel"))
                         .FireAndForget();
                 }
             );
+            }
         }
 
         public ICommand BackCommand { get; private init; }

@@ -4,10 +4,10 @@ using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Core.Timers;
 using Lantedor.Mobile.Sipelia.Extensions;
-using Lantedor.Mobile.Sipelia.Pages.Views.Contents.CallContent;
 using Lantedor.Mobile.Sipelia.Services.Calls;
 using Lantedor.Mobile.Sipelia.Services.Calls.Interfaces;
 using Microsoft.Extensions.Logging;
+using ITimer = Lantedor.Mobile.Core.Timers.ITimer;
 
 namespace Lantedor.Mobile.Sipelia.Pages.ViewModels
 {

@@ -2,10 +2,10 @@ using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Core.Timers;
-using Lantedor.Mobile.Extensions;
 using Lantedor.Mobile.Sipelia.Services.Calls.Interfaces;
 using Microsoft.Extensions.Logging;
 using System.Windows.Input;
+using ITimer = Lantedor.Mobile.Core.Timers.ITimer;
 
 namespace Lantedor.Mobile.Sipelia.Pages.ViewModels;
 

@@ -4,7 +4,6 @@ using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Core.Services.WebRtc;
 using Lantedor.Mobile.Core.Timers;
-using Lantedor.Mobile.Extensions;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Sipelia.Pages.ViewModels.Interfaces;
 using Lantedor.Mobile.Sipelia.Services.AddressBook.Interfaces;
@@ -13,6 +12,7 @@ using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Workspace.ExternalActions.ExternalActionContexts;
 using Microsoft.Extensions.Logging;
 using System.Windows.Input;
+using ITimer = Lantedor.Mobile.Core.Timers.ITimer;
 
 namespace Lantedor.Mobile.Sipelia.Pages.ViewModels;
 
@@ -120,7 +120,7 @@ public sealed class CallOngoingControlViewModel : CallContentViewModel, ICallMen
         get => _associatedDoorId;
         set => SetProperty(ref _associatedDoorId,
             value,
-            (_, newId) => HasAssociatedDoor = newId != Guid.Empty);
+            () => HasAssociatedDoor = value != Guid.Empty);
     }
 
     public IExternalModuleAction<SipeliaDoorRequestContext>? UnlockDoorAction

@@ -9,7 +9,6 @@ using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Core.Timers;
-using Lantedor.Mobile.Core.Toolbox;
 using Lantedor.Mobile.Core.WebRtc;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Sipelia.Data.Domain;

@@ -1,4 +1,3 @@
-using Lantedor.Mobile.UI.Helpers;
 using Microsoft.Maui.Controls.Shapes;
 
 namespace Lantedor.Mobile.Sipelia.Pages.Views

@@ -45,7 +45,7 @@ internal sealed class AddressBookApiService : IAddressBookApiService
             // through to a failure result without a log entry.
             if (response.StatusCode == HttpStatusCode.OK && response.Body != null)
             {
-                var apiAddressBook = _serializationService.DeserializeObject<API.ApiAddressBook>(response.Body);
+                var apiAddressBook = _serializationService.DeserializeObject<Data.API.ApiAddressBook>(response.Body);
 
                 // The deserialized address book may be null, so null contacts are passed on for
                 // the sanitizer to handle.
@@ -73,7 +73,7 @@ internal sealed class AddressBookApiService : IAddressBookApiService
 
         try
         {
-            var favoriteMessage = new API.ApiFavoriteMessage(isFavorite);
+            var favoriteMessage = new Data.API.ApiFavoriteMessage(isFavorite);
 
             var message = _serializationService.SerializeObject(favoriteMessage);
 

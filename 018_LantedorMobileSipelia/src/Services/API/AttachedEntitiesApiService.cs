@@ -50,7 +50,7 @@ internal sealed class AttachedEntitiesApiService : IAttachedEntitiesApiService
             // reported as a failure.
             if (response.StatusCode == HttpStatusCode.OK && response.Body != null)
             {
-                var apiDevices = _serializationService.DeserializeObject<IEnumerable<API.ApiDevice>>(response.Body);
+                var apiDevices = _serializationService.DeserializeObject<IEnumerable<Data.API.ApiDevice>>(response.Body);
 
                 // The sanitizer maps the API devices to domain devices before they are returned.
                 var devices = _deviceSanitizer.Sanitize(apiDevices);

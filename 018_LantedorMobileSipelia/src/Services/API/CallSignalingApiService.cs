@@ -247,6 +247,6 @@ namespace Lantedor.Mobile.Sipelia.Services.API
         /// Enums are written as their names, so the message type goes out as text such as "offer"
         /// and not as a number.
         /// </summary>
-        private string Serialize<T>(T toSerialize) => _serializationService.SerializeObject(toSerialize, SerializationFormat.Json, new SerializationSettings { EnumsAsStrings = true });
+        private string Serialize<T>(T toSerialize) => Newtonsoft.Json.JsonConvert.SerializeObject(toSerialize, new Newtonsoft.Json.Converters.StringEnumConverter());
     }
 }

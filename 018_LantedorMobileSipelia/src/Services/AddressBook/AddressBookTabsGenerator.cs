@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Lantedor.Client;
+using Lantedor.Client.Enums;
 using Lantedor.Mobile.Core;
+using Container = Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Services.FeatureFlags;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Sipelia.Data.Models;
@@ -70,21 +72,21 @@ namespace Lantedor.Mobile.Sipelia.Services.AddressBook
                     contactViewModel.OnlyShowFavorites = false;
                     favororiteViewModel.OnlyShowFavorites = true;
 
-                    items.Add(new AddressBookPageTabbedItemModel(ResourcesProvider.GetString("STE_LABEL_CONTACTS"), Icons.X24.Person, contactViewModel, () => new ContactListControl()));
-                    items.Add(new AddressBookPageTabbedItemModel(ResourcesProvider.GetString("STE_LABEL_FAVORITES"), Icons.X24.Star, favororiteViewModel, () => new ContactListControl()));
+                    items.Add(new AddressBookPageTabbedItemModel(ResourcesProvider.GetString("STE_LABEL_CONTACTS"), Icons.Person, contactViewModel, () => new ContactListControl()));
+                    items.Add(new AddressBookPageTabbedItemModel(ResourcesProvider.GetString("STE_LABEL_FAVORITES"), Icons.FavoriteFull, favororiteViewModel, () => new ContactListControl()));
                 }
 
                 // Recents needs either the keypad or the contacts privilege.
                 if (hasKeypadPrivilege || hasContactsPrivilege)
                 {
                     var viewModel = Container.InstanceResolver.Resolve<RecentCallListControlViewModel>();
-                    items.Add(new AddressBookPageTabbedItemModel(ResourcesProvider.GetString("STE_LABEL_RECENTS"), Icons.X24.Timecard, viewModel, () => new RecentCallListControl()));
+                    items.Add(new AddressBookPageTabbedItemModel(ResourcesProvider.GetString("STE_LABEL_RECENTS"), Icons.History, viewModel, () => new RecentCallListControl()));
                 }
 
                 if (hasKeypadPrivilege)
                 {
                     var viewModel = Container.InstanceResolver.Resolve<KeypadControlViewModel>();
-                    items.Add(new AddressBookPageTabbedItemModel(ResourcesProvider.GetString("STE_LABEL_KEYPAD"), Icons.X24.Numpad, viewModel, () => new KeypadControl()));
+                    items.Add(new AddressBookPageTabbedItemModel(ResourcesProvider.GetString("STE_LABEL_KEYPAD"), Icons.Keypad, viewModel, () => new KeypadControl()));
                 }
             }
 
@@ -92,7 +94,7 @@ namespace Lantedor.Mobile.Sipelia.Services.AddressBook
             // control is added, so the result is never empty.
             if (!items.Any())
             {
-                items.Add(new AddressBookPageTabbedItemModel(ResourcesProvider.GetString("STE_LABEL_ADDRESSBOOK"), Icons.X24.Person, null, () => new InsufficientPrivilegeControl()));
+                items.Add(new AddressBookPageTabbedItemModel(ResourcesProvider.GetString("STE_LABEL_ADDRESSBOOK"), Icons.Person, null, () => new InsufficientPrivilegeControl()));
             }
 
             return items;

@@ -9,6 +9,7 @@ using Microsoft.Extensions.Logging;
 using Lantedor.Mobile.Sipelia.Services.AddressBook.Interfaces;
 using Lantedor.Mobile.Sipelia.Data.Domain;
 using Lantedor.Mobile.Sipelia.Services.API.Interfaces;
+using ITimer = Lantedor.Mobile.Core.Timers.ITimer;
 
 namespace Lantedor.Mobile.Sipelia.Services.AddressBook
 {

@@ -5,7 +5,6 @@ using Lantedor.Mobile.Sipelia.Data.Domain;
 using Lantedor.Mobile.Sipelia.Extensions;
 using Lantedor.Mobile.Sipelia.Services.API.Interfaces;
 using Lantedor.Mobile.Sipelia.Services.Calls.Interfaces;
-using Lantedor.Mobile.Sipelia.Services.ViewModel;
 using Microsoft.Extensions.Logging;
 using System;
 
@@ -136,7 +135,7 @@ public class Call : ICall
         UtcStateStartTime = DateTime.UtcNow;
         // The start time is fixed by the first callback at InCall or any later state, and stays
         // there across hold and similar changes; this relies on the CallState ordering.
-        if (UtcStartTime == default && callState >= CallState.InCall)
+        if (UtcStartTime == default && callState >= CallState.Ongoing)
         {
             UtcStartTime = UtcStateStartTime;
         }

@@ -11,7 +11,7 @@ using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Core.WebRtc;
 using Lantedor.Mobile.Sipelia.Data.Domain;
 using Lantedor.Mobile.Sipelia.Data.Notifications;
-using Lantedor.Mobile.Sipelia.Data.Pages;
+using static Lantedor.Mobile.Sipelia.Data.Pages;
 using Lantedor.Mobile.Sipelia.Extensions;
 using Lantedor.Mobile.Sipelia.Pages.ViewModels;
 using Lantedor.Mobile.Sipelia.Services.Calls.Interfaces;
@@ -219,9 +219,9 @@ internal class CallService: ICallService, IAsyncDisposable
 
     public Task<bool> ProcessVoIPPushNotificationAsync(IncomingVoIPPushCallRequest incomingVoIPPushCallRequest)
     {
-        var incomingCallRequest = new IncomingCallRequest(bridgeId: incomingVoIPPushCallRequest.BridgeId,
-                                                          caller: incomingVoIPPushCallRequest.Caller,
-                                                          sdpOffer: incomingVoIPPushCallRequest.SdpOffer);
+        var incomingCallRequest = new IncomingCallRequest(BridgeId: incomingVoIPPushCallRequest.BridgeId,
+                                                          Caller: incomingVoIPPushCallRequest.Caller,
+                                                          SdpOffer: incomingVoIPPushCallRequest.SdpOffer);
         return ProcessIncomingCallAsyncInternal(incomingCallRequest, shouldSkipNativeCallPart: true, incomingVoIPPushCallRequest.CallId);
     }
 

@@ -7,6 +7,6 @@ public enum PeripheralType
     /// <summary>
     /// Only the microphone has a display text; the camera has none.
     /// </summary>
-    [Text("STE_LABEL_MICROPHONE", useOperatorName: true)]
+    [Text("STE_LABEL_MICROPHONE", isResourceKey: true)]
     Microphone,
 }

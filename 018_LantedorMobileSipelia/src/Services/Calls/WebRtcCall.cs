@@ -258,7 +258,7 @@ namespace Lantedor.Mobile.Sipelia.Services.Calls
             OnRemoteDescriptionAdded?.Invoke(this, new EventArgs());
         }
 
-        private async Task HandleIceCandidateMessage(IceCandidate iceCandidate)
+        private async Task HandleIceCandidateMessage(Data.Signaling.IceCandidate iceCandidate)
         {
             var candidate = iceCandidate.ToWebRtcDefinition();
 

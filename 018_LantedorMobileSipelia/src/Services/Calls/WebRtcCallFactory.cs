@@ -1,7 +1,7 @@
 using Lantedor.Mobile.Core;
+using Lantedor.Mobile.Core.Data;
 using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Core.Services.WebRtc;
-using Lantedor.Mobile.Core.Telemetry;
 using Lantedor.Mobile.Core.WebRtc;
 using Lantedor.Mobile.Sipelia.Data.Domain;
 using Lantedor.Mobile.Sipelia.Services.API.Interfaces;

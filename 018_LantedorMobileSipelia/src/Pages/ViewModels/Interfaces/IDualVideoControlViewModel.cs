@@ -9,6 +9,7 @@ namespace Lantedor.Mobile.Sipelia.Pages.ViewModels.Interfaces
     /// </summary>
     public interface IDualVideoControlViewModel : IViewModel, IDestructible, INavigatedAware, IInitializeAsync, IConfirmNavigation
     {
+        bool IsDestroyed { get; }
         void ShowLocalCamera(bool shouldShow);
         void UpdateAllVideosInCall(CallInfo callInfo);
     }
