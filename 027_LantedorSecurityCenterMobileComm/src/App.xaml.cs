@@ -428,8 +428,8 @@ public partial class App : ApplicationBase, IDiagnosticHost
 
         // One client instance is registered under every interface it serves, so all consumers
         // share the same connection and state.
-        ContainerRegistry.RegisterInstance<IMobileDeviceRegistrationService>(_scClient);
-        ContainerRegistry.RegisterInstance<IMobileCertificateValidator>(_scClient);
+        ContainerRegistry.RegisterInstance<IMobileDeviceRegistrationService>((IMobileDeviceRegistrationService)_scClient);
+        ContainerRegistry.RegisterInstance<IMobileCertificateValidator>((IMobileCertificateValidator)_scClient);
         ContainerRegistry.RegisterInstance(_scClient.DiagnosticTracer);
         ContainerRegistry.RegisterInstance(_scClient);
         ContainerRegistry.RegisterInstance<ILogonStateChangeNotifiable>(_scClient);

@@ -43,6 +43,15 @@ internal sealed class DefaultValueSelectionFactory<T> : IValueSelectionFactoryBu
     }
 
     /// <inheritdoc/>
+    public IValueSelectionFactoryBuilder<T> WithInitialSelection(IEnumerable<T> initialSelection)
+    {
+        // The values are captured as given and only read when CreateAsync runs.
+        _initialSelectionPredicate = value => initialSelection.Contains(value);
+
+        return this;
+    }
+
+    /// <inheritdoc/>
     public IValueSelectionFactoryBuilder<T> WithInitialSelectionPredicate(Func<T, bool> initialSelectionPredicate)
     {
         _initialSelectionPredicate = initialSelectionPredicate;

@@ -10,7 +10,6 @@ using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Interfaces;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Enums;
-using Lantedor.Mobile.Interfaces.Events;
 using static Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
@@ -31,7 +30,7 @@ using System.Threading.Tasks;
 
 namespace Lantedor.SecurityCenterMobile.Common.Services;
 
-public partial class LogonService : ILogonService
+public partial class LogonService : Lantedor.Mobile.Interfaces.Services.ILogonService
 {
     #region Variables
 
@@ -121,11 +120,11 @@ public partial class LogonService : ILogonService
         try
         {
             _logger.LogInformation("ProcessSignedOut, HasDisconnectedFromInactivity:{HasDisconnectedFromInactivity}, LastSignOutMethod:{LastSignOutMethod}", HasDisconnectedFromInactivity, _scClient.LastSignOutMethod);
-            FireStateChanged(LogonServiceState.Disconnected);
+            FireStateChanged(LogonServiceState.LoggedOff);
 
             // A token-switch sign-out is followed by a new logon, so it does not navigate or show
             // a popup.
-            if(_scClient.LastSignOutMethod == SignOutMethod.TokenSwitch) {
+            if(_scClient.LastSignOutMethod == SignOutMethod.SilentlyDisconnect) {
                 return; //going to logonasync
             }
             // A requested logoff made to switch servers returns to login with AutoSignIn so the
@@ -211,8 +210,8 @@ public partial class LogonService : ILogonService
                 //step3 => logonasync
 
                 _certificateValidator.DelayValidation = true;
-                using IDisposable certificateContext = CertificateHandler.CreateContextSession(delaySessionValidationForInMs: _certificateValidator.GetCertificateValidationDelegate(),
-                                                                                                startSessionValidation: () =>
+                using IDisposable certificateContext = CertificateHandler.CreateContextSession(certificateValidationCallback: _certificateValidator.GetCertificateValidationDelegate(),
+                                                                                                onTrusted: () =>
                                                                                                 {
                                                                                                     // The two-minute cancel deadline starts only when
                                                                                                     // certificate validation begins. A logon waiting on
@@ -221,7 +220,7 @@ public partial class LogonService : ILogonService
                                                                                                     _loginCanceltoken?.CancelAfter(120 * 1000);
                                                                                                     _certificateValidator.DelayValidation = false; 
                                                                                                 },
-                                                                                                cancelSessionValidation: () => ReturnToLoginAsync().OnException(e => _logger.LogError(e, "Error while returning to login page from LogonAsync")).FireAndForget());
+                                                                                                onRejected: () => ReturnToLoginAsync().OnException(e => _logger.LogError(e, "Error while returning to login page from LogonAsync")).FireAndForget());
 
                 LogonInfo logonInfo = BuildLogonInfo(signInInfo, token, useLastLoadBalancedServer);
                 _logger.LogInformation("Trying to reconnect automatically to {logonInfoDirectory}..., Creds Expiration: {tokenValidity}", logonInfo.Directory, token.TokenValidUntil.ToLocalTime().ToString("G"));
@@ -304,7 +303,7 @@ public partial class LogonService : ILogonService
             // In any case (success or failure), we are not logging in anymore
             if (retryConnectAllowed == false || success == true)
             {
-                FireStateChanged(LogonServiceState.Idle);
+                FireStateChanged(success ? LogonServiceState.LoggedOn : LogonServiceState.LoggedOff);
 
                 _signinAttemptsCount = 0;
             }
@@ -537,7 +536,7 @@ public partial class LogonService : ILogonService
         // This guard makes repeated calls no-ops until a successful logon clears
         // _hasReturnedToLogin through LogonStateChanged.
         if (_hasReturnedToLogin) return Task.CompletedTask;
-        FireStateChanged(LogonServiceState.Disconnected);
+        FireStateChanged(LogonServiceState.LoggedOff);
 
         //This event is used to keep track of when the client is properly connected to SC or not
         _userSignInStatusUpdateEvent.Publish(UserSignInStatus.LoggedOut, false);

@@ -45,7 +45,7 @@ internal sealed class ValueSelectionService : IValueSelectionService
     {
         var factory = new DefaultValueSelectionFactory<T>(_commandBuilder);
         valueSelectionFactoryBuilder(factory);
-        return InternalWithValueSelectionFactory(factory.CreateAsync);
+        return InternalWithValueSelectionFactory<T>(factory.CreateAsync);
     }
 
     public IValueSelectionService Title(string title)
@@ -83,7 +83,7 @@ internal sealed class ValueSelectionService : IValueSelectionService
         {
             Title = _title,
             MultiSelection = _selectionMode.HasFlag(SelectionModeFlags.Multiple),
-            IsSelectionMandatory = !_selectionMode.HasFlag(SelectionModeFlags.Unselectable),
+            IsSelectionMandatory = !_selectionMode.HasFlag(SelectionModeFlags.EmptySelectionAllowed),
             WithSearchBar = _isSearchable,
         };
 
@@ -155,7 +155,7 @@ internal sealed class ValueSelectionService : IValueSelectionService
             bool areAllValuesUnselected = selectionValues.All(item => !item.IsSelected);
 
             bool shouldNotHaveAnEmptyInitialSelection = selectionMode.HasFlag(SelectionModeFlags.Single)
-                                                        && !selectionMode.HasFlag(SelectionModeFlags.Unselectable);
+                                                        && !selectionMode.HasFlag(SelectionModeFlags.EmptySelectionAllowed);
 
             // With Single and no Unselectable flag, exactly one item must be preselected. Zero
             // items throws here, and more than one throws below.
@@ -171,7 +171,7 @@ internal sealed class ValueSelectionService : IValueSelectionService
             }
 
             bool shouldSelectAllIfNoInitialSelection = selectionMode.HasFlag(SelectionModeFlags.Multiple)
-                                                       && !selectionMode.HasFlag(SelectionModeFlags.Unselectable);
+                                                       && !selectionMode.HasFlag(SelectionModeFlags.EmptySelectionAllowed);
             
             if (shouldSelectAllIfNoInitialSelection
                 && areAllValuesUnselected)
