@@ -3,7 +3,7 @@ using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Environments;
 using Lantedor.Mobile.Core.Services.Environments.PreProcessorSymbols.Detectors;
-// waits for the module to build: using Lantedor.Mobile.General.PersistentSettings;
+using Lantedor.Mobile.General.PersistentSettings;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.PersistentSettings;
 using Lantedor.Mobile.Interfaces.Services.Role;
@@ -93,7 +93,7 @@ namespace Lantedor.SecurityCenterMobile.Common
             // Each settings singleton is registered under its own interface and also aggregated as
             // IPersistentSettings, so code that walks every IPersistentSettings reaches it.
             containerRegistry.RegisterSingletonForAggregation<ILogonPersistentSettings, IPersistentSettings, LogonPersistentSettings>();
-            // waits for the module to build: containerRegistry.RegisterSingletonForAggregation<IGeneralPersistentSettings, IPersistentSettings, GeneralPersistentSettings>();
+            containerRegistry.RegisterSingletonForAggregation<IGeneralPersistentSettings, IPersistentSettings, GeneralPersistentSettings>();
             containerRegistry.RegisterSingletonForAggregation<IApplicationPersistentSettings, IPersistentSettings, ApplicationPersistentSettings>();
             containerRegistry.RegisterSingletonForAggregation<IHorizonEndpointPersistentSettings, IPersistentSettings, HorizonEndpointPersistentSettings>();
             containerRegistry.RegisterSingleton<Lantedor.Mobile.Windows.Controls.Services.IThemeService, Lantedor.Mobile.Windows.Controls.Services.ThemeService>();

@@ -19,16 +19,16 @@ namespace Lantedor.SecurityCenterMobile.Common
       /// </summary>
       public static readonly List<ModuleInfo> Modules = [
          new ModuleInfo(typeof(Mobile.Application.Module), ModuleInitializationMode.Direct), // Application Module
-            // waits for the module to build: new ModuleInfo(typeof(Mobile.General.Module), ModuleInitializationMode.Preloaded), // General Module
-            // waits for the module to build: new ModuleInfo(typeof(Mobile.MissionControl.Module), ModuleInitializationMode.Preloaded), // Mission Control Module
+            new ModuleInfo(typeof(Mobile.General.Module), ModuleInitializationMode.Preloaded), // General Module
+            new ModuleInfo(typeof(Mobile.MissionControl.Module), ModuleInitializationMode.Preloaded), // Mission Control Module
             // waits for the module to build: new ModuleInfo(typeof(Mobile.Video.Module), ModuleInitializationMode.Preloaded), // Media Module
             // waits for the module to build: new ModuleInfo(typeof(Mobile.AccessControl.Module), ModuleInitializationMode.Preloaded), // Access Control Module
             // waits for the module to build: new ModuleInfo(typeof(Mobile.Maps.Module), ModuleInitializationMode.Preloaded), // Maps Module
             // waits for the module to build: new ModuleInfo(typeof(Mobile.AutoVu.Module), ModuleInitializationMode.Preloaded), // AutoVu Module
             // waits for the module to build: new ModuleInfo(typeof(Mobile.Correlation.Module), ModuleInitializationMode.Preloaded), // Correlation Source
-            // waits for the module to build: new ModuleInfo(typeof(Mobile.IntrusionDetection.Module), ModuleInitializationMode.Preloaded), // Intrusion Detection Module.
+            new ModuleInfo(typeof(Mobile.IntrusionDetection.Module), ModuleInitializationMode.Preloaded), // Intrusion Detection Module.
             // waits for the module to build: new ModuleInfo(typeof(Mobile.Sipelia.Module), ModuleInitializationMode.Preloaded), // SIP phone module
-            // waits for the module to build: new ModuleInfo(typeof(Mobile.AlprImageManager.Module), ModuleInitializationMode.Preloaded), // ALPR Image Manager Module.
+            new ModuleInfo(typeof(Mobile.AlprImageManager.Module), ModuleInitializationMode.Preloaded), // ALPR Image Manager Module.
       ];
    }
 }
