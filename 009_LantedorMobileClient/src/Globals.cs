@@ -79,6 +79,11 @@ public static class Globals
     public static readonly Version SecurityCenterVersion510 = new Version(5, 10);
 
     /// <summary>
+    /// Security Center 5.12: some privileges are granted by default to tenants on older servers.
+    /// </summary>
+    public static readonly Version SecurityCenterVersion512 = new Version(5, 12);
+
+    /// <summary>
     /// REST API 2.3.
     /// </summary>
     public static readonly Version RestVersion2_3 = new Version(2, 3);

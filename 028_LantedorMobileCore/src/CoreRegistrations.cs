@@ -43,6 +43,7 @@ public static partial class CoreAppBuilderExtensions
         containerRegistry.RegisterSingleton(typeof(IFeatureFlagService), typeof(FeatureFlagService));
         containerRegistry.RegisterSingleton(typeof(IAnalyticsService), typeof(AnalyticsService));
         containerRegistry.RegisterSingleton(typeof(IImageProcessingService), typeof(ImageProcessingService));
+        containerRegistry.RegisterSingleton(typeof(IBitmapService), typeof(BitmapService));
         containerRegistry.RegisterSingleton(typeof(IGlobalToolbarService), typeof(GlobalToolbarService));
         containerRegistry.RegisterSingleton(typeof(IEmailService), typeof(EmailService));
         containerRegistry.RegisterSingleton(typeof(IBrowserService), typeof(BrowserService));

@@ -91,18 +91,18 @@ public class CameraPTZSupport : Bindable, IPTZSupport, INotifyPropertyChanged
         {
             var ptzCapabilities = await camera.GetPtzCapabilitiesAsync();
 
-            // Presets need the preset privilege and GoHome support on the camera.
-            CanUsePresets = hasUsePtzPresetsPrivilege && ptzCapabilities.IsSupportedCommand(PtzCommandType.GoHome);
+            // Presets need the preset privilege and Home support on the camera.
+            CanUsePresets = hasUsePtzPresetsPrivilege && ptzCapabilities.IsSupportedCommand(PtzCommandType.Home);
             PresetBase = ptzCapabilities.PresetBase;
 
             // Focus and iris need both the basic PTZ and the focus-and-iris privileges, plus
             // support for the command.
             CanUseFocus = hasBasicPtzOperationsPrivilege &
-                          hasFocusAndIrisPrivilege && ptzCapabilities.IsSupportedCommand(PtzCommandType.Focus);
+                          hasFocusAndIrisPrivilege && ptzCapabilities.IsSupportedCommand(PtzCommandType.StartFocus);
             CanUseIris = hasBasicPtzOperationsPrivilege &
-                         hasFocusAndIrisPrivilege && ptzCapabilities.IsSupportedCommand(PtzCommandType.Iris);
-            CanUseZoom = hasBasicPtzOperationsPrivilege && ptzCapabilities.IsSupportedCommand(PtzCommandType.ContinuousMove);
-            CanUsePanTilt = hasBasicPtzOperationsPrivilege && ptzCapabilities.IsSupportedCommand(PtzCommandType.PanTilt);
+                         hasFocusAndIrisPrivilege && ptzCapabilities.IsSupportedCommand(PtzCommandType.StartIris);
+            CanUseZoom = hasBasicPtzOperationsPrivilege && ptzCapabilities.IsSupportedCommand(PtzCommandType.StartZoom);
+            CanUsePanTilt = hasBasicPtzOperationsPrivilege && ptzCapabilities.IsSupportedCommand(PtzCommandType.StartPanTilt);
         }
         else
         {

@@ -1,4 +1,3 @@
-using Lantedor.Mobile.Video.Controls.DataTemplates;
 using Lantedor.Mobile.Video.Controls.ViewModels;
 using Lantedor.Workspace.Components.Tiles;
 

@@ -35,7 +35,7 @@ public static class PlayerStateExtensions
                state == PlayerState.Starting ||
                state == PlayerState.Rewinding ||
                state == PlayerState.WaitingForArchiverData ||
-               state == PlayerState.AwaitingSyncTime;
+               state == PlayerState.AwaitingSynchronizedTime;
     }
 
     /// <summary>

@@ -28,8 +28,7 @@ public static class PtzCapabilitiesInfoExtensions
         {
             // Zoom in and zoom out are reported as supported whenever any capability string
             // exists, without reading the bit map.
-            case PtzCommandType.ZoomIn:
-            case PtzCommandType.ZoomOut:
+            case PtzCommandType.StartZoom:
                 return true;
 
             default:

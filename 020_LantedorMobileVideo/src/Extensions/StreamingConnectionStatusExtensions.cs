@@ -53,7 +53,7 @@ public static class StreamingConnectionStatusExtensions
                status == StreamingConnectionStatus.ConnectingToRedirector ||
                status == StreamingConnectionStatus.SearchingArchives ||
                status == StreamingConnectionStatus.ReadingArchives ||
-               status == StreamingConnectionStatus.AwaitingSyncTime ||
+               status == StreamingConnectionStatus.AwaitingSynchronizedTime ||
                status == StreamingConnectionStatus.Initializing ||
                status == StreamingConnectionStatus.RequestingEncryption ||
                status == StreamingConnectionStatus.DecodingStream;

@@ -41,8 +41,8 @@ public static class VideoCodecExtensions
             case VideoCompression.H264:
                 zSupportedFormat = SupportedVideoFormat.H264;
                 break;
-            case VideoCompression.Mjpeg:
-                zSupportedFormat = SupportedVideoFormat.Mjpeg;
+            case VideoCompression.MJPEG:
+                zSupportedFormat = SupportedVideoFormat.MJpeg;
                 break;
             default:
                 break;

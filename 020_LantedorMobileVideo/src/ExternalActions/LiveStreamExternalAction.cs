@@ -38,7 +38,6 @@ internal sealed class LiveStreamExternalAction : ExternalModuleActionBase<SideMe
     private readonly bool _canTakeVideoSupported;
 
 
-    public override Guid Id => _id;
     private Guid _id = Guid.Parse("f93eba14-3917-4f48-8fb8-e4f05b58b55c");
 
     public LiveStreamExternalAction(INavigationService navigationService, IPermissionsService permissionsService, IToastMessageService toastMessageService,
@@ -46,6 +45,7 @@ internal sealed class LiveStreamExternalAction : ExternalModuleActionBase<SideMe
         IVideoService videoService,
         ICommandBuilder commandBuilder) : base(commandBuilder)
     {
+        Id = _id;
         _navigationService = navigationService;
         _permissionsService = permissionsService;
         _toastMessageService = toastMessageService;
@@ -66,7 +66,7 @@ internal sealed class LiveStreamExternalAction : ExternalModuleActionBase<SideMe
         // Runs the state handler once with the current state so the label and background are set
         // at construction. Passing the service as sender matters, because the handler reads
         // IsRecording from it.
-        OnCameraServiceStateChanged(_cameraService, new CameraStateEventArgs(_cameraService.State,CameraState.Unknown));
+        OnCameraServiceStateChanged(_cameraService, new CameraStateEventArgs(_cameraService.State,CameraState.Closed));
 
         Icon = Icons.LiveStreamSetting;
         IconColor = _liveStreamColor;
@@ -87,7 +87,7 @@ internal sealed class LiveStreamExternalAction : ExternalModuleActionBase<SideMe
         PermissionStatus status = await _permissionsService.GetPermission(Permission.Camera).RequestAsync();
         if (status == PermissionStatus.Granted)
         {
-            await _navigationService.NavigateAsync(LiveStreaming.Id, null, true, type: NavigationType.Modal);
+            await _navigationService.NavigateAsync(LiveStreaming.Id, null, true, type: Lantedor.Mobile.Core.Services.NavigationType.Modal);
         }
         else
         {
@@ -105,8 +105,8 @@ internal sealed class LiveStreamExternalAction : ExternalModuleActionBase<SideMe
     private void OnCameraServiceStateChanged(object? sender, CameraStateEventArgs cameraStateEventArgs)
     {
         // The action shows as streaming only when the camera is recording and the new state is
-        // Streaming. If the sender is not an ICameraService, it counts as not streaming.
-        var state = ((sender as ICameraService)?.IsRecording ?? false) && cameraStateEventArgs.NewState == CameraState.Streaming;
+        // Recording. If the sender is not an ICameraService, it counts as not streaming.
+        var state = ((sender as ICameraService)?.IsRecording ?? false) && cameraStateEventArgs.NewState == CameraState.Recording;
 
         UpdateDisplayText(state);
         UpdateBackgroundColor(state);

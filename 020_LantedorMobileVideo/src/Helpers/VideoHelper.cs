@@ -30,7 +30,7 @@ public static class VideoHelper
                 return ResourcesProvider.GetString(nameof(ResourcesKeys.STE_NO_RECORDED_VIDEO));
             case PlayerState.Playing:
                 return ResourcesProvider.GetString(nameof(ResourcesKeys.STR_PLAYING));
-            case PlayerState.AwaitingSyncTime:
+            case PlayerState.AwaitingSynchronizedTime:
                 return ResourcesProvider.GetString(nameof(ResourcesKeys.STR_AWAITING_SYNC_TIME));
             case PlayerState.Buffering:
                 return ResourcesProvider.GetString(nameof(ResourcesKeys.STR_BUFFERING));
@@ -70,7 +70,7 @@ public static class VideoHelper
                 return ResourcesProvider.GetString(nameof(ResourcesKeys.STR_ANALYZING_STREAM));
             case StreamingConnectionStatus.ArchiverNotRunning:
                 return ResourcesProvider.GetString(nameof(ResourcesKeys.STR_ARCHIVER_NOT_RUNNING));
-            case StreamingConnectionStatus.AwaitingSyncTime:
+            case StreamingConnectionStatus.AwaitingSynchronizedTime:
                 return ResourcesProvider.GetString(nameof(ResourcesKeys.STR_AWAITING_SYNC_TIME));
             case StreamingConnectionStatus.Blocked:
                 return ResourcesProvider.GetString(nameof(ResourcesKeys.STR_BLOCKED));

@@ -1,7 +1,6 @@
 using Lantedor.Mobile.Video.Data;
 using Lantedor.Mobile.Video.Interfaces;
 using Lantedor.Mobile.Video.VideoFeedBehaviors;
-using Lantedor.Mobile.Video.VideoStream;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Microsoft.Extensions.Logging;
 using System;

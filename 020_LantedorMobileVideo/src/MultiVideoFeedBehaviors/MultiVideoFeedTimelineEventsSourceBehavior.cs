@@ -46,7 +46,7 @@ public class MultiVideoFeedTimelineEventsSourceBehavior : MultiVideoFeedBehavior
     {
         // Bursts of event updates from several feeds, and page changes, end up as one merge. The
         // 200 ms cap means a steady stream of triggers still gets a merge at least that often.
-        _timelineEventsMergeDebouncer = new Debouncer(actionExecuteAtLast: false, action: MergeTimelineEvents, interval: 50, maximumWaitingTime: 200);
+        _timelineEventsMergeDebouncer = new Debouncer(discardOnAction: false, action: MergeTimelineEvents, timeout: 50, maxTimeout: 200);
     }
 
     /// <summary>

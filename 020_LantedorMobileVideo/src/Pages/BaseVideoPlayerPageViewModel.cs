@@ -24,7 +24,6 @@ using Lantedor.Mobile.Core.Services.FeatureFlags;
 using Lantedor.Mobile.Interfaces;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
-using Lantedor.Mobile.Interfaces.ViewModel;
 using Lantedor.Mobile.UI;
 using Lantedor.Resources.Resources;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
@@ -36,6 +35,7 @@ using Lantedor.Mobile.Video.Data;
 using Lantedor.Mobile.Video.Interfaces;
 using Lantedor.Mobile.Video.Interfaces.ViewModels;
 using static Lantedor.Resources.Resources.Resources;
+using Constants = Lantedor.Mobile.Interfaces.Constants;
 
 namespace Lantedor.Mobile.Video.Pages;
 
@@ -64,7 +64,7 @@ public abstract class BaseVideoPlayerPageViewModel : PageViewModelBase
     {
         Name = STR_BOOKMARK_ADD,
         ShowAsControl = true,
-        Icon = Icons.Add.GetIcon(returnOutlined: true)
+        Icon = Icons.Add.GetIcon()
     };
     protected readonly VideoPlayerOptionModel DebugInfoOption = new()
     {
@@ -74,7 +74,7 @@ public abstract class BaseVideoPlayerPageViewModel : PageViewModelBase
     {
         Name = STR_TAKE_SNAPSHOT,
         ShowAsControl = true,
-        Icon = Icons.Snapshot.GetIcon(returnOutlined: true)
+        Icon = Icons.Snapshot.GetIcon()
     };
 
     protected readonly ILogger Logger;

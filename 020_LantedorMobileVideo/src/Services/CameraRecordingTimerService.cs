@@ -1,5 +1,6 @@
 using System;
 using Lantedor.Mobile.Core.Timers;
+using ITimer = Lantedor.Mobile.Core.Timers.ITimer;
 using Lantedor.Mobile.Interfaces.Services;
 using Microsoft.Extensions.Logging;
 

@@ -1,5 +1,6 @@
 using Lantedor.Mobile.Interfaces.Services.Role;
-using static Lantedor.Mobile.Interface.Globals;
+using Microsoft.Maui.Controls.Internals;
+using static Lantedor.Mobile.Client.Globals;
 
 namespace Lantedor.Mobile.Video.Services;
 

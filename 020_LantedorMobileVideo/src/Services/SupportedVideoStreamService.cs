@@ -143,7 +143,7 @@ namespace Lantedor.Mobile.Video.Services
 				// A forced MJPEG setting makes MJPEG the only format and skips all H264 checks.
 				if (forcedMJpeg)
 				{
-					_supportedFormats.Add(VideoCompression.MotionJpeg);
+					_supportedFormats.Add(VideoCompression.MJPEG);
 					return;
 				}
 			}
@@ -169,7 +169,7 @@ namespace Lantedor.Mobile.Video.Services
 			if (areAllVideoFormatsSupported)
 			{
 				// Default behavior is to support all protocols
-				_supportedFormats.Add(VideoCompression.MotionJpeg);
+				_supportedFormats.Add(VideoCompression.MJPEG);
 			}
 			else
 			{
@@ -181,7 +181,7 @@ namespace Lantedor.Mobile.Video.Services
 				{
 					if (_videoConfig.AllowMJpeg)
 					{
-						_supportedFormats.Add(VideoCompression.MotionJpeg);
+						_supportedFormats.Add(VideoCompression.MJPEG);
 					}
 				}
 				else
@@ -191,7 +191,7 @@ namespace Lantedor.Mobile.Video.Services
 					{
 						if (allowMJpeg)
 						{
-							_supportedFormats.Add(VideoCompression.MotionJpeg);
+							_supportedFormats.Add(VideoCompression.MJPEG);
 						}
 					}
 				}

@@ -1,6 +1,7 @@
 using Microsoft.Extensions.Logging;
 using Lantedor.Media.Gateway.Client.Common;
 using Lantedor.Media.Gateway.Client.Transport;
+using Lantedor.Mobile.Client;
 using Lantedor.Mobile.Client.Video;
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Events;
@@ -28,7 +29,6 @@ using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using System.Threading;
 using System.Timers;
 using System.Threading.Tasks;
-using Lantedor.Mobile.Core.Events.Media;
 using Lantedor.Media.Gateway.Client.Interfaces;
 
 namespace Lantedor.Mobile.Video.Services;
@@ -139,7 +139,7 @@ internal sealed class VideoClientService : IVideoClientService, IDisposable
                 _logger.LogDebug("Building Video stream request Camera : {camera}, Usage : {usage}, Framerate : {frameRate}",
                     camera, usage, frameRate);
                 Lantedor.Media.Gateway.Client.Common.Stream stream = client.BuildStreamRequest(camera, usage, null, null, null, null,
-                    ConfigurationSource.ProtocolEvent, frameRate, ConfigurationSource.Default);
+                    ConfigurationSource.UseServerDefault, frameRate, ConfigurationSource.UseServerDefault);
                 _logger.LogDebug("Video stream request built successfully");
 
                 stream.ExtraInfo.Add("Wifi", _connectivityService.IsWifi.ToString());
@@ -196,11 +196,10 @@ internal sealed class VideoClientService : IVideoClientService, IDisposable
             if (clientInfo != null)
             {
                 _logger.LogDebug("Queue Video Client for release with Id : {videoClientId}", clientInfo.Id);
-                // In these two logon states, the client stays cached with a release time and the
+                // When logged off, the client stays cached with a release time and the
                 // timer decides its fate. In any other state, it is removed now and destroyed
                 // below.
-                if (_workspaceSecurityCenterClient.CurrentLogonState == Lantedor.Sdk.Rest.Client.Client.Args.LogonState.NotLoggedOn 
-                    || _workspaceSecurityCenterClient.CurrentLogonState == Lantedor.Sdk.Rest.Client.Client.Args.LogonState.NotLoggedOnLicenseProblem)
+                if (_workspaceSecurityCenterClient.CurrentLogonState == Lantedor.Sdk.Rest.Client.Client.Args.LogonState.LoggedOff)
                 {
                     clientInfo.Release();
                     _clientReleaseTimer.Enabled = true;

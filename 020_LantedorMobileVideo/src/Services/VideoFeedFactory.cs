@@ -5,6 +5,7 @@ using Lantedor.Mobile.Video.Data;
 using Lantedor.Mobile.Video.Interfaces;
 using Lantedor.Mobile.Video.VideoFeedBehaviors;
 using Lantedor.Mobile.Interfaces.Services.Role;
+using Microsoft.Maui.Controls.Internals;
 using System.Reactive.Subjects;
 using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Workspace;
@@ -111,12 +112,12 @@ internal class VideoFeedFactory : IVideoFeedFactory
         videoFeed.SelectStreamBasedOn(videoStreamSelectionStrategy, frameRateLowerThan);
         videoFeed.SetVideoSource(sourceId);
         
-        Trace(Microsoft.Maui.Controls.Application.Current, "VideoFeedFactory", "Debug", $"Creating video feed with source {sourceId}");
+        Microsoft.Maui.Controls.Application.Current.Trace("VideoFeedFactory", "Debug", $"Creating video feed with source {sourceId}");
 
         if (shouldForceLoadVideo)
         {
             // Not awaited: Create returns at once, and load failures are only traced.
-            videoFeed.LoadVideoSourceAsync().OnException(ex => Trace(Microsoft.Maui.Controls.Application.Current, "Exception while trying to load videofeed", ex)).FireAndForget();
+            videoFeed.LoadVideoSourceAsync().OnException(ex => Microsoft.Maui.Controls.Application.Current.Trace("Exception while trying to load videofeed", ex)).FireAndForget();
         }
 
         return videoFeed;

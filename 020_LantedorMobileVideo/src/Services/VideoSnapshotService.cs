@@ -1,5 +1,6 @@
 using Lantedor.Mobile.Core.Permissions;
 using Lantedor.Mobile.Core.Services;
+using Microsoft.Extensions.Logging;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Video.BroadcastEvents;
 using Lantedor.Mobile.Video.Interfaces.Services;

@@ -43,7 +43,7 @@ internal class VideoStreamAvailabilityService : IVideoStreamAvailabilityService
 
         // Wi-Fi always allows video; cellular only when the user allows cellular data.
         _connectivityAllowsVideo = _connectivityService.IsWifi || (_connectivityService.IsCellular && _generalPersistentSettings.AllowCellularData);
-        _securityCenterAllowsVideo = _workspaceSecurityCenterClient.CurrentLogonState == LogonState.LoggedOn || _workspaceSecurityCenterClient.CurrentLogonState == LogonState.ReLoggedOn;
+        _securityCenterAllowsVideo = _workspaceSecurityCenterClient.CurrentLogonState == LogonState.LoggedOn || _workspaceSecurityCenterClient.CurrentLogonState == LogonState.ReloggedOn;
         // Seeds the last-reported value so the first update only fires on a real change.
         _oldCanStream = CanStream;
     }
@@ -102,7 +102,7 @@ internal class VideoStreamAvailabilityService : IVideoStreamAvailabilityService
             // was not reported.
             _connectivityAllowsVideo = _connectivityService.IsWifi || (_connectivityService.IsCellular && _generalPersistentSettings.AllowCellularData);
             var state = logonStateArgs.State;
-            _securityCenterAllowsVideo = state == LogonState.LoggedOn || state == LogonState.ReLoggedOn;
+            _securityCenterAllowsVideo = state == LogonState.LoggedOn || state == LogonState.ReloggedOn;
 
             // States not listed below keep this reason.
             var reason = VideoStreamAvailabilityChangedEvent.ConnectivityDoesNotAllowVideo;
@@ -114,10 +114,10 @@ internal class VideoStreamAvailabilityService : IVideoStreamAvailabilityService
                 case LogonState.LoggedOff:
                     reason = VideoStreamAvailabilityChangedEvent.LoggedOff;
                     break;
-                case LogonState.ReLoggedOn:
+                case LogonState.ReloggedOn:
                     reason = VideoStreamAvailabilityChangedEvent.ReloggedOn;
                     break;
-                case LogonState.ReLoggingOn:
+                case LogonState.ReloggingOn:
                     reason = VideoStreamAvailabilityChangedEvent.ReloggingOn;
                     break;
             }

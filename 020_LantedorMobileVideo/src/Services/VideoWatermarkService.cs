@@ -12,6 +12,8 @@ using System.ComponentModel.Design;
 using Lantedor.Mobile.Video.Interfaces;
 using Microsoft.Maui.Graphics.Converters;
 using SkiaSharp;
+using Microsoft.Extensions.Logging;
+using Lantedor.Mobile.Video.Extensions;
 
 namespace Lantedor.Mobile.Video.Services;
 
@@ -95,12 +97,13 @@ internal class VideoWatermarkService : IVideoWatermarkService
         text = " " + text + " ";
         var size = GetFontSize(text, width, height, _watermarkRotation, Font);
         var watermark = CreateBrush(size, skColor);
+        var watermarkFont = CreateFont(size);
         watermarkCanvas.Clear();
-        watermark.GetFontMetrics(out var metrics);
+        watermarkFont.GetFontMetrics(out var metrics);
         // Rotates around the center so the centered text stays centered at any angle.
         watermarkCanvas.RotateDegrees((float)_watermarkRotation, snapshot.Width / 2f, snapshot.Height / 2f);
         // Adding the descent moves the text down by the descent below the center.
-        watermarkCanvas.DrawText(text, snapshot.Width / 2f, (snapshot.Height / 2f + metrics.Descent), watermark);
+        watermarkCanvas.DrawText(text, snapshot.Width / 2f, (snapshot.Height / 2f + metrics.Descent), SKTextAlign.Center, watermarkFont, watermark);
         snapshotCanvas.DrawBitmap(watermarkData, 0, 0);
         snapshotCanvas.Flush();
         var image1 = SKImage.FromBitmap(snapshot);
@@ -112,6 +115,7 @@ internal class VideoWatermarkService : IVideoWatermarkService
         watermarkCanvas.Dispose();
         watermarkData.Dispose();
         watermark.Dispose();
+        watermarkFont.Dispose();
         snapshot.Dispose();
         return snapshotWithWatermark;
     }
@@ -124,10 +128,11 @@ internal class VideoWatermarkService : IVideoWatermarkService
         text = " " + text + " ";
         var size = GetFontSize(text, width, height, rotation, Font);
         var watermark = CreateBrush(size, skColor);
-        watermark.GetFontMetrics(out var metrics);
+        var watermarkFont = CreateFont(size);
+        watermarkFont.GetFontMetrics(out var metrics);
         watermarkCanvas.Clear();
         watermarkCanvas.RotateDegrees((float)rotation, width / 2f, height / 2f);
-        watermarkCanvas.DrawText(text, width / 2f, (height / 2f + metrics.Descent), watermark);
+        watermarkCanvas.DrawText(text, width / 2f, (height / 2f + metrics.Descent), SKTextAlign.Center, watermarkFont, watermark);
         // The image is kept in the source, so it is not disposed here unlike the bitmap and paint.
         var watermarkSource = new SKImageImageSource
         {
@@ -136,6 +141,7 @@ internal class VideoWatermarkService : IVideoWatermarkService
         watermarkData.Dispose();
         watermarkCanvas.Dispose();
         watermark.Dispose();
+        watermarkFont.Dispose();
         return watermarkSource;
     }
 
@@ -180,7 +186,7 @@ internal class VideoWatermarkService : IVideoWatermarkService
                     //do nothing
                 }
             }
-            var currentUser = await _scClient?.GetEntityAsync<IUserEntity>(_scClient.IdentityClaims.UserId);
+            var currentUser = await _scClient?.GetEntityAsync<IUserEntity>(_scClient.IdentityClaims.UserId.GetValueOrDefault());
             if (currentUser != null)
             {
                 _currentUsername = currentUser.Name;
@@ -192,15 +198,17 @@ internal class VideoWatermarkService : IVideoWatermarkService
     {
         var brush = new SKPaint
         {
-            Typeface = Font,
-            TextSize = fontSize,
-            TextAlign = SKTextAlign.Center,
             IsAntialias = true,
             Color = color
         };
 
         return brush;
     }
+
+    /// <summary>
+    /// The bold face at <paramref name="fontSize"/>; text drawn with it is centred on its x.
+    /// </summary>
+    private static SKFont CreateFont(float fontSize) => new SKFont(Font, fontSize);
 
     private float GetFontSize(string text, int width, int height, double rotation, SKTypeface font)
     {
@@ -232,14 +240,9 @@ internal class VideoWatermarkService : IVideoWatermarkService
         do
         {
             size -= 5;
-            var paint = new SKPaint
-            {
-                Typeface = font,
-                TextSize = size,
-                TextAlign = SKTextAlign.Center,
-            };
+            using var skFont = new SKFont(font, size);
 
-            honestLength = paint.MeasureText(text);
+            honestLength = skFont.MeasureText(text);
         } while (honestLength >= maxCoveredHypotenuse && size > 10);
 
         return size;

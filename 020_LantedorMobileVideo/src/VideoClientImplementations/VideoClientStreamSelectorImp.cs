@@ -480,8 +480,8 @@ internal class VideoClientStreamSelectorImp : VideoClientImpBase, IVideoClientSt
             var lowerH264Stream =
                 orderedH264.FirstOrDefault(stream => stream.BitRate < _currentStream.Value.BitRate);
             // VideoMetadata is a value type, so FirstOrDefault yields a default instance when no
-            // lower stream exists. A compression of None marks that "not found" case.
-            if (lowerH264Stream.VideoCompression != VideoCompression.None)
+            // lower stream exists. A compression of Unknown marks that "not found" case.
+            if (lowerH264Stream.VideoCompression != VideoCompression.Unknown)
             {
                 lowerBitRateStream = lowerH264Stream;
             }
@@ -494,7 +494,7 @@ internal class VideoClientStreamSelectorImp : VideoClientImpBase, IVideoClientSt
                 // orderedMJPEG is sorted by descending bitrate, so LastOrDefault picks the
                 // lowest-bitrate MJPEG stream.
                 var mjpegStream = orderedMJPEG.LastOrDefault();
-                if (mjpegStream.VideoCompression != VideoCompression.None)
+                if (mjpegStream.VideoCompression != VideoCompression.Unknown)
                 {
                     lowerBitRateStream = mjpegStream;
                 }

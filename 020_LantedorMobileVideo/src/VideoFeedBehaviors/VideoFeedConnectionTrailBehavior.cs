@@ -1,4 +1,5 @@
 using Lantedor.Mobile.Core.Behaviors;
+using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Video.Interfaces;
@@ -7,6 +8,7 @@ using Lantedor.Resources;
 using Lantedor.Sdk.Rest.Client.Client.Enumerations;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Model;
+using static Lantedor.Sdk.Rest.Client.Client.Model.SystemConfigurationEntity;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Mobile.Client;
 

@@ -1,4 +1,5 @@
 using Lantedor.Mobile.Core.Behaviors;
+using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Core.Cache;
 using Lantedor.Mobile.Core.Helpers;
@@ -26,9 +27,9 @@ namespace Lantedor.Mobile.Video.VideoFeedBehaviors
 
         //==========================================================================================
         private bool HasPrivilegesToViewVideo => _privileges?
-                                                     .HasGrantedPrivilege(PrivilegeId.ViewLive) != false ||
+                                                     .HasGrantedPrivilege("{b1e51df7-a180-4cde-90c7-6f925b819838}") != false ||
                                                  _privileges?
-                                                     .HasGrantedPrivilege(PrivilegeId.ViewPlayback) != false;
+                                                     .HasGrantedPrivilege("{6ab50ae5-c1b0-4c68-b95d-f5d31b1f6911}") != false;
 
         //==========================================================================================
         public string ErrorMessage { get; private set; }
@@ -198,7 +199,7 @@ namespace Lantedor.Mobile.Video.VideoFeedBehaviors
             // connectivity, format, automatic selection, privileges, and finally the last
             // streaming error. Moving a branch changes which message wins when several conditions
             // hold at once.
-            if (_lastStartSourceError != VideoFeedStartSourceError.None)
+            if (_lastStartSourceError != VideoFeedStartSourceError.NONE)
             {
                 ErrorMessage = ResourcesProvider.GetString("STE_LABEL_UNABLE_PLAY_VIDEO");
                 // The details key is built from the enum member name, so every non-None

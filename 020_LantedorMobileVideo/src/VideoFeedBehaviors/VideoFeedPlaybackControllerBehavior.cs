@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Core.Primitives;
 using Lantedor.Client.Extensions;
 using Lantedor.Mobile.Core.Behaviors;
 using Lantedor.Mobile.Core.Cache;

@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using CommunityToolkit.Maui.Core.Primitives;
 using Lantedor.Client.Extensions;
 using Lantedor.Mobile.Core.Behaviors;
 using Lantedor.Mobile.Core.Cache;

@@ -8,7 +8,6 @@ using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Video.Components.Widgets.ViewModels;
 using Lantedor.Mobile.Windows.Controls.Widgets;
-using Lantedor.Resources.Strings;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Model;
 using Lantedor.Sdk.Rest.Client.Helpers;
@@ -20,6 +19,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using IWidgetViewContext = Lantedor.Mobile.Interfaces.Data.IWidgetViewContext;
+using Constants = Lantedor.Mobile.Interfaces.Constants;
 
 namespace Lantedor.Mobile.Video.Components.Widgets;
 

@@ -21,6 +21,7 @@ using Lantedor.Mobile.Video.Interfaces.Models;
 using Lantedor.Mobile.Video.Data;
 using Lantedor.Mobile.Video.Pages;
 using Lantedor.Mobile.Core.Navigation;
+using NavigationMode = Lantedor.Mobile.Core.Navigation.NavigationMode;
 using Lantedor.Mobile.Core.Helpers;
 using Lantedor.Mobile.Video.VideoFeedBehaviors;
 using System.Collections.Generic;

@@ -350,7 +350,6 @@ namespace Lantedor.Mobile.Video.Controls.ViewModels
 
 			// Prepare the paint
 			var paint = new SKPaint { Color = TickColor };
-			paint.TextSize = 20f;
 
 			// Update the appropriate tick spacing
 			UpdateTickSpacing(totalTimeSpan, timlineWidth);

@@ -319,7 +319,7 @@ public class VideoPlayerControlsViewModel : ViewModelBase<IVideoPlayerControlsMo
                 Title = _resourcesProviderService.GetString("STR_GO_TO_SPECIFIC_TIME")
             };
 
-            var pageResult = await _navigationService.NavigateAsyncWithResult<DateTime?>(Pages.TimeSelector.Id, pageParameters);
+            var pageResult = await _navigationService.NavigateAsyncWithResult<DateTime?>(Lantedor.Mobile.Windows.Controls.Pages.Pages.TimeSelector.Id, pageParameters);
 
             DateTime? newTime = pageResult.Result;
 

@@ -7,11 +7,9 @@ using Lantedor.Mobile.UI.Video;
 using Lantedor.Mobile.Video.Interfaces;
 using Lantedor.Mobile.Video.Interfaces.Models;
 using Lantedor.Mobile.Video.Interfaces.Services;
-using Lantedor.Mobile.Video.Interfaces.Tasks;
 using Lantedor.Mobile.Video.Interfaces.ViewModels;
 using Lantedor.Mobile.Video.VideoFeedBehaviors;
 using Lantedor.Mobile.Windows.Controls.Interfaces;
-using Lantedor.Mobile.Windows.Controls.Models;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 

@@ -1,10 +1,4 @@
-using Lantedor.Mobile.Controls;
 using Lantedor.Mobile.Core.Enums;
-using Lantedor.Mobile.Interface.Services;
-using Lantedor.Mobile.Model.Media.Player;
-using Lantedor.Mobile.UI.Controls;
-using Lantedor.Mobile.UI.Spots;
-using Lantedor.Mobile.ViewModels;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;

@@ -1,6 +1,5 @@
 using System.Reactive;
 using System.Windows.Input;
-using Lantedor.Media.Gateway.Client.Video;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Video.Controls.ViewModels;
 

@@ -1,19 +1,14 @@
-using Lantedor.Mobile.Core.Dependencies;
 using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Video.Controls.ViewModels;
 using Lantedor.Mobile.Video.Helpers;
-using Lantedor.Mobile.Video.Interfaces.Client;
 using Lantedor.Mobile.Video.Interfaces.ViewModels;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Platform;
-using Lantedor.Mobile.Core.Debug;
-using Lantedor.Mobile.Core.Basic;
 
 namespace Lantedor.Mobile.Video.Controls.Views
 {
-    [AttachedViewModel(typeof(VideoPlayerControlsViewModel))]
     public partial class VideoPlayerControls : Grid
     {
         /// <summary>

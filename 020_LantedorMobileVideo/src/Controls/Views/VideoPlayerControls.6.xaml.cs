@@ -1,6 +1,5 @@
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
-using Lantedor.Mobile.Video.Controls.PTZ;
 using Lantedor.Mobile.Video.Controls.ViewModels;
 using Lantedor.Mobile.Video.Interfaces.ViewModels;
 
@@ -9,7 +8,6 @@ namespace Lantedor.Mobile.Video.Controls.Views;
 /// <summary>
 /// A full Control for controlling a video player. Specially a Video player view.
 /// </summary>
-[AttachedViewModel(typeof(VideoPlayerControlsViewModel))]
 public partial class VideoPlayerControls : Grid
 {
     /// <summary>

@@ -7,7 +7,6 @@ using Microsoft.Maui.Controls;
 /// <summary>
 /// The interaction logic for VideoPlayerControls.xaml.
 /// </summary>
-[AttachedViewModel(typeof(VideoPlayerControlsViewModel))]
 public partial class VideoPlayerControls : Grid
 {
 }

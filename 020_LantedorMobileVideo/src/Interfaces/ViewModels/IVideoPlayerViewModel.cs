@@ -7,6 +7,11 @@ namespace Lantedor.Mobile.Video.Interfaces.ViewModels;
 public interface IVideoPlayerViewModel : IViewModel, IDestructible, INotifyPropertyChanged, INavigatedAware, IInitializeAsync, IConfirmNavigation
 {
     /// <summary>
+    /// True once the view model has been destroyed.
+    /// </summary>
+    bool IsDestroyed { get; }
+
+    /// <summary>
     /// Gets or sets a value indicating whether the player should support zoom
     /// </summary>
     /// <value>

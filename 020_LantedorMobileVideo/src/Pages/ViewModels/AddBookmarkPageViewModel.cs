@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Lantedor.Mobile.Core.Extensions;
+using Lantedor.Mobile.Core.Commands;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
@@ -139,7 +140,7 @@ internal sealed class AddBookmarkPageViewModel : PageViewModelBase
 
         // One request per camera; they run in parallel.
         var addBookmarkTasks = _cameras
-            .Select(camera => camera.AddBookmarkAsync(Message, _currentTime))
+            .Select(camera => camera.AddBookmarkAsync(Message, _currentTime, null))
             .ToList();
 
         await Task.WhenAll(addBookmarkTasks);

@@ -22,7 +22,6 @@ using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
-using Lantedor.Mobile.Video.Attributes;
 using Lantedor.Mobile.Video.Controls.ViewModels;
 using Lantedor.Mobile.Video.Data;
 using Lantedor.Mobile.Video.Extensions;

@@ -7,7 +7,6 @@ using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
-using Lantedor.Mobile.Core.Services.Resolver;
 using Lantedor.Mobile.Interface.Configuration;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.PersistentSettings;
@@ -16,7 +15,6 @@ using Lantedor.Mobile.Video.Helpers;
 using Lantedor.Mobile.Video.PersistentSettings;
 using Lantedor.Mobile.Video.Services;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-using Lantedor.Sdk.Rest.Client.Model.Advanced;
 using Lantedor.Workspace;
 using Microsoft.Extensions.Logging;
 using WorkspaceResources = Lantedor.Resources.ResourcesProvider;
@@ -542,8 +540,8 @@ public sealed class LiveStreamPageViewModel : PageViewModelBase
     {
         if (_cameraService != null)
         {
-            // Frames are shown in both Started and Recording.
-            IsRendering = newCameraState == CameraState.Started
+            // Frames are shown in both Opened and Recording.
+            IsRendering = newCameraState == CameraState.Opened
                 || newCameraState == CameraState.Recording;
             // Both conditions are required, so a Recording state reported while the service says
             // it is not recording does not mark the page as recording.

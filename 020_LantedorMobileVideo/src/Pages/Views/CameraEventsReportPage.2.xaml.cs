@@ -1,4 +1,3 @@
-using Lantedor.Mobile.Core.Utils;
 using Lantedor.Mobile.Interface;
 using Lantedor.Mobile.UI.Behaviors;
 using Lantedor.Mobile.Video.Pages.ViewModels;

@@ -1,0 +1,10 @@
+using Lantedor.Workspace.Services;
+
+namespace Lantedor.Mobile.Video.Services;
+
+/// <summary>
+/// Favourites provider of the cameras.
+/// </summary>
+public interface ICameraFavoritesProvider : IEntityFavoritesProvider
+{
+}
