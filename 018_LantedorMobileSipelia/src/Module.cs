@@ -182,6 +182,10 @@ public sealed class Module : WorkspaceModuleBase
             containerRegistry.Register<ICallFactory, CallFactory>()
         );
 
+        Register<ISDPCallModeResolutionService>(containerRegistry =>
+            containerRegistry.Register<ISDPCallModeResolutionService, SDPCallModeResolutionService>()
+        );
+
         Register<IConnectionWatchdogFactory>(containerRegistry =>
             containerRegistry.Register<IConnectionWatchdogFactory, ConnectionWatchdogFactory>()
         );

@@ -63,10 +63,10 @@ public class CallFactory : ICallFactory
     public ICall? CreateCall(Contact contact, CallMode callMode) => CreateCallInternal(contact, Guid.NewGuid(), callMode);
 
     /// <summary>
-    /// Given an existing callId, such as one for an incoming call, the mode is always
-    /// VoiceAndVideo.
+    /// Given an existing callId, such as one for an incoming call, the mode is VoiceAndVideo unless
+    /// one is given.
     /// </summary>
-    public ICall? CreateCall(Contact contact, Guid callId) => CreateCallInternal(contact, callId, CallMode.VoiceAndVideo);
+    public ICall? CreateCall(Contact contact, Guid callId, CallMode callMode = CallMode.VoiceAndVideo) => CreateCallInternal(contact, callId, callMode);
 
     private ICall? CreateCallInternal(Contact contact, Guid callId, CallMode callMode)
     {

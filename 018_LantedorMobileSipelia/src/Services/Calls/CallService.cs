@@ -40,6 +40,7 @@ internal class CallService: ICallService, IAsyncDisposable
     private readonly UserSignInStatusUpdateEvent _userSignInStatusUpdateEvent;
     private readonly IDeviceInfoService _deviceInfoService;
     private readonly ICommandBuilder _commandBuilder;
+    private readonly ISDPCallModeResolutionService _sdpCallModeResolutionService;
 
     public event CallStateChangedHandler? CallStateChanged;
     public event VideoStreamTrackChangedHandler? VideoStreamTrackChanged;
@@ -54,7 +55,8 @@ internal class CallService: ICallService, IAsyncDisposable
                        IGlobalToolbarService globalToolbarService,
                        UserSignInStatusUpdateEvent userSignInStatusUpdateEvent,
                        IDeviceInfoService deviceInfo,
-                       ICommandBuilder commandBuilder)
+                       ICommandBuilder commandBuilder,
+                       ISDPCallModeResolutionService sdpCallModeResolutionService)
     {
         _logger = logger;
         _navigationService = navigationService;
@@ -72,6 +74,7 @@ internal class CallService: ICallService, IAsyncDisposable
 
         _deviceInfoService = deviceInfo;
         _commandBuilder = commandBuilder;
+        _sdpCallModeResolutionService = sdpCallModeResolutionService;
     }
 
     /// <inheritdoc/>
@@ -257,7 +260,7 @@ internal class CallService: ICallService, IAsyncDisposable
             return false;
         }
 
-        var newCall = _callFactory.CreateCall(incomingCallRequest.Caller, callId);
+        var newCall = _callFactory.CreateCall(incomingCallRequest.Caller, callId, _sdpCallModeResolutionService.ResolveCallModeFromSDP(incomingCallRequest.SdpOffer));
         if (newCall == null)
         {
             _logger.LogWarning("Unexpected value: Received null value as new call");

@@ -18,5 +18,5 @@ public interface ICallFactory
     /// <summary>
     /// Reuses a known call id instead of generating a new one.
     /// </summary>
-    ICall CreateCall(Contact contact, Guid CallId);
+    ICall CreateCall(Contact contact, Guid CallId, CallMode callMode = CallMode.VoiceAndVideo);
 }
