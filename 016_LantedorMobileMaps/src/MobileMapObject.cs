@@ -5,7 +5,7 @@ using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Workspace.Components.Maps;
 using Lantedor.Sdk.Rest.Client.Client.Enumerations;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-using Lantedor.Sdk.Rest.Client.Client.Model.MapEntity;
+using static Lantedor.Sdk.Rest.Client.Client.Model.MapEntity;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Newtonsoft.Json.Linq;
 using Microsoft.Maui.Controls;
@@ -294,7 +294,7 @@ public sealed partial class MobileMapObject : IEntitiesMapObject, IClusterableMa
                     }
                 }
 
-                picture = ImageSourceExtension.ToImageSource(pictureData);
+                picture = Core.Extensions.ImageSourceExtensions.ToImageSource(pictureData);
             }
 
             UserPicture = picture;

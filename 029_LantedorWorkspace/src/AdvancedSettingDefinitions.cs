@@ -65,4 +65,10 @@ public static class AdvancedSettingDefinitions
     public static Setting<int> TrackingRefreshDelayInSeconds { get; } = new(nameof(TrackingRefreshDelayInSeconds), 10);
 
     public static Setting<int> TrackingRefreshMinDistanceInMeters { get; } = new(nameof(TrackingRefreshMinDistanceInMeters), 10);
+
+    /// <summary>Widest view (km) of a geolocalized map whose objects are shown; 0: no limit.</summary>
+    public static Setting<int> ViewEntityDistanceInKm { get; } = new(nameof(ViewEntityDistanceInKm), 0);
+
+    /// <summary>Most objects a map shows at once.</summary>
+    public static Setting<int> ViewEntityMaxCount { get; } = new(nameof(ViewEntityMaxCount), 1000);
 }

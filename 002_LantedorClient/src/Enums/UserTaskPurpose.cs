@@ -15,4 +15,9 @@ public enum UserTaskPurpose
     /// Any user related to monitoring
     /// </summary>
     Monitoring = 1 << 0,
+
+    /// <summary>
+    /// Any user related to playback
+    /// </summary>
+    Playback = 1 << 1,
 }

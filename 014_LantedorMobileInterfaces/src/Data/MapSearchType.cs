@@ -18,5 +18,30 @@ public enum MapSearchType
   /// <summary>
   /// Search for operational entities
   /// </summary>
-  Entities
+  Entities,
+
+  /// <summary>
+  /// Search of every kind (omnibox).
+  /// </summary>
+  All = Others,
+
+  /// <summary>
+  /// Street address search; a location search.
+  /// </summary>
+  StreetAddress = Location,
+
+  /// <summary>
+  /// Location of interest found by a geocoder; a location search.
+  /// </summary>
+  LocationOfInterest = Location,
+
+  /// <summary>
+  /// Search of entities by name.
+  /// </summary>
+  Name = Entities,
+
+  /// <summary>
+  /// Points of interest of the map (its entities); an entity search.
+  /// </summary>
+  Poi = Entities
 }

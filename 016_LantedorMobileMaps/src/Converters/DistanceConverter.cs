@@ -20,7 +20,7 @@ namespace Lantedor.Mobile.Maps.Converters
         public DistanceConverter()
         {
             var generalPersistentSettings = this.GetService<IGeneralPersistentSettings>();
-            IsMetric = generalPersistentSettings.DistanceUnit == DistanceUnits.Metric;
+            IsMetric = generalPersistentSettings.DistanceUnit == DistanceUnits.Kilometers;
         }
 
         /// <inheritdoc />

@@ -1,6 +1,5 @@
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Interfaces.Data;
-using Lantedor.Mobile.UI.Bases;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -63,7 +63,7 @@ namespace Lantedor.Mobile.Maps.Pages
         public bool CanFilter => false;
 
         /// <inheritdoc />
-        public AllowedSelectionEnum AllowedSelection => AllowedSelectionEnum.Folders;
+        public AllowedSelectionEnum AllowedSelection => AllowedSelectionEnum.AllowMap;
 
         /// <summary>
         /// Represents a set of multiple entities to be excluded from the selection.

@@ -3,6 +3,7 @@ using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Maps.Interfaces;
 using Lantedor.Mobile.Maps.PersistentSettings;
+using Lantedor.Mobile.Maps.Utilities;
 using Lantedor.Resources;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Workspace;
@@ -190,7 +191,7 @@ namespace Lantedor.Mobile.Maps.Services
 
                 // A new user or map entry stores the whole toggled list; an existing map entry
                 // toggles just this preset's name.
-                if (currentSettings.ContainsKey(_securityCenterClient.IdentityClaims.UserId))
+                if (currentSettings.ContainsKey(_securityCenterClient.IdentityClaims.UserId.GetValueOrDefault()))
                 {
                     var userPresets = currentSettings.FirstOrDefault(x => x.Key == _securityCenterClient.IdentityClaims.UserId);
                     if (userPresets.Value.ContainsKey(_mapId))
@@ -212,7 +213,7 @@ namespace Lantedor.Mobile.Maps.Services
                 }
                 else
                 {
-                    currentSettings.Add(_securityCenterClient.IdentityClaims.UserId, new Dictionary<Guid, List<string>> { { _mapId, favoritesNames } });
+                    currentSettings.Add(_securityCenterClient.IdentityClaims.UserId.GetValueOrDefault(), new Dictionary<Guid, List<string>> { { _mapId, favoritesNames } });
                 }
 
                 // The dictionary is assigned back so the settings store persists the change.

@@ -11,11 +11,11 @@ using Lantedor.Mobile.Interfaces.Maps;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
 using Lantedor.Mobile.Maps.Pages;
-using Lantedor.Mobile.Maps.Pages.Pages;
-using Lantedor.Resources.Icons;
+using static Lantedor.Mobile.Maps.Pages.Pages;
+using Lantedor.Mobile.Maps.Utilities;
 using Lantedor.Sdk.Rest.Client.Client.Enumerations;
-using Lantedor.Sdk.Rest.Client.Client.Extensions;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+using Lantedor.Sdk.Rest.Client.Client.Model;
 using Lantedor.Sdk.Rest.Client.Client.Operations;
 using Lantedor.Sdk.Rest.Client.Client.Queries;
 using Lantedor.Sdk.Rest.Client.Helpers;
@@ -301,7 +301,7 @@ public sealed class MapService : IMapService, IDisposable, IMapControlOwner
         if (result != null)
             return result;
 
-        var user = await _workspaceSecurityCenterClient.GetEntityAsync<IUserEntity>(_workspaceSecurityCenterClient.IdentityClaims.UserId, cancellationToken, nameof(UserEntity.DefaultMapId));
+        var user = await _workspaceSecurityCenterClient.GetEntityAsync<IUserEntity>(_workspaceSecurityCenterClient.IdentityClaims.UserId.GetValueOrDefault(), cancellationToken, nameof(UserEntity.DefaultMapId));
         if (user is not null)
         {
             if (user.DefaultMapId != Guid.Empty)
@@ -877,7 +877,7 @@ public sealed class MapService : IMapService, IDisposable, IMapControlOwner
         const uint memberOf4Flag = 1u << 29;
         _changeDetectionId = await _entityCacheTask.DetectChangeAsync(Guids.SystemConfiguration,
                                                                       memberOf4Flag,
-                                                                      onChanged: (_, _) =>
+                                                                      null, (_, _) =>
                                                                       {
                                                                           _systemMapId = null;
                                                                           return Task.CompletedTask;
@@ -1039,8 +1039,8 @@ public sealed class MapService : IMapService, IDisposable, IMapControlOwner
         {
             var mapObjectLocation = new GeoCoordinate(mapObject.Latitude, mapObject.Longitude);
 
-            var isVisible = (mapObject is IPolygonMapObject polygonMapObject && polygonMapObject.Points.IsPolygonVisibleInBounds(bounds)) ||
-                            bounds.Contains(mapObjectLocation);
+            var isVisible = (mapObject is IPolygonMapObject polygonMapObject && GeoMath.IsPolygonVisibleInBounds(polygonMapObject.Points, bounds)) ||
+                            GeoMath.Contains(bounds, mapObjectLocation);
 
             if (isVisible)
             {

@@ -5,7 +5,6 @@ using Lantedor.Client.Enums;
 using Lantedor.Mobile.Client.Model;
 using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Data;
-using Lantedor.Mobile.Core.Services.AutomationProfile;
 using Lantedor.Mobile.Interface;
 using Lantedor.Mobile.Interface.Configuration;
 using Lantedor.Mobile.Interfaces.Maps;
@@ -244,7 +243,7 @@ namespace Lantedor.Mobile.Maps.Components.MapObjectProviders
             // Re-registers a relation watch on every query; when the map's object relations change
             // (layering or position), the map objects are recomputed and an invalidation event is
             // raised rather than waiting for the next query.
-            await _cacheTask.DetectRelationChangeAsync(() => map.GetMapObjectsAsync(true, null), onFirstTime: null, onRelationChanged: async (_, _) =>
+            await _cacheTask.DetectRelationChangeAsync(() => map.GetMapObjectsAsync(true, null), null, async (_, _) =>
             {
                 // Invalidate map object on layering and position change
                 await InvalidateMapObjects(context.MapId);
@@ -329,7 +328,7 @@ namespace Lantedor.Mobile.Maps.Components.MapObjectProviders
             if (_cacheTask is null)
             {
                 // The monitor polls at most once per second and explores up to 100000 entities.
-                _cacheTask = _workspaceSecurityCenterClient.BuildEntityMonitor(minimumPollInMilliseconds: 1000, exploreLimit: 100000);
+                _cacheTask = _workspaceSecurityCenterClient.BuildEntityMonitor(1000, 100000);
             }
         }
 
@@ -381,7 +380,7 @@ namespace Lantedor.Mobile.Maps.Components.MapObjectProviders
         /// </summary>
         private async Task<bool> ShapeEntityShouldBeIgnoredByTheDefaultMapObjectProvider(IMapObject mapObject)
         {
-            if (mapObject.Link is null or Guid.Empty) return false;
+            if (mapObject.Link is null || mapObject.Link == Guid.Empty) return false;
 
             var intrusionEnabled = _workspaceSecurityCenterClient.FeatureManager?.IsEnabled(KnownFeatures.IntrusionDetectionId) ?? false;
             if (!intrusionEnabled) return false;

@@ -1,10 +1,10 @@
 using CommunityToolkit.Diagnostics;
 using Lantedor.Client;
-using Lantedor.Mobile.Client.Diagnostics;
 using Lantedor.Mobile.Client.Model;
 using Lantedor.Mobile.Client.Model.Event;
 using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Extensions;
+using Lantedor.Mobile.Interface;
 using Lantedor.Mobile.Interfaces.Maps;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Maps.Interfaces;
@@ -13,7 +13,6 @@ using Lantedor.Resources;
 using Lantedor.Sdk.Rest.Client.Client.Args;
 using Lantedor.Sdk.Rest.Client.Client.Event;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-using Lantedor.Sdk.Rest.Client.Client.Model.MapEntity;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Attributes;
@@ -59,10 +58,10 @@ internal sealed class MobilesMapObjectProvider : MapObjectProviderBase
 
         // Position events are batched so the map receives at most one invalidation per second
         // instead of one per event.
-        _debouncer = new Debouncer(action: OnPerformUpdates, debounceTime: 1000, flushTime: 1000);
+        _debouncer = new Debouncer(false, OnPerformUpdates, 1000, 1000);
 
         _workspaceSecurityCenterClient.EventReceived += OnEventReceived;
-        _cacheTask = _workspaceSecurityCenterClient.BuildEntityMonitor(stepInt: 1000, cacheMaxMilliseconds: 10000);
+        _cacheTask = _workspaceSecurityCenterClient.BuildEntityMonitor(1000, 10000);
         _searchResultFactory = searchResultFactory;
         _mapService = mapService;
         _mapsPersistentSettings = mapsPersistentSettings;

@@ -4,7 +4,6 @@ using Lantedor.Mobile.Maps.PersistentSettings;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Workspace.Components;
 using Lantedor.Workspace.Components.Maps;
-using MapObject = Lantedor.Mobile.Maps.Xml.MapObject;
 
 namespace Lantedor.Mobile.Maps.Components.MapObjectProviders;
 

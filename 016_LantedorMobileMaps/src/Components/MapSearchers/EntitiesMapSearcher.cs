@@ -45,7 +45,7 @@ internal sealed class EntitiesMapSearcher : global::Lantedor.Workspace.Component
             return new MapSearchResults(true, mapSearchResults);
 
         // Runs all providers' searches and waits for them unless the token is cancelled first.
-        IEnumerable<MapObjectMapSearcherResult> searchResults = await MapObjectProviders.AwaitOrCancelAsync(provider => provider.SearchAsync(context, token), token);
+        IEnumerable<MapObjectMapSearcherResult> searchResults = (await MapObjectProviders.AwaitOrCancelAsync(provider => provider.SearchAsync(context, token), token)).SelectMany(results => results);
 
         // A cancelled search returns an empty list instead of partial provider results.
         if (token.IsCancellationRequested)

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Lantedor.Client.Enums;
 using Lantedor.Mobile.Core.Container;
-using Lantedor.Mobile.Interfaces.Components.Cards;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Maps;
 using Lantedor.Mobile.Interfaces.Services;

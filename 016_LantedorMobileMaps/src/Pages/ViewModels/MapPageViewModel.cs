@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Reactive.Linq;
 using Lantedor.Client;
 using Lantedor.Mobile.Core;
-using Lantedor.Mobile.Core.Anonymization;
 using Lantedor.Mobile.Core.Commands;
 using Lantedor.Mobile.Core.Events;
 using Lantedor.Mobile.Core.Extensions;
@@ -20,11 +19,9 @@ using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Maps;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
-using Lantedor.Mobile.Interface.ElementSelection;
 using Lantedor.Mobile.Maps.Data;
 using Lantedor.Mobile.Maps.Interfaces;
 using Lantedor.Mobile.Maps.PersistentSettings;
-using Lantedor.Mobile.Maps.Resources;
 using Lantedor.Mobile.Maps.Utilities;
 using Lantedor.Mobile.MissionControl.Data;
 using Lantedor.Mobile.UI.ExternalModuleActions;
@@ -36,9 +33,8 @@ using Lantedor.Resources;
 using Lantedor.Sdk.Rest.Client.Client.Enumerations;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Workspace;
-using Lantedor.Workspace.AdvancedSettingDefinitions;
+using static Lantedor.Workspace.AdvancedSettingDefinitions;
 using Lantedor.Workspace.Attributes;
-using Lantedor.Workspace.Browser;
 using Lantedor.Workspace.Components;
 using Lantedor.Workspace.Components.Maps;
 using Lantedor.Workspace.Events;
@@ -1983,7 +1979,7 @@ namespace Lantedor.Mobile.Maps.Pages.ViewModels
             {
                 // The query area is the view area scaled by ViewAreaBufferRatioToRenderMapObjects.
                 // Objects just off-screen are kept, so a small pan does not immediately drop them.
-                var viewAreaX3 = viewArea.Multiply(ViewAreaBufferRatioToRenderMapObjects);
+                var viewAreaX3 = GeoMath.Multiply(viewArea, ViewAreaBufferRatioToRenderMapObjects);
                 // At most _viewEntityMaxCount objects are returned for the enlarged area.
                 var filteredRangeMapObjects = _mapService.FilterMapObjectsInBounds(enumerable, viewAreaX3, _viewEntityMaxCount);
                 var selectedItem = _mapService.SelectedLocatableObject;

@@ -20,12 +20,11 @@ using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Maps;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
-using Lantedor.Resources.Controls;
 using Lantedor.Sdk.Rest.Client.Client;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Workspace.Components.Maps;
-using Lantedor.Workspace.Core.Helpers;
+using Debouncer = Lantedor.Mobile.Core.Helpers.Debouncer;
 using Microsoft.Extensions.Logging;
 
 namespace Lantedor.Mobile.Maps.Pages.ViewModels;

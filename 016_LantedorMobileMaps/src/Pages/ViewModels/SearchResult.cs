@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
+using Lantedor.Client;
 using Lantedor.Client.Enums;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Interfaces.Maps;

@@ -334,4 +334,21 @@ public partial class MapPage : ContentPage
         drawer.SetValue(Drawer.MainContentProperty, mainGrid);
         view.SetValue(ContentPage.ContentProperty, drawer);
     }
+
+    [GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
+    private MapPage _ctl;
+
+    [GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
+    private ExtendedGrid HeaderMapGrid;
+
+    [GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
+    private Drawer _drawer;
+
+    [GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
+    private MapControlButtons _mapControlButtons;
+
+    public MapPage()
+    {
+        InitializeComponent();
+    }
 }

@@ -220,5 +220,62 @@ namespace Lantedor.Mobile.Maps.Pages.Views
 
             Content = root;
         }
+
+        [global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
+        private SearchPage SearchPageCtl;
+
+        public SearchPage()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Builds a row of a location result (no icon).
+        /// </summary>
+        private sealed class LocationTemplateLoader
+        {
+            internal SearchPage root;
+            internal object[] parentValues;
+
+            internal object LoadDataTemplate() => root.LoadSearchResultTemplate();
+        }
+
+        /// <summary>
+        /// Builds a row of an entity result, with its icon or image.
+        /// </summary>
+        private sealed class EntityTemplateLoader
+        {
+            internal SearchPage root;
+            internal object[] parentValues;
+
+            internal object LoadDataTemplate() => root.LoadDataTemplate().CreateContent();
+        }
+
+        /// <summary>
+        /// Builds a row of a searcher's error message.
+        /// </summary>
+        private sealed class ErrorTemplateLoader
+        {
+            internal SearchPage root;
+            internal object[] parentValues;
+
+            internal object LoadDataTemplate() => CreateMessageTemplate().CreateContent();
+        }
+
+        /// <summary>
+        /// Location results (addresses, places) get the location row; every other result, the
+        /// entity row.
+        /// </summary>
+        private sealed class SearchResultDataTemplateSelector : DataTemplateSelector
+        {
+            public DataTemplate EntityTemplate { get; set; }
+
+            public DataTemplate LocationTemplate { get; set; }
+
+            protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
+                => item is global::Lantedor.Mobile.Maps.Pages.ViewModels.SearchResult { InnerResult.Type: global::Lantedor.Mobile.Interfaces.Data.MapSearchType.Location }
+                    ? LocationTemplate
+                    : EntityTemplate;
+        }
     }
 }

@@ -184,7 +184,7 @@ namespace Lantedor.Mobile.Maps.Components.Widgets.ViewModels
                 MapId = areaEntity.Link
             };
 
-            await _navigationService.NavigateAsync(Pages.Map.Id, pageParameters);
+            await _navigationService.NavigateAsync(Lantedor.Mobile.Interfaces.Pages.Map.Id, pageParameters);
         }
     }
 }

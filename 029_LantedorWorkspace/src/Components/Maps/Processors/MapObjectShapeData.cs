@@ -145,7 +145,10 @@ public sealed class MapObjectShapeData
             Points.Add(new GeoCoordinate(lat, lon));
     }
 
-    private string GetValue(params string[] names)
+    /// <summary>
+    /// Gets the first value given under one of the names, trimmed; null when none is.
+    /// </summary>
+    public string GetValue(params string[] names)
     {
         foreach (var name in names)
         {

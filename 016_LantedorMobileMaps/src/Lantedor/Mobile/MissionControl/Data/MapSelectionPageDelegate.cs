@@ -2,8 +2,6 @@ using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Maps;
 using Lantedor.Mobile.Maps.Data;
 using Lantedor.Mobile.Windows.Controls.Data;
-using Lantedor.Sdk.Core;
-using Lantedor.Sdk.Rest.Client.Client.Extensions;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Microsoft.Maui.Controls;
 using System;

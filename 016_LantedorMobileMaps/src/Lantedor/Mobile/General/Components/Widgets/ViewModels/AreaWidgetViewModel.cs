@@ -8,15 +8,11 @@ using Lantedor.Mobile.Interfaces.Data;
 using static Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.UI.Services;
-using Lantedor.Mobile.UI.Templates.Shared;
 using Lantedor.Mobile.Maps;
 using Lantedor.Mobile.Maps.Services;
-using Lantedor.Mobile.Workarounds;
 using Lantedor.Mobile.Windows.Controls.Widgets.ViewModels;
 using Lantedor.Sdk.Rest.Client.Client;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-using Lantedor.Sdk.Rest.Client.Client.Model.Entity;
-using Lantedor.Sdk.Rest.Client.Packages;
 using Lantedor.Workspace.ExternalActions;
 using Lantedor.Workspace.ExternalActions.ExternalActionContexts;
 using Lantedor.Sdk.Rest.Client.Client.Enumerations;
@@ -103,7 +99,7 @@ public sealed class AreaWidgetViewModel
             };
 
             // Open modals are kept so the user can return to them after leaving the map.
-            await _navigationService.NavigateAsync(Map.Id, navigationParams, closeAllModals: false, animated: true);
+            await _navigationService.NavigateAsync(Pages.Map.Id, navigationParams, closeAllModals: false, animated: true);
         }
     }
 
