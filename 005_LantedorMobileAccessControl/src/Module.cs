@@ -13,7 +13,6 @@ using Lantedor.Workspace.Attributes;
 
 using Lantedor.Workspace.ExternalActions.ExternalActionContexts;
 using Lantedor.Workspace.Modules;
-using Lantedor.Workspace.PageData;
 using Lantedor.Workspace.Services;
 
 namespace Lantedor.Mobile.AccessControl
@@ -72,7 +71,7 @@ RegisterAggregatedService<IExternalModuleAction<SipeliaDoorRequestContext>, Unlo
             // Favourite providers, tile builders and the door tile view are registered only when
             // the DoorFavorites flag is on. With the flag off, door tiles and favourites are not
             // available from this module.
-            if (_featureFlagService.IsFlagEnabled(Client.FeatureFlags.DoorFavorites))
+            if (_featureFlagService.IsFlagEnabled(Lantedor.Client.FeatureFlags.DoorFavorites))
             {
                 // One DoorFavoritesProvider class is registered under both favourites interfaces.
                 RegisterAggregatedService<IFavoritesProvider, DoorFavoritesProvider>(aggregate: false);

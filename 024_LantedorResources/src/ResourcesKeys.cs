@@ -9,6 +9,7 @@ public static class ResourcesKeys
     public const string STE_INSUFFICIENT_SECURITY_INFORMATION = nameof(STE_INSUFFICIENT_SECURITY_INFORMATION);
     public const string STE_LABEL_CHANGE_PRIORITY = nameof(STE_LABEL_CHANGE_PRIORITY);
     public const string STE_LABEL_CHANGE_STATE = nameof(STE_LABEL_CHANGE_STATE);
+    public const string STE_LABEL_DOOR_OVERRIDDEN = nameof(STE_LABEL_DOOR_OVERRIDDEN);
     public const string STE_LABEL_FORWARD = nameof(STE_LABEL_FORWARD);
     public const string STE_LABEL_OFF = nameof(STE_LABEL_OFF);
     public const string STE_LABEL_ON = nameof(STE_LABEL_ON);
@@ -36,6 +37,7 @@ public static class ResourcesKeys
     public const string STR_BUFFERING = nameof(STR_BUFFERING);
     public const string STR_BUFFERING_COMPLETED = nameof(STR_BUFFERING_COMPLETED);
     public const string STR_CAMERA_NOT_RUNNING = nameof(STR_CAMERA_NOT_RUNNING);
+    public const string STR_CLOSED = nameof(STR_CLOSED);
     public const string STR_CONNECTING_TO_ARCHIVER = nameof(STR_CONNECTING_TO_ARCHIVER);
     public const string STR_CONNECTING_TO_MEDIAROUTER = nameof(STR_CONNECTING_TO_MEDIAROUTER);
     public const string STR_CONNECTING_TO_UNIT = nameof(STR_CONNECTING_TO_UNIT);
@@ -47,14 +49,17 @@ public static class ResourcesKeys
     public const string STR_DELAYED_SEEK = nameof(STR_DELAYED_SEEK);
     public const string STR_END_REACHED = nameof(STR_END_REACHED);
     public const string STR_ERROR = nameof(STR_ERROR);
+    public const string STR_ERROR_APPLY_CHANGES = nameof(STR_ERROR_APPLY_CHANGES);
     public const string STR_ERROR_CAMERAPERMISSIONS = nameof(STR_ERROR_CAMERAPERMISSIONS);
     public const string STR_HIGH_RESOLUTION = nameof(STR_HIGH_RESOLUTION);
     public const string STR_INITIALIZING = nameof(STR_INITIALIZING);
     public const string STR_LIVE = nameof(STR_LIVE);
+    public const string STR_LOCKED = nameof(STR_LOCKED);
     public const string STR_LOW_RESOLUTION = nameof(STR_LOW_RESOLUTION);
     public const string STR_MEDIA_ROUTER_STREAM_NOT_FOUND = nameof(STR_MEDIA_ROUTER_STREAM_NOT_FOUND);
     public const string STR_NO = nameof(STR_NO);
     public const string STR_NOT_ENOUGH_BANDWITH = nameof(STR_NOT_ENOUGH_BANDWITH);
+    public const string STR_OPENED = nameof(STR_OPENED);
     public const string STR_PAUSED = nameof(STR_PAUSED);
     public const string STR_PLAYING = nameof(STR_PLAYING);
     public const string STR_READING_ARCHIVES = nameof(STR_READING_ARCHIVES);
@@ -71,6 +76,8 @@ public static class ResourcesKeys
     public const string STR_STREAM_LOST = nameof(STR_STREAM_LOST);
     public const string STR_STREAM_UNREACHABLE = nameof(STR_STREAM_UNREACHABLE);
     public const string STR_UNAUTHORIZED_TOKEN = nameof(STR_UNAUTHORIZED_TOKEN);
+    public const string STR_UNKNOWN = nameof(STR_UNKNOWN);
+    public const string STR_UNLOCKED = nameof(STR_UNLOCKED);
     public const string STR_VIRTUAL_CAMERA_NO_OUTPUT = nameof(STR_VIRTUAL_CAMERA_NO_OUTPUT);
     public const string STR_WAITING_FOR_ARCHIVER_DATA = nameof(STR_WAITING_FOR_ARCHIVER_DATA);
     public const string STR_WAITING_FOR_DOWNLOAD = nameof(STR_WAITING_FOR_DOWNLOAD);

@@ -13,19 +13,19 @@ namespace Lantedor.Mobile.AccessControl.Converters
     {
         public override string Convert(IEntityItem entityItem)
         {
-            var iconFromEntityItem = entityItem switch
+            Lantedor.Client.Enums.Icons iconFromEntityItem = entityItem switch
             {
                 CredentialItem credentialitem => credentialitem.CredentialType switch
                 {
-                    "CardRequest" => Client.Enums.Icons.CardholderCardRequest,
-                    "Keypad" => Client.Enums.Icons.CardholderPIN,
-                    "LicensePlate" => Client.Enums.Icons.CardholderLicensePlateReader,
-                    "UndecodedWiegand" => Client.Enums.Icons.CardholderUndecodedWiegand,
+                    "CardRequest" => Lantedor.Client.Enums.Icons.CardholderCardRequest,
+                    "Keypad" => Lantedor.Client.Enums.Icons.CardholderPIN,
+                    "LicensePlate" => Lantedor.Client.Enums.Icons.CardholderLicensePlateReader,
+                    "UndecodedWiegand" => Lantedor.Client.Enums.Icons.CardholderUndecodedWiegand,
                     _ => 0
                 },
-                CardholderGroupItem => Client.Enums.Icons.CardholderGroupList,
-                CardholderItem => Client.Enums.Icons.CardholderList,
-                AccessRuleItem => Client.Enums.Icons.Schedule,
+                CardholderGroupItem => Lantedor.Client.Enums.Icons.CardholderGroupList,
+                CardholderItem => Lantedor.Client.Enums.Icons.CardholderList,
+                AccessRuleItem => Lantedor.Client.Enums.Icons.Schedule,
                 _ => 0,
             };
 

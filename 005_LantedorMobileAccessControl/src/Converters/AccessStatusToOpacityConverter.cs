@@ -1,3 +1,4 @@
+using Lantedor.Sdk.Rest.Client.Client.Enumerations;
 using Lantedor.Mobile.Core.Converter;
 
 namespace Lantedor.Mobile.AccessControl.Converters

@@ -1,3 +1,4 @@
+using Lantedor.Sdk.Rest.Client.Client.Enumerations;
 using Lantedor.Resources;
 using Microsoft.Maui.Controls;
 using System;
@@ -22,7 +23,7 @@ namespace Lantedor.Mobile.AccessControl.Converters
             {
                 switch (expirationActivationMode)
                 {
-                    case nameof(ExpirationActivationMode.DontExpire):
+                    case nameof(ExpirationMode.DontExpire):
                         // An expired cardholder with DontExpire drops through and shows the expiry
                         // date instead of "never".
                         if (accessStatus != nameof(AccessStatus.Expired))
@@ -32,10 +33,10 @@ namespace Lantedor.Mobile.AccessControl.Converters
 
                         break;
 
-                    case nameof(ExpirationActivationMode.WhenNotUsed):
+                    case nameof(ExpirationMode.WhenNotUsed):
                         return string.Format(ResourcesProvider.GetString("STE_LABEL_WHEN_NOT_USED"), expirationNumberOfDays);
 
-                    case nameof(ExpirationActivationMode.ExpiredAfterActivation):
+                    case nameof(ExpirationMode.ExpiredAfterActivation):
                         return string.Format(ResourcesProvider.GetString("STE_LABEL_AFTER_FIRST_USE"), expirationNumberOfDays);
                 }
 

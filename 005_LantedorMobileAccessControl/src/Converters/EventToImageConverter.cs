@@ -2,12 +2,13 @@ using Lantedor.Mobile.Core.Converter;
 using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Windows.Controls.Converters;
 
-using Sdk = Lantedor.Sdk.Rest.Client.Client.Event;
 
 using System;
 using System.Globalization;
 
 namespace Lantedor.Mobile.AccessControl.Converters;
+
+using Sdk = Lantedor.Sdk.Rest.Client.Client.Event;
 
 /// <summary>
 ///     Converts an event to its thumbnail image.
@@ -24,7 +25,7 @@ public sealed class EventToImageConverter : OneWayValueConverter
         if (eventBaseItem is Sdk.LprReadEvent lprReadEvent)
         {
             // A missing context thumbnail also gives null.
-            return lprReadEvent.ContextThumbnailImage?.ToImageSource();
+            return lprReadEvent.ContextThumbnailImage is { } thumbnail ? System.Convert.FromBase64String(thumbnail).ToImageSource() : null;
         }
 
         return null;

@@ -3,12 +3,13 @@ using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Windows.Controls.Converters;
 using Lantedor.Mobile.Windows.Controls.Services;
 
-using Sdk = Lantedor.Sdk.Rest.Client.Client.Event;
 
 using System;
 using System.Globalization;
 
 namespace Lantedor.Mobile.AccessControl.Converters;
+
+using Sdk = Lantedor.Sdk.Rest.Client.Client.Event;
 
 /// <summary>
 ///     Converts an event into an user friendly short description.

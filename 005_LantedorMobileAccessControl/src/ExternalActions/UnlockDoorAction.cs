@@ -5,7 +5,6 @@ using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Resources;
 using Lantedor.Sdk.Rest.Client.Client.Args;
 using Lantedor.Sdk.Rest.Client.Client.Event;
-using Lantedor.Sdk.Rest.Client.Client.Exceptions;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Workspace.ExternalActions.ExternalActionContexts;
@@ -54,7 +53,7 @@ namespace Lantedor.Mobile.AccessControl.ExternalActions
             _workspaceSecurityCenterClient.Disconnected += OnWorkspaceSecurityCenterClientDisconnected;
             // The cache polls every 1000 ms and treats entries as fresh for 10000 ms, so a door
             // read here can be up to ten seconds old.
-            _entityCache = _workspaceSecurityCenterClient.BuildEntityMonitor(PollingInterval: 1000, MinimumCacheAge: 10000);
+            _entityCache = _workspaceSecurityCenterClient.BuildEntityMonitor(debounce: 1000, maxDebouce: 10000);
 
             // When already logged on, no Connected event will come, so the filter and subscription
             // have to be set up here.

@@ -45,6 +45,22 @@ internal sealed partial class CardholderChangesDetectionHelper : ICardholderChan
         }
     }
 
+    public async Task UnsubscribeToCardholdersAddedAsync(
+        EventHandler<List<EntityAddedArgs>> cardholdersAddedEventHandler)
+    {
+        if (_cardholdersAddedEventHandlers.Remove(cardholdersAddedEventHandler))
+        {
+            _entityEventSource.EntitiesAdded -= cardholdersAddedEventHandler;
+
+            // The shared server-side filter goes with the last subscriber.
+            if (_cardholdersAddedEventHandlers.Count == 0 && _entityAddedFilterId is Guid filterId)
+            {
+                _entityAddedFilterId = null;
+                await _streamEventSource.RemoveFromSignalRFilterAsync(filterId);
+            }
+        }
+    }
+
     public async Task ResetEventHandlersSubscriptionsAsync()
     {
         // The handlers are copied first because unsubscribing removes them from the set being

@@ -1,5 +1,4 @@
 using Lantedor.Sdk.Rest.Client.Client.Args;
-using Lantedor.Sdk.Rest.Client.Client.Events;
 
 namespace Lantedor.Mobile.AccessControl.Services
 {

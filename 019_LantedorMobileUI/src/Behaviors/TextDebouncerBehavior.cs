@@ -91,6 +91,11 @@ public sealed class TextDebouncerBehavior : BehaviorBase<InputView>
         ReRegister(bindable);
     }
 
+    /// <summary>
+    /// Drops the text still waiting out the delay, so the command does not run for it.
+    /// </summary>
+    public void CancelPending() => ReRegister(this);
+
     private static void ReRegister(BindableObject bindable)
     {
         if (bindable is TextDebouncerBehavior vcBehavior)

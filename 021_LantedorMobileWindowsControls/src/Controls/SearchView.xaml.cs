@@ -80,4 +80,17 @@ public partial class SearchView
     {
         InitializeComponent();
     }
+
+    /// <summary>
+    /// Drops the search text still waiting out the debounce delay, so SearchCommand does not run
+    /// for it.
+    /// </summary>
+    public void CancelAllPendingSearch()
+    {
+        foreach (var debouncer in this.GetVisualTreeDescendants().OfType<InputView>()
+                     .SelectMany(inputView => inputView.Behaviors).OfType<TextDebouncerBehavior>())
+        {
+            debouncer.CancelPending();
+        }
+    }
 }

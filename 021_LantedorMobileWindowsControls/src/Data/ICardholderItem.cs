@@ -6,7 +6,7 @@ using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 
 namespace Lantedor.Mobile.Windows.Controls.Data;
 
-public interface ICardholderItem : IEntityItem
+public interface ICardholderItem : IEntityItem, IDisposable
 {
     bool IsBusy { get; set; }
 

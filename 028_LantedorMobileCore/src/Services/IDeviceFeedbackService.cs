@@ -9,5 +9,10 @@ namespace Lantedor.Mobile.Core.Services
         /// Plays the system's notification sound.
         /// </summary>
         void PlaySystemSound();
+
+        /// <summary>
+        /// Vibrates the device briefly.
+        /// </summary>
+        void Vibrate();
     }
 }

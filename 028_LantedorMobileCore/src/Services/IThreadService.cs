@@ -46,5 +46,10 @@ namespace Lantedor.Mobile.Core.Services
         /// Runs the asynchronous function on a thread-pool thread.
         /// </summary>
         Task InvokeOnBackgroundThreadAsync(Func<Task> function);
+
+        /// <summary>
+        /// Runs the asynchronous function on a thread-pool thread and gives its result.
+        /// </summary>
+        Task<T> InvokeOnBackgroundThreadAsync<T>(Func<Task<T>> function);
     }
 }

@@ -96,5 +96,8 @@ namespace Lantedor.Mobile.Core.Services
 
         /// <inheritdoc />
         public Task InvokeOnBackgroundThreadAsync(Func<Task> function) => Task.Run(function);
+
+        /// <inheritdoc />
+        public Task<T> InvokeOnBackgroundThreadAsync<T>(Func<Task<T>> function) => Task.Run(function);
     }
 }

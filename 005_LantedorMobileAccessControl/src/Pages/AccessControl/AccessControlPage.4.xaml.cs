@@ -12,6 +12,8 @@ public partial class AccessControlPage
 {
     private sealed partial class CardholderItemTemplate
     {
+        private object[] parentValues;
+
         internal object LoadDataTemplate()
         {
             // The returned SwipeView is the root of one list row; all bindings below resolve
@@ -157,10 +159,8 @@ public partial class AccessControlPage
             {
                 foreach (object parent in parentValues)
                 {
-                    // Providers whose resources are not created yet are skipped, which avoids
-                    // forcing an empty dictionary into existence.
-                    if (parent is IResourcesProvider provider
-                        && provider.IsResourcesCreated
+                    // Parents that hold resources are visual elements.
+                    if (parent is VisualElement provider
                         && provider.Resources.TryGetValue(key, out object value))
                     {
                         return value;
@@ -168,8 +168,7 @@ public partial class AccessControlPage
                 }
             }
 
-            if (Application.Current is IResourcesProvider application
-                && application.IsResourcesCreated
+            if (Application.Current is Application application
                 && application.Resources.TryGetValue(key, out object applicationValue))
             {
                 return applicationValue;

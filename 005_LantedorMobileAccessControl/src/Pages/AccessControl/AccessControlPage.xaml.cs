@@ -9,7 +9,7 @@ public partial class AccessControlPage : ContentPage
     public AccessControlPage()
     {
         InitializeComponent();
-        Title = Lantedor.Resources.Resources.STE_LABEL_ACCESSCONTROL;
+        Title = Lantedor.Resources.Resources.Resources.STE_LABEL_ACCESSCONTROL;
 
         ViewModelHelper.SetAutowireViewModel(this, true);
 

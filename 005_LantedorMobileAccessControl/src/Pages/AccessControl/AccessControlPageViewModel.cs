@@ -85,7 +85,8 @@ public sealed class AccessControlPageViewModel : PageViewModelBase
                 return;
             }
 
-            SetProperty(ref _selectedItem, value, OnSelectedItemChanged);
+            var oldSelectedItem = _selectedItem;
+            SetProperty(ref _selectedItem, value, () => OnSelectedItemChanged(oldSelectedItem, value));
         }
     }
 
@@ -202,6 +203,14 @@ public sealed class AccessControlPageViewModel : PageViewModelBase
     }
 
 
+    /// <summary>
+    /// Loads the first page of cardholders and visitors, with the current display options.
+    /// </summary>
+    public Task LoadAsync(CancellationToken cancellationToken)
+    {
+        return cancellationToken.IsCancellationRequested ? Task.CompletedTask : RefreshCommand.ExecuteAsync();
+    }
+
     public override Task InitializeAsync(NavigationParameters parameters)
     {
         var baseTask = base.InitializeAsync(parameters);
@@ -224,7 +233,7 @@ public sealed class AccessControlPageViewModel : PageViewModelBase
     /// </summary>
     private async void OnLogonStateChanged(object sender, LogonStateChangedArgs e)
     {
-        if (e.State is LogonState.LoggedOff or LogonState.UserLogonFailed)
+        if (e.State is LogonState.LoggedOff)
         {
             if (SelectedItem == null)
             {
@@ -428,7 +437,7 @@ public sealed class AccessControlPageViewModel : PageViewModelBase
     {
         try
         {
-            if (cardholderItem.ValidityState == ValidityState.Invalid)
+            if (cardholderItem.ValidityState != ValidityState.Valid)
             {
                 SelectedItem = null;
             }
@@ -516,6 +525,12 @@ public sealed class AccessControlPageViewModel : PageViewModelBase
         var entityItems = _entityItemBuilder.CreateEntityItems(entities);
 
         var cardholderItems = entityItems.Cast<ICardholderItem>().ToList();
+
+        // A visitor checked out from its widget leaves the list through this page's command.
+        foreach (var visitorItem in cardholderItems.OfType<VisitorItem>())
+        {
+            visitorItem.OnCheckoutSuccessfulCommand = OnCheckoutSuccessfulCommand;
+        }
 
         if (cancellationToken.IsCancellationRequested)
         {
@@ -697,7 +712,7 @@ public sealed class AccessControlPageViewModel : PageViewModelBase
                 {
                     if (cardholderItem is { Entity: not null, ValidityState: ValidityState.Valid })
                     {
-                        cardholderItem.ValidityState = ValidityState.Deleted;
+                        cardholderItem.ValidityState = ValidityState.RemovedRemotely;
                         NeedsRefresh = true;
                     }
                 })

@@ -81,7 +81,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.AccessControl
             Children.Add(CreateSelectableDataCell(
                 "STE_LABEL_TILE_VIEW",
                 "DisplayOptionsData.CollectionViewingMode",
-                CollectionViewingMode.Thumbnails,
+                CollectionViewingMode.Tile,
                 enumToBoolConverter,
                 "ChooseTileViewCommand"));
 

@@ -64,12 +64,12 @@ namespace Lantedor.Mobile.AccessControl.Pages.AccessControl
         /// </summary>
         private void OnChooseListViewCommandExecute()
         {
-            DisplayOptionsData.CollectionViewingMode = CollectionViewingMode.ListView;
+            DisplayOptionsData.CollectionViewingMode = CollectionViewingMode.List;
         }
 
         private void OnChooseTileViewCommandExecute()
         {
-            DisplayOptionsData.CollectionViewingMode = CollectionViewingMode.TileView;
+            DisplayOptionsData.CollectionViewingMode = CollectionViewingMode.Tile;
         }
 
         private void OnChooseFirstNameAscendingCommandExecute()
@@ -102,7 +102,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.AccessControl
             // The list layout and first-name ascending sort are hard-coded here, while the filter
             // defaults come from AccessControlDisplayOptionsService, so a change to the defaults
             // must be made in both places.
-            DisplayOptionsData.CollectionViewingMode = CollectionViewingMode.ListView;
+            DisplayOptionsData.CollectionViewingMode = CollectionViewingMode.List;
             DisplayOptionsData.CardholderAccessStatusFilter.ShowActive = AccessControlDisplayOptionsService.DefaultCardholderAccessStatusFilter.ShowActive;
             DisplayOptionsData.CardholderAccessStatusFilter.ShowInactive = AccessControlDisplayOptionsService.DefaultCardholderAccessStatusFilter.ShowInactive;
             DisplayOptionsData.CardholderAccessStatusFilter.ShowExpired = AccessControlDisplayOptionsService.DefaultCardholderAccessStatusFilter.ShowExpired;

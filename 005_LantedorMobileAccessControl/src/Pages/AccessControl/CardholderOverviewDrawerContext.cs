@@ -1,6 +1,5 @@
 using Lantedor.Mobile.Windows.Controls.Widgets;
 using Lantedor.Mobile.AccessControl.Data;
-using Lantedor.Mobile.AccessControl.Pages.CardholderOverview;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Windows.Controls.Data;

@@ -9,4 +9,8 @@ namespace Lantedor.Mobile.AccessControl.Pages.AccessControl;
 [AttachedViewModel(typeof(CardholderOverviewWidgetViewModel))]
 public partial class CardholderOverviewWidget : Widget
 {
+    public CardholderOverviewWidget()
+    {
+        InitializeComponent();
+    }
 }

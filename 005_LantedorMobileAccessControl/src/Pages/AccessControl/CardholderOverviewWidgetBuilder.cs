@@ -1,10 +1,8 @@
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Extensions;
-using Lantedor.Mobile.Windows.Controls.Base;
 using Lantedor.Mobile.Windows.Controls.Data;
 using Lantedor.Mobile.Windows.Controls.Widgets;
 using Lantedor.Mobile.Interfaces.Data;
-using Lantedor.Mobile.Interfaces.Data.Entities;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Components;

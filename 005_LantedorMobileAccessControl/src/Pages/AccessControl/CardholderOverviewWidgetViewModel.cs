@@ -14,9 +14,9 @@ using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Core.Services.FeatureFlags;
 using Lantedor.Mobile.Interfaces.Data;
 using static Lantedor.Mobile.Interfaces.Pages;
+using ListContentPage = Lantedor.Mobile.Interfaces.Pages.ListContentPage;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.UI;
-using Lantedor.Mobile.UI.Controls;
 using Lantedor.Mobile.Windows.Controls.Data;
 using Lantedor.Mobile.Windows.Controls.Pages;
 using Lantedor.Mobile.Windows.Controls.Services;
@@ -323,15 +323,15 @@ public sealed class CardholderOverviewWidgetViewModel : CardholderOverviewWidget
     {
         return context.EntityCache.DetectRelationChangeAsync(
             () => cardholderEntity.GetAccessPointRulesAsync(new QueryFilter("Id")),
-            onRelatedEntityChanged: null,
-            onLinkStateChanged: (_, _) => OnAccessRulesChangedAsync());
+            comparer: null,
+            toBeCalledOnModify: (_, _) => OnAccessRulesChangedAsync());
 
         async Task OnAccessRulesChangedAsync()
         {
             // The reload starts before the IsDestroyed check, so a late notification can still
             // trigger a reload. Only the toast and the list refresh are skipped after the view is
             // destroyed. A null task means no reload was started, so no toast is shown.
-            Task reloadTask = cardholderEntity.ReloadAsync(refreshFieldsWithDynamicValues: false);
+            Task reloadTask = cardholderEntity.ReloadAsync();
 
             if (IsDestroyed || reloadTask is null)
             {
@@ -358,8 +358,8 @@ public sealed class CardholderOverviewWidgetViewModel : CardholderOverviewWidget
     {
         return context.EntityCache.DetectRelationChangeAsync(
             () => cardholderEntity.GetCredentialsAsync(new QueryFilter("Id")),
-            onRelatedEntityChanged: null,
-            onLinkStateChanged: (_, _) => OnCredentialsChanged());
+            comparer: null,
+            toBeCalledOnModify: (_, _) => OnCredentialsChanged());
 
         Task OnCredentialsChanged()
         {
@@ -371,7 +371,7 @@ public sealed class CardholderOverviewWidgetViewModel : CardholderOverviewWidget
             ToastMessageService.DisplayShortToast(ResourcesProviderService.GetString("STE_MESSAGE_INFO_CREDENTIALS_WERE_CHANGED"));
             // The credential refresh runs after the reload task completes, whatever its outcome.
             // It is skipped if the view was destroyed in the meantime.
-            return cardholderEntity.ReloadAsync(refreshFieldsWithDynamicValues: false)
+            return cardholderEntity.ReloadAsync()
                 .ContinueWith(_ => IsDestroyed ? Task.CompletedTask : RefreshCredentialsAsync());
         }
     }
@@ -382,7 +382,7 @@ public sealed class CardholderOverviewWidgetViewModel : CardholderOverviewWidget
         // no list is refreshed.
         return context.EntityCache.DetectFieldChangeAsync(
             () => cardholderEntity.AccessStatus,
-            (_, _, _) => cardholderEntity.ReloadAsync(refreshFieldsWithDynamicValues: false));
+            (_, _, _) => cardholderEntity.ReloadAsync());
     }
 
     /// <summary>
@@ -426,7 +426,7 @@ public sealed class CardholderOverviewWidgetViewModel : CardholderOverviewWidget
             await ValueSelectionService
                 .Title(ResourcesProviderService.GetString("STE_LABEL_ACCESS_RULES"))
                 .WithSearchBar(true)
-                .WithSelectionMode(SelectionModeFlags.MultiSelection | SelectionModeFlags.DisplaySelectedItemsCount)
+                .WithSelectionMode(SelectionModeFlags.Multiple)
                 .WithSelectedItemsAppearingFirst(true)
                 .WithValueSelectionFactory<AccessRuleItem>(valueSelectionFactoryOptions =>
                     valueSelectionFactoryOptions

@@ -26,6 +26,7 @@ using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Extensions;
 using static Lantedor.Mobile.Interfaces.Pages;
+using ListContentPage = Lantedor.Mobile.Interfaces.Pages.ListContentPage;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.UI;
 using Lantedor.Mobile.Windows.Controls;
@@ -99,7 +100,7 @@ public abstract class CardholderOverviewWidgetViewModelBase<T> : WidgetViewModel
         IWorkspaceSecurityCenterClient scClient,
         IPageDialogService pageDialogService,
         IExecutionScopeService executionScopeService,
-        IExternalModuleActionService<ExternalActionContexts.DrawerContext> externalModuleActionService,
+        IExternalModuleActionService<Lantedor.Workspace.ExternalActions.ExternalActionContexts.DrawerContext> externalModuleActionService,
         ILogger<CardholderOverviewWidgetViewModelBase<T>> logger,
         IEntityGetter entityGetter,
         IEntityUpdater entityUpdater,
@@ -372,7 +373,7 @@ public abstract class CardholderOverviewWidgetViewModelBase<T> : WidgetViewModel
             await ValueSelectionService
                 .Title(ResourcesProviderService.GetString("STE_LABEL_CREDENTIALS"))
                 .WithSearchBar(true)
-                .WithSelectionMode(SelectionModeFlags.Multiple | SelectionModeFlags.MultipleSelectOnAll)
+                .WithSelectionMode(SelectionModeFlags.Multiple)
                 .WithSelectedItemsAppearingFirst(true)
                 .WithValueSelectionFactory<CredentialItem>(builder => builder
                     .UseIconConverter(AccessControlEntityItemToIconConverter)
@@ -628,7 +629,7 @@ public abstract class CardholderOverviewWidgetViewModelBase<T> : WidgetViewModel
         var newPartitions = partitionsThatCanBeAssigned.Select(entity => new PartitionItem(entity));
         // Current partitions come first and assignable ones follow, with duplicates removed by
         // EntityItemComparer. For example, current {A} and assignable {A, B} give {A, B}.
-        var partitionItems = Partitions.Concat(newPartitions.Except(Partitions, EntityItemComparer)).ToList();
+        var partitionItems = Partitions.Concat(newPartitions.Except<PartitionItem>(Partitions, EntityItemComparer)).ToList();
 
         return partitionItems;
     }

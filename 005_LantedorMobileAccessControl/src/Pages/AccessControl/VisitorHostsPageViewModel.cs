@@ -12,6 +12,7 @@ using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Resources;
 using Lantedor.Mobile.Interfaces.Data;
 using static Lantedor.Mobile.Interfaces.Pages;
+using ListContentPage = Lantedor.Mobile.Interfaces.Pages.ListContentPage;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Windows.Controls.Pages;
 using Microsoft.Extensions.Logging;

@@ -14,7 +14,6 @@ using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Core.Services.FeatureFlags;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Services;
-using Lantedor.Mobile.UI.Utilities.Extensions.Collections;
 using Lantedor.Mobile.Windows.Controls.Data;
 using Lantedor.Workspace.Attributes;
 using Lantedor.Workspace.ExternalActions.ExternalActionContexts;

@@ -1,6 +1,7 @@
 namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
 {
     using Lantedor.Mobile.UI.Behaviors;
+    using ScrollToRequestedEventArgs = Lantedor.Mobile.UI.Behaviors.ScrollToRequestedEventArgs;
 
     using System;
     using System.Threading;
@@ -14,13 +15,13 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
     using Microsoft.Maui.Controls;
 
     using Lantedor.Resources;
+    using Keys = Lantedor.Resources.ResourcesKeys;
     using Lantedor.Mobile.Core.Mvvm;
     using Lantedor.Mobile.Core.Events;
     using Lantedor.Mobile.Core.Services;
     using Lantedor.Mobile.Core.Commands;
     using Lantedor.Mobile.Core.Navigation;
     using Lantedor.Mobile.Interfaces.Services;
-    using Lantedor.Mobile.AccessControl.Pages.Data;
     using Lantedor.Mobile.AccessControl.Components.Data;
     using Lantedor.Mobile.Core.Services.Commands;
     using Lantedor.Sdk.Rest.Client.Client;
@@ -28,7 +29,6 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
     using Lantedor.Sdk.Rest.Client.Client.Args;
     using Lantedor.Sdk.Rest.Client.Client.Event;
     using Lantedor.Sdk.Rest.Client.Client.Interfaces;
-    using Lantedor.Sdk.Rest.Client.Helpers.Exceptions;
 
     public class DoorMonitoringPageViewModel : PageViewModelBase, IScrollable
     {

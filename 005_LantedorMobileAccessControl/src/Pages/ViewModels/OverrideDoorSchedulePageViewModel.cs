@@ -1,9 +1,7 @@
 using System.Net;
 using CommunityToolkit.Diagnostics;
-using Lantedor.Mobile.AccessControl.Interface.Services;
 using Lantedor.Mobile.Core.Commands;
 using Lantedor.Mobile.Core.Extensions;
-using Lantedor.Mobile.Core.Messaging;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
@@ -281,7 +279,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
 
                 // Servers below that version get the override through Set. Newer ones get it
                 // through Add.
-                if (_scClient.SecurityCenterVersion < Globals.SecurityCenterVersion510)
+                if (_scClient.SecurityCenterVersion < Lantedor.Mobile.Client.Globals.SecurityCenterVersion510)
                 {
                     await _door.SetAutoUnlockOverrideAsync(autoUnlockOverride);
                 }

@@ -7,8 +7,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace Lantedor.Mobile.AccessControl.Pages.Views;
 
-[XamlFilePath("Pages/DoorMonitoringPage.xaml")]
-[AttachedViewModel(typeof(DoorMonitoringPageViewModel))]
 public partial class DoorMonitoringPage : ContentPage
 {
     /// <summary>

@@ -7,10 +7,8 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Controls.Xaml;
 
-using Pages.ViewModels;
+using Lantedor.Mobile.AccessControl.Pages.ViewModels;
 
-[AttachedViewModel(typeof(DoorMonitoringPageViewModel))]
-[XamlFilePath("Pages/DoorMonitoringPage.xaml")]
 public partial class DoorMonitoringPage : Microsoft.Maui.Controls.ContentPage
 {
     private static DataTemplate CreateDisabledTileTemplate()

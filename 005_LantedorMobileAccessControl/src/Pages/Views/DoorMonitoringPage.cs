@@ -13,7 +13,6 @@ using Microsoft.Maui.Controls.Shapes;
 
 namespace Lantedor.Mobile.AccessControl.Pages.Views
 {
-    [AttachedViewModel(typeof(DoorMonitoringPageViewModel))]
     public partial class DoorMonitoringPage : ContentPage
     {
         #region Methods
@@ -76,7 +75,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.Views
 
             var iconLabelButton = new IconLabelButton
             {
-                Icon = Icons.Door.ToMauiFontIcon(),
+                Icon = Icons.Door.GetIcon(),
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center,
                 Scale = 2,
@@ -106,7 +105,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.Views
                 Source = new FontImageSource
                 {
                     FontFamily = "GenFont",
-                    Glyph = Icons.Success_R.ToMauiFontIcon(),
+                    Glyph = Icons.Success_R.GetIcon(),
                     Size = 11
                 },
                 HorizontalOptions = LayoutOptions.End,
@@ -119,7 +118,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.Views
                 new Binding
                 {
                     Path = nameof(DoorMonitoringAccessEvent.IsRead),
-                    Converter = (IValueConverter)Application.Current.GetResourceObject("NotConverter"),
+                    Converter = (IValueConverter)Application.Current.Resources["NotConverter"],
                 }
             );
 
@@ -129,14 +128,14 @@ namespace Lantedor.Mobile.AccessControl.Pages.Views
 
             var accessDeniedBannerColor = new BoxView
             {
-                Color = (Microsoft.Maui.Graphics.Color)Application.Current.GetResourceObject("AccessDeniedBannerColor")
+                Color = (Microsoft.Maui.Graphics.Color)Application.Current.Resources["AccessDeniedBannerColor"]
             };
 
             accessDeniedBannerColor.SetBinding(IsVisibleProperty,
                 new Binding
                 {
                     Path = nameof(DoorMonitoringAccessEvent.AccessGranted),
-                    Converter = (IValueConverter)Application.Current.GetResourceObject("NotConverter"),
+                    Converter = (IValueConverter)Application.Current.Resources["NotConverter"],
                 }
             );
 

@@ -16,6 +16,14 @@ namespace Lantedor.Mobile.AccessControl.Pages.Views
 {
 	public partial class OverrideDoorSchedulePage : ContentPage
 	{
+		private DateTimeControl _startDate;
+		private DateTimeControl _endDate;
+
+		public OverrideDoorSchedulePage()
+		{
+			InitializeComponent();
+		}
+
 		/// <summary>
 		/// The attributes promise callers that both date fields are non-null afterwards, so both
 		/// assignments below must stay.

@@ -1,6 +1,6 @@
 namespace Lantedor.Mobile.AccessControl.Components.Widgets.Views;
 
-using Client.Enums;
+using Lantedor.Client.Enums;
 using UI;
 using UI.Components;
 using UI.Converters;
@@ -19,6 +19,8 @@ using Microsoft.Maui.Controls.Xaml;
 /// </summary>
 public partial class DoorWidget : Widget
 {
+    private Grid _grid;
+
     /// <summary>
     /// Builds the whole view in code; resource dictionary keys must match names referenced by
     /// bindings elsewhere.
@@ -235,7 +237,7 @@ public partial class DoorWidget : Widget
             Padding = new Thickness(0, 4),
             BackgroundColor = Colors.Transparent,
             VerticalOptions = LayoutOptions.Start,
-            Visual = VisualMarker.Material,
+            Visual = VisualMarker.Default,
         };
         tableBody.SetBinding(IsVisibleProperty, nameof(DoorWidgetViewModel.CanOverrideUnlockSchedule));
         tableBody.Triggers.Add(

@@ -7,7 +7,6 @@ namespace Lantedor.Mobile.AccessControl.Components.Widgets.Views;
 /// <summary>
 /// A widget displaying door lock status and control commands.
 /// </summary>
-[AttachedViewModel(typeof(DoorWidgetViewModel))]
 public partial class DoorWidget : Widget
 {
 }
