@@ -27,7 +27,7 @@ namespace Lantedor.SecurityCenterMobile.Common
             // waits for the module to build: new ModuleInfo(typeof(Mobile.AutoVu.Module), ModuleInitializationMode.Preloaded), // AutoVu Module
             // waits for the module to build: new ModuleInfo(typeof(Mobile.Correlation.Module), ModuleInitializationMode.Preloaded), // Correlation Source
             new ModuleInfo(typeof(Mobile.IntrusionDetection.Module), ModuleInitializationMode.Preloaded), // Intrusion Detection Module.
-            // waits for the module to build: new ModuleInfo(typeof(Mobile.Sipelia.Module), ModuleInitializationMode.Preloaded), // SIP phone module
+            new ModuleInfo(typeof(Mobile.Sipelia.Module), ModuleInitializationMode.Preloaded), // SIP phone module
             new ModuleInfo(typeof(Mobile.AlprImageManager.Module), ModuleInitializationMode.Preloaded), // ALPR Image Manager Module.
       ];
    }
