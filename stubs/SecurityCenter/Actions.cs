@@ -11,11 +11,11 @@ public static class Actions
     private static readonly Dictionary<string, EntityAction> ByName = new(StringComparer.OrdinalIgnoreCase)
     {
         ["Unlock"] = Unlock,
-        ["ArmZone"] = (s, r, id) => SetState(s, id, "IntrusionAreaArmed", ("ArmingState", "Armed"), ("IsArmed", true)),
-        ["DisarmZone"] = (s, r, id) => SetState(s, id, "IntrusionAreaDisarmed", ("ArmingState", "Disarmed"), ("IsArmed", false)),
-        ["PostponeArming"] = (s, r, id) => SetState(s, id, "IntrusionAreaArmingPostponed", ("ArmingState", "ArmingPostponed")),
-        ["CancelPostponeArming"] = (s, r, id) => SetState(s, id, "IntrusionAreaArmingPostponeCanceled", ("ArmingState", "Disarmed")),
-        ["TriggerIntrusionAlarm"] = (s, r, id) => SetState(s, id, "IntrusionAreaAlarmActivated", ("AlarmState", "Active")),
+        ["ArmZone"] = (s, r, id) => Intrusion.Arm(s, id, r.JsonObject()),
+        ["DisarmZone"] = (s, r, id) => Intrusion.Disarm(s, id),
+        ["PostponeArming"] = (s, r, id) => Intrusion.Postpone(s, id, r.JsonObject()),
+        ["CancelPostponeArming"] = (s, r, id) => Intrusion.CancelPostpone(s, id),
+        ["TriggerIntrusionAlarm"] = (s, r, id) => SetState(s, id, "IntrusionAreaAlarmActivated", ("AlarmState", "InAlarm")),
         ["SilenceIntrusionAlarm"] = (s, r, id) => SetState(s, id, "IntrusionAreaAlarmSilenced", ("AlarmState", "Silenced")),
         ["AcknowledgeIntrusionAlarm"] = (s, r, id) => SetState(s, id, "IntrusionAreaAlarmAcknowledged", ("AlarmState", "Normal")),
         ["TriggerOutput"] = (s, r, id) => SetState(s, id, "OutputTriggered", ("State", r.JsonObject()["OutputState"] ?? "Active")),
@@ -28,7 +28,106 @@ public static class Actions
         ["Trigger"] = (s, r, id) => TriggerAlarm(s, id, r.Caller.UserId),
         ["ForceAck"] = (s, r, id) => AckInstances(s, r.Caller.UserId, i => (Guid)i["Guid"] == id, "AlarmForciblyAcked"),
         ["SafeUpdatePassword"] = SafeUpdatePassword,
+        ["Activate"] = (s, r, id) => SetThreatLevel(s, id, r.JsonObject(), true),
+        ["Deactivate"] = (s, r, id) => SetThreatLevel(s, id, r.JsonObject(), false),
+        ["Execute"] = (s, r, id) => RunMacro(s, r, id),
+        ["SendMessage"] = SendMessage,
     };
+
+    /// <summary>Runs an entity action by name as the caller of <paramref name="req"/> (hot actions and macro steps).</summary>
+    public static Resp Run(Store store, Req req, string action, Guid target, JObject body)
+    {
+        var found = Find(action);
+        if (found == null) return Resp.Error(400, $"No action {action}");
+        return found(store, req with { Method = "POST", Body = body?.ToString() ?? "" }, target);
+    }
+
+    /// <summary>
+    /// Sets (or clears) a threat level on a target (an area, or the system configuration for the
+    /// whole system). The level keeps its targets in "ActiveOn"; activating a level on a target
+    /// replaces the level set there before.
+    /// </summary>
+    private static Resp SetThreatLevel(Store store, Guid id, JObject body, bool activate)
+    {
+        var target = Guid.TryParse((string)body["Target"], out var t) && t != Guid.Empty ? t : (Guid)store.SystemConfiguration["Id"];
+        var replaced = new List<Guid>();
+        lock (store.Lock)
+        {
+            var level = store.Find(id);
+            if (level == null || (string)level["EntityType"] != "ThreatLevels") return Resp.NotFound($"Threat level {id}");
+            if (store.Find(target) == null) return Resp.NotFound($"Entity {target}");
+            if (activate)
+            {
+                foreach (var other in store.OfType("ThreatLevels").Where(o => (Guid)o["Id"] != id && Store.Guids(o["ActiveOn"]).Contains(target)))
+                {
+                    other["ActiveOn"] = new JArray(Store.Guids(other["ActiveOn"]).Where(g => g != target).Select(g => g.ToString()));
+                    other["IsActive"] = ((JArray)other["ActiveOn"]).Count > 0;
+                    replaced.Add((Guid)other["Id"]);
+                }
+            }
+            else if (!Store.Guids(level["ActiveOn"]).Contains(target))
+            {
+                return Resp.Error(400, "The threat level is not set on this target");
+            }
+            var on = Store.Guids(level["ActiveOn"]).Where(g => g != target).ToList();
+            if (activate) on.Add(target);
+            level["ActiveOn"] = new JArray(on.Select(g => g.ToString()));
+            level["IsActive"] = on.Count > 0;
+        }
+        foreach (var other in replaced)
+        {
+            store.Invalidated(other);
+            store.RaiseEvent("ThreatLevelDeactivated", target, new JObject { ["ThreatLevel"] = other });
+        }
+        store.Invalidated(id);
+        store.RaiseEvent(activate ? "ThreatLevelActivated" : "ThreatLevelDeactivated", target, new JObject { ["ThreatLevel"] = id });
+        return Resp.Ok();
+    }
+
+    /// <summary>Runs a macro: each of its "Steps" ({Action, Target, Body}) is run in order.</summary>
+    private static Resp RunMacro(Store store, Req req, Guid id)
+    {
+        List<JObject> steps;
+        lock (store.Lock)
+        {
+            var macro = store.Find(id);
+            if (macro == null || (string)macro["EntityType"] != "Macros") return Resp.NotFound($"Macro {id}");
+            steps = (macro["Steps"] as JArray ?? new JArray()).OfType<JObject>().Select(o => (JObject)o.DeepClone()).ToList();
+        }
+        store.RaiseEvent("MacroStarted", id, new JObject { ["Instigator"] = req.Caller.UserId });
+        var failed = 0;
+        foreach (var step in steps)
+        {
+            var result = Run(store, req, (string)step["Action"], Guid.TryParse((string)step["Target"], out var target) ? target : Guid.Empty, step["Body"] as JObject);
+            if (result.Status >= 300) failed++;
+        }
+        store.RaiseEvent(failed == 0 ? "MacroCompleted" : "MacroAborted", id, new JObject { ["FailedSteps"] = failed });
+        return Resp.Ok();
+    }
+
+    /// <summary>Sends a message to a user, or to every member of a user group.</summary>
+    private static Resp SendMessage(Store store, Req req, Guid id)
+    {
+        var body = req.JsonObject();
+        var message = (string)body["Message"];
+        if (string.IsNullOrEmpty(message)) return Resp.Error(400, "Message is required");
+        List<Guid> recipients;
+        lock (store.Lock)
+        {
+            var target = store.Find(id);
+            if (target == null) return Resp.NotFound($"Entity {id}");
+            recipients = (string)target["EntityType"] switch
+            {
+                "Users" => new List<Guid> { id },
+                "UserGroups" => Store.Guids(target["Members"]).ToList(),
+                _ => null,
+            };
+            if (recipients == null) return Resp.Error(400, "Messages go to users and user groups");
+        }
+        var fields = new JObject { ["Message"] = message, ["HasTimeout"] = body["TimeoutDuration"] != null, ["TimeoutDuration"] = (int?)body["TimeoutDuration"] ?? 0, ["Timestamp"] = DateTime.UtcNow, ["Sender"] = req.Caller.UserId };
+        store.SendAction("SendMessage", req.Caller.UserId, recipients, fields);
+        return Resp.Ok();
+    }
 
     public static EntityAction Find(string name) => ByName.TryGetValue(name, out var action) ? action : null;
 
@@ -187,7 +286,20 @@ public static class Managers
             case "threatlevels/activethreatlevels":
                 lock (store.Lock)
                 {
-                    return Resp.Json(new JArray(store.OfType("ThreatLevels").Where(t => (bool?)t["IsActive"] == true).Select(t => RoutesEntities.Project(t, null))));
+                    // One {Id, TargetId} per threat level set on a target.
+                    return Resp.Json(new JArray(store.OfType("ThreatLevels").SelectMany(t => Store.Guids(t["ActiveOn"]).Select(target => new JObject { ["Id"] = t["Id"], ["TargetId"] = target.ToString() }))));
+                }
+            case "users/executehotaction":
+                {
+                    // The caller's own hot action: {Id, Description, Action, Target[, Body]}.
+                    JObject hotAction;
+                    lock (store.Lock)
+                    {
+                        hotAction = (req.Caller.User["HotActions"] as JArray ?? new JArray()).OfType<JObject>()
+                            .FirstOrDefault(h => string.Equals((string)h["Id"], (string)body["Id"], StringComparison.OrdinalIgnoreCase))?.DeepClone() as JObject;
+                    }
+                    if (hotAction == null) return Resp.NotFound($"Hot action {body["Id"]}");
+                    return Actions.Run(store, req, (string)hotAction["Action"], Guid.TryParse((string)hotAction["Target"], out var target) ? target : Guid.Empty, hotAction["Body"] as JObject);
                 }
             case "roles/executeapirequest":
                 return RoutesPlugins.Execute(store, req);

@@ -25,6 +25,11 @@ public sealed record Req(string Method, string Path, Dictionary<string, string> 
 /// <summary>One answer: status, body text and content type.</summary>
 public sealed record Resp(int Status, string Body, string ContentType = "application/json")
 {
+    /// <summary>A binary answer (images, documents); written instead of <see cref="Body"/> when set.</summary>
+    public byte[] Bytes { get; init; }
+
+    public static Resp Binary(byte[] bytes, string contentType) => new(200, "", contentType) { Bytes = bytes };
+
     public static Resp Json(JToken body, int status = 200) => new(status, body?.ToString(Formatting.None) ?? "", "application/json");
     public static Resp Ok() => new(200, "", "application/json");
     public static Resp Error(int status, string message) => Json(new JObject { ["Message"] = message, ["StatusCode"] = status }, status);
@@ -97,6 +102,7 @@ public static class Program
         var app = builder.Build();
 
         streams.MapEndpoints(app);
+        app.Map("/v2/ReverseProxy/{roleId}/{**rest}", async context => await PluginMissionControl.ReverseProxyAsync(context, store));
         app.Map("/{**path}", async context => await ServeAsync(context, store, router, streams));
         return app;
     }
@@ -122,16 +128,30 @@ public static class Program
         }
 
         var auth = Auth.Check(store, request.Headers.Authorization, request.Headers["NewAuthorization"], request.Headers["RestAppName"]);
+        var isRoleCall = method == "POST" && (request.Path.Value ?? "").TrimEnd('/').EndsWith("Roles/executeapirequest", StringComparison.OrdinalIgnoreCase);
+        var call = isRoleCall ? ParseObject(body) : null;
+        if (auth.Caller == null && call?["Headers"]?["Authorization"] is JToken inner && ((string)inner)?.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) == true)
+        {
+            // A role call carries the caller's web token for the role itself; it stands when the outer header is missing.
+            var bearer = Auth.Check(store, "Token " + ((string)inner).Substring(7).Trim(), null, request.Headers["RestAppName"]);
+            if (bearer.Caller != null) auth = bearer;
+        }
+        var streamUrl = ((string)call?["Url"])?.Trim('/');
         Resp resp;
         if (auth.Caller == null)
         {
             resp = Resp.Json(auth.Body, auth.Status);
         }
-        else if (method == "POST" && (request.Path.Value ?? "").TrimEnd('/').EndsWith("Roles/executeapirequest", StringComparison.OrdinalIgnoreCase)
-                 && JObject.Parse(string.IsNullOrEmpty(body) ? "{}" : body) is JObject call && string.Equals(((string)call["Url"])?.Trim('/'), "v2/sse", StringComparison.OrdinalIgnoreCase))
+        else if (call != null && string.Equals(streamUrl, "v2/sse", StringComparison.OrdinalIgnoreCase))
         {
             // A plug-in role's event stream stays open.
-            await streams.PluginStreamAsync(context, RoutesPlugins.FindRole(store, call));
+            await streams.PluginStreamAsync(context, RoutesPlugins.FindRole(store, call), auth.Caller.UserId, (string)call["Headers"]?["ClientId"], sse: false);
+            return;
+        }
+        else if (call != null && string.Equals(streamUrl, "SSE", StringComparison.OrdinalIgnoreCase))
+        {
+            // The intercom role's server-sent events ("event: CallSignaling").
+            await streams.PluginStreamAsync(context, RoutesPlugins.FindRole(store, call), auth.Caller.UserId, (string)call["Headers"]?["ClientId"], sse: true);
             return;
         }
         else
@@ -142,6 +162,13 @@ public static class Program
 
         context.Response.StatusCode = resp.Status;
         context.Response.ContentType = resp.ContentType;
-        await context.Response.WriteAsync(resp.Body ?? "");
+        if (resp.Bytes != null) await context.Response.Body.WriteAsync(resp.Bytes);
+        else await context.Response.WriteAsync(resp.Body ?? "");
+    }
+
+    private static JObject ParseObject(string body)
+    {
+        try { return string.IsNullOrWhiteSpace(body) ? new JObject() : JObject.Parse(body); }
+        catch (JsonReaderException) { return new JObject(); }
     }
 }

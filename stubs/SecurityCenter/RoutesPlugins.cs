@@ -13,6 +13,22 @@ namespace SecurityCenter;
 /// {Id, Type, IncidentId, ProcessTimeUtc, InstigatorId, ...}; "_CommandEvents" maps command types
 /// to event types. Those events also go to the role's event stream (Url "v2/sse").
 /// </summary>
+/// <summary>One request to a plug-in role, as its handler sees it.</summary>
+public sealed record PluginCall(Store Store, Req Req, Guid RoleId, JObject Data, string Method, string Path,
+    Dictionary<string, string> Query, string Content, string ClientId)
+{
+    public Guid UserId => Req.Caller.UserId;
+
+    /// <summary>The request content as JSON (an empty object when there is none or it is not JSON).</summary>
+    public JToken Input()
+    {
+        try { return string.IsNullOrWhiteSpace(Content) ? new JObject() : JToken.Parse(Content); }
+        catch (Newtonsoft.Json.JsonReaderException) { return new JObject(); }
+    }
+
+    public string[] Segments => Path.Split('/', StringSplitOptions.RemoveEmptyEntries);
+}
+
 public static class RoutesPlugins
 {
     public static void Map(Router r, Store store)
@@ -51,6 +67,17 @@ public static class RoutesPlugins
         var q = url.IndexOf('?');
         var path = (q < 0 ? url : url.Substring(0, q)).Trim('/');
         var query = q < 0 ? new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase) : Router.ParseQuery(url.Substring(q));
+        // A role with its own rules ("_Handler") answers first; null leaves the request to the collections below.
+        var call = new PluginCall(store, req, roleId, data, method, path, query, content, (string)body["Headers"]?["ClientId"]);
+        var handled = (string)data["_Handler"] switch
+        {
+            "MissionControl" => PluginMissionControl.Handle(call),
+            "Sipelia" => PluginSipelia.Handle(call),
+            "AlprImageManager" => PluginAlpr.Handle(call),
+            _ => null,
+        };
+        if (handled != null) return handled;
+        if (path.Length == 0) return method == "GET" ? Resp.Ok() : Resp.Error(405, "Not allowed on the role");
         Resp resp;
         string changed = null;
         JObject itemEvent = null;
@@ -60,7 +87,11 @@ public static class RoutesPlugins
                 .OrderByDescending(k => k.Length).FirstOrDefault();
             if (key == null) return Resp.Error(404, $"The role has no {path}");
             var rest = path.Substring(key.Length).Trim('/').Split('/', StringSplitOptions.RemoveEmptyEntries);
-            var list = (JArray)data[key];
+            if (data[key] is not JArray list)
+            {
+                // A single object (a role's settings and the like) is read as it is.
+                return method == "GET" && rest.Length == 0 ? Resp.Json(data[key]) : Resp.Error(405, $"{key} is read only");
+            }
             var arrayShape = (string)data["_ListShape"] == "Array";
             JToken parsed = null;
             try { parsed = string.IsNullOrWhiteSpace(content) ? new JObject() : JToken.Parse(content); } catch (Newtonsoft.Json.JsonReaderException) { parsed = new JObject(); }

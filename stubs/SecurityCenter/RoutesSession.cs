@@ -166,7 +166,8 @@ public static class RoutesSession
         JTokenType.Float => "Double",
         JTokenType.Boolean => "Boolean",
         JTokenType.Date => "DateTime",
-        _ => Guid.TryParse((string)value, out _) ? "Guid" : "String",
+        JTokenType.String or JTokenType.Guid => Guid.TryParse((string)value, out _) ? "Guid" : "String",
+        _ => "String",
     };
 
     private static Resp Features(Store store, Guid? id)

@@ -35,6 +35,21 @@ public sealed class Store
 
     public void RaisePluginEvent(Guid roleId, JObject ev) => PluginEvent?.Invoke(roleId, ev);
 
+    /// <summary>Tells whether a user has an event stream of a plug-in role open (role id, user id).</summary>
+    public Func<Guid, Guid, bool> PluginListening { get; set; } = (role, user) => false;
+
+    /// <summary>
+    /// Sends an action (SendMessage, ...) to users: it goes out on their event channels as an
+    /// event carrying its "ActionType" and "Recipients", and is logged like any event.
+    /// </summary>
+    public void SendAction(string actionType, Guid source, IEnumerable<Guid> recipients, JObject fields)
+    {
+        var extra = (JObject)fields.DeepClone();
+        extra["ActionType"] = actionType;
+        extra["Recipients"] = new JArray(recipients.Distinct().Select(r => r.ToString()));
+        RaiseEvent(actionType, source, extra);
+    }
+
     public static Store Load(string path)
     {
         var root = JObject.Parse(File.ReadAllText(path));

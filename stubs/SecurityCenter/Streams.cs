@@ -29,6 +29,8 @@ public sealed class StreamSession
 
     public bool Wants(StoreChange change)
     {
+        // An action sent to users reaches their channels whatever the filter.
+        if (change.Event?["Recipients"] is JArray recipients) return Store.Guids(recipients).Contains(Caller.UserId);
         lock (this)
         {
             var entityMatch = Entities.Contains(change.Id) || (change.EntityType != null && EntityTypes.Contains(change.EntityType));
@@ -76,7 +78,10 @@ public sealed class Streams
     private readonly ConcurrentDictionary<Guid, ConcurrentQueue<JObject>> _mailbox = new();
     private readonly Store _store;
 
-    private readonly ConcurrentDictionary<Guid, (Guid Role, Channel<JObject> Out)> _pluginListeners = new();
+    private readonly ConcurrentDictionary<Guid, PluginListener> _pluginListeners = new();
+
+    /// <summary>One open event stream of a plug-in role: whose it is and where its events go.</summary>
+    private sealed record PluginListener(Guid Role, Guid User, string ClientId, Channel<JObject> Out);
 
     public Streams(Store store, Router router)
     {
@@ -84,21 +89,25 @@ public sealed class Streams
         store.Changed += OnChanged;
         store.PluginEvent += (role, ev) =>
         {
-            foreach (var listener in _pluginListeners.Values.Where(l => l.Role == role)) listener.Out.Writer.TryWrite(ev);
+            // "_To" names the users an event is for (none: every listener of the role).
+            var to = Store.Guids(ev["_To"]).ToHashSet();
+            foreach (var listener in _pluginListeners.Values.Where(l => l.Role == role && (ev["_To"] == null || to.Contains(l.User)))) listener.Out.Writer.TryWrite(ev);
         };
+        store.PluginListening = (role, user) => _pluginListeners.Values.Any(l => l.Role == role && l.User == user);
     }
 
     /// <summary>
-    /// A plug-in role's own event stream (executeapirequest with Url "v2/sse"): one JSON object per
-    /// item event, back to back, with {"Type":1000} keep-alives, until the client goes away.
+    /// A plug-in role's own event stream. As JSON (Url "v2/sse"): one object per item event, back
+    /// to back, with {"Type":1000} keep-alives. As server-sent events (Url "SSE"): "event: {_Event}"
+    /// and "data: {_Data}" blocks, with comment keep-alives. It stays open until the client goes away.
     /// </summary>
-    public async Task PluginStreamAsync(HttpContext ctx, Guid roleId)
+    public async Task PluginStreamAsync(HttpContext ctx, Guid roleId, Guid userId, string clientId, bool sse)
     {
         var id = Guid.NewGuid();
         var channel = Channel.CreateUnbounded<JObject>();
-        _pluginListeners[id] = (roleId, channel);
+        _pluginListeners[id] = new PluginListener(roleId, userId, clientId, channel);
         ctx.Response.StatusCode = 200;
-        ctx.Response.ContentType = "application/json";
+        ctx.Response.ContentType = sse ? "text/event-stream" : "application/json";
         var token = ctx.RequestAborted;
         try
         {
@@ -107,16 +116,26 @@ public sealed class Streams
             {
                 using var wait = CancellationTokenSource.CreateLinkedTokenSource(token);
                 wait.CancelAfter(TimeSpan.FromSeconds(10));
-                JObject message;
+                string text;
                 try
                 {
-                    message = await channel.Reader.ReadAsync(wait.Token);
+                    var message = await channel.Reader.ReadAsync(wait.Token);
+                    if (sse)
+                    {
+                        text = $"event: {(string)message["_Event"] ?? "message"}\ndata: {message["_Data"]?.ToString(Formatting.None) ?? "{}"}\n\n";
+                    }
+                    else
+                    {
+                        var plain = (JObject)message.DeepClone();
+                        foreach (var hidden in plain.Properties().Where(p => p.Name.StartsWith('_')).ToList()) hidden.Remove();
+                        text = plain.ToString(Formatting.None) + "\n";
+                    }
                 }
                 catch (OperationCanceledException) when (!token.IsCancellationRequested)
                 {
-                    message = new JObject { ["Type"] = 1000, ["ProcessTimeUtc"] = DateTime.UtcNow };
+                    text = sse ? ": keep-alive\n\n" : new JObject { ["Type"] = 1000, ["ProcessTimeUtc"] = DateTime.UtcNow }.ToString(Formatting.None) + "\n";
                 }
-                await WriteAsync(ctx, message.ToString(Formatting.None) + "\n", token);
+                await WriteAsync(ctx, text, token);
             }
         }
         catch (OperationCanceledException)
