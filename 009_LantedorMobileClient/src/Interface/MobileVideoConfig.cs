@@ -45,4 +45,16 @@ namespace Lantedor.Mobile.Interface.Configuration
 
         public int ResolutionHeigth { get; set; }
     }
+
+    /// <summary>
+    /// Settings of the mobile video streaming feature (the phone's own camera streamed to
+    /// Security Center).
+    /// </summary>
+    public class MobileVideoStreamingConfig
+    {
+        /// <summary>
+        /// Longest sequence one stream may record, in milliseconds.
+        /// </summary>
+        public int MaxSequenceLength { get; set; }
+    }
 }

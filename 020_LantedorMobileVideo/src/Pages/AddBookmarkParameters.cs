@@ -10,7 +10,7 @@ namespace Lantedor.Mobile.Video.Pages;
 /// </summary>
 public sealed class AddBookmarkParameters : NavigationParameters
 {
-    public DateTime CurrentTime { get; set; }
+    public DateTime? CurrentTime { get; set; }
 
     public bool StartRecording { get; set; }
 

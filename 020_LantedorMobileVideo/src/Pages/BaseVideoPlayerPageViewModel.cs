@@ -205,15 +205,22 @@ public abstract class BaseVideoPlayerPageViewModel : PageViewModelBase
         await RequestCamerasFromNavigation(parameters);
     }
 
+    /// <summary>
+    /// True while the page is the one shown: from navigating to it until navigating away.
+    /// </summary>
+    protected bool IsDisplayed { get; private set; }
+
     public override async Task OnNavigatedTo(NavigationParameters parameters)
     {
         await base.OnNavigatedTo(parameters);
+        IsDisplayed = true;
         SetShouldKeepScreenOn(true);
     }
 
     public override async Task OnNavigatedFrom()
     {
         await base.OnNavigatedFrom();
+        IsDisplayed = false;
         SetShouldKeepScreenOn(false);
     }
 

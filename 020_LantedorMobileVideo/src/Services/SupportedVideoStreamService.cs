@@ -9,6 +9,7 @@ using Lantedor.Mobile.Video.Helpers;
 using Lantedor.Mobile.Video.Interfaces;
 using Lantedor.Workspace;
 using Microsoft.Extensions.Logging;
+using Globals = Lantedor.Mobile.Client.Globals;
 
 namespace Lantedor.Mobile.Video.Services
 {

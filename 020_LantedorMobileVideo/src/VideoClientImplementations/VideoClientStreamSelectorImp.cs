@@ -282,7 +282,7 @@ internal class VideoClientStreamSelectorImp : VideoClientImpBase, IVideoClientSt
 
         if (cancellationToken.IsCancellationRequested) return;
 
-        var streamEntities = await _scClient.GetEntitiesAsync<IStreamEntity>(linkedIds: streamIds.ToList(), cancellationToken: cancellationToken, nameof(IEntity.Id));
+        var streamEntities = await _scClient.GetEntitiesAsync<IStreamEntity>(ids: streamIds.ToList(), token: cancellationToken, nameof(IEntity.Id));
 
         if (cancellationToken.IsCancellationRequested) return;
 

@@ -58,7 +58,7 @@ namespace Lantedor.Mobile.Video.VideoFeedBehaviors
                 ActivityType = KnownActivityTypes.VideoRequestNotSuccessful,
                 AppType = "MobileClient",
                 ImpactedEntity = AssociatedObject.VideoSourceId,
-                Initiator = _workspaceSecurityCenter.IdentityClaims.UserId,
+                Initiator = _workspaceSecurityCenter.IdentityClaims.UserId.GetValueOrDefault(),
                 AppVersion = _mobileDeviceRegistrationService.RegistrationInfo.AppVersion,
                 MachineName = _mobileDeviceRegistrationService.RegistrationInfo.DeviceName,
                 TemplateId = -1,

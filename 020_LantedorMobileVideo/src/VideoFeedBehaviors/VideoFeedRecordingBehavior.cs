@@ -202,7 +202,7 @@ namespace Lantedor.Mobile.Video.VideoFeedBehaviors
 
                 if (cancellationToken.IsCancellationRequested) return;
 
-                _recordingFieldDetectionId = await _entityCache!.DetectFieldChangeAsync<string>(
+                _recordingFieldDetectionId = await _entityCache!.DetectFieldChangeAsync(
                     () => camera.RecordingState, (entity, newValue, oldValue) =>
                 {
                     IsRecording = newValue is "On" or "OnLocked";

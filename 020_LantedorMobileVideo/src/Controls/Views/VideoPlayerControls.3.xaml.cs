@@ -45,6 +45,7 @@ namespace Lantedor.Mobile.Video.Controls.Views
 
             var extraOptionsBar = new HorizontalStackLayout();
             extraOptionsBar.SetBinding(BindableLayout.ItemsSourceProperty, nameof(VideoPlayerControlsViewModel.ExtraOptions), BindingMode.TwoWay);
+            BindableLayout.SetItemTemplate(extraOptionsBar, CreateExtraOptionTemplate());
 
             var extraBarToggleButton = new ImageButton();
             extraBarToggleButton.SetBinding(ImageButton.CommandProperty, nameof(VideoPlayerControlsViewModel.ToggleExtraBarVisibilityCommand));

@@ -14,5 +14,6 @@ public partial class VideoPlayerControls : Grid
     {
         // Creates the XAML-declared children; named elements stay null until this runs.
         InitializeComponent();
+        BuildControlBindings();
     }
 }

@@ -439,17 +439,17 @@ public sealed class LiveStreamPageViewModel : PageViewModelBase
 
         var supported = new List<AspectRatio>();
 
-        // AspectRatio.Height16_Width9
+        // AspectRatio.FourByThree
         if (_cameraService.SupportedResolutions.Any(res => Math.Abs(res.AspectRatio - 0.75) < 0.1 && res <= _maxResolution))
-            supported.Add(AspectRatio.Height16_Width9);
+            supported.Add(AspectRatio.FourByThree);
 
-        // AspectRatio.Height9_Width16
+        // AspectRatio.SixteenByNine
         if (_cameraService.SupportedResolutions.Any(res => Math.Abs(res.AspectRatio - 0.5625) < 0.1 && res <= _maxResolution))
-            supported.Add(AspectRatio.Height9_Width16);
+            supported.Add(AspectRatio.SixteenByNine);
 
-        // AspectRatio.Square
+        // AspectRatio.OneByOne
         if (_cameraService.SupportedResolutions.Any(res => Math.Abs(res.AspectRatio - 1) < 0.1 && res <= _maxResolution))
-            supported.Add(AspectRatio.Square);
+            supported.Add(AspectRatio.OneByOne);
 
         SupportedAspectRatios = supported;
 
@@ -514,13 +514,13 @@ public sealed class LiveStreamPageViewModel : PageViewModelBase
                 double value = 0;
                 switch (aspectRatio)
                 {
-                    case AspectRatio.Height16_Width9:
+                    case AspectRatio.FourByThree:
                         value = 0.75;
                         break;
-                    case AspectRatio.Height9_Width16:
+                    case AspectRatio.SixteenByNine:
                         value = 0.5625;
                         break;
-                    case AspectRatio.Square:
+                    case AspectRatio.OneByOne:
                         value = 1;
                         break;
                 }

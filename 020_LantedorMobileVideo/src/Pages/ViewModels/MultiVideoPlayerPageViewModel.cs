@@ -37,6 +37,8 @@ using Microsoft.Extensions.Logging;
 
 namespace Lantedor.Mobile.Video.Pages.ViewModels;
 
+using Resources = Lantedor.Resources.Resources.Resources;
+
 /// <summary>
 /// View model responsible to control VideoPlayerPage
 /// </summary>
@@ -407,7 +409,7 @@ public class MultiVideoPlayerPageViewModel : BaseVideoPlayerPageViewModel
                 };
 
 
-                var navigationResult = await NavigationService.NavigateAsyncWithResult<EntityBrowserSelectionResults>(EntityBrowserSelection.Id, entitySelectParameters);
+                var navigationResult = await NavigationService.NavigateAsyncWithResult<EntityBrowserSelectionResults>(Lantedor.Mobile.Windows.Controls.Pages.Pages.EntityBrowserSelection.Id, entitySelectParameters);
                 var entityBrowserResult = navigationResult.Result;
                 var entities = entityBrowserResult!.Entities;
 

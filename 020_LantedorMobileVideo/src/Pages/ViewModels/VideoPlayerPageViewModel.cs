@@ -27,10 +27,10 @@ using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
 
-using Resources = Lantedor.Resources.Resources.Resources;
-
 namespace Lantedor.Mobile.Video.Pages.ViewModels
 {
+    using Resources = Lantedor.Resources.Resources.Resources;
+
     public sealed class VideoPlayerPageViewModel : BaseVideoPlayerPageViewModel
     {
         private readonly IVideoFeedFactory _videoFeedFactory;

@@ -10,15 +10,11 @@ using NavigationPage = Microsoft.Maui.Controls.NavigationPage;
 namespace Lantedor.Mobile.Video.Pages.Views;
 
 [AttachedViewModel(typeof(LiveStreamPageViewModel))]
-[XamlFilePath("Pages/LiveStreamPage.xaml")]
 public partial class LiveStreamPage : ContentPage, IDestructible
 {
     private readonly IDeviceDisplayInfoService _deviceDisplayInfoService;
 
     public bool IsDestroyed { get; private set; }
-
-    [GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
-    private Image _videoView;
 
     public LiveStreamPage()
     {
