@@ -14,6 +14,7 @@ using Lantedor.Mobile.Core.Services.SDP;
 using Lantedor.Mobile.Core.Services.DataMigration;
 using Lantedor.Mobile.Core.Services.ValueProviderOverriders;
 using Lantedor.Mobile.Core.Timers;
+using Microsoft.Extensions.Logging;
 
 namespace Lantedor.Mobile.Core;
 
@@ -41,6 +42,7 @@ public static partial class CoreAppBuilderExtensions
         containerRegistry.RegisterSingleton(typeof(IEnvironmentService), typeof(EnvironmentService));
         containerRegistry.RegisterSingleton(typeof(IPreProcessorSymbolService), typeof(PreProcessorSymbolService));
         containerRegistry.RegisterSingleton(typeof(IFeatureFlagService), typeof(FeatureFlagService));
+        containerRegistry.RegisterSingleton(typeof(ILaunchDarklyRequestService), typeof(LaunchDarklyRequestService));
         containerRegistry.RegisterSingleton(typeof(IAnalyticsService), typeof(AnalyticsService));
         containerRegistry.RegisterSingleton(typeof(IImageProcessingService), typeof(ImageProcessingService));
         containerRegistry.RegisterSingleton(typeof(IBitmapService), typeof(BitmapService));
@@ -60,6 +62,9 @@ public static partial class CoreAppBuilderExtensions
         containerRegistry.RegisterSingleton(typeof(ICultureService), typeof(CultureService));
         containerRegistry.RegisterSingleton(typeof(IEnforcedSettingsService), typeof(EnforcedSettingsService));
         containerRegistry.RegisterSingleton(typeof(IHttpsRequestService), typeof(HttpsRequestService));
+        containerRegistry.RegisterSingleton(typeof(ILoggerFactory), typeof(LoggerFactory));
+        containerRegistry.Register(typeof(ILogger<>), typeof(Logger<>));
+        containerRegistry.RegisterDelegate(typeof(ILogger), containerProvider => containerProvider.Resolve<ILoggerFactory>().CreateLogger("Lantedor"));
         containerRegistry.Register(typeof(Timers.ITimer), typeof(IntervalTimer));
         containerRegistry.Register(typeof(IValueProviderOverrider<>), typeof(ValueProviderOverrider<>));
         containerRegistry.Register(typeof(IDataMigratorBuilderFactory), typeof(DataMigratorBuilderFactory));

@@ -393,6 +393,7 @@ public sealed class Container : IContainer
         if (constructors.Length == 0)
             constructors = implementationType.GetConstructors(BindingFlags.Instance | BindingFlags.NonPublic);
 
+        var unresolved = new List<string>();
         foreach (var constructor in constructors.OrderByDescending(c => c.GetParameters().Length))
         {
             var parameters = constructor.GetParameters();
@@ -415,7 +416,10 @@ public sealed class Container : IContainer
                 else if (parameters[i].HasDefaultValue)
                     values[i] = parameters[i].DefaultValue;
                 else
+                {
                     satisfied = false;
+                    unresolved.Add($"{parameterType} {parameters[i].Name}");
+                }
             }
 
             if (satisfied)
@@ -431,7 +435,7 @@ public sealed class Container : IContainer
             }
         }
 
-        throw new ContainerException($"Unable to find a constructor of {implementationType} whose parameters can all be resolved");
+        throw new ContainerException($"Unable to find a constructor of {implementationType} whose parameters can all be resolved; unresolved: {string.Join(", ", unresolved)}");
     }
 
     private bool CanResolve(Type type, HashSet<Type> visiting)

@@ -1,5 +1,6 @@
 // Stands in for the phone and MAUI's Android platform: the device services the Android head gives the app.
 using Lantedor.Mobile.Core.Container;
+using Lantedor.Mobile.Core.Network;
 using Lantedor.Mobile.Core.OpenID;
 using Lantedor.Mobile.Core.Permissions;
 using Lantedor.Mobile.Core.Services;
@@ -24,6 +25,7 @@ public static class HostDeviceServices
         containerRegistry.RegisterSingleton<IDeviceDisplayInfoService, HostDeviceDisplayInfoService>();
         containerRegistry.RegisterSingleton<IAppInfoService, HostAppInfoService>();
         containerRegistry.RegisterInstance<IPermissionsService>(new HostPermissionsService(output));
+        containerRegistry.RegisterSingleton<INativeHttpHandlerFactory, HostNativeHttpHandlerFactory>();
         containerRegistry.RegisterInstance<IOidcBrowser>(new HostOidcBrowser(HostPlatform.Dialogs, output));
     }
 }
