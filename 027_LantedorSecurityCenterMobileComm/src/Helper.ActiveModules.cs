@@ -21,7 +21,7 @@ namespace Lantedor.SecurityCenterMobile.Common
          new ModuleInfo(typeof(Mobile.Application.Module), ModuleInitializationMode.Direct), // Application Module
             new ModuleInfo(typeof(Mobile.General.Module), ModuleInitializationMode.Preloaded), // General Module
             new ModuleInfo(typeof(Mobile.MissionControl.Module), ModuleInitializationMode.Preloaded), // Mission Control Module
-            // waits for the module to build: new ModuleInfo(typeof(Mobile.Video.Module), ModuleInitializationMode.Preloaded), // Media Module
+            new ModuleInfo(typeof(Mobile.Video.Module), ModuleInitializationMode.Preloaded), // Media Module
             new ModuleInfo(typeof(Mobile.AccessControl.Module), ModuleInitializationMode.Preloaded), // Access Control Module
             new ModuleInfo(typeof(Mobile.Maps.Module), ModuleInitializationMode.Preloaded), // Maps Module
             // waits for the module to build: new ModuleInfo(typeof(Mobile.AutoVu.Module), ModuleInitializationMode.Preloaded), // AutoVu Module
