@@ -102,35 +102,35 @@ public sealed class DatumStateModel : IDatumStateModel
     }
 
     /// <summary>
-    /// Unknown stored values fall back to AppearUntilTimeout.
+    /// Unknown stored values fall back to Visible.
     /// </summary>
     private static StatefulDatumBehavior Convert(StateBehavior behavior)
     {
         var legacy = behavior;
         return legacy switch
         {
-            StateBehavior.ClearWhenAppeared => StatefulDatumBehavior.ClearWhenAppeared,
-            StateBehavior.AppearUntilTimeout => StatefulDatumBehavior.AppearUntilTimeout,
-            StateBehavior.AlwaysAppear => StatefulDatumBehavior.AlwaysAppear,
-            _ => StatefulDatumBehavior.AppearUntilTimeout,
+            StateBehavior.Removed => StatefulDatumBehavior.Removed,
+            StateBehavior.Visible => StatefulDatumBehavior.Visible,
+            StateBehavior.Blinking => StatefulDatumBehavior.Blinking,
+            _ => StatefulDatumBehavior.Visible,
         };
     }
 
     /// <summary>
-    /// The stored format has only three behaviors, so Stational and both final-state variants are
-    /// written as AppearUntilTimeout and cannot be read back as themselves.
+    /// The stored format has only three behaviors, so the faded variants are written as Visible
+    /// and cannot be read back as themselves.
     /// </summary>
     private static StateBehavior Convert(StatefulDatumBehavior behavior)
     {
         return behavior switch
         {
-            StatefulDatumBehavior.AppearUntilTimeout or
-            StatefulDatumBehavior.Stational or
-            StatefulDatumBehavior.AppearUntilFinalState or
-            StatefulDatumBehavior.AppearUntilFinalStateAndTimout => StateBehavior.AppearUntilTimeout,
-            StatefulDatumBehavior.ClearWhenAppeared => StateBehavior.ClearWhenAppeared,
-            StatefulDatumBehavior.AlwaysAppear => StateBehavior.AlwaysAppear,
-            _ => StateBehavior.AppearUntilTimeout,
+            StatefulDatumBehavior.Visible or
+            StatefulDatumBehavior.Opacity25 or
+            StatefulDatumBehavior.Opacity50 or
+            StatefulDatumBehavior.Opacity75 => StateBehavior.Visible,
+            StatefulDatumBehavior.Removed => StateBehavior.Removed,
+            StatefulDatumBehavior.Blinking => StateBehavior.Blinking,
+            _ => StateBehavior.Visible,
         };
     }
 }

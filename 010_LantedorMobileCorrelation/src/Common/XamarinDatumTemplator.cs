@@ -3,7 +3,6 @@ using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Plugins.Correlation.Contracts;
 using Lantedor.Plugins.Correlation.DatumVisualization;
 using Lantedor.Plugins.Correlation.DatumVisualization.Contracts;
-using Lantedor.Plugins.Correlation.DatumVisualization.Imaging;
 using SkiaSharp;
 
 namespace Lantedor.Mobile.Correlation.Common;
@@ -16,7 +15,7 @@ public sealed class XamarinDatumTemplator : DatumTemplator<ImageSource>
     /// Loading is delayed and visuals are treated as expensive, so images and shapes are built on
     /// demand.
     /// </summary>
-    public XamarinDatumTemplator(IRegistrationService registrationService, ISecurityCenterSdk sdk, IDatumLocalizer datumLocalizer) : base(registrationService, sdk, delayLoading: true, expensiveVisualLoading: true)
+    public XamarinDatumTemplator(IRegistrationService registrationService, ISecurityCenterSdk sdk, IDatumLocalizer datumLocalizer) : base(registrationService, sdk, enableCaching: true, enableCachingTimeouts: true)
     {
         _datumLocalizer = datumLocalizer;
     }

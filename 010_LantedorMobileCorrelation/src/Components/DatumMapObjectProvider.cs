@@ -4,7 +4,6 @@ using Lantedor.Mobile.Correlation.Common;
 using Lantedor.Mobile.Correlation.Maps;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Data;
-using Lantedor.Mobile.Maps.Components.MapObjectProviders;
 using Lantedor.Sdk.Rest.Client.Client.Event;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Workspace;
@@ -227,7 +226,7 @@ internal sealed class DatumMapObjectProvider : MapObjectProviderBase
                 {
                     // Cleared datums are never added; their removal goes through
                     // OnCorrelationServiceDatumUpdated.
-                    if (datum.Behavior != StatefulDatumBehavior.Cleared)
+                    if (datum.Behavior != StatefulDatumBehavior.Removed)
                     {
                         var datumKey = new DatumKey(datum.InitialDatum);
 
@@ -297,7 +296,7 @@ internal sealed class DatumMapObjectProvider : MapObjectProviderBase
 
         // Only the Cleared transition is handled here; other updates leave the existing map object
         // unchanged.
-        if (datum.Behavior == StatefulDatumBehavior.Cleared)
+        if (datum.Behavior == StatefulDatumBehavior.Removed)
         {
             var datumKey = new DatumKey(datum.InitialDatum);
 

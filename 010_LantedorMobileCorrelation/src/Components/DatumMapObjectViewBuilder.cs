@@ -7,7 +7,6 @@ using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Workspace.Components;
 using Lantedor.Workspace.Components.Maps;
-using Lantedor.Plugins.Correlation.DatumVisualization.Extensions;
 using Lantedor.Workspace.Components.Widgets;
 
 /// <summary>

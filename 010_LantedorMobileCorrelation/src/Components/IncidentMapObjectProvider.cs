@@ -1,7 +1,6 @@
 using Lantedor.Mobile.Correlation.Maps;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
-using Lantedor.Mobile.Maps.Components.MapObjectProviders;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Reports;
 using Lantedor.Workspace;

@@ -6,6 +6,7 @@ using Lantedor.Sdk.Rest.Client.Client.Enumerations;
 using Lantedor.Sdk.Rest.Client.Client.Event;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Helpers;
+using IDatum = Lantedor.Mobile.Interfaces.Data.IDatum;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

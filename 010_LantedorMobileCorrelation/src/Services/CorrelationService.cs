@@ -14,7 +14,7 @@ namespace Lantedor.Mobile.Correlation.Services
     using Lantedor.Mobile.Interface;
     using Lantedor.Mobile.Interfaces.Data;
     using Lantedor.Mobile.Interfaces.Services;
-    using Lantedor.Plugins.Correlation.Constants;
+    using static Lantedor.Plugins.Correlation.Constants;
     using Lantedor.Plugins.Correlation.Contracts;
     using Lantedor.Plugins.Correlation.DatumVisualization.Contracts;
     using Lantedor.Plugins.Correlation.Models;
@@ -35,6 +35,7 @@ namespace Lantedor.Mobile.Correlation.Services
     using Application = Microsoft.Maui.Controls.Application;
     using Datum = Lantedor.Mobile.Correlation.Common.Datum;
     using DatumKey = Lantedor.Mobile.Interfaces.Data.DatumKey;
+    using DatumTypeKey = Lantedor.Mobile.Interfaces.Data.DatumTypeKey;
     using GeoCoordinate = Lantedor.Client.GeoCoordinate;
     using IDatum = Lantedor.Mobile.Interfaces.Data.IDatum;
 
@@ -53,7 +54,7 @@ namespace Lantedor.Mobile.Correlation.Services
         /// Custom event type id meaning all custom event types in the legacy event filter.
         /// </summary>
         private const int AllCustomEvents = 0;
-        private static readonly Distance DefaultCorrelationRadius = new Distance(0.5, DistanceUnit.Mile);
+        private static readonly Distance DefaultCorrelationRadius = new Distance(0.5, DistanceUnit.StatuteMiles);
         private static readonly TimeSpan DefaultCorrelationTimeRange = TimeSpan.FromMinutes(30);
 
         private readonly List<IDataSourceRegistration> _registrations = new List<IDataSourceRegistration>();
@@ -381,7 +382,7 @@ namespace Lantedor.Mobile.Correlation.Services
                 {
                     var datum = datums[0];
                     bool isClusterable = datum.GetIsClusterable(this);
-                    var mapObject = new DatumMapObject(datum, isIncident: false, isClusterable: isClusterable);
+                    var mapObject = new DatumMapObject(datum, isEventBased: false, isClusterable: isClusterable);
 
                     // Frames the map on a 150-meter area around the found datum.
                     var bounds = new GeoBounds(new GeoCoordinate(datum.Location.Latitude, datum.Location.Longitude), 150); // meters
@@ -399,7 +400,7 @@ namespace Lantedor.Mobile.Correlation.Services
                 else
                 {
                     var message = ResourcesProvider.GetString("STE_UNABLE_TO_FIND_DATA", false);
-                    _ = _toastMessageService.DisplayShortToast(message);
+                    _toastMessageService.DisplayShortToast(message);
 
                     Application.Current.Trace("Information", message + Environment.NewLine + key, string.Empty);
                 }
@@ -416,7 +417,7 @@ namespace Lantedor.Mobile.Correlation.Services
             {
                 // The version check must come first because every later step, including
                 // registration setup and event filtering, branches on SupportsNativeCorrelation.
-                SupportsNativeCorrelation = _workspaceSecurityCenterClient.SecurityCenterVersion >= Globals.SecurityCenterVersion510;
+                SupportsNativeCorrelation = _workspaceSecurityCenterClient.SecurityCenterVersion >= Lantedor.Mobile.Client.Globals.SecurityCenterVersion510;
 
                 // Registrations, descriptors and states must be loaded before the initial query,
                 // since GetInitialQueryRegistrationsTypes selects types from them.
@@ -453,7 +454,7 @@ namespace Lantedor.Mobile.Correlation.Services
             }
             else
             {
-                filter.EventTypes.Add(nameof(Lantedor.Sdk.Rest.Client.Client.Event.CustomEvent));
+                filter.EventTypes.Add(EventTypes.CustomEvent);
                 // Custom event type id 0 stands for all custom events, per AllCustomEvents.
                 filter.CustomEventTypeIds.Add(AllCustomEvents);
             }
@@ -563,7 +564,7 @@ namespace Lantedor.Mobile.Correlation.Services
                                 {
                                     foreach (var pair in fieldStates)
                                     {
-                                        if (pair.Value == StatefulDatumBehavior.Remove)
+                                        if (pair.Value == StatefulDatumBehavior.Removed)
                                         {
                                             // Create or get fields
                                             if (!filteredFields.TryGetValue(field, out var terms))
@@ -644,7 +645,7 @@ namespace Lantedor.Mobile.Correlation.Services
                         var stateful = this.ProcessDatum(datum);
                         // Datums already in a Remove state are kept in the cache by ProcessDatum
                         // but left out of the list handed to InitialQueryCompleted.
-                        if (stateful != null && stateful.Behavior != StatefulDatumBehavior.Remove)
+                        if (stateful != null && stateful.Behavior != StatefulDatumBehavior.Removed)
                         {
                             datums.Add(stateful);
                         }
@@ -1016,7 +1017,7 @@ namespace Lantedor.Mobile.Correlation.Services
                 foreach (var datum in result)
                 {
                     var stateful = this.ProcessDatum(datum);
-                    if (stateful != null && stateful.Behavior != StatefulDatumBehavior.Remove)
+                    if (stateful != null && stateful.Behavior != StatefulDatumBehavior.Removed)
                     {
                         datums.Add(stateful);
                     }
@@ -1045,7 +1046,7 @@ namespace Lantedor.Mobile.Correlation.Services
                     // both server paths yield the same registration type.
                     var loader = new JObjectLoader(obj);
                     var registration = new DatasourceRegistration();
-                    registration.Populate(loader);
+                    registration.Populate(loader, new JsonSerializerSettings());
 
                     results.Add(new Common.DataSourceRegistration(registration));
                 }

@@ -9,7 +9,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Client;
 using Lantedor.Client.Extensions;
-using Lantedor.Mobile.Client.Entities;
 using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Data;
 using Lantedor.Mobile.Core.Extensions;
@@ -23,7 +22,7 @@ using Lantedor.Resources;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Operations;
 using Lantedor.Sdk.Rest.Client.Client.Reports;
-using Lantedor.Plugins.Correlation.Constants;
+using static Lantedor.Plugins.Correlation.Constants;
 using Lantedor.Plugins.Correlation.DatumVisualization;
 using Lantedor.Plugins.Correlation.DatumVisualization.Contracts;
 using Lantedor.Plugins.Correlation.Models;
@@ -36,6 +35,9 @@ using Newtonsoft.Json;
 using Application = Microsoft.Maui.Controls.Application;
 using Color = System.Drawing.Color;
 using DatumIcon = Lantedor.Plugins.Correlation.DatumVisualization.DatumIcon;
+using IDatum = Lantedor.Mobile.Interfaces.Data.IDatum;
+using DatumTypeKey = Lantedor.Mobile.Interfaces.Data.DatumTypeKey;
+using IEntity = Lantedor.Sdk.Rest.Client.Client.Interfaces.IEntity;
 
 namespace Lantedor.Mobile.Correlation.Services
 {
@@ -117,7 +119,7 @@ namespace Lantedor.Mobile.Correlation.Services
         /// Throws when the templator cannot evaluate the datum, unlike GetViewForDatumAsync, which
         /// swallows errors.
         /// </summary>
-        public (FieldValue title, FieldValue description) GetDetails(IDatum datum)
+        public (FieldValue Title, FieldValue Description) GetDetails(IDatum datum)
         {
             CorrelatedDatum correlatedDatum = Convert(datum);
             // Only the title and description are used; the other out values are discarded.
@@ -146,7 +148,7 @@ namespace Lantedor.Mobile.Correlation.Services
         /// A formatting failure is traced and yields a tuple of nulls; the localization steps below
         /// tolerate null fields.
         /// </summary>
-        public async Task<(FieldValue title, FieldValue description, List<FieldValue> fields)> GetViewForDatumAsync(IDatum datum, CancellationToken cancellation = default)
+        public async Task<(FieldValue Title, FieldValue Description, List<FieldValue> Values)> GetViewForDatumAsync(IDatum datum, CancellationToken cancellation = default)
         {
             (FieldValue title, FieldValue description, List<FieldValue> fields) result = (default, default, default);
 
@@ -393,11 +395,11 @@ namespace Lantedor.Mobile.Correlation.Services
             {
                 // measure the text
                 using var paint = new SkiaSharp.SKPaint();
-                paint.TextSize = 24f;
+                using var font = new SkiaSharp.SKFont { Size = 24f };
                 paint.Color = SkiaSharp.SKColors.White;
                 var bounds = new SkiaSharp.SKRect();
 
-                paint.MeasureText(letter, ref bounds);
+                font.MeasureText(letter, out bounds, paint);
 
                 // The bitmap is twice the text extent; with TextSize 24, a glyph about 14 by 17
                 // gives a 28 by 34 canvas.
@@ -409,7 +411,7 @@ namespace Lantedor.Mobile.Correlation.Services
                 canvas.Clear(SkiaSharp.SKColors.Transparent); // Clear with transparent background
 
                 // draw the text
-                canvas.DrawText(letter, (info.Rect.Width - bounds.Width) / 2f, (info.Rect.Height - bounds.Height) / 2f + bounds.Height, paint);
+                canvas.DrawText(letter, (info.Rect.Width - bounds.Width) / 2f, (info.Rect.Height - bounds.Height) / 2f + bounds.Height, font, paint);
 
                 canvas.Flush();
                 var data = surface.Snapshot().Encode(SkiaSharp.SKEncodedImageFormat.Png, 100);
@@ -435,7 +437,7 @@ namespace Lantedor.Mobile.Correlation.Services
             {
                 field.LocalizeHeader(resultHeader.output);
             }
-            if ((field.FieldType == FieldType.String || field.FieldType == FieldType.Hyperlink)
+            if ((field.FieldType == FieldType.Text || field.FieldType == FieldType.Link)
                 && field.Value is string fieldValue)
             {
                 var resultValue = await _datumLocalizer.LocalizeAsync(fieldValue, cancellation: cancellation);
@@ -558,7 +560,7 @@ namespace Lantedor.Mobile.Correlation.Services
                     {
                         var loader = new JObjectLoader(res);
                         var resp = new ExtendedInformationQueryResponse();
-                        resp.Populate(loader);
+                        resp.Populate(loader, new JsonSerializerSettings());
                         results.Add(resp);
                     }
 
@@ -662,7 +664,7 @@ namespace Lantedor.Mobile.Correlation.Services
             {
                 // Server cultures are fetched only from version 5.10 on. Older servers keep an
                 // empty list.
-                if (_client.SecurityCenterVersion >= Globals.SecurityCenterVersion510)
+                if (_client.SecurityCenterVersion >= Lantedor.Mobile.Client.Globals.SecurityCenterVersion510)
                 {
                     List<CultureInfo> cultures = await ResourceTask.GetSupportedCulturesAsync(this._client);
 

@@ -8,7 +8,7 @@ public interface IDatumLocalizer
     /// <summary>
     /// Localizes a localization query and returns whether or not it is a localizable string.
     /// </summary>
-    Task<(bool IsLocalizable, string Result)> LocalizeAsync(string input, string language = "", CancellationToken cancellation = default);
+    Task<(bool replaced, string output)> LocalizeAsync(string input, string language = "", CancellationToken cancellation = default);
 
     /// <summary>
     /// Resolves a localization key into its associated localized value in the given language.

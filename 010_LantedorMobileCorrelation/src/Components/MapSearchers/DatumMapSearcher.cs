@@ -81,7 +81,7 @@ internal sealed class DatumMapSearcher : MapSearcher
                 // are then dropped.
                 if (token.IsCancellationRequested)
                 {
-                    return new MapSearchResults();
+                    return new MapSearchResults(true);
                 }
 
                 if (datums is not null)
@@ -137,7 +137,7 @@ internal sealed class DatumMapSearcher : MapSearcher
             }
         }
 
-        return new MapSearchResults();
+        return new MapSearchResults(true);
     }
 
     #endregion

@@ -4,7 +4,6 @@ using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Maps;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Windows.Controls.Widgets;
-using Lantedor.Sdk.Rest.Client.Client.Search;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Workspace;
 

@@ -1,10 +1,9 @@
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Correlation.Components.Widgets.ViewModels;
 using Lantedor.Mobile.Correlation.Controls.ViewModels;
-using Lantedor.Mobile.Correlation.ExternalActions;
 using Lantedor.Mobile.Correlation.Maps;
 using Lantedor.Mobile.Correlation.Pages;
-using Lantedor.Mobile.Interfaces.Widget;
+using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Windows.Controls.Widgets;
 using Lantedor.Mobile.Windows.Controls.Widgets.ViewModels;
 using Lantedor.Plugins.Correlation.DatumVisualization;
@@ -22,7 +21,7 @@ namespace Lantedor.Mobile.Correlation.Components.Widgets
     {
         public override Guid UniqueId => new Guid("{DB02B50B-DE2A-4886-A743-7A40E79AA9B6}");
 
-        public DatumWidgetBuilder(IContainerProvider container) : base(container, order: 0)
+        public DatumWidgetBuilder(IContainerProvider container) : base(container, priority: 0)
         {
         }
 

@@ -54,15 +54,15 @@ internal sealed class FieldDataTemplateSelector : DataTemplateSelector
         {
             switch (fieldValue.FieldType)
             {
-                case FieldType.Picture:
+                case FieldType.Image:
                     return ImageTemplate;
                 case FieldType.Link:
                     return LinkTemplate;
                 case FieldType.Clipboard:
                     return ClipboardTemplate;
-                case FieldType.ReferenceToEntity:
+                case FieldType.Entity:
                     return EntityTemplate;
-                case FieldType.SoundFile:
+                case FieldType.SoundPlayer:
                     return SoundPlayerTemplate;
             }
         }

@@ -3,7 +3,7 @@ using Lantedor.Mobile.Correlation.Components.Widgets.ViewModels;
 using Lantedor.Mobile.Correlation.Controls.ViewModels;
 using Lantedor.Mobile.Correlation.Maps;
 using Lantedor.Mobile.Correlation.Pages;
-using Lantedor.Mobile.Interfaces.Widget;
+using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Windows.Controls.Widgets;
 using Lantedor.Mobile.Windows.Controls.Widgets.ViewModels;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
@@ -19,7 +19,7 @@ public sealed class IncidentWidgetBuilder : WidgetBuilderBase
 {
     public override Guid UniqueId => new Guid("{B6746F29-EB38-4714-8406-AB881867CAF0}");
 
-    public IncidentWidgetBuilder(IContainerProvider container) : base(container, order: 0)
+    public IncidentWidgetBuilder(IContainerProvider container) : base(container, priority: 0)
     {
     }
 

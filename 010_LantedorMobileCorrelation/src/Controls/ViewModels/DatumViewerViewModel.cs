@@ -1,14 +1,12 @@
 using DryIoc;
+using IContainer = DryIoc.IContainer;
 using Lantedor.Mobile.Core.Commands;
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Extensions;
-using Lantedor.Mobile.Core.Localization.Extensions;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Correlation.Common;
-using Lantedor.Mobile.Correlation.Data;
-using Lantedor.Mobile.Correlation.Enums;
 using Lantedor.Mobile.Interfaces;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Services;
@@ -114,7 +112,7 @@ public sealed class DatumViewerViewModel : ViewModelBase, IDatumViewModel
             Url = url
         };
 
-        await _navigationService.NavigateAsync(Pages.Web.Id, pageParameters);
+        await _navigationService.NavigateAsync(Interfaces.Pages.Web.Id, pageParameters);
     }
 
     /// <summary>
@@ -300,7 +298,7 @@ public sealed class DatumViewerViewModel : ViewModelBase, IDatumViewModel
 
                 // The single image is wrapped in an observable that emits once, because the
                 // fullscreen page expects a stream.
-                await _navigationService.NavigateAsync(Pages.FullscreenImage.Id, parameters, true);
+                await _navigationService.NavigateAsync(Interfaces.Pages.FullscreenImage.Id, parameters, true);
             }
         }
         catch (Exception ex)

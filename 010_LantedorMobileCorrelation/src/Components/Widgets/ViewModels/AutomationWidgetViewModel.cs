@@ -1,3 +1,4 @@
+using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Commands;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Services;
@@ -7,7 +8,6 @@ using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Windows.Controls.Widgets.ViewModels;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Operations;
-using Lantedor.Sdk.Rest.Client.Helpers.Constants;
 using Lantedor.Workspace.ExternalActions.ExternalActionContexts;
 using Microsoft.Extensions.Logging;
 

@@ -12,6 +12,7 @@ using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Maps;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Windows.Controls.Widgets.ViewModels;
+using FieldValue = Lantedor.Mobile.Interfaces.Data.FieldValue;
 using Lantedor.Plugins.Correlation.DatumVisualization;
 using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Workspace.ExternalActions.ExternalActionContexts;

@@ -2,7 +2,7 @@ namespace Lantedor.Workspace.Reports
 {
     using System;
     using System.Collections.Generic;
-    using Lantedor.Sdk.Rest.Client.Client.Model.Report;
+    using Lantedor.Sdk.Rest.Client.Client.Reports;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
 
@@ -10,24 +10,24 @@ namespace Lantedor.Workspace.Reports
     /// Result of any CustomReport
     /// </summary>
     [JsonObject("ReportResult")]
-    public class MobileCustomReportResult : BaseReportResult
+    public class MobileCustomReportResult : ReportResult
     {
         /// <summary>
         /// Client Identifier
         /// </summary>
-        public override string Client => "";
+        public string Client => "";
 
 
         /// <summary>
         /// Description of the report.
         /// </summary>
-        public override string Description => "";
+        public string Description => "";
 
 
         /// <summary>
         /// Report unique identifier.
         /// </summary>
-        public override Guid Id => new Guid();
+        public Guid Id => new Guid();
 
 
         /// <summary>
@@ -35,5 +35,13 @@ namespace Lantedor.Workspace.Reports
         /// </summary>
         [JsonProperty("Results")]
         public List<JObject> Results { get; set; }
+
+        /// <summary>
+        /// Each row becomes one object keyed by its column names.
+        /// </summary>
+        protected override void ParseSpecificResponse(JObject body)
+        {
+            Results = new CustomReportResultsParser().Parse(body)["Results"].ToObject<List<JObject>>();
+        }
     }
 }
