@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Windows.Controls;
 using Lantedor.Mobile.Windows.Controls.Pages;
+using EntityBrowser = Lantedor.Mobile.Windows.Controls.EntityBrowser;
 
 namespace Lantedor.Mobile.AutoVu.Pages;
 
@@ -42,7 +43,7 @@ public sealed class HitRulesFilterParameters : TaskCompletionNavigationParameter
     public string StartFromRootAreaEntityKey => string.Empty;
 
     /// <inheritdoc />
-    public EntityBrowser.SelectionModeEnum SelectionMode => EntityBrowser.SelectionModeEnum.Entity;
+    public EntityBrowser.SelectionModeEnum SelectionMode => EntityBrowser.SelectionModeEnum.MultiSelection;
 
     /// <inheritdoc />
     public bool IsFlat => true;
@@ -57,5 +58,5 @@ public sealed class HitRulesFilterParameters : TaskCompletionNavigationParameter
     public bool CanFilter => false;
 
     /// <inheritdoc />
-    public EntityBrowser.AllowedSelectionEnum AllowedSelection => EntityBrowser.AllowedSelectionEnum.LprExceptionList;
+    public EntityBrowser.AllowedSelectionEnum AllowedSelection => EntityBrowser.AllowedSelectionEnum.Default;
 }

@@ -10,6 +10,8 @@ using Microsoft.Maui.Graphics;
 
 namespace Lantedor.Mobile.AutoVu.Pages
 {
+    using Client = Lantedor.Client;
+
     public sealed class PlateResultItem : Bindable
     {
         private static readonly XName XNameAttribute = XName.Get("Name");

@@ -18,5 +18,14 @@ namespace Lantedor.Mobile.Core.Extensions
 
             return ImageSource.FromStream(() => new MemoryStream(data));
         }
+
+        /// <summary>
+        /// An image source reading the image that <paramref name="base64"/> encodes, as report
+        /// results carry them; null when there is no text.
+        /// </summary>
+        public static ImageSource ToImageSource(this string base64)
+        {
+            return string.IsNullOrEmpty(base64) ? null : Convert.FromBase64String(base64).ToImageSource();
+        }
     }
 }

@@ -1,11 +1,12 @@
 using Lantedor.Mobile.AutoVu.Maps;
+using Lantedor.Client;
+using Lantedor.Mobile.Client.Model;
 using Lantedor.Mobile.Client.Model.Event;
 using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Interfaces;
-using Lantedor.Mobile.Interfaces.Models;
 using Lantedor.Mobile.Interfaces.Services;
-using Lantedor.Mobile.Maps.Components.MapObjectProviders;
+using Lantedor.Mobile.Interfaces.Maps;
 using Lantedor.Sdk.Rest.Client.Client.Args;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Helpers;

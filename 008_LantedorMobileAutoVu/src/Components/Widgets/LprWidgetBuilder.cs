@@ -7,7 +7,6 @@ using Lantedor.Mobile.Interface;
 using Lantedor.Mobile.Interface.Configuration;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Windows.Controls.Widgets;
-using Lantedor.Sdk.Rest.Client.Client.Events;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Workspace.Components.Maps;
 using Lantedor.Workspace.Components.Widgets;

@@ -180,7 +180,7 @@ public sealed class HitDetailsPageViewModel : PageViewModelBase
             var report = new ReadByIdReport
             {
                 ReadId = plateRead.Id,
-                RetrieveImagesOptions = nameof(LprImageOptions.FullSize)
+                RetrieveImagesOptions = "FullSize"
             };
             report.Sources.Add(plateRead.SourceId);
             MobileLprReadReportResult? results = await _reportResultsService.GetReportResults<MobileLprReadReportResult>(report);
@@ -200,7 +200,7 @@ public sealed class HitDetailsPageViewModel : PageViewModelBase
                 report = new ReadByIdReport
                 {
                     ReadId = plateRead.Id,
-                    RetrieveImagesOptions = nameof(LprImageOptions.FullSize)
+                    RetrieveImagesOptions = "FullSize"
                 };
                 report.Sources.Add(plateRead.SourceId);
                 results = await _reportResultsService.GetReportResults<MobileLprReadReportResult>(report);
@@ -301,7 +301,7 @@ public sealed class HitDetailsPageViewModel : PageViewModelBase
         }
         else
         {
-            if (_plateHit.HitType == HitType.PermitRule && _plateHit.Attributes.TryGetValue(PermitIdAttributeName, out string? permitId))
+            if (_plateHit.HitType == (int)HitType.SharedPermit && _plateHit.Attributes.TryGetValue(PermitIdAttributeName, out string? permitId))
             {
                 attributes.Add(new TextValueRow(ResourcesProvider.GetString("STE_ENTITY_TYPE_NAME_LPR_SHARED_PERMIT_RULE"), permitId));
             }

@@ -9,7 +9,6 @@ using Lantedor.Mobile.Windows.Controls.EntityBrowser.ViewModels;
 using System.Collections.ObjectModel;
 using Lantedor.Client.Enums;
 using Lantedor.Client.Extensions;
-using Lantedor.Mobile.AutoVu.Navigation;
 using Lantedor.Mobile.Core.Commands;
 using Microsoft.Extensions.Logging;
 

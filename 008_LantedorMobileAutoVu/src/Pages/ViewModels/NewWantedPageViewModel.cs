@@ -12,14 +12,12 @@ using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
-using Lantedor.Mobile.General.Module.ViewModels;
 using Lantedor.Mobile.Interfaces;
 using static Lantedor.Mobile.Interfaces.Pages;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Windows.Controls;
 using Lantedor.Mobile.Windows.Controls.Attributes;
 using Lantedor.Mobile.Windows.Controls.Cells;
-using Lantedor.Mobile.Windows.Controls.Common;
 using Lantedor.Mobile.Windows.Controls.Data;
 using Lantedor.Mobile.Windows.Controls.Pages;
 using Lantedor.Resources;
@@ -33,7 +31,6 @@ using Microsoft.Maui.Graphics;
 
 using Newtonsoft.Json.Linq;
 
-using static Lantedor.Mobile.General.Module.Resources.Settings;
 
 namespace Lantedor.Mobile.AutoVu.Pages.ViewModels;
 

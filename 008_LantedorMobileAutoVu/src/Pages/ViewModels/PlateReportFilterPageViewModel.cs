@@ -2,7 +2,6 @@ using System.ComponentModel;
 using CommunityToolkit.Maui.Core.Extensions;
 using Lantedor.Client;
 using Lantedor.Client.Extensions;
-using Lantedor.Client.Interfaces;
 using Lantedor.Mobile.AutoVu.Converters;
 using Lantedor.Mobile.AutoVu.Data;
 using Lantedor.Mobile.AutoVu.PersistentSettings;
@@ -204,7 +203,7 @@ public sealed class PlateReportFilterPageViewModel : PageViewModelBase
     {
         await _valueSelectionService
             .Title(ResourcesProvider.GetString("STE_LABEL_HITTYPE"))
-            .WithSelectionMode(SelectionModeFlags.MultipleSelection)
+            .WithSelectionMode(SelectionModeFlags.Multiple)
             .WithValueSelectionFactory<HitType>(
                 builder => builder
                     .UseDisplayNameConverter(new HitTypeToStringConverter())

@@ -179,7 +179,7 @@ public sealed class PlateReportPageViewModel : PageViewModelBase
         {
             // The report type chosen in the filter decides which server report runs; every type
             // other than Hits runs a read report.
-            Task<IEnumerable<PlateResultItem>> resultsTask = _plateReportFilter.PlateReportType == PlateReportType.Hits ? FetchHitReportResults() : FetchReadReportResults();
+            Task<IEnumerable<PlateResultItem>> resultsTask = _plateReportFilter.PlateReportType == PlateReportType.Hit ? FetchHitReportResults() : FetchReadReportResults();
 
             List<PlateResultItem> items = (await resultsTask).ToList();
             // The server is asked for ascending order but the list shows the newest first. Both
@@ -434,7 +434,7 @@ public sealed class PlateReportPageViewModel : PageViewModelBase
 
         try
         {
-            NavigationResult<PlateReportFilterResults> navigationResult = await NavigationService
+            INavigationResult<PlateReportFilterResults> navigationResult = await NavigationService
                                                                                 .NavigateAsyncWithResult<PlateReportFilterResults>(
                                                                                     Pages.PlateReportFilter.Id, filterSelectionParameters);
 

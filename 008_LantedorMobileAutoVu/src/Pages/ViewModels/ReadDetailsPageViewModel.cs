@@ -14,7 +14,6 @@ using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Interfaces;
 using Lantedor.Mobile.Interfaces.Services;
-using Lantedor.Mobile.Interfaces.Settings;
 using Lantedor.Mobile.Windows.Controls;
 using Lantedor.Mobile.Windows.Controls.Pages;
 using Lantedor.Resources;
@@ -105,8 +104,8 @@ public sealed class ReadDetailsPageViewModel : PageViewModelBase
 
     #region Commands
 
-    public IActionCommand GoToCommand { get; private set; }
-    public IActionCommand<string?> ShowFullImageCommand { get; private set; }
+    public IActionCommand GoToCommand { get; set; }
+    public IActionCommand<string?> ShowFullImageCommand { get; set; }
     public IActionCommand? AddToHotListCommand { get; set; }
 
     #endregion

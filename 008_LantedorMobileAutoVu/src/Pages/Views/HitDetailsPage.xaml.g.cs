@@ -1,7 +1,6 @@
 namespace Lantedor.Mobile.AutoVu.Pages.Views {
     
     
-    [global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Pages/HitDetailsPage.xaml")]
     public partial class HitDetailsPage : global::Microsoft.Maui.Controls.ContentPage {
         
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]

@@ -1,5 +1,4 @@
 using System.Reactive.Linq;
-using Lantedor.Mobile.AutoVu.Pages.Services;
 using Lantedor.Mobile.AutoVu.Pages.ViewModels;
 using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Commands;

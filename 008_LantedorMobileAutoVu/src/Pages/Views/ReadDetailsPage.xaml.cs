@@ -1,5 +1,4 @@
 using Lantedor.Mobile.UI;
-using Lantedor.Mobile.Core.Infrastructure.Presentation;
 using Microsoft.Maui.Controls;
 
 namespace Lantedor.Mobile.AutoVu.Pages.Views
