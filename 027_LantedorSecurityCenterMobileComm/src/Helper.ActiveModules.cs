@@ -24,7 +24,7 @@ namespace Lantedor.SecurityCenterMobile.Common
             new ModuleInfo(typeof(Mobile.Video.Module), ModuleInitializationMode.Preloaded), // Media Module
             new ModuleInfo(typeof(Mobile.AccessControl.Module), ModuleInitializationMode.Preloaded), // Access Control Module
             new ModuleInfo(typeof(Mobile.Maps.Module), ModuleInitializationMode.Preloaded), // Maps Module
-            // waits for the module to build: new ModuleInfo(typeof(Mobile.AutoVu.Module), ModuleInitializationMode.Preloaded), // AutoVu Module
+            new ModuleInfo(typeof(Mobile.AutoVu.Module), ModuleInitializationMode.Preloaded), // AutoVu Module
             new ModuleInfo(typeof(Mobile.Correlation.Module), ModuleInitializationMode.Preloaded), // Correlation Source
             new ModuleInfo(typeof(Mobile.IntrusionDetection.Module), ModuleInitializationMode.Preloaded), // Intrusion Detection Module.
             new ModuleInfo(typeof(Mobile.Sipelia.Module), ModuleInitializationMode.Preloaded), // SIP phone module
