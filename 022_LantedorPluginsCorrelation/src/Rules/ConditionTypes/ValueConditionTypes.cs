@@ -6,390 +6,212 @@ namespace Lantedor.Plugins.Correlation.Rules.ConditionTypes
     using System.Linq;
     using System.Runtime.Serialization;
     using Models;
-    using Newtonsoft.Json;
     using Searching;
+
+    #region Shared bases
+
+    /// <summary>
+    /// An attribute condition whose <see cref="Value"/> is of type <typeparamref name="TValue"/>;
+    /// <typeparamref name="TCondition"/> is the condition class itself, so that a clone is of the same kind.
+    /// </summary>
+    [DataContract]
+    public abstract class RawValueCondition<TCondition, TValue> : RawValueCondition
+        where TCondition : RawValueCondition<TCondition, TValue>, new()
+    {
+        /// <summary>
+        /// The value this condition compares the attribute with.
+        /// </summary>
+        [DataMember]
+        public TValue Value { get; set; }
+
+        /// <summary>
+        /// The value a clone gets: the same value, unless a subclass copies it.
+        /// </summary>
+        protected virtual TValue CloneValue()
+        {
+            return Value;
+        }
+
+        /// <inheritdoc />
+        public override Condition Clone()
+        {
+            return ValueConditionCloning.CopySettings(this, new TCondition { Value = CloneValue() });
+        }
+    }
+
+    /// <summary>
+    /// A query parameter condition with a fixed field name, the same as the supported search term of its kind,
+    /// whose <see cref="Value"/> is of type <typeparamref name="TValue"/>.
+    /// </summary>
+    [DataContract]
+    public abstract class FixedFieldValueCondition<TCondition, TValue> : ValueCondition
+        where TCondition : FixedFieldValueCondition<TCondition, TValue>, new()
+    {
+        /// <summary>
+        /// The value this condition compares with.
+        /// </summary>
+        [DataMember]
+        public TValue Value { get; set; }
+
+        /// <summary>
+        /// The fixed field name of this kind of condition.
+        /// </summary>
+        protected abstract string FixedFieldName { get; }
+
+        /// <summary>
+        /// Fixed field name; setting it has no effect.
+        /// </summary>
+        public override string FieldName
+        {
+            get { return FixedFieldName; }
+            set { }
+        }
+
+        /// <inheritdoc />
+        public override Condition Clone()
+        {
+            return ValueConditionCloning.CopySettings(this, new TCondition { Value = Value });
+        }
+    }
+
+    internal static class ValueConditionCloning
+    {
+        /// <summary>
+        /// Copies the settings every value condition shares onto <paramref name="copy"/>, which gets a new id.
+        /// </summary>
+        public static TCondition CopySettings<TCondition>(ValueCondition source, TCondition copy)
+            where TCondition : ValueCondition
+        {
+            copy.VariableValueFieldName = source.VariableValueFieldName;
+            copy.Comparison = source.Comparison;
+            copy.FieldName = source.FieldName;
+            copy.ConditionName = source.ConditionName;
+            copy.ConditionId = Guid.NewGuid();
+            return copy;
+        }
+    }
+
+    #endregion
 
     #region Raw value conditions
 
+    /// <summary>
+    /// Compares an attribute with a text.
+    /// </summary>
     [DataContract]
-    public class StringValueCondition : RawValueCondition
+    public class StringValueCondition : RawValueCondition<StringValueCondition, string>
     {
-        /// <summary>
-        /// The text this condition compares the attribute with.
-        /// </summary>
-        [DataMember]
-        public string Value { get; set; }
-
-        #region ValueCondition overrides
+        /// <inheritdoc />
+        public override string ValueString => Value;
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override string ValueString
-        {
-            get { return Value; }
-        }
-
-        /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override ExtendedAttributeSearchValueType ValueType
-        {
-            get { return ExtendedAttributeSearchValueType.String; }
-        }
-
-        #endregion
-
-        #region Clone
-
-        /// <inheritdoc />
-        public override Condition Clone()
-        {
-            return new StringValueCondition
-            {
-                Value = Value,
-                VariableValueFieldName = VariableValueFieldName,
-                Comparison = Comparison,
-                FieldName = FieldName,
-                ConditionName = ConditionName,
-                ConditionId = Guid.NewGuid()
-            };
-        }
-
-        #endregion
+        public override ExtendedAttributeSearchValueType ValueType => ExtendedAttributeSearchValueType.String;
     }
 
+    /// <summary>
+    /// Compares an attribute with a number.
+    /// </summary>
     [DataContract]
-    public class DoubleValueCondition : RawValueCondition
+    public class DoubleValueCondition : RawValueCondition<DoubleValueCondition, double>
     {
-        /// <summary>
-        /// The number this condition compares the attribute with.
-        /// </summary>
-        [DataMember]
-        public double Value { get; set; }
-
-        #region ValueCondition overrides
+        /// <inheritdoc />
+        public override string ValueString => Value.ToString("R", CultureInfo.InvariantCulture);
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override string ValueString
-        {
-            get { return Value.ToString("R", CultureInfo.InvariantCulture); }
-        }
-
-        /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override ExtendedAttributeSearchValueType ValueType
-        {
-            get { return ExtendedAttributeSearchValueType.Double; }
-        }
-
-        #endregion
-
-        #region Clone
-
-        /// <inheritdoc />
-        public override Condition Clone()
-        {
-            return new DoubleValueCondition
-            {
-                Value = Value,
-                VariableValueFieldName = VariableValueFieldName,
-                Comparison = Comparison,
-                FieldName = FieldName,
-                ConditionName = ConditionName,
-                ConditionId = Guid.NewGuid()
-            };
-        }
-
-        #endregion
+        public override ExtendedAttributeSearchValueType ValueType => ExtendedAttributeSearchValueType.Double;
     }
 
+    /// <summary>
+    /// Compares an attribute with a number.
+    /// </summary>
     [DataContract]
-    public class IntValueCondition : RawValueCondition
+    public class IntValueCondition : RawValueCondition<IntValueCondition, int>
     {
-        /// <summary>
-        /// The number this condition compares the attribute with.
-        /// </summary>
-        [DataMember]
-        public int Value { get; set; }
-
-        #region ValueCondition overrides
+        /// <inheritdoc />
+        public override string ValueString => Value.ToString(CultureInfo.InvariantCulture);
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override string ValueString
-        {
-            get { return Value.ToString(CultureInfo.InvariantCulture); }
-        }
-
-        /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override ExtendedAttributeSearchValueType ValueType
-        {
-            get { return ExtendedAttributeSearchValueType.Int; }
-        }
-
-        #endregion
-
-        #region Clone
-
-        /// <inheritdoc />
-        public override Condition Clone()
-        {
-            return new IntValueCondition
-            {
-                Value = Value,
-                VariableValueFieldName = VariableValueFieldName,
-                Comparison = Comparison,
-                FieldName = FieldName,
-                ConditionName = ConditionName,
-                ConditionId = Guid.NewGuid()
-            };
-        }
-
-        #endregion
+        public override ExtendedAttributeSearchValueType ValueType => ExtendedAttributeSearchValueType.Int;
     }
 
+    /// <summary>
+    /// Compares an attribute with a number.
+    /// </summary>
     [DataContract]
-    public class LongValueCondition : RawValueCondition
+    public class LongValueCondition : RawValueCondition<LongValueCondition, long>
     {
-        /// <summary>
-        /// The number this condition compares the attribute with.
-        /// </summary>
-        [DataMember]
-        public long Value { get; set; }
-
-        #region ValueCondition overrides
+        /// <inheritdoc />
+        public override string ValueString => Value.ToString(CultureInfo.InvariantCulture);
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override string ValueString
-        {
-            get { return Value.ToString(CultureInfo.InvariantCulture); }
-        }
-
-        /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override ExtendedAttributeSearchValueType ValueType
-        {
-            get { return ExtendedAttributeSearchValueType.Long; }
-        }
-
-        #endregion
-
-        #region Clone
-
-        /// <inheritdoc />
-        public override Condition Clone()
-        {
-            return new LongValueCondition
-            {
-                Value = Value,
-                VariableValueFieldName = VariableValueFieldName,
-                Comparison = Comparison,
-                FieldName = FieldName,
-                ConditionName = ConditionName,
-                ConditionId = Guid.NewGuid()
-            };
-        }
-
-        #endregion
+        public override ExtendedAttributeSearchValueType ValueType => ExtendedAttributeSearchValueType.Long;
     }
 
+    /// <summary>
+    /// Compares an attribute with a flag, written "True" or "False".
+    /// </summary>
     [DataContract]
-    public class BoolValueCondition : RawValueCondition
+    public class BoolValueCondition : RawValueCondition<BoolValueCondition, bool>
     {
-        /// <summary>
-        /// The flag this condition compares the attribute with; written "True" or "False".
-        /// </summary>
-        [DataMember]
-        public bool Value { get; set; }
-
-        #region ValueCondition overrides
+        /// <inheritdoc />
+        public override string ValueString => Value.ToString();
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override string ValueString
-        {
-            get { return Value.ToString(); }
-        }
-
-        /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override ExtendedAttributeSearchValueType ValueType
-        {
-            get { return ExtendedAttributeSearchValueType.Bool; }
-        }
-
-        #endregion
-
-        #region Clone
-
-        /// <inheritdoc />
-        public override Condition Clone()
-        {
-            return new BoolValueCondition
-            {
-                Value = Value,
-                VariableValueFieldName = VariableValueFieldName,
-                Comparison = Comparison,
-                FieldName = FieldName,
-                ConditionName = ConditionName,
-                ConditionId = Guid.NewGuid()
-            };
-        }
-
-        #endregion
+        public override ExtendedAttributeSearchValueType ValueType => ExtendedAttributeSearchValueType.Bool;
     }
 
+    /// <summary>
+    /// Compares an attribute with a time, written as 19-digit UTC ticks.
+    /// </summary>
     [DataContract]
-    public class DateTimeValueCondition : RawValueCondition
+    public class DateTimeValueCondition : RawValueCondition<DateTimeValueCondition, DateTime>
     {
-        /// <summary>
-        /// The time this condition compares the attribute with; written as 19-digit UTC ticks.
-        /// </summary>
-        [DataMember]
-        public DateTime Value { get; set; }
-
-        #region ValueCondition overrides
+        /// <inheritdoc />
+        public override string ValueString => string.Format("{0:D19}", Value.ToUniversalTime().Ticks);
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override string ValueString
-        {
-            get { return string.Format("{0:D19}", Value.ToUniversalTime().Ticks); }
-        }
-
-        /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override ExtendedAttributeSearchValueType ValueType
-        {
-            get { return ExtendedAttributeSearchValueType.DateTime; }
-        }
-
-        #endregion
-
-        #region Clone
-
-        /// <inheritdoc />
-        public override Condition Clone()
-        {
-            return new DateTimeValueCondition
-            {
-                Value = Value,
-                VariableValueFieldName = VariableValueFieldName,
-                Comparison = Comparison,
-                FieldName = FieldName,
-                ConditionName = ConditionName,
-                ConditionId = Guid.NewGuid()
-            };
-        }
-
-        #endregion
+        public override ExtendedAttributeSearchValueType ValueType => ExtendedAttributeSearchValueType.DateTime;
     }
 
+    /// <summary>
+    /// Matches an attribute against categories; each is quoted and they are joined with commas.
+    /// </summary>
     [DataContract]
-    public class CategoricalValueCondition : RawValueCondition
+    public class CategoricalValueCondition : RawValueCondition<CategoricalValueCondition, List<string>>
     {
+        /// <inheritdoc />
+        public override string ValueString => string.Join(",", Value.Select(cat => "\"" + cat + "\""));
+
+        /// <inheritdoc />
+        public override ExtendedAttributeSearchValueType ValueType => ExtendedAttributeSearchValueType.Categorical;
+
         /// <summary>
-        /// The categories this condition matches; each is quoted and they are joined with commas.
+        /// A clone gets its own list of the categories.
         /// </summary>
-        [DataMember]
-        public List<string> Value { get; set; }
-
-        #region ValueCondition overrides
-
-        /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override string ValueString
+        protected override List<string> CloneValue()
         {
-            get { return string.Join(",", Value.Select(cat => "\"" + cat + "\"")); }
+            return Value == null ? null : new List<string>(Value);
         }
-
-        /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override ExtendedAttributeSearchValueType ValueType
-        {
-            get { return ExtendedAttributeSearchValueType.Categorical; }
-        }
-
-        #endregion
-
-        #region Clone
-
-        /// <inheritdoc />
-        public override Condition Clone()
-        {
-            return new CategoricalValueCondition
-            {
-                Value = Value == null ? null : new List<string>(Value),
-                VariableValueFieldName = VariableValueFieldName,
-                Comparison = Comparison,
-                FieldName = FieldName,
-                ConditionName = ConditionName,
-                ConditionId = Guid.NewGuid()
-            };
-        }
-
-        #endregion
     }
 
     #endregion
 
     #region Query parameter conditions
 
+    /// <summary>
+    /// Matches the datum type.
+    /// </summary>
     [DataContract]
-    public class DatumTypeValueCondition : ValueCondition
+    public class DatumTypeValueCondition : FixedFieldValueCondition<DatumTypeValueCondition, Guid>
     {
-        /// <summary>
-        /// The datum type this condition matches.
-        /// </summary>
-        [DataMember]
-        public Guid Value { get; set; }
-
-        /// <summary>
-        /// Fixed field name, the same as the supported search term of this kind.
-        /// </summary>
-        public override string FieldName
-        {
-            get { return "Data Type"; }
-            set { }
-        }
-
-        #region ValueCondition overrides
+        /// <inheritdoc />
+        protected override string FixedFieldName => "Data Type";
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override string ValueString
-        {
-            get { return Value.ToString(); }
-        }
+        public override string ValueString => Value.ToString();
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override ExtendedAttributeSearchValueType ValueType
-        {
-            get { return ExtendedAttributeSearchValueType.DatumType; }
-        }
-
-        #endregion
-
-        #region Condition overrides
+        public override ExtendedAttributeSearchValueType ValueType => ExtendedAttributeSearchValueType.DatumType;
 
         /// <summary>
         /// Compares the type of each datum with <see cref="Value"/>.
@@ -405,67 +227,22 @@ namespace Lantedor.Plugins.Correlation.Rules.ConditionTypes
 
             return results;
         }
-
-        #endregion
-
-        #region Clone
-
-        /// <inheritdoc />
-        public override Condition Clone()
-        {
-            return new DatumTypeValueCondition
-            {
-                Value = Value,
-                VariableValueFieldName = VariableValueFieldName,
-                Comparison = Comparison,
-                FieldName = FieldName,
-                ConditionName = ConditionName,
-                ConditionId = Guid.NewGuid()
-            };
-        }
-
-        #endregion
     }
 
+    /// <summary>
+    /// Bounds the time between the root datum and a matching datum.
+    /// </summary>
     [DataContract]
-    public class TimeWindowValueCondition : ValueCondition
+    public class TimeWindowValueCondition : FixedFieldValueCondition<TimeWindowValueCondition, TimeSpan>
     {
-        /// <summary>
-        /// The longest time between the root datum and a matching datum.
-        /// </summary>
-        [DataMember]
-        public TimeSpan Value { get; set; }
-
-        /// <summary>
-        /// Fixed field name, the same as the supported search term of this kind.
-        /// </summary>
-        public override string FieldName
-        {
-            get { return "Time Window"; }
-            set { }
-        }
-
-        #region ValueCondition overrides
+        /// <inheritdoc />
+        protected override string FixedFieldName => "Time Window";
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override string ValueString
-        {
-            get { return Value.ToString(); }
-        }
+        public override string ValueString => Value.ToString();
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override ExtendedAttributeSearchValueType ValueType
-        {
-            get { return ExtendedAttributeSearchValueType.TimeWindow; }
-        }
-
-        #endregion
-
-        #region Condition overrides
+        public override ExtendedAttributeSearchValueType ValueType => ExtendedAttributeSearchValueType.TimeWindow;
 
         /// <summary>
         /// Compares the time between the root datum and each datum, either way, with <see cref="Value"/>. Without a root nothing matches.
@@ -486,67 +263,22 @@ namespace Lantedor.Plugins.Correlation.Rules.ConditionTypes
 
             return results;
         }
-
-        #endregion
-
-        #region Clone
-
-        /// <inheritdoc />
-        public override Condition Clone()
-        {
-            return new TimeWindowValueCondition
-            {
-                Value = Value,
-                VariableValueFieldName = VariableValueFieldName,
-                Comparison = Comparison,
-                FieldName = FieldName,
-                ConditionName = ConditionName,
-                ConditionId = Guid.NewGuid()
-            };
-        }
-
-        #endregion
     }
 
+    /// <summary>
+    /// Bounds the distance in meters between the root datum and a matching datum.
+    /// </summary>
     [DataContract]
-    public class RadiusMetersValueCondition : ValueCondition
+    public class RadiusMetersValueCondition : FixedFieldValueCondition<RadiusMetersValueCondition, double>
     {
-        /// <summary>
-        /// The largest distance in meters between the root datum and a matching datum.
-        /// </summary>
-        [DataMember]
-        public double Value { get; set; }
-
-        /// <summary>
-        /// Fixed field name, the same as the supported search term of this kind.
-        /// </summary>
-        public override string FieldName
-        {
-            get { return "Radius"; }
-            set { }
-        }
-
-        #region ValueCondition overrides
+        /// <inheritdoc />
+        protected override string FixedFieldName => "Radius";
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override string ValueString
-        {
-            get { return Value.ToString("R", CultureInfo.InvariantCulture); }
-        }
+        public override string ValueString => Value.ToString("R", CultureInfo.InvariantCulture);
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override ExtendedAttributeSearchValueType ValueType
-        {
-            get { return ExtendedAttributeSearchValueType.RadiusMeters; }
-        }
-
-        #endregion
-
-        #region Condition overrides
+        public override ExtendedAttributeSearchValueType ValueType => ExtendedAttributeSearchValueType.RadiusMeters;
 
         /// <summary>
         /// Compares the distance from the root datum to each datum with <see cref="Value"/>. Data without a known location, or a root without one, never match.
@@ -574,67 +306,22 @@ namespace Lantedor.Plugins.Correlation.Rules.ConditionTypes
 
             return results;
         }
-
-        #endregion
-
-        #region Clone
-
-        /// <inheritdoc />
-        public override Condition Clone()
-        {
-            return new RadiusMetersValueCondition
-            {
-                Value = Value,
-                VariableValueFieldName = VariableValueFieldName,
-                Comparison = Comparison,
-                FieldName = FieldName,
-                ConditionName = ConditionName,
-                ConditionId = Guid.NewGuid()
-            };
-        }
-
-        #endregion
     }
 
+    /// <summary>
+    /// Bounds the number of data that must be present.
+    /// </summary>
     [DataContract]
-    public class FrequencyValueCondition : ValueCondition
+    public class FrequencyValueCondition : FixedFieldValueCondition<FrequencyValueCondition, int>
     {
-        /// <summary>
-        /// The number of data that must be present.
-        /// </summary>
-        [DataMember]
-        public int Value { get; set; }
-
-        /// <summary>
-        /// Fixed field name, the same as the supported search term of this kind.
-        /// </summary>
-        public override string FieldName
-        {
-            get { return "Frequency"; }
-            set { }
-        }
-
-        #region ValueCondition overrides
+        /// <inheritdoc />
+        protected override string FixedFieldName => "Frequency";
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override string ValueString
-        {
-            get { return Value.ToString(CultureInfo.InvariantCulture); }
-        }
+        public override string ValueString => Value.ToString(CultureInfo.InvariantCulture);
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override ExtendedAttributeSearchValueType ValueType
-        {
-            get { return ExtendedAttributeSearchValueType.Frequency; }
-        }
-
-        #endregion
-
-        #region Condition overrides
+        public override ExtendedAttributeSearchValueType ValueType => ExtendedAttributeSearchValueType.Frequency;
 
         /// <summary>
         /// Compares the number of data in the batch with <see cref="Value"/>.
@@ -645,67 +332,22 @@ namespace Lantedor.Plugins.Correlation.Rules.ConditionTypes
             // The count is over the whole batch, so every datum gets the same result.
             return CreateTruthArray(tests, searchTerm.PerformFrequencyComparison(tests.Length));
         }
-
-        #endregion
-
-        #region Clone
-
-        /// <inheritdoc />
-        public override Condition Clone()
-        {
-            return new FrequencyValueCondition
-            {
-                Value = Value,
-                VariableValueFieldName = VariableValueFieldName,
-                Comparison = Comparison,
-                FieldName = FieldName,
-                ConditionName = ConditionName,
-                ConditionId = Guid.NewGuid()
-            };
-        }
-
-        #endregion
     }
 
+    /// <summary>
+    /// Tests whether a datum lies in (or out of) a region given as well-known text; only a polygon is used as the area.
+    /// </summary>
     [DataContract]
-    public class RegionValueCondition : ValueCondition
+    public class RegionValueCondition : FixedFieldValueCondition<RegionValueCondition, string>
     {
-        /// <summary>
-        /// The region as well-known text; only a polygon is used as the area.
-        /// </summary>
-        [DataMember]
-        public string Value { get; set; }
-
-        /// <summary>
-        /// Fixed field name, the same as the supported search term of this kind.
-        /// </summary>
-        public override string FieldName
-        {
-            get { return "Region"; }
-            set { }
-        }
-
-        #region ValueCondition overrides
+        /// <inheritdoc />
+        protected override string FixedFieldName => "Region";
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override string ValueString
-        {
-            get { return Value ?? string.Empty; }
-        }
+        public override string ValueString => Value ?? string.Empty;
 
         /// <inheritdoc />
-        [IgnoreDataMember]
-        [JsonIgnore]
-        public override ExtendedAttributeSearchValueType ValueType
-        {
-            get { return ExtendedAttributeSearchValueType.Region; }
-        }
-
-        #endregion
-
-        #region Condition overrides
+        public override ExtendedAttributeSearchValueType ValueType => ExtendedAttributeSearchValueType.Region;
 
         /// <summary>
         /// Tests whether each datum lies in (or out of) the region. Data without a known location never match.
@@ -727,26 +369,6 @@ namespace Lantedor.Plugins.Correlation.Rules.ConditionTypes
 
             return results;
         }
-
-        #endregion
-
-        #region Clone
-
-        /// <inheritdoc />
-        public override Condition Clone()
-        {
-            return new RegionValueCondition
-            {
-                Value = Value,
-                VariableValueFieldName = VariableValueFieldName,
-                Comparison = Comparison,
-                FieldName = FieldName,
-                ConditionName = ConditionName,
-                ConditionId = Guid.NewGuid()
-            };
-        }
-
-        #endregion
     }
 
     #endregion
