@@ -1,9 +1,11 @@
 // Stands in for the phone and MAUI's Android platform: the device services the Android head gives the app.
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Network;
+using Lantedor.Mobile.Core.Notifications;
 using Lantedor.Mobile.Core.OpenID;
 using Lantedor.Mobile.Core.Permissions;
 using Lantedor.Mobile.Core.Services;
+using Lantedor.Mobile.Geolocation;
 
 namespace Lantedor.Host.DeviceServices;
 
@@ -26,6 +28,10 @@ public static class HostDeviceServices
         containerRegistry.RegisterSingleton<IAppInfoService, HostAppInfoService>();
         containerRegistry.RegisterInstance<IPermissionsService>(new HostPermissionsService(output));
         containerRegistry.RegisterSingleton<INativeHttpHandlerFactory, HostNativeHttpHandlerFactory>();
+        containerRegistry.RegisterInstance<IBadgeService>(new HostBadgeService(output));
+        containerRegistry.RegisterSingleton<ICloudConfigService, HostCloudConfigService>();
+        containerRegistry.RegisterInstance<ILocalNotificationService>(new HostLocalNotificationService(output));
+        containerRegistry.RegisterSingleton<IDeviceGeolocationProvider, HostGeolocationProvider>();
         containerRegistry.RegisterInstance<IOidcBrowser>(new HostOidcBrowser(HostPlatform.Dialogs, output));
     }
 }
