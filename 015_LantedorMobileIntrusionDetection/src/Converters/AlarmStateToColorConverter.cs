@@ -1,6 +1,3 @@
-using System.Globalization;
-using Lantedor.Mobile.Core.Converter;
-using Lantedor.Mobile.Windows.Controls.Services;
 using Lantedor.Workspace.RestWrappers.Enumerations;
 
 namespace Lantedor.Mobile.IntrusionDetection.Converters;
@@ -8,27 +5,19 @@ namespace Lantedor.Mobile.IntrusionDetection.Converters;
 /// <summary>
 /// Converts the alarm state of an intrusion area or device to color.
 /// </summary>
-public sealed class AlarmStateToColorConverter : OneWayValueConverter
+public sealed class AlarmStateToColorConverter : StateToColorConverter<AlarmStateId>
 {
     /// <inheritdoc/>
-    public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+    protected override string GetColorName(AlarmStateId? state)
     {
-        // The state comes as the enumeration or as the name Security Center reports.
-        AlarmStateId? state = value switch
-        {
-            AlarmStateId x => x,
-            string x when Enum.TryParse(x, out AlarmStateId parsed) => parsed,
-            _ => null
-        };
-
         // An entry delay shows as trouble; the alarm itself as active.
         return state switch
         {
-            AlarmStateId.Normal => ThemeService.GetColor("Normal"),
-            AlarmStateId.InAlarm => ThemeService.GetColor("Active"),
-            AlarmStateId.InValidityAlarm => ThemeService.GetColor("Active"),
-            AlarmStateId.InTimedAlarm => ThemeService.GetColor("Trouble"),
-            _ => ThemeService.GetColor("ForegroundColor")
+            AlarmStateId.Normal => "Normal",
+            AlarmStateId.InAlarm => "Active",
+            AlarmStateId.InValidityAlarm => "Active",
+            AlarmStateId.InTimedAlarm => "Trouble",
+            _ => "ForegroundColor"
         };
     }
 }
