@@ -1,0 +1,94 @@
+using Lantedor.Client;
+using Lantedor.Mobile.Core.Cache;
+using Lantedor.Mobile.Core.Services.FeatureFlags;
+using Lantedor.Mobile.Interfaces.Data;
+using Lantedor.Mobile.MissionControl.Data;
+using Lantedor.Mobile.MissionControl.Models;
+using Lantedor.Mobile.MissionControl.Models.Commands;
+using Lantedor.Mobile.MissionControl.Services;
+using Lantedor.Mobile.MissionControl.Services.Api;
+using Lantedor.Tests.General;
+using Microsoft.Extensions.Logging.Abstractions;
+
+namespace Lantedor.Tests.MissionControl;
+
+/// <summary>
+/// Incidents listed, filtered, worked on and triggered through the incident manager role of the
+/// Security Center stand-in, with the module's own API services.
+/// </summary>
+public sealed class IncidentWorkTests(GeneralSession session) : IClassFixture<GeneralSession>
+{
+    private static readonly Guid DoorForced = new("1c000000-0000-4000-8000-000000000001");
+    private static readonly Guid Admin = new("e5e70000-0000-4000-8000-000000000001");
+    private static readonly Guid New = new("775a9416-be54-4628-806e-80daf4dbae65");
+    private static readonly Guid InProgress = new("fd980618-2310-4011-b10e-4c8c73e39750");
+
+    private IncidentApiService Api()
+    {
+        var factory = new MissionControlQueryServiceFactory(session.Client, session, new NoFlags(), NullLoggerFactory.Instance);
+        return new IncidentApiService(new IncidentStateService(factory), new AvailableFeaturesService(new InMemoryCache(), factory), factory,
+            NullLogger<IncidentApiService>.Instance);
+    }
+
+    [Fact]
+    public async Task My_incidents_are_listed_and_filtered_by_state()
+    {
+        var api = Api();
+
+        var (done, all) = await api.GetIncidents(new IncidentRequestArgs { NbIncidentToDownload = 20 });
+        var filter = new IncidentFilterData { States = new HashSet<State>((await new IncidentStateService(
+            new MissionControlQueryServiceFactory(session.Client, session, new NoFlags(), NullLoggerFactory.Instance)).GetStatesAsync()).Where(s => s.Id == New)) };
+        var (_, fresh) = await api.GetIncidents(new IncidentRequestArgs { NbIncidentToDownload = 20, IncidentFilterData = filter });
+
+        Assert.True(done);
+        Assert.Contains(all, incident => incident.Id == DoorForced);
+        Assert.NotEmpty(fresh);
+        Assert.All(fresh, incident => Assert.Equal(New, incident.StateId));
+        Assert.True(all.Count > fresh.Count);
+    }
+
+    [Fact]
+    public async Task An_incident_is_taken_moved_on_commented_released_and_a_new_one_triggered()
+    {
+        var api = Api();
+
+        var taken = await api.SendIncidentCommand(new TakeOwnershipCommand(DoorForced));
+        Assert.Equal(Admin, taken?.OwnerId);
+        var moved = await api.SendIncidentCommand(new ChangeStateCommand(DoorForced, InProgress));
+        Assert.Equal(InProgress, moved?.StateId);
+        Assert.NotNull(await api.SendIncidentCommand(new AddCommentCommand(DoorForced, "Guard on site")));
+        var released = await api.SendIncidentCommand(new ReleaseOwnershipCommand(DoorForced));
+        Assert.Null(released?.OwnerId);
+        Assert.Equal(InProgress, (await api.GetIncident(DoorForced))?.StateId);
+
+        var triggered = await api.SendCommand(new TriggerIncidentCommand(new Guid("7e9e0000-0000-4000-8000-000000000001"), new IncidentLocation(new Guid("d0000000-0000-4000-8000-000000000001")), comment: "Seen on patrol"));
+        Assert.NotNull(triggered);
+        Assert.Equal(triggered.Id, (await api.GetIncident(triggered.Id))?.Id);
+    }
+
+    [Fact]
+    public async Task A_comment_on_an_incident_comes_back_live_on_the_incident_event_stream()
+    {
+        var api = Api();
+        var received = new TaskCompletionSource<IncidentEvent>();
+        var receiver = new IncidentEventsReceiver(session.Client, NullLogger<IncidentEventsReceiver>.Instance);
+        receiver.IncidentEventReceived += (_, incidentEvent) =>
+        {
+            if (incidentEvent.Type == IncidentEventType.CommentAdded) received.TrySetResult(incidentEvent);
+        };
+
+        // The stream opens in the background; comments are sent until one is heard back.
+        for (var i = 0; i < 20 && !received.Task.IsCompleted; i++)
+        {
+            await api.SendIncidentCommand(new AddCommentCommand(DoorForced, "Checking cameras"));
+            await Task.WhenAny(received.Task, Task.Delay(250));
+        }
+
+        Assert.Equal(DoorForced, (await received.Task.WaitAsync(TimeSpan.FromSeconds(1))).IncidentId);
+    }
+
+    private sealed class NoFlags : IFeatureFlagService
+    {
+        public bool IsFlagEnabled(FeatureFlag featureFlag) => false;
+    }
+}

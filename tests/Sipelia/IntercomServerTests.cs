@@ -1,0 +1,96 @@
+using Lantedor.Mobile.Core.Services;
+using Lantedor.Mobile.Sipelia.Data;
+using Lantedor.Mobile.Sipelia.Data.API;
+using Lantedor.Mobile.Sipelia.Helpers;
+using Lantedor.Mobile.Sipelia.Services.API;
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+using Lantedor.Tests.General;
+using Lantedor.Mobile.Interfaces.Services;
+using Lantedor.Mobile.Interfaces.Services.Role;
+using Lantedor.Mobile.Sipelia.Services.API.Interfaces;
+using Lantedor.Workspace.SecurityCenterClient;
+using Lantedor.Workspace.Services;
+using Microsoft.Extensions.Logging.Abstractions;
+
+namespace Lantedor.Tests.Sipelia;
+
+/// <summary>
+/// The intercom module against the intercom role of the Security Center stand-in: the role found
+/// as the module finds it, the address book and its favourites, and a call's signalling.
+/// </summary>
+public sealed class IntercomServerTests(GeneralSession session) : IClassFixture<GeneralSession>
+{
+    private static readonly Guid ReceptionDesk = new("c0a70000-0000-4000-8000-000000000001");
+    private static readonly Guid GuardPost = new("c0a70000-0000-4000-8000-000000000002");
+    private readonly SerializationService _serialization = new();
+
+    private async Task<RoleQueries> Role()
+    {
+        var (found, roleId) = await ModuleHelper.FindSipeliaMobilePluginRoleInstanceId(session.Client);
+        Assert.True(found);
+        var clientId = Guid.NewGuid();
+        Assert.True(await ModuleHelper.IsUserConfiguredToReceiveMobileCalls(new RestQueryService(session.Client, roleId, clientId), _serialization));
+        return new RoleQueries(session.Client, new SipeliaConnectionDetails(roleId, clientId));
+    }
+
+    [Fact]
+    public async Task The_address_book_lists_the_contacts_and_a_favourite_toggles_on_the_server()
+    {
+        var api = new AddressBookApiService(await Role(), _serialization, new ContactSanitizer(), NullLogger<AddressBookApiService>.Instance);
+
+        var contacts = (await api.GetContactsAsync()).Value.ToList();
+        Assert.True(contacts.Single(c => c.Id == ReceptionDesk).IsFavorite);
+        Assert.False(contacts.Single(c => c.Id == GuardPost).IsFavorite);
+
+        Assert.True(await api.SetIsFavoriteAsync(GuardPost, true));
+        Assert.True(await api.SetIsFavoriteAsync(ReceptionDesk, false));
+
+        contacts = (await api.GetContactsAsync()).Value.ToList();
+        Assert.True(contacts.Single(c => c.Id == GuardPost).IsFavorite);
+        Assert.False(contacts.Single(c => c.Id == ReceptionDesk).IsFavorite);
+    }
+
+    [Fact]
+    public async Task A_call_to_an_intercom_rings_on_its_bridge_over_the_event_stream_and_is_hung_up()
+    {
+        var role = await Role();
+        var api = new CallSignalingApiService(role, _serialization, NullLogger<CallSignalingApiService>.Instance);
+        var ringing = new List<string>();
+        using var stream = new SipeliaServerSentEventListener(new ServerSentEventReceiver(NullLogger<ServerSentEventReceiver>.Instance), new Connection(session.Client),
+            new Connection(session.Client), new ConnectionWatchdogFactory(), NullLogger<SipeliaServerSentEventListener>.Instance, role.Details);
+        using var calls = new CallSseListener(stream, _serialization, NullLogger<CallSseListener>.Instance);
+        calls.RingingReceived += (_, payload) => { lock (ringing) ringing.Add(payload.BridgeId); };
+
+        // The stream opens in the background: a call placed before it is up rings unheard.
+        BridgeId bridge = null;
+        for (var i = 0; i < 20 && bridge == null; i++)
+        {
+            var placed = await api.SendOfferAsync(new OfferPayload("1001", new Offer(SignalingMessageType.offer, "v=0")));
+            Assert.NotNull(placed);
+            await Task.Delay(250);
+            lock (ringing) bridge = ringing.Contains(placed.Id) ? placed : null;
+            if (bridge == null) await api.SendHangupAsync(new HangupPayload(placed.Id));
+        }
+
+        Assert.NotNull(bridge);
+        Assert.False(await api.SendHoldAsync(new HoldPayload(bridge.Id)));
+        await api.SendHangupAsync(new HangupPayload(bridge.Id));
+        Assert.False(await api.SendAnswerAsync(new AnswerPayload(bridge.Id, new Answer(SignalingMessageType.answer, "v=0"))));
+    }
+
+    private sealed class RoleQueries(WorkspaceSecurityCenterClient client, SipeliaConnectionDetails details) : ISipeliaRestQueryServiceFactory
+    {
+        private readonly SipeliaRestQueryServiceFactory _factory = new(client, NullLogger<RestQueryService>.Instance, details);
+        public SipeliaConnectionDetails Details => details;
+        public IRestQueryService Create() => _factory.Create();
+    }
+
+    private sealed class Connection(WorkspaceSecurityCenterClient client) : IRestConnectionDetailsProvider, IRoleConnectionStateService
+    {
+        public event EventHandler<UserTokenData> TokenApplied { add => client.TokenApplied += value; remove => client.TokenApplied -= value; }
+        public event EventHandler<ConnectedEventArgs> Connected { add { } remove { } }
+        public event EventHandler<DisconnectedEventArgs> Disconnected { add { } remove { } }
+        public string AuthorizationToken => client.AuthorizationToken;
+        public string GetBaseUri() => $"{client.Rest.RestServerUrl.TrimEnd('/')}/v2/entities/Roles";
+    }
+}
