@@ -1,4 +1,6 @@
 using System.Net;
+using Lantedor.Mobile.IntrusionDetection.Enumerations;
+using Lantedor.Mobile.IntrusionDetection.Services;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Tests.General;
 using Lantedor.Workspace.RestWrappers.Entities;
@@ -48,6 +50,21 @@ public sealed class AreaActionsTests(GeneralSession session) : IClassFixture<Gen
         Assert.Equal(HttpStatusCode.OK, (await input.BypassInputAsync()).StatusCode);
         Assert.Equal("Bypassed", (await session.Client.GetEntityAsync<IIntrusionInputDeviceEntity>(Window, "BypassedState")).BypassedState);
         Assert.Equal(HttpStatusCode.OK, (await input.UnbypassInputAsync()).StatusCode);
+        Assert.Equal("NotBypassed", (await session.Client.GetEntityAsync<IIntrusionInputDeviceEntity>(Window, "BypassedState")).BypassedState);
+    }
+
+    [Fact]
+    public async Task A_not_ready_area_arms_only_with_its_open_input_bypassed_and_disarming_ends_the_bypass()
+    {
+        var arming = new IntrusionAreaArmingService(session.Client, session);
+
+        Assert.False(await arming.ArmArea(await Area(Office), ArmingScopeId.Master, ArmingTypeId.Normal, TimeSpan.Zero));
+        Assert.True(await arming.ArmArea(await Area(Office), ArmingScopeId.Master, ArmingTypeId.Bypass, TimeSpan.Zero));
+        Assert.Equal(ArmingStateId.MasterArmed, (await Area(Office)).ArmingStateId);
+        Assert.Equal("Bypassed", (await session.Client.GetEntityAsync<IIntrusionInputDeviceEntity>(Window, "BypassedState")).BypassedState);
+
+        Assert.Equal(HttpStatusCode.OK, (await (await Area(Office)).DisarmZoneAsync()).StatusCode);
+        Assert.Equal(ArmingStateId.NotAllInputsDevicesAreInNormalState, (await Area(Office)).ArmingStateId);
         Assert.Equal("NotBypassed", (await session.Client.GetEntityAsync<IIntrusionInputDeviceEntity>(Window, "BypassedState")).BypassedState);
     }
 
