@@ -10,6 +10,8 @@ using Lantedor.Mobile.Interfaces.Services.Role;
 using Lantedor.Mobile.Sipelia.Services.API.Interfaces;
 using Lantedor.Workspace.SecurityCenterClient;
 using Lantedor.Workspace.Services;
+using Lantedor.Workspace.Services.SignIn;
+using Lantedor.Mobile.Client;
 using Microsoft.Extensions.Logging.Abstractions;
 
 namespace Lantedor.Tests.Sipelia;
@@ -77,6 +79,42 @@ public sealed class IntercomServerTests(GeneralSession session) : IClassFixture<
         await api.SendHangupAsync(new HangupPayload(bridge.Id));
         Assert.False(await api.SendAnswerAsync(new AnswerPayload(bridge.Id, new Answer(SignalingMessageType.answer, "v=0"))));
     }
+
+    [Fact]
+    public async Task A_guard_answers_the_call_and_the_caller_hears_the_answer()
+    {
+        var guard = new WorkspaceSecurityCenterClient(null, new UserTokenPrivilegesHelper(), null, NullLogger<WorkspaceSecurityCenterClient>.Instance);
+        await guard.LogonAsync(new MobileBasicLogonInfo(session.Server.Address, "guard", "Guard123"), CancellationToken.None);
+        var (_, roleId) = await ModuleHelper.FindSipeliaMobilePluginRoleInstanceId(guard);
+        var guardRole = new RoleQueries(guard, new SipeliaConnectionDetails(roleId, Guid.NewGuid()));
+        var adminRole = await Role();
+        var answered = new TaskCompletionSource<string>();
+        using var guardStream = Listen(guard, guardRole);
+        using var adminStream = Listen(session.Client, adminRole);
+        using var adminCalls = new CallSseListener(adminStream, _serialization, NullLogger<CallSseListener>.Instance);
+        adminCalls.AnswerReceived += (_, payload) => answered.TrySetResult(payload.BridgeId);
+        var admin = new CallSignalingApiService(adminRole, _serialization, NullLogger<CallSignalingApiService>.Instance);
+        var answering = new CallSignalingApiService(guardRole, _serialization, NullLogger<CallSignalingApiService>.Instance);
+
+        // The guard is reachable once its stream is up; until then the call is refused.
+        var picked = false;
+        BridgeId bridge = null;
+        for (var i = 0; i < 20 && !picked; i++)
+        {
+            await Task.Delay(250);
+            bridge = await admin.SendOfferAsync(new OfferPayload("2002", new Offer(SignalingMessageType.offer, "v=0")));
+            picked = await answering.SendAnswerAsync(new AnswerPayload(bridge.Id, new Answer(SignalingMessageType.answer, "v=0")));
+        }
+
+        Assert.True(picked);
+        Assert.Equal(bridge.Id, await answered.Task.WaitAsync(TimeSpan.FromSeconds(5)));
+        Assert.True(await answering.SendHoldAsync(new HoldPayload(bridge.Id)));
+        await admin.SendHangupAsync(new HangupPayload(bridge.Id));
+    }
+
+    private static SipeliaServerSentEventListener Listen(WorkspaceSecurityCenterClient client, RoleQueries role) =>
+        new(new ServerSentEventReceiver(NullLogger<ServerSentEventReceiver>.Instance), new Connection(client), new Connection(client),
+            new ConnectionWatchdogFactory(), NullLogger<SipeliaServerSentEventListener>.Instance, role.Details);
 
     private sealed class RoleQueries(WorkspaceSecurityCenterClient client, SipeliaConnectionDetails details) : ISipeliaRestQueryServiceFactory
     {
