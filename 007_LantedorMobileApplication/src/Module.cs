@@ -106,6 +106,7 @@ public sealed class Module : WorkspaceModuleBase
 
         Register<ICachedMobileApplication>(containerRegistry => containerRegistry.RegisterSingleton<ICachedMobileApplication, CachedMobileApplication>());
         Register<IUnsupportedOSVersionService>(containerRegistry => containerRegistry.RegisterSingleton<IUnsupportedOSVersionService, UnsupportedOSVersionService>());
+        Register<IDevModeService>(containerRegistry => containerRegistry.RegisterSingleton<IDevModeService, DevModeService>());
 
         // The token service below depends on this storage, so the two are registered as a pair.
         // The same pairing applies to the device cookie storage and service.

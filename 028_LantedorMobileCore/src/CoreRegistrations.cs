@@ -66,7 +66,7 @@ public static partial class CoreAppBuilderExtensions
         containerRegistry.Register(typeof(ILogger<>), typeof(Logger<>));
         containerRegistry.RegisterDelegate(typeof(ILogger), containerProvider => containerProvider.Resolve<ILoggerFactory>().CreateLogger("Lantedor"));
         containerRegistry.Register(typeof(Timers.ITimer), typeof(IntervalTimer));
-        containerRegistry.Register(typeof(IValueProviderOverrider<>), typeof(ValueProviderOverrider<>));
+        containerRegistry.RegisterSingleton(typeof(IValueProviderOverrider<>), typeof(ValueProviderOverrider<>));
         containerRegistry.Register(typeof(IDataMigratorBuilderFactory), typeof(DataMigratorBuilderFactory));
 
         // One call-state service answers both the application and the current-call views of it.

@@ -127,7 +127,7 @@ public sealed class ApplicationPersistentSettings : PersistentSettingsBase, IApp
     /// <inheritdoc />
     public ExportFormat DiagnosticExportFormat
     {
-        get => ReadSetting(DiagnosticExportFormatKey, ExportFormat.Csv);
+        get => ReadSetting(DiagnosticExportFormatKey, ExportFormat.PlainText);
         set => WriteSetting(DiagnosticExportFormatKey, value);
     }
 

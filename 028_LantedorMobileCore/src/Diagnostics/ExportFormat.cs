@@ -5,9 +5,8 @@ namespace Lantedor.Mobile.Core.Diagnostics
     /// </summary>
     public enum ExportFormat
     {
-        Csv,
-        Json,
         PlainText,
+        Json,
         Xml,
     }
 }

@@ -26,5 +26,10 @@ namespace Lantedor.Mobile.Core.Services
         /// <paramref name="key"/>; true when stored.
         /// </summary>
         bool WriteSetting(Type type, string key, object value);
+
+        /// <summary>
+        /// Removes every stored value.
+        /// </summary>
+        void Clear();
     }
 }

@@ -95,6 +95,16 @@ namespace Lantedor.Mobile.Core.Services
             }
         }
 
+        /// <inheritdoc />
+        public void Clear()
+        {
+            lock (_lock)
+            {
+                _values.Clear();
+                Save();
+            }
+        }
+
         private void Save()
         {
             var temporaryPath = _filePath + ".tmp";

@@ -4,14 +4,14 @@ using Lantedor.Mobile.Core.Services;
 namespace Lantedor.Host.DeviceServices;
 
 /// <summary>
-/// Keeps the preferences through MAUI's preferences, which the host keeps in a file of its data
-/// folder.
+/// Keeps the preferences in the app's persistent storage, as the phone keeps both in its shared
+/// preferences: clearing the preferences clears the saved settings too.
 /// </summary>
-public sealed class HostPreferencesService : IPreferencesService
+public sealed class HostPreferencesService(IPersistentStorageService persistentStorageService) : IPreferencesService
 {
-    public T Get<T>(string key, T defaultValue) => Preferences.Default.Get(key, defaultValue);
+    public T Get<T>(string key, T defaultValue) => persistentStorageService.ReadSetting(key, defaultValue);
 
-    public void Set<T>(string key, T value) => Preferences.Default.Set(key, value);
+    public void Set<T>(string key, T value) => persistentStorageService.WriteSetting(key, value);
 
-    public void Clear() => Preferences.Default.Clear();
+    public void Clear() => persistentStorageService.Clear();
 }
