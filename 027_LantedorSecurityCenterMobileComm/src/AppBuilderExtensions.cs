@@ -130,6 +130,7 @@ namespace Lantedor.SecurityCenterMobile.Common
             containerRegistry.RegisterForAggregation<ILogonInfoCreator, MobileBasicLogonInfoCreator>();
             containerRegistry.Register<Lantedor.Workspace.Services.SignIn.IRestSignInService, Lantedor.Workspace.Services.SignIn.RestSignInService>();
             containerRegistry.Register<Lantedor.Workspace.Services.SignIn.Data.IOpenIdSignInDataCreator, Lantedor.Workspace.Services.SignIn.Data.OpenIdSignInDataCreator>();
+            containerRegistry.Register<Lantedor.Mobile.Core.Services.IOidcClientSignInService, Lantedor.Workspace.Services.SignIn.OidcClientSignInService>();
             // Registered as a singleton and then wrapped by DecorateSingleton. The decoration has
             // to follow the registration it wraps.
             containerRegistry.RegisterSingletonForAggregation<IOpenIdPersistentSettings, IPersistentSettings, Lantedor.Mobile.Application.PersistentSettings.OpenIdPersistentSettings>();

@@ -26,6 +26,7 @@ public static class HostPlatform
     /// </summary>
     public static MauiAppBuilder UseConsoleHost(this MauiAppBuilder builder)
     {
+        DependencyService.Register<IFontNamedSizeService, HostFontNamedSizeService>();
         builder.Services.AddKeyedSingleton<Func<Page, AlertArguments, Task<bool>>>(DisplayAlertKey, (_, _) => Dialogs.ShowAlert);
         builder.Services.AddKeyedSingleton<Func<Page, ActionSheetArguments, Task<string>>>(DisplayActionSheetKey, (_, _) => Dialogs.ShowActionSheet);
         builder.Services.AddKeyedSingleton<Func<Page, PromptArguments, Task<string>>>(DisplayPromptKey, (_, _) => Dialogs.ShowPrompt);
@@ -76,7 +77,9 @@ public static class HostPlatform
     }
 
     /// <summary>
-    /// Marks every page the window shows as shown on the platform, so their pending dialogs open.
+    /// Marks every page the window shows as shown on the platform, so their pending dialogs open,
+    /// and gives each page not yet laid out the phone screen's size, as the platform's first layout
+    /// pass does (pages wait for it to start their entrance).
     /// </summary>
     public static void EnablePages(Window window)
     {
@@ -85,6 +88,12 @@ public static class HostPlatform
             if (!page.IsPlatformEnabled)
             {
                 page.IsPlatformEnabled = true;
+            }
+
+            if (page.Width < 0)
+            {
+                var display = DeviceDisplay.Current.MainDisplayInfo;
+                page.Frame = new Rect(0, 0, display.Width / display.Density, display.Height / display.Density);
             }
         }
     }

@@ -429,6 +429,12 @@ public sealed class PageRenderer
             switch (itemsView.EmptyView)
             {
                 case View emptyView:
+                    // As the platform's list does, the empty view joins the list and takes its binding context.
+                    if (emptyView.Parent == null)
+                    {
+                        itemsView.AddLogicalChild(emptyView);
+                    }
+
                     Walk(emptyView, context);
                     break;
                 case string emptyText:

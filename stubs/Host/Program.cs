@@ -143,6 +143,8 @@ public static class HostRunner
         Loop = loop;
         var mauiApp = createApp(options);
         window = HostPlatform.CreateWindow(mauiApp);
+        // Each screen the app brings up is logged as it appears, as the phone's log shows them.
+        Application.Current.PageAppearing += (_, page) => output.WriteLine($"[screen] {page.GetType().Name}");
         created?.Invoke(options, window);
         HostPlatform.StartWindow(window);
 
