@@ -6,6 +6,7 @@ using Lantedor.Mobile.Core.OpenID;
 using Lantedor.Mobile.Core.Permissions;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Geolocation;
+using Microsoft.Extensions.Logging;
 
 namespace Lantedor.Host.DeviceServices;
 
@@ -32,6 +33,7 @@ public static class HostDeviceServices
         containerRegistry.RegisterSingleton<ICloudConfigService, HostCloudConfigService>();
         containerRegistry.RegisterInstance<ILocalNotificationService>(new HostLocalNotificationService(output));
         containerRegistry.RegisterSingleton<IDeviceGeolocationProvider, HostGeolocationProvider>();
+        containerRegistry.RegisterInstance<ILoggerProvider>(new HostLoggerProvider(output));
         containerRegistry.RegisterInstance<IOidcBrowser>(new HostOidcBrowser(HostPlatform.Dialogs, output));
     }
 }
