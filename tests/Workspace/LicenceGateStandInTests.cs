@@ -21,7 +21,7 @@ namespace Lantedor.Tests.Workspace;
 /// </summary>
 public sealed class LicenceGateStandInTests(StandInServer server) : IClassFixture<StandInServer>
 {
-    private sealed class RecordingLogger : ILogger<Lantedor.Workspace.Workspace>
+    internal sealed class RecordingLogger : ILogger<Lantedor.Workspace.Workspace>
     {
         public List<string> Messages { get; } = [];
 
@@ -38,8 +38,10 @@ public sealed class LicenceGateStandInTests(StandInServer server) : IClassFixtur
         }
     }
 
-    [Fact]
-    public async Task Unlicensed_modules_stay_unloaded_and_the_others_load()
+    /// <summary>
+    /// Joins the workspace as the app does, hands it the app's module list and signs in to the stand-in.
+    /// </summary>
+    internal static async Task<(DryIocContainerExtension Container, IWorkspace Workspace, RecordingLogger Logger)> SignInAsync(string address)
     {
         var session = new SignInSession();
         var logger = new RecordingLogger();
@@ -60,9 +62,17 @@ public sealed class LicenceGateStandInTests(StandInServer server) : IClassFixtur
         workspace.ModulesLoaded += (_, _) => loaded.TrySetResult();
         workspace.Initialize(ActiveModules.Modules.Where(module => module.InitializationMode == Lantedor.Mobile.Core.Modules.ModuleInitializationMode.WhenAppCreated));
 
-        var result = await session.Flow.SignInAsync(new SignInData.BasicSignInData(server.Address, "admin", "pass"), null);
+        var result = await session.Flow.SignInAsync(new SignInData.BasicSignInData(address, "admin", "pass"), null);
         Assert.True(result.Succeeded);
         await loaded.Task.WaitAsync(TimeSpan.FromSeconds(20));
+
+        return (container, workspace, logger);
+    }
+
+    [Fact]
+    public async Task Unlicensed_modules_stay_unloaded_and_the_others_load()
+    {
+        var (_, workspace, logger) = await SignInAsync(server.Address);
 
         // Each licensed module is refused at the gate, before it is built: none of its pages or widgets appear.
         string[] refused = ["AccessControl", "Video", "Maps", "AutoVu"];
