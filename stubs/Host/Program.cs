@@ -183,7 +183,7 @@ public static class Program
 #if WITH_APP
         return HostRunner.Run(options, AppStart.CreateMauiApp, AppStart.Created, AppStart.BackButtonPressed);
 #else
-        Console.Error.WriteLine("This build of the host carries no app. Build it with -p:WithApp=true once the app's projects compile.");
+        Console.Error.WriteLine("This build of the host carries no app: it was built with -p:WithApp=false.");
         return 2;
 #endif
     }
