@@ -199,21 +199,15 @@ public abstract class WorkspaceSecurityCenterClientBase : MobileClient, IWorkspa
     public Task RemoveFilters(IEnumerable<Guid> filterIds) => RemoveFromSignalRFilterAsync(filterIds);
 
     /// <summary>
-    /// Tells whether <paramref name="logonInfo"/>'s directory answers as a server of this product.
+    /// Tells whether <paramref name="logonInfo"/>'s directory answers over a connection the
+    /// certificate checks accepted (whatever it answers to the empty credentials); a directory
+    /// that can't be reached throws, for the caller to tell why.
     /// </summary>
     public async Task<bool> IsDirectoryTrusted(LogonInfo logonInfo, CancellationToken cancelToken)
     {
-        try
-        {
-            using var connection = new RestConnection(ValidateUrl(logonInfo.Directory), logonInfo.AuthorizationHeader, StreamerType);
-            var response = await connection.ExecuteRequestAsync("v2/help", "GET", null, cancelToken).ConfigureAwait(false);
-            return response.StatusCode == System.Net.HttpStatusCode.OK;
-        }
-        catch (Exception exception) when (exception is not OperationCanceledException)
-        {
-            _logger?.LogInformation(exception, "Directory {directory} did not answer", logonInfo.Directory);
-            return false;
-        }
+        using var connection = new RestConnection(ValidateUrl(logonInfo.Directory), logonInfo.AuthorizationHeader, StreamerType);
+        var response = await connection.ExecuteRequestAsync("v2/help", "GET", null, cancelToken).ConfigureAwait(false);
+        return response.StatusCode != 0;
     }
 
     public Task<IRestResponse> SetLanguageAsync(string language)

@@ -1,0 +1,134 @@
+using Lantedor.Mobile.Application.Pages.Login;
+using Lantedor.Mobile.Application.Pages.Login.ViewModels;
+using Lantedor.Mobile.Application.Services;
+using Lantedor.Mobile.Application.Services.Biometrics;
+using Lantedor.Mobile.Core.Biometrics;
+using Lantedor.Mobile.Core.Container;
+using Lantedor.Mobile.Core.Events;
+using Lantedor.Mobile.Core.Navigation;
+using Lantedor.Mobile.Core.Services;
+using Lantedor.Mobile.Core.Services.Commands;
+using Lantedor.SecurityCenterMobile.Common.Services;
+using Lantedor.SecurityCenterMobile.Common.Services.Role;
+using Lantedor.Workspace.Events;
+using Lantedor.Workspace.SecurityCenterClient;
+using Lantedor.Workspace.Services.SignIn;
+using Microsoft.Extensions.Logging.Abstractions;
+using NavigationType = Lantedor.Mobile.Core.Services.NavigationType;
+
+namespace Lantedor.Tests.SignIn;
+
+/// <summary>
+/// The sign-in services joined as the app joins them (the client as the app builds it, the REST
+/// sign-in, the sign-in flow with its password change and privilege check); the phone's parts are
+/// a device without biometrics and a user who types <see cref="NewPasswords"/> on the change
+/// password page.
+/// </summary>
+internal sealed class SignInSession
+{
+    /// <param name="newClient">The client the app takes with its new-client feature flag on (else the older one, its default).</param>
+    public SignInSession(bool newClient = false)
+    {
+        Client = newClient
+            ? new WorkspaceSecurityCenterClient(null, new UserTokenPrivilegesHelper(), null, NullLogger<WorkspaceSecurityCenterClient>.Instance)
+            {
+                StreamerType = Lantedor.Sdk.Rest.Client.Connection.RestConnection.StreamerType.SSE,
+            }
+            : new OldWorkspaceSecurityCenterClient(null, new UserTokenPrivilegesHelper(), NullLogger<WorkspaceSecurityCenterClient>.Instance);
+        var restSignIn = new RestSignInService(Client, new LogonInfoFactory([new MobileTokenLogonInfoCreator(), new MobileBasicLogonInfoCreator()]),
+            NullLogger<RestSignInService>.Instance);
+        var container = new DryIocContainerExtension();
+        Claims = new UserIdentityClaimsService(Client, new RoleVersionSpecificPrivilegeService(new AggregatedServiceAddedEvent(), new ServiceLocator(container), Client),
+            NullLogger<UserIdentityClaimsService>.Instance);
+        var changePassword = new ChangePasswordService(NullLogger<IChangePasswordService>.Instance, new ChangePasswordPageUser(this), new DeviceService(new ThreadService()));
+        Flow = new SignInFlowService(NullLogger<SignInFlowService>.Instance, new NoBiometrics(), restSignIn, changePassword,
+            new SignInDataUsernameResolverService(null, null, null), Claims, new UserSignInStatusUpdateEvent());
+    }
+
+    public WorkspaceSecurityCenterClientBase Client { get; }
+
+    public UserIdentityClaimsService Claims { get; }
+
+    public SignInFlowService Flow { get; }
+
+    /// <summary>
+    /// What the user types as the current password on the change password page.
+    /// </summary>
+    public string OldPassword { get; set; }
+
+    /// <summary>
+    /// What the user types as the new password, one per try, when the change password page opens.
+    /// </summary>
+    public Queue<string> NewPasswords { get; } = new();
+
+    /// <summary>
+    /// The hints the change password page showed for refused new passwords.
+    /// </summary>
+    public List<string> Hints { get; } = [];
+
+    private sealed record Shown<T>(T Result) : INavigationResult<T>
+    {
+        public bool Success => true;
+
+        public Exception Exception => null;
+    }
+
+    private sealed class NoBiometrics : IBiometricsEnforcementService
+    {
+        public bool IsAvailable() => false;
+
+        public bool GetAreBiometricsEnabled() => false;
+
+        public Task<BiometricsAuthenticationResult> AuthenticateAsync(BiometricsAuthenticationConfig config = null) => throw new NotSupportedException();
+    }
+
+    /// <summary>
+    /// The user on the change password page: the page's own view model checks each typed password
+    /// against the server's rules and sends the first one it accepts.
+    /// </summary>
+    private sealed class ChangePasswordPageUser(SignInSession session) : INavigationService
+    {
+        public bool IsNavigating => false;
+
+        public async Task<INavigationResult<T>> NavigateAsyncWithResult<T>(string name, TaskCompletionNavigationParameters<T> parameters, bool? useModalNavigation = null)
+        {
+            Assert.Equal(Lantedor.Mobile.Application.Pages.Pages.ChangePassword.Id, name);
+            var page = new ChangePasswordPageViewModel(this, session.Client, session.Claims, null, NullLogger<ChangePasswordPageViewModel>.Instance, new CommandBuilder());
+            var changePassword = (ChangePasswordParameters)(NavigationParameters)parameters;
+            await page.OnNavigatedTo(changePassword);
+            page.OldPassword = session.OldPassword;
+            var sent = false;
+            while (!sent && session.NewPasswords.TryDequeue(out var typed))
+            {
+                page.NewPassword = page.ConfirmedNewPassword = typed;
+                sent = page.SendCommand.CanExecute();
+                if (sent)
+                {
+                    page.SendCommand.Execute();
+                }
+                else
+                {
+                    session.Hints.Add(page.PasswordComplexityHint);
+                }
+            }
+
+            if (!sent)
+            {
+                page.CancelCommand.Execute();
+            }
+
+            var value = await parameters.TaskCompletion.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            return new Shown<T>(value);
+        }
+
+        public Task<INavigationResult> NavigateAsync(string name, NavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true,
+            NavigationType type = NavigationType.Relative, bool isPushModal = false, bool shouldUseModal = false, bool fullscreen = false, bool closeAllModals = false,
+            bool forwardResult = true, bool addToNavigationStack = true) => throw new NotSupportedException(name);
+
+        public Task<INavigationResult> GoBackAsync(bool? useModalNavigation = null, bool animated = true, bool animate = true, bool isSafe = false,
+            bool activateFallbackPage = false) => Task.FromResult<INavigationResult>(new Shown<bool>(true));
+
+        public Task<INavigationResult> CloseAllModalAsync() => Task.FromResult<INavigationResult>(new Shown<bool>(true));
+    }
+}
+

@@ -1,0 +1,148 @@
+using Lantedor.FeedbackLoop;
+using Lantedor.Mobile.Application.PersistentSettings;
+using Lantedor.Mobile.Application.Pages.SignIn.AddOrModifyASystemPage;
+using Lantedor.Mobile.Application.Pages.SignIn.AddOrModifyASystemPage.SideEffects;
+using Lantedor.Mobile.Application.Services;
+using Lantedor.Mobile.Core.Services;
+using Lantedor.Mobile.Interfaces.Enums;
+using Lantedor.Resources;
+using Lantedor.SecurityCenterMobile.Common.Services;
+using Lantedor.Sdk.Rest.Client.Client.Args;
+using Lantedor.Tests.Server;
+using Lantedor.Workspace.Services.SignIn.Data;
+using Microsoft.Extensions.Logging.Abstractions;
+
+namespace Lantedor.Tests.SignIn;
+
+/// <summary>
+/// Signing in to the Security Center stand-in through the app's sign-in flow, and signing out.
+/// </summary>
+public sealed class SignInTests(StandInServer server) : IClassFixture<StandInServer>
+{
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(15);
+
+    private SignInData.BasicSignInData Credentials(string username, string password) => new(server.Address, username, password);
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task An_administrator_signs_in_with_the_licence_read_and_signs_out(bool newClient)
+    {
+        var session = new SignInSession(newClient);
+        var connected = new TaskCompletionSource();
+        var disconnected = new TaskCompletionSource();
+        session.Client.Connected += (_, _) => connected.TrySetResult();
+        session.Client.Disconnected += (_, _) => disconnected.TrySetResult();
+
+        var result = await session.Flow.SignInAsync(Credentials("admin", "pass"), null);
+
+        Assert.True(result.Succeeded, $"{result.StatusCode} {result.LogonResult} {result.ErrorMessage}");
+        await connected.Task.WaitAsync(Wait);
+        Assert.Equal(LogonState.LoggedOn, session.Client.CurrentLogonState);
+        Assert.Equal("admin", session.Claims.UserName);
+        Assert.Equal("STAND-IN-0001", session.Client.LicenseDetails.SystemId);
+        Assert.False(session.Client.LicenseDetails.VideoEnabled);
+
+        // The token kept for the saved system signs in again by itself while valid.
+        var token = session.Claims.UserToken;
+        Assert.True(token.IsTokenValid);
+        var again = new SignInSession();
+        Assert.True((await again.Flow.SignInAsync(new SignInData.TokenSignInData(server.Address, token.Token), null)).Succeeded);
+        Assert.Equal("admin", again.Claims.UserName);
+        await again.Client.SignOutAsync(SignOutMethod.SilentlyDisconnect);
+
+        // Signing out as the logging-off page does.
+        await session.Client.SignOutAsync(SignOutMethod.ManuallySignOut);
+        await disconnected.Task.WaitAsync(Wait);
+        Assert.False(session.Client.IsLoggedOn);
+        Assert.True(session.Client.LastLogoffHasBeenRequested);
+        Assert.Null(session.Client.LicenseDetails);
+    }
+
+    [Theory]
+    [InlineData("admin", "wrong", "InvalidCredentials")]
+    [InlineData("nologon", "Nologon1", "InsufficientPrivileges")]
+    [InlineData("locked", "Locked12", "UserAccountDisabledOrLocked")]
+    public async Task A_refused_sign_in_reports_why_the_server_refused(string username, string password, string logonResult)
+    {
+        var result = await new SignInSession().Flow.SignInAsync(Credentials(username, password), null);
+
+        Assert.False(result.Succeeded);
+        Assert.Equal(logonResult, result.LogonResult);
+    }
+
+    [Fact]
+    public async Task A_user_without_the_mobile_privilege_is_refused_by_the_app()
+    {
+        var session = new SignInSession();
+
+        var result = await session.Flow.SignInAsync(Credentials("nomobile", "Nomobile1"), null);
+
+        Assert.True(result.Cancelled);
+        Assert.Equal(ResourcesProvider.GetString("STR_INSUFFICIENT_PRIVILEGES"), result.ErrorMessage);
+    }
+
+    [Fact]
+    public async Task An_expired_password_is_changed_under_the_server_rules_then_the_new_one_signs_in()
+    {
+        var declined = await new SignInSession().Flow.SignInAsync(Credentials("expired", "Expired1"), null);
+        Assert.True(declined.Cancelled);
+        Assert.Equal(ResourcesProvider.GetString("STR_PASSWORD_EXPIRED"), declined.ErrorMessage);
+
+        var session = new SignInSession { OldPassword = "Expired1" };
+        session.NewPasswords.Enqueue("Short1");
+        session.NewPasswords.Enqueue("renewed12");
+        session.NewPasswords.Enqueue("Renewed12");
+        var changed = await session.Flow.SignInAsync(Credentials("expired", "Expired1"), null);
+
+        Assert.True(changed.Succeeded, $"{changed.StatusCode} {changed.LogonResult} {changed.ErrorMessage}");
+        Assert.Equal(2, session.Hints.Count);
+        Assert.Equal(string.Format(ResourcesProvider.GetString("STR_PASSWORD_LENGTH_CONSTRAINT"), 8), session.Hints[0]);
+        Assert.True((await new SignInSession().Flow.SignInAsync(Credentials("expired", "Renewed12"), null)).Succeeded);
+        Assert.Equal("InvalidCredentials", (await new SignInSession().Flow.SignInAsync(Credentials("expired", "Expired1"), null)).LogonResult);
+    }
+
+    [Fact]
+    public void Saved_systems_keep_their_alias_and_removals_across_restarts()
+    {
+        var storage = new PersistentStorageService(Path.Combine(Path.GetTempPath(), "lantedor-history-" + Guid.NewGuid().ToString("N")));
+        SignInHistoryService Start() => new(NullLogger<SignInHistoryService>.Instance, storage, new SerializationService());
+        var office = new Lantedor.Mobile.Application.Data.SignInInfo(server.Address) { Username = "admin" };
+        var plant = new Lantedor.Mobile.Application.Data.SignInInfo("plant.example.test") { Username = "guard" };
+        var history = Start();
+        history.SignedInWith(office);
+        history.SignedInWith(plant);
+
+        history.ModifyEntry(office, office with { Alias = "Head office" });
+        history.ModifyEntry(plant, plant with { Alias = "  " });
+        history.Remove(plant);
+
+        var saved = Assert.Single(Start().GetSignInHistory());
+        Assert.Equal("Head office", saved.Alias);
+        Assert.Null(Start().GetLastSignedInWith());
+    }
+
+    [Theory]
+    [InlineData("   ", ServerStatus.Unknown)]
+    [InlineData("stand-in", ServerStatus.Trusted)]
+    public async Task The_status_of_a_typed_server_name_is_checked_unless_blank(string typed, ServerStatus expected)
+    {
+        var directory = typed == "stand-in" ? server.Address : typed;
+        var reducer = new AddOrModifyASystemPageStateReducer(NullLoggerFactory.Instance);
+        var state = reducer.Reduce(new ModifyServerState(), new InputDebouncedEvent(directory));
+
+        if (state is ValidateServerStatusState validate)
+        {
+            var storage = new PersistentStorageService(Path.Combine(Path.GetTempPath(), "lantedor-status-" + Guid.NewGuid().ToString("N")));
+            var client = new SignInSession().Client;
+            var certificates = new CertificateValidatorService(client, null, null, new LogonPersistentSettings(storage), null, null,
+                NullLogger<CertificateValidatorService>.Instance);
+            var status = new ServerStatusService(client, certificates, NullLogger<ServerStatusService>.Instance);
+            var validated = await new ValidateServerStatusSideEffect(status, NullLoggerFactory.Instance)
+                .ExecuteAsync(new ExecutionContext<ValidateServerStatusState>(default, validate, CancellationToken.None));
+            state = reducer.Reduce(validate, validated);
+        }
+
+        Assert.Equal(expected, Assert.IsType<ModifyServerState>(state).ServerStatus);
+    }
+}
