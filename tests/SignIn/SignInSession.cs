@@ -66,6 +66,38 @@ internal sealed class SignInSession
     /// </summary>
     public List<string> Hints { get; } = [];
 
+    /// <summary>
+    /// The user on the change password page: the page's own view model checks each typed password
+    /// against the server's rules and sends the first one it accepts; the page's result.
+    /// </summary>
+    public async Task<string> UseChangePasswordPageAsync(ChangePasswordParameters parameters)
+    {
+        var page = new ChangePasswordPageViewModel(null, Client, Claims, null, NullLogger<ChangePasswordPageViewModel>.Instance, new CommandBuilder());
+        await page.OnNavigatedTo(parameters);
+        page.OldPassword = OldPassword;
+        var sent = false;
+        while (!sent && NewPasswords.TryDequeue(out var typed))
+        {
+            page.NewPassword = page.ConfirmedNewPassword = typed;
+            sent = page.SendCommand.CanExecute();
+            if (sent)
+            {
+                page.SendCommand.Execute();
+            }
+            else
+            {
+                Hints.Add(page.PasswordComplexityHint);
+            }
+        }
+
+        if (!sent)
+        {
+            page.CancelCommand.Execute();
+        }
+
+        return await parameters.TaskCompletion.Task.WaitAsync(TimeSpan.FromSeconds(10));
+    }
+
     private sealed record Shown<T>(T Result) : INavigationResult<T>
     {
         public bool Success => true;
@@ -83,8 +115,7 @@ internal sealed class SignInSession
     }
 
     /// <summary>
-    /// The user on the change password page: the page's own view model checks each typed password
-    /// against the server's rules and sends the first one it accepts.
+    /// Opens the change password page for the user.
     /// </summary>
     private sealed class ChangePasswordPageUser(SignInSession session) : INavigationService
     {
@@ -93,32 +124,8 @@ internal sealed class SignInSession
         public async Task<INavigationResult<T>> NavigateAsyncWithResult<T>(string name, TaskCompletionNavigationParameters<T> parameters, bool? useModalNavigation = null)
         {
             Assert.Equal(Lantedor.Mobile.Application.Pages.Pages.ChangePassword.Id, name);
-            var page = new ChangePasswordPageViewModel(this, session.Client, session.Claims, null, NullLogger<ChangePasswordPageViewModel>.Instance, new CommandBuilder());
-            var changePassword = (ChangePasswordParameters)(NavigationParameters)parameters;
-            await page.OnNavigatedTo(changePassword);
-            page.OldPassword = session.OldPassword;
-            var sent = false;
-            while (!sent && session.NewPasswords.TryDequeue(out var typed))
-            {
-                page.NewPassword = page.ConfirmedNewPassword = typed;
-                sent = page.SendCommand.CanExecute();
-                if (sent)
-                {
-                    page.SendCommand.Execute();
-                }
-                else
-                {
-                    session.Hints.Add(page.PasswordComplexityHint);
-                }
-            }
-
-            if (!sent)
-            {
-                page.CancelCommand.Execute();
-            }
-
-            var value = await parameters.TaskCompletion.Task.WaitAsync(TimeSpan.FromSeconds(10));
-            return new Shown<T>(value);
+            var value = await session.UseChangePasswordPageAsync((ChangePasswordParameters)(NavigationParameters)parameters);
+            return new Shown<T>((T)(object)value);
         }
 
         public Task<INavigationResult> NavigateAsync(string name, NavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true,

@@ -1,4 +1,5 @@
 using Lantedor.FeedbackLoop;
+using Lantedor.Mobile.Application.Pages.Login;
 using Lantedor.Mobile.Application.PersistentSettings;
 using Lantedor.Mobile.Application.Pages.SignIn.AddOrModifyASystemPage;
 using Lantedor.Mobile.Application.Pages.SignIn.AddOrModifyASystemPage.SideEffects;
@@ -100,6 +101,19 @@ public sealed class SignInTests(StandInServer server) : IClassFixture<StandInSer
         Assert.Equal(string.Format(ResourcesProvider.GetString("STR_PASSWORD_LENGTH_CONSTRAINT"), 8), session.Hints[0]);
         Assert.True((await new SignInSession().Flow.SignInAsync(Credentials("expired", "Renewed12"), null)).Succeeded);
         Assert.Equal("InvalidCredentials", (await new SignInSession().Flow.SignInAsync(Credentials("expired", "Expired1"), null)).LogonResult);
+    }
+
+    [Fact]
+    public async Task A_signed_in_user_changes_the_password_from_the_profile()
+    {
+        var session = new SignInSession { OldPassword = "Guard123" };
+        Assert.True((await session.Flow.SignInAsync(Credentials("guard", "Guard123"), null)).Succeeded);
+        session.NewPasswords.Enqueue("Guard4567");
+
+        Assert.Equal("Guard4567", await session.UseChangePasswordPageAsync(new ChangePasswordParameters { ManualRequest = true }));
+
+        await session.Client.SignOutAsync(SignOutMethod.ManuallySignOut);
+        Assert.True((await new SignInSession().Flow.SignInAsync(Credentials("guard", "Guard4567"), null)).Succeeded);
     }
 
     [Fact]
