@@ -124,7 +124,7 @@ public sealed class Workspace : IWorkspace, IDisposable
     /// </summary>
     internal void AddModuleContent(WorkspaceModuleBase module)
     {
-        var components = module.ComponentTypes.Select(type => (IComponent)_containerProvider.Resolve(type)).ToList();
+        var components = module.ComponentTypes.Select(ResolveComponent).Where(component => component != null).ToList();
         var claimsService = module.PageDescriptors.Count > 0 ? _containerProvider.Resolve<IUserIdentityClaimsService>() : null;
         var pages = module.PageDescriptors.Where(page => IsFeatureAvailable(page.GetType()) && page.VerifyAvailability(claimsService)).ToList();
 
@@ -138,6 +138,23 @@ public sealed class Workspace : IWorkspace, IDisposable
             components.Where(component => !Components.Contains(component)).ToList().ForEach(Components.Add);
             pages.Where(page => Pages.All(present => present.UniqueId != page.UniqueId)).ToList().ForEach(Pages.Add);
         });
+    }
+
+    /// <summary>
+    /// Builds a component; one that needs a service of a module that isn't loaded (the map
+    /// service, when the maps licence is refused) is left out, the rest of its module stays.
+    /// </summary>
+    private IComponent ResolveComponent(Type type)
+    {
+        try
+        {
+            return (IComponent)_containerProvider.Resolve(type);
+        }
+        catch (Exception exception)
+        {
+            _logger.LogInformation("Component {component} left out: {reason}", type.Name, exception.Message);
+            return null;
+        }
     }
 
     /// <summary>
