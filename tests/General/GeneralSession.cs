@@ -39,6 +39,8 @@ public sealed class GeneralSession : IAsyncLifetime, IPageDialogService, IToastM
         // Models made outside the container take their loggers from it, as the app registers them.
         InstanceResolver.ContainerRegistry.Register(typeof(Microsoft.Extensions.Logging.ILogger<>), typeof(NullLogger<>));
         await Server.InitializeAsync();
+        // The app loads its modules before signing in, and the token asks for the privileges their screens name.
+        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Lantedor.Mobile.General.Module).TypeHandle);
         Client = new WorkspaceSecurityCenterClient(null, new UserTokenPrivilegesHelper(), null, NullLogger<WorkspaceSecurityCenterClient>.Instance);
         Claims = new UserIdentityClaimsService(Client, new RoleVersionSpecificPrivilegeService(new AggregatedServiceAddedEvent(), new ServiceLocator(new DryIocContainerExtension()), Client),
             NullLogger<UserIdentityClaimsService>.Instance);

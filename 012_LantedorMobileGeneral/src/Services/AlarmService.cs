@@ -152,12 +152,7 @@ public sealed class AlarmService : IAlarmService, IPageItemCountProvider
     /// <inheritdoc />
     public async Task<IAlarmInstance> GetAlarmInstance(int alarmInstanceId)
     {
-        var known = Get(alarmInstanceId);
-        if (known != null)
-        {
-            return known;
-        }
-
+        // Read from the server: the instance kept here may be older than an action just taken on it.
         var report = new AlarmReport { InstanceId = alarmInstanceId, EntityLookup = true };
         return (await RunReportAsync(report).ConfigureAwait(false)).FirstOrDefault();
     }
