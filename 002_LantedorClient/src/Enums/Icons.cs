@@ -837,6 +837,96 @@ public enum Icons
     [IconSource("sc-warning")]
     unverified,
 
+    [IconSource("sc-warning")]
+    Alert,
+
+    [IconSource("sc-angle-right-double")]
+    AngleDoubleRight,
+
+    [IconSource("sc-caret-down")]
+    AngleDown,
+
+    [IconSource("sc-cardholder")]
+    BadgeBadge,
+
+    [IconSource("sc-close")]
+    CANCEL,
+
+    [IconSource("sc-pick-up")]
+    Call,
+
+    [IconSource("sc-hang-up")]
+    CallEnd,
+
+    [IconSource("sc-call-transfer")]
+    CallMovingMedium,
+
+    [IconSource("sc-people")]
+    CardholderGroup,
+
+    [IconSource("sc-graph-line")]
+    ChartLine,
+
+    [IconSource("sc-caret-right")]
+    Chevron,
+
+    [IconSource("sc-caret-up")]
+    ChevronUp,
+
+    [IconSource("sc-timeline-record")]
+    Circle,
+
+    [IconSource("sc-caret-down")]
+    Down,
+
+    [IconSource("sc-check")]
+    IconCheckmarkCircle,
+
+    [IconSource("sc-cardholder")]
+    IconParamCardMagStripe,
+
+    [IconSource("sc-pin-server")]
+    LogoInputServer,
+
+    [IconSource("sc-user")]
+    Mobile,
+
+    [IconSource("sc-more")]
+    More,
+
+    [IconSource("sc-more")]
+    MoreActionOption,
+
+    [IconSource("sc-ellipsis-vertical")]
+    MoreVertical,
+
+    [IconSource("sc-pick-up")]
+    Phone,
+
+    [IconSource("sc-snapshot")]
+    SNAPSHOT,
+
+    [IconSource("sc-favorite-on")]
+    Star,
+
+    [IconSource("sc-favorite-on")]
+    StarFilled,
+
+    [IconSource("sc-favorite-off")]
+    StarOutline,
+
+    [IconSource("sc-flip-camera")]
+    SwitchCamera,
+
+    [IconSource("sc-area")]
+    area,
+
+    [IconSource("sc-cardholder")]
+    badge,
+
+    [IconSource("sc-map")]
+    map,
+
     /// <summary>
     /// Same value as None: no icon.
     /// </summary>
