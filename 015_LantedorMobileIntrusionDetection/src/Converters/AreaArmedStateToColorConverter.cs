@@ -10,7 +10,7 @@ public sealed class AreaArmedStateToColorConverter : StateToColorConverter<Armin
     /// <inheritdoc/>
     protected override string GetColorName(ArmingStateId? state)
     {
-        // Armed areas show as active, an area being armed or not ready as in trouble.
+        // Armed areas (arming or disarming disabled: the same states) show as active, an area being armed or not ready as in trouble.
         return state switch
         {
             ArmingStateId.Disarmed => "Normal",
@@ -18,8 +18,6 @@ public sealed class AreaArmedStateToColorConverter : StateToColorConverter<Armin
             ArmingStateId.PerimeterArmed => "Active",
             ArmingStateId.Arming => "Trouble",
             ArmingStateId.NotAllInputsDevicesAreInNormalState => "Trouble",
-            ArmingStateId.ArmingDisabled => "Unavailable",
-            ArmingStateId.DisarmingDisabled => "Unavailable",
             ArmingStateId.Unknown => "Unavailable",
             _ => "ForegroundColor"
         };
