@@ -1,0 +1,86 @@
+using Lantedor.Media.Gateway.Client.Common;
+using Lantedor.Mobile.Interfaces.Data;
+using Lantedor.Mobile.Video.Data;
+using Lantedor.Mobile.Video.Extensions;
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+using Lantedor.Sdk.Rest.Client.Client.Model;
+
+namespace Lantedor.Tests.Video;
+
+/// <summary>
+/// Which PTZ controls a camera offers the operator: the camera's reported command bit map (one hex
+/// digit per four commands) and the operator's PTZ privileges.
+/// </summary>
+public class PtzSupportTests
+{
+    private const string Presets = "{22750895-0efa-421f-aac3-0935ebebe3a2}";
+    private const string FocusAndIris = "{acaa8270-2deb-4654-860f-c027acfed80d}";
+    private const string BasicPtz = "{b04cddbe-b774-4735-ac7d-32c1adbabd2b}";
+    private static readonly Version RestWithPtz = new(2, 1, 1, 0);
+
+    private static CameraEntity.PtzCapabilitiesInfo Capabilities(string commands, int presetBase = 0) =>
+        new() { SupportedCommands = commands, PresetBase = presetBase };
+
+    private static CameraPTZSupport Support(string subType, CameraEntity.PtzCapabilitiesInfo capabilities, Version restVersion, params string[] privileges)
+    {
+        var (camera, calls) = Recorder.Create<ICameraEntity>();
+        calls.Answers["get_CameraSubType"] = _ => subType;
+        calls.Answers[nameof(ICameraEntity.GetPtzCapabilitiesAsync)] = _ => Task.FromResult<IPtzCapabilitiesInfo>(capabilities);
+        var granted = new EntityPrivilegeData(camera);
+        foreach (var privilege in privileges) granted.GrantedPrivileges.Add(new Guid(privilege));
+
+        var support = new CameraPTZSupport();
+        support.Initialize(camera, granted, restVersion);
+        return support;
+    }
+
+    [Fact]
+    public void The_bit_map_tells_each_command_and_zoom_needs_only_a_map()
+    {
+        // Digit 0: commands 0-3 (bit 8 = 0 ... bit 1 = 3); 'A' = 1010 marks commands 8 and 10.
+        var caps = Capabilities("10A");
+        Assert.True(caps.IsSupportedCommand(PtzCommandType.StartPanTilt));
+        Assert.False(caps.IsSupportedCommand(PtzCommandType.StopZoom));
+        Assert.True(caps.IsSupportedCommand(PtzCommandType.StartIris));
+        Assert.False(caps.IsSupportedCommand(PtzCommandType.StopIris));
+        Assert.True(caps.IsSupportedCommand(PtzCommandType.StartFocus));
+        Assert.False(caps.IsSupportedCommand(PtzCommandType.Home));
+        Assert.True(Capabilities("0").IsSupportedCommand(PtzCommandType.StartZoom));
+        Assert.False(Capabilities("").IsSupportedCommand(PtzCommandType.StartZoom));
+    }
+
+    [Fact]
+    public void A_ptz_camera_offers_the_controls_both_supported_and_granted()
+    {
+        // Pan-tilt, iris, focus and home (command 20: digit 5, bit 8).
+        var caps = Capabilities("10A008", presetBase: 1);
+
+        var all = Support("PTZCamera", caps, RestWithPtz, Presets, FocusAndIris, BasicPtz);
+        Assert.True(all.CanUsePanTilt && all.CanUseZoom && all.CanUseFocus && all.CanUseIris && all.CanUsePresets);
+        Assert.Equal(1, all.PresetBase);
+
+        var basic = Support("PTZCamera", caps, RestWithPtz, BasicPtz);
+        Assert.True(basic.CanUsePanTilt && basic.CanUseZoom);
+        Assert.False(basic.CanUseFocus || basic.CanUseIris || basic.CanUsePresets);
+
+        var panOnly = Support("PTZCamera", Capabilities("1"), RestWithPtz, Presets, FocusAndIris, BasicPtz);
+        Assert.True(panOnly.CanUsePanTilt);
+        Assert.False(panOnly.CanUseFocus || panOnly.CanUseIris || panOnly.CanUsePresets);
+
+        // Focus and iris need the basic PTZ privilege too.
+        var noBasic = Support("PTZCamera", caps, RestWithPtz, FocusAndIris);
+        Assert.False(noBasic.CanUseFocus || noBasic.CanUseIris || noBasic.CanUseZoom);
+    }
+
+    [Fact]
+    public void Older_servers_go_by_privileges_alone_and_fixed_cameras_offer_nothing()
+    {
+        var older = Support("PTZCamera", Capabilities("", presetBase: 1), new Version(2, 1), Presets, FocusAndIris);
+        Assert.True(older.CanUsePresets && older.CanUseFocus && older.CanUseIris);
+        Assert.False(older.CanUseZoom || older.CanUsePanTilt);
+        Assert.Equal(0, older.PresetBase);
+
+        var fixedCamera = Support("FixedCamera", Capabilities("FFFFFF"), RestWithPtz, Presets, FocusAndIris, BasicPtz);
+        Assert.False(fixedCamera.CanUsePanTilt || fixedCamera.CanUseZoom || fixedCamera.CanUseFocus || fixedCamera.CanUseIris || fixedCamera.CanUsePresets);
+    }
+}
