@@ -927,6 +927,39 @@ public enum Icons
     [IconSource("sc-map")]
     map,
 
+    [IconSource("sc-area")]
+    Area,
+
+    [IconSource("sc-area-big")]
+    MultipleEntities,
+
+    [IconSource("sc-call-transfer")]
+    Transfer,
+
+    [IconSource("sc-timeline-pause")]
+    Hold,
+
+    [IconSource("sc-camera")]
+    VideoCamera,
+
+    [IconSource("sc-volume-loud")]
+    Speaker,
+
+    [IconSource("sc-clear")]
+    Backspace,
+
+    [IconSource("sc-incoming-call")]
+    Mobile_telephone_pass_icon,
+
+    [IconSource("sc-outgoing-call")]
+    Mobile_telephone_fail_icon,
+
+    [IconSource("sc-warning")]
+    Alert_icon,
+
+    [IconSource("sc-caret-right")]
+    Chevron_Small_Right,
+
     /// <summary>
     /// Same value as None: no icon.
     /// </summary>
