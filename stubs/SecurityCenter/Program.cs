@@ -93,9 +93,10 @@ public static class Program
         var store = Store.Load(dataFile);
         var router = new Router();
         var streams = new Streams(store, router);
+        // Plug-in routes first: their reports and calls are more specific than the general ones.
+        RoutesPlugins.Map(router, store);
         RoutesSession.Map(router, store, streams);
         RoutesEntities.Map(router, store);
-        RoutesPlugins.Map(router, store);
 
         builder.Services.AddSingleton(store);
         builder.Services.AddSingleton(streams);

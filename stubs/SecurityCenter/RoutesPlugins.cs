@@ -34,6 +34,7 @@ public static class RoutesPlugins
     public static void Map(Router r, Store store)
     {
         r.Add("POST", "v2/entities/Roles/executeapirequest", (req, m) => Execute(store, req));
+        PluginCorrelation.Map(r, store);
     }
 
     /// <summary>The plug-in role a request names, by id or else by role type.</summary>

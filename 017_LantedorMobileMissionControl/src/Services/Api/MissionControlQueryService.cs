@@ -172,7 +172,7 @@ internal sealed class MissionControlQueryService(
     public async Task<Result<byte[]>> SendReverseProxyRequestAsync(string method, string url, CancellationToken cancelToken, bool readBytes = false, bool isSilent = false)
     {
         var endpoint = await GetReverseProxyEndpointAsync();
-        var reverseProxyUrl = endpoint + url;
+        var reverseProxyUrl = endpoint + "/" + url;
 
         if (featureFlagService.IsFlagEnabled(FeatureFlags.UseNewHttpClient))
         {

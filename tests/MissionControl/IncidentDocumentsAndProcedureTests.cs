@@ -1,0 +1,78 @@
+using Lantedor.Client;
+using Lantedor.Mobile.Core.Cache;
+using Lantedor.Mobile.Core.Enums;
+using Lantedor.Mobile.Core.Services.FeatureFlags;
+using Lantedor.Mobile.MissionControl.Enums;
+using Lantedor.Mobile.MissionControl.Models;
+using Lantedor.Mobile.MissionControl.Models.Commands;
+using Lantedor.Mobile.MissionControl.Services.Api;
+using Lantedor.Tests.General;
+using Microsoft.Extensions.Logging.Abstractions;
+
+namespace Lantedor.Tests.MissionControl;
+
+/// <summary>
+/// Documents attached to an incident and its procedure run, through the module's API services
+/// against the incident manager role of the Security Center stand-in.
+/// </summary>
+public sealed class IncidentDocumentsAndProcedureTests(GeneralSession session) : IClassFixture<GeneralSession>
+{
+    private static readonly Guid DoorForced = new("1c000000-0000-4000-8000-000000000001");
+    private static readonly Guid WarehouseMotion = new("1c000000-0000-4000-8000-000000000002");
+
+    private MissionControlQueryServiceFactory Factory() => new(session.Client, session, new NoFlags(), NullLoggerFactory.Instance);
+
+    private IncidentApiService Api() => new(new IncidentStateService(Factory()), new AvailableFeaturesService(new InMemoryCache(), Factory()), Factory(),
+        NullLogger<IncidentApiService>.Instance);
+
+    [Fact]
+    public async Task A_document_is_attached_listed_viewed_replaced_and_removed()
+    {
+        var api = Api();
+        var picture = new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 };
+
+        await api.UploadDocumentAsync(WarehouseMotion, new DocumentUpload { Name = "document1", Extension = ".jpg", File = picture, DocumentType = MediaType.Picture });
+        var document = Assert.Single(await api.GetDocumentsAsync(WarehouseMotion));
+        Assert.Equal(("document1", "jpg", picture.Length), (document.Name, document.FileType, (int)document.Size));
+        Assert.Equal(picture, await api.GetDocumentAsync(WarehouseMotion, document.Id));
+
+        var edited = new byte[] { 0xFF, 0xD8, 9, 9 };
+        await api.UpdateDocumentAsync(document.Id, new DocumentUpload { Name = "dock", Extension = ".jpg", File = edited, DocumentType = MediaType.Picture });
+        var replaced = Assert.Single(await api.GetDocumentsAsync(WarehouseMotion));
+        Assert.Equal(("dock", 2), (replaced.Name, replaced.Revision));
+        Assert.Equal(edited, await api.GetDocumentAsync(WarehouseMotion, document.Id));
+
+        Assert.True(await api.DetachDocumentAsync(WarehouseMotion, document.Id));
+        Assert.Empty(await api.GetDocumentsAsync(WarehouseMotion));
+        Assert.False(await api.DetachDocumentAsync(WarehouseMotion, document.Id));
+    }
+
+    [Fact]
+    public async Task The_procedure_follows_the_options_chosen_and_asks_for_a_comment_where_needed()
+    {
+        var api = Api();
+        var incident = await api.GetIncident(DoorForced);
+        var procedure = await new IncidentProceduresService(Factory()).Get(incident.ProcedureId.Value, incident.ProcedureRevision.Value);
+        var steps = procedure.Steps.ToList();
+        Assert.Equal(steps[0].Id, incident.CurrentStepId);
+
+        var intruderSeen = steps[0].Options.First(option => option.Name == "Intruder seen");
+        var answered = await api.SendIncidentCommand(new AnswerProcedureStepCommand(DoorForced, ProcedureStepActionType.Complete, intruderSeen.Id, null));
+        Assert.Equal(steps[1].Id, answered.CurrentStepId);
+
+        // "Call the police" needs a comment and cannot be skipped.
+        var done = steps[1].Options.Single().Id;
+        Assert.Null(await api.SendIncidentCommand(new AnswerProcedureStepCommand(DoorForced, ProcedureStepActionType.Complete, done, null)));
+        Assert.Null(await api.SendIncidentCommand(new AnswerProcedureStepCommand(DoorForced, ProcedureStepActionType.Skip, Guid.Empty, null)));
+        answered = await api.SendIncidentCommand(new AnswerProcedureStepCommand(DoorForced, ProcedureStepActionType.Complete, done, "Police on the way"));
+        Assert.Equal(steps[2].Id, answered.CurrentStepId);
+
+        answered = await api.SendIncidentCommand(new AnswerProcedureStepCommand(DoorForced, ProcedureStepActionType.Complete, steps[2].Options.Single().Id, null));
+        Assert.Null(answered.CurrentStepId);
+    }
+
+    private sealed class NoFlags : IFeatureFlagService
+    {
+        public bool IsFlagEnabled(FeatureFlag featureFlag) => false;
+    }
+}
