@@ -27,6 +27,7 @@ public static class AppStart
         var containerRegistry = InstanceResolver.ContainerRegistry;
         HostDeviceServices.Register(containerRegistry, Console.Out);
         HostAppDeviceServices.Register(containerRegistry, options.DataDirectory, Console.Out);
+        HostCallServices.Register(containerRegistry, options, Console.Out);
 
         var builder = MauiApp.CreateBuilder();
         builder

@@ -120,7 +120,8 @@ public sealed class InputLoop
                 }
                 catch (Exception ex)
                 {
-                    _out.WriteLine($"! {ex.GetType().Name}: {ex.Message}");
+                    var cause = ex is TargetInvocationException { InnerException: { } inner } ? inner : ex;
+                    _out.WriteLine($"! {cause.GetType().Name}: {cause.Message}");
                     goOn = true;
                 }
 

@@ -1,5 +1,10 @@
 // Stands in for the Security Center server's intercom role (Sipelia): the address book, favourites,
-// STUN/TURN servers, intercom devices and call signalling (relayed as "event: CallSignaling" on the role's /SSE stream).
+// STUN/TURN servers, intercom devices and call signalling (relayed as "event: CallSignaling" on the role's /SSE stream);
+// a call to a mobile user also goes out as a VoIP push, relayed to the phone on GET /push/{token} (stands in for the phone's push service).
+using System.Collections.Concurrent;
+using System.Runtime.CompilerServices;
+using System.Threading.Channels;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace SecurityCenter;
@@ -9,10 +14,13 @@ namespace SecurityCenter;
 /// AttachedEntities for an intercom}), each user's favourites ("Favorites": {userId: [contactIds]}),
 /// its "Stun" servers, its "Turn" server (or null) and its "Calls". A user contact is Available
 /// while the user has the role's event stream open, Offline otherwise, Busy during a call.
+/// An available intercom answers a call after "AnswersAfterMs" (2000 by default), as its device would.
 /// </summary>
 public static class PluginSipelia
 {
     private const string CallSignaling = "CallSignaling";
+    private const string VoIPPayloadType = "a4f2b7c9-3d15-4e68-8c2a-7b91e0f4d653";
+    private static readonly ConditionalWeakTable<Store, ConcurrentDictionary<string, Channel<JObject>>> Pushes = new();
 
     public static Resp Handle(PluginCall call)
     {
@@ -52,8 +60,10 @@ public static class PluginSipelia
         return mine;
     }
 
+    /// <summary>A call counts while its caller's phone still listens on the role's stream; a caller that left hung up.</summary>
     private static bool InCall(PluginCall call, JObject contact) =>
         Calls(call).OfType<JObject>().Any(c => (string)c["State"] is "Ringing" or "Connected" or "Held"
+            && call.Store.PluginListening(call.RoleId, (Guid)c["CallerUserId"])
             && ((string)c["CalleeId"] == (string)contact["Id"] || (contact["UserId"] != null && (string)c["CallerUserId"] == (string)contact["UserId"])));
 
     /// <summary>The contact as the client reads it, its status and favourite flag worked out for the caller.</summary>
@@ -144,7 +154,10 @@ public static class PluginSipelia
                 var favorites = new HashSet<string>();
                 var present = Present(call, callee, favorites);
                 var bridgeId = Guid.NewGuid().ToString();
-                var state = (string)present["Status"] is "Offline" or "Busy" or "NoConnection" ? "Rejected" : "Ringing";
+                // A mobile user is reached through the phone's push service as well as the role's stream.
+                var pushTokens = Guid.TryParse((string)callee["UserId"], out var calleeUserId) && call.Store.PushRegistrations.TryGetValue(calleeUserId, out var registrations)
+                    ? registrations.Select(r => (string)r["PushHandle"]).Where(t => !string.IsNullOrEmpty(t)).Distinct().ToList() : new List<string>();
+                var state = (string)present["Status"] is "Busy" or "NoConnection" || ((string)present["Status"] == "Offline" && pushTokens.Count == 0) ? "Rejected" : "Ringing";
                 Calls(call).Add(new JObject
                 {
                     ["BridgeId"] = bridgeId,
@@ -169,6 +182,9 @@ public static class PluginSipelia
                     {
                         outgoing.Add((calleeUser, Message("offer", new JObject { ["BridgeId"] = bridgeId, ["Caller"] = Present(call, own, favorites), ["Offer"] = payload["Offer"]?.DeepClone() })));
                     }
+                    var caller = Present(call, own, favorites);
+                    foreach (var token in pushTokens) Push(call.Store, token, VoIPPush(bridgeId, caller, (string)payload["Offer"]?["SDP"]));
+                    if (callee["UserId"] == null) IntercomAnswers(call, callee, bridgeId);
                 }
                 resp = Resp.Json(new JObject { ["BridgeId"] = bridgeId });
             }
@@ -234,6 +250,66 @@ public static class PluginSipelia
             }
         });
         return resp;
+    }
+
+    /// <summary>The intercom device picks up a call still ringing after its delay; its answer goes to the caller.</summary>
+    private static void IntercomAnswers(PluginCall call, JObject intercom, string bridgeId)
+    {
+        var caller = call.UserId;
+        _ = Task.Delay((int?)intercom["AnswersAfterMs"] ?? 2000).ContinueWith(_ =>
+        {
+            lock (call.Store.Lock)
+            {
+                var current = Calls(call).OfType<JObject>().FirstOrDefault(c => (string)c["BridgeId"] == bridgeId);
+                if ((string)current?["State"] != "Ringing") return;
+                current["State"] = "Connected";
+            }
+            var answer = new JObject { ["BridgeId"] = bridgeId, ["Answer"] = new JObject { ["Type"] = "answer", ["SDP"] = "v=0\r\no=- 2 1 IN IP4 127.0.0.1\r\ns=-\r\nt=0 0\r\nm=audio 9 UDP/TLS/RTP/SAVPF 111\r\na=sendrecv\r\nm=video 9 UDP/TLS/RTP/SAVPF 96\r\na=sendonly\r\n" } };
+            var msg = Message("answer", answer);
+            msg["_To"] = new JArray(caller.ToString());
+            call.Store.RaisePluginEvent(call.RoleId, msg);
+        });
+    }
+
+    /// <summary>The data of a VoIP push: the call's bridge id as its CallId, the caller and its offer.</summary>
+    private static JObject VoIPPush(string bridgeId, JObject caller, string sdp) => new()
+    {
+        ["title"] = "Incoming call",
+        ["body"] = (string)caller["Name"],
+        ["uniqueId"] = Guid.NewGuid().ToString(),
+        ["badge"] = "0",
+        ["sourceEntity"] = (string)caller["Id"],
+        ["isInMailbox"] = "false",
+        ["payloadType"] = VoIPPayloadType,
+        ["payload"] = new JObject { ["CallId"] = bridgeId, ["Caller"] = caller, ["Offer"] = new JObject { ["Sdp"] = sdp } }.ToString(Formatting.None),
+    };
+
+    private static Channel<JObject> PushChannel(Store store, string token) =>
+        Pushes.GetOrCreateValue(store).GetOrAdd(token, _ => Channel.CreateUnbounded<JObject>());
+
+    private static void Push(Store store, string token, JObject data) => PushChannel(store, token).Writer.TryWrite(data);
+
+    /// <summary>GET /push/{token}: the pushes sent to a phone's token, as server-sent events; kept until the phone reads them.</summary>
+    public static async Task PushStreamAsync(HttpContext context, Store store, string token)
+    {
+        var reader = PushChannel(store, token).Reader;
+        context.Response.ContentType = "text/event-stream";
+        var aborted = context.RequestAborted;
+        try
+        {
+            await context.Response.Body.FlushAsync(aborted);
+            while (await reader.WaitToReadAsync(aborted))
+            {
+                while (reader.TryRead(out var data))
+                {
+                    await context.Response.WriteAsync($"data: {data.ToString(Formatting.None)}\n\n", aborted);
+                    await context.Response.Body.FlushAsync(aborted);
+                }
+            }
+        }
+        catch (OperationCanceledException)
+        {
+        }
     }
 
     private static JObject Message(string type, JObject payload) =>

@@ -13,6 +13,8 @@ using Lantedor.Workspace.Services;
 using Lantedor.Workspace.Services.SignIn;
 using Lantedor.Mobile.Client;
 using Microsoft.Extensions.Logging.Abstractions;
+using Lantedor.Mobile.Interface.PushNotifications;
+using Newtonsoft.Json.Linq;
 
 namespace Lantedor.Tests.Sipelia;
 
@@ -23,7 +25,7 @@ namespace Lantedor.Tests.Sipelia;
 public sealed class IntercomServerTests(GeneralSession session) : IClassFixture<GeneralSession>
 {
     private static readonly Guid ReceptionDesk = new("c0a70000-0000-4000-8000-000000000001");
-    private static readonly Guid GuardPost = new("c0a70000-0000-4000-8000-000000000002");
+    private static readonly Guid GuardPost = new("e5e70000-0000-4000-8000-000000000005");
     private readonly SerializationService _serialization = new();
 
     private async Task<RoleQueries> Role()
@@ -62,6 +64,8 @@ public sealed class IntercomServerTests(GeneralSession session) : IClassFixture<
             new Connection(session.Client), new ConnectionWatchdogFactory(), NullLogger<SipeliaServerSentEventListener>.Instance, role.Details);
         using var calls = new CallSseListener(stream, _serialization, NullLogger<CallSseListener>.Instance);
         calls.RingingReceived += (_, payload) => { lock (ringing) ringing.Add(payload.BridgeId); };
+        var answered = new TaskCompletionSource<string>();
+        calls.AnswerReceived += (_, payload) => answered.TrySetResult(payload.BridgeId);
 
         // The stream opens in the background: a call placed before it is up rings unheard.
         BridgeId bridge = null;
@@ -75,7 +79,11 @@ public sealed class IntercomServerTests(GeneralSession session) : IClassFixture<
         }
 
         Assert.NotNull(bridge);
+        // Only a connected call is held: the intercom picks up a moment later.
         Assert.False(await api.SendHoldAsync(new HoldPayload(bridge.Id)));
+        Assert.Equal(bridge.Id, await answered.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+        Assert.True(await api.SendHoldAsync(new HoldPayload(bridge.Id)));
+        Assert.True(await api.SendUnholdAsync(new UnholdPayload(bridge.Id)));
         await api.SendHangupAsync(new HangupPayload(bridge.Id));
         Assert.False(await api.SendAnswerAsync(new AnswerPayload(bridge.Id, new Answer(SignalingMessageType.answer, "v=0"))));
     }
@@ -110,6 +118,29 @@ public sealed class IntercomServerTests(GeneralSession session) : IClassFixture<
         Assert.Equal(bridge.Id, await answered.Task.WaitAsync(TimeSpan.FromSeconds(5)));
         Assert.True(await answering.SendHoldAsync(new HoldPayload(bridge.Id)));
         await admin.SendHangupAsync(new HangupPayload(bridge.Id));
+    }
+
+    [Fact]
+    public async Task A_call_to_a_phone_away_from_the_app_goes_out_as_a_VoIP_push_to_its_token()
+    {
+        var token = "phone-" + Guid.NewGuid().ToString("N");
+        await session.Client.Rest.ExecuteRequestAsync("/MobilePushNotifications/Registration", "POST", new JObject { ["PushHandle"] = token }.ToString());
+        using var http = new HttpClient();
+        using var pushes = new StreamReader(await http.GetStreamAsync($"{session.Server.Address}/push/{token}"));
+        var guard = new WorkspaceSecurityCenterClient(null, new UserTokenPrivilegesHelper(), null, NullLogger<WorkspaceSecurityCenterClient>.Instance);
+        await guard.LogonAsync(new MobileBasicLogonInfo(session.Server.Address, "guard", "Guard123"), CancellationToken.None);
+        var (_, roleId) = await ModuleHelper.FindSipeliaMobilePluginRoleInstanceId(guard);
+        var caller = new CallSignalingApiService(new RoleQueries(guard, new SipeliaConnectionDetails(roleId, Guid.NewGuid())), _serialization, NullLogger<CallSignalingApiService>.Instance);
+
+        var bridge = await caller.SendOfferAsync(new OfferPayload("2001", new Offer(SignalingMessageType.offer, "v=0 guard")));
+
+        string line;
+        while ((line = await pushes.ReadLineAsync().WaitAsync(TimeSpan.FromSeconds(10))) is not null && !line.StartsWith("data:")) { }
+        var push = JObject.Parse(line.Substring(5));
+        Assert.True(CustomNotificationTypes.IsVoIPType((string)push["payloadType"]));
+        var payload = JObject.Parse((string)push["payload"]);
+        Assert.Equal((bridge.Id, "Guard post", "v=0 guard"), ((string)payload["CallId"], (string)payload["Caller"]["Name"], (string)payload["Offer"]["Sdp"]));
+        await caller.SendHangupAsync(new HangupPayload(bridge.Id));
     }
 
     private static SipeliaServerSentEventListener Listen(WorkspaceSecurityCenterClient client, RoleQueries role) =>

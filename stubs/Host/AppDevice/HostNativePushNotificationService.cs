@@ -4,13 +4,13 @@ using Lantedor.Mobile.Interfaces.Services;
 namespace Lantedor.Host.AppDevice;
 
 /// <summary>
-/// The host has no push service: notifications are off and there is no token.
+/// Notifications are off; the token is the host's push channel's, when it has one.
 /// </summary>
 public sealed class HostNativePushNotificationService : INativePushNotificationService
 {
     public bool AreRemoteNotificationsEnabled() => false;
 
-    public Task<string> RefreshPushHandleTokenAsync() => Task.FromResult<string>(null);
+    public Task<string> RefreshPushHandleTokenAsync() => Task.FromResult(HostPushChannel.Current?.Token);
 
-    public Task<string> GetCurrentPushHandleTokenAsync() => Task.FromResult<string>(null);
+    public Task<string> GetCurrentPushHandleTokenAsync() => Task.FromResult(HostPushChannel.Current?.Token);
 }

@@ -1,0 +1,117 @@
+// Stands in for the phone's push service (Firebase Cloud Messaging) and the Android head's handling of a pushed call (the telecom ringing, then the call launch handed to the app).
+using Lantedor.Mobile.Core.Container;
+using Lantedor.Mobile.Core.Extensions;
+using Lantedor.Mobile.Core.Services;
+using Lantedor.Mobile.Core.WebRtc;
+using Lantedor.Mobile.Interface.PushNotifications;
+using Lantedor.Workspace.Calls;
+using Lantedor.Workspace.Events;
+using Lantedor.Workspace.Services;
+using Newtonsoft.Json.Linq;
+
+namespace Lantedor.Host.AppDevice;
+
+/// <summary>
+/// The phone's push token, kept in its storage, and the channel pushes arrive on: the Security
+/// Center stand-in relays the pushes sent to the token on GET /push/{token} as server-sent events,
+/// each a push's data ({title, body, payloadType, payload, ...}). A pushed call rings on the
+/// phone's call screen; answered, it is handed to the app as the launch of a call.
+/// </summary>
+public sealed class HostPushChannel
+{
+    private readonly Uri _server;
+    private readonly TextWriter _output;
+
+    private HostPushChannel(Uri server, string token, TextWriter output)
+    {
+        _server = server;
+        Token = token;
+        _output = output;
+    }
+
+    /// <summary>
+    /// Gets the channel, or null when the host has no server to relay pushes.
+    /// </summary>
+    public static HostPushChannel Current { get; private set; }
+
+    public string Token { get; }
+
+    /// <summary>
+    /// Opens the channel of the phone whose storage is <paramref name="dataDirectory"/>.
+    /// </summary>
+    public static void Start(string server, string dataDirectory, TextWriter output)
+    {
+        if (!Uri.TryCreate(server, UriKind.Absolute, out var address) || string.IsNullOrEmpty(dataDirectory))
+        {
+            return;
+        }
+
+        Directory.CreateDirectory(dataDirectory);
+        var file = Path.Combine(dataDirectory, "push-token");
+        if (!File.Exists(file))
+        {
+            File.WriteAllText(file, "host-" + Guid.NewGuid().ToString("N"));
+        }
+
+        Current = new HostPushChannel(address, File.ReadAllText(file).Trim(), output);
+        Task.Run(Current.ListenAsync);
+    }
+
+    private async Task ListenAsync()
+    {
+        using var http = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
+        while (true)
+        {
+            try
+            {
+                using var stream = await http.GetStreamAsync(new Uri(_server, "push/" + Uri.EscapeDataString(Token)));
+                using var reader = new StreamReader(stream);
+                string line;
+                while ((line = await reader.ReadLineAsync()) != null)
+                {
+                    if (line.StartsWith("data:"))
+                    {
+                        Received(JObject.Parse(line.Substring(5)));
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                // The phone reconnects to its push service when it can.
+            }
+
+            await Task.Delay(TimeSpan.FromSeconds(2));
+        }
+    }
+
+    private void Received(JObject data)
+    {
+        if (CustomNotificationTypes.IsVoIPType((string)data["payloadType"]))
+        {
+            RingAsync(JObject.Parse((string)data["payload"])).OnException(ex => _output.WriteLine($"[call] the pushed call failed: {ex.Message}")).FireAndForget();
+            return;
+        }
+
+        _output.WriteLine($"[push] {data["title"]}: {data["body"]}");
+    }
+
+    /// <summary>
+    /// As the telecom's incoming connection and the push call initiator adapter: the call rings with
+    /// the caller's name; answered, the app gets the call's id, bridge, caller and offer.
+    /// </summary>
+    private async Task RingAsync(JObject payload)
+    {
+        var serialization = InstanceResolver.Resolve<ISerializationService>();
+        var caller = serialization.DeserializeObject<ExternalContact>(payload["Caller"]?.ToString() ?? string.Empty);
+        _ = int.TryParse(caller?.Extension, out var extension);
+        var details = new WebRtcCallDetails(Guid.NewGuid(), caller?.Name, extension, true, CallMode.AudioVideo);
+        if (!await HostCallScreen.RingAsync(_output, details))
+        {
+            _output.WriteLine("[call] declined");
+            return;
+        }
+
+        var request = new StartIncomingVoIPCallRequest(details.CallId, (string)payload["CallId"], caller, (string)payload["Offer"]?["Sdp"], true);
+        await ConsoleDispatcher.Main.DispatchAsync(() => InstanceResolver.Resolve<IVoIPPushNotificationCallInitiator>().InitializeAsync(request));
+    }
+}
