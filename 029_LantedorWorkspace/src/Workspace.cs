@@ -46,6 +46,9 @@ public sealed class Workspace : IWorkspace, IDisposable
 
         // The screens get the actions the modules offer through this service, whatever the context.
         _containerRegistry.Register(typeof(IExternalModuleActionService<>), typeof(ExternalModuleActionService<>));
+        // Modules reach the map through the map service, which the maps module registers when it is
+        // loaded; until then there is no map, and they get none, as their checks for null expect.
+        _containerRegistry.RegisterDelegate(typeof(Components.Maps.IMapService), _ => null);
     }
 
     /// <inheritdoc />

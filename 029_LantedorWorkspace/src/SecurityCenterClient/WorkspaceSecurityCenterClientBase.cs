@@ -1,6 +1,8 @@
 using System.Reflection;
 using Lantedor.Mobile.Client;
 using Lantedor.Mobile.Core;
+using Lantedor.Mobile.Core.Container;
+using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Analytics;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Enums;
@@ -40,6 +42,7 @@ public abstract class WorkspaceSecurityCenterClientBase : MobileClient, IWorkspa
     private RoleManager _roleManager;
     private bool _connected;
     private string _token;
+    private const string UniqueDeviceIdKey = "MobileUniqueDeviceId";
 
     protected WorkspaceSecurityCenterClientBase(IAnalyticsService analyticsService, IUserTokenPrivilegesHelper userTokenPrivilegesHelper, ILogger logger)
     {
@@ -111,7 +114,7 @@ public abstract class WorkspaceSecurityCenterClientBase : MobileClient, IWorkspa
 
     public string AuthorizationToken => _token ?? TokenOf(Rest?.AuthorizationHeader);
 
-    public MobileRegistrationInfo RegistrationInfo { get; protected set; }
+    public MobileRegistrationInfo RegistrationInfo { get; protected set; } = CreateRegistrationInfo();
 
     public string RegistrationFailReason { get; private set; }
 
@@ -166,6 +169,12 @@ public abstract class WorkspaceSecurityCenterClientBase : MobileClient, IWorkspa
             {
                 await featureManager.LoadFeaturesAsync().ConfigureAwait(false);
             }
+
+            // A push registration asked for while no connection was open goes out now.
+            if (PushNotificationManager is PushNotificationsManager { PendingRegistration: { } registration } pushNotificationsManager)
+            {
+                await pushNotificationsManager.RegisterNotificationHandleAsync(registration).ConfigureAwait(false);
+            }
         }
         catch (Exception exception)
         {
@@ -175,6 +184,33 @@ public abstract class WorkspaceSecurityCenterClientBase : MobileClient, IWorkspa
         _connected = true;
         _analyticsService?.TrackEvent("Connected", new Dictionary<string, string> { ["Version"] = SecurityCenterVersion?.ToString() });
         Connected?.Invoke(this, new ConnectedEventArgs(0));
+    }
+
+    /// <summary>
+    /// The device as the server knows it, from the phone's services; its id is made once and kept
+    /// in the preferences. None where the phone's services aren't registered.
+    /// </summary>
+    private static MobileRegistrationInfo CreateRegistrationInfo()
+    {
+        var registry = InstanceResolver.ContainerRegistry;
+        if (!registry.IsRegistered(typeof(IDeviceInfoService)) || !registry.IsRegistered(typeof(IAppInfoService))
+            || !registry.IsRegistered(typeof(IPreferencesService)))
+        {
+            return null;
+        }
+
+        var deviceInfo = InstanceResolver.Resolve<IDeviceInfoService>();
+        var preferences = InstanceResolver.Resolve<IPreferencesService>();
+        var deviceId = preferences.Get(UniqueDeviceIdKey, string.Empty);
+        if (string.IsNullOrEmpty(deviceId))
+        {
+            deviceId = Guid.NewGuid().ToString();
+            preferences.Set(UniqueDeviceIdKey, deviceId);
+        }
+
+        return new MobileRegistrationInfo(deviceId, deviceInfo.Name, deviceInfo.DeviceOS.ToString(),
+            InstanceResolver.Resolve<IAppInfoService>().AppVersionString, null, null,
+            System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName);
     }
 
     [Obsolete("Use SignOutAsync instead")]

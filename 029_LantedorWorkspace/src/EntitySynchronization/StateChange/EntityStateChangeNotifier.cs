@@ -53,10 +53,11 @@ public abstract class EntityStateChangeNotifier : IEntityStateChangeNotifier, ID
             }
 
             await _entityCache.AddEntitiesAsync(new[] { entity });
+            // The monitor calls back only when the comparer answers false; true means nothing of the criteria changed.
             await _entityCache.DetectChangeAsync(
                 entity.Id,
                 validFlags,
-                (oldState, newState) => Task.FromResult(_criteria.GetChangedProperties(newState, oldState).Count > 0),
+                (newState, oldState) => Task.FromResult(_criteria.GetChangedProperties(newState, oldState).Count == 0),
                 (newState, oldState) => NotifyListeners(newState, oldState));
         }
     }
