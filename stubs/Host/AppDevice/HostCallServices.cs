@@ -18,6 +18,7 @@ public static class HostCallServices
         containerRegistry.RegisterInstance<INativeCallService>(new HostNativeCallService(output));
         containerRegistry.RegisterDelegate<IVoIPPushNotificationHandler>(_ => new HostVoIPPushNotificationHandler(output));
         containerRegistry.RegisterSingleton<IWebRtcPeerConnectionFactoryService, HostPeerConnectionFactory>();
+        containerRegistry.Register<Lantedor.Mobile.UI.Video.IVideoDecoderFactory, HostVideoDecoderFactory>();
         containerRegistry.RegisterInstance<IWebRtcCameraTrackCreatorService>(tracks);
         containerRegistry.RegisterInstance<IWebRtcMicrophoneTrackCreatorService>(tracks);
         containerRegistry.RegisterInstance<ISpeakerphoneController>(phoneLine);
