@@ -1,0 +1,156 @@
+using System.Reflection;
+using Lantedor.Mobile.Application.ExternalActions;
+using Lantedor.Mobile.Application.Pages.Login;
+using Lantedor.Mobile.Application.Pages.Login.ViewModels;
+using Lantedor.Mobile.Application.Services;
+using Lantedor.Mobile.Core.Medias;
+using Lantedor.Mobile.Core.Services;
+using Lantedor.Mobile.Core.Services.Commands;
+using Lantedor.Mobile.Interfaces.Services;
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+using Lantedor.Tests.Server;
+using Lantedor.Workspace.ExternalActions.ExternalActionContexts;
+using Lantedor.Workspace.Services.SignIn.Data;
+using Microsoft.Extensions.Logging.Abstractions;
+
+namespace Lantedor.Tests.SignIn;
+
+/// <summary>
+/// Session jobs of a signed-in user: the profile picture, and the connecting popup shown when the
+/// server drops.
+/// </summary>
+public sealed class SessionJobsTests(StandInServer server) : IClassFixture<StandInServer>
+{
+    /// <summary>
+    /// A phone part answering every call with <see cref="Answer"/> (or the type's default), tasks
+    /// included; <see cref="Calls"/> lists the members called.
+    /// </summary>
+    public class Phone : DispatchProxy
+    {
+        public object Answer;
+        public List<string> Calls = [];
+
+        protected override object Invoke(MethodInfo targetMethod, object[] args)
+        {
+            Calls.Add(targetMethod.Name);
+            var type = targetMethod.ReturnType;
+            if (type == typeof(Task))
+            {
+                return Task.CompletedTask;
+            }
+
+            var result = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Task<>) ? type.GetGenericArguments()[0] : type;
+            var value = Answer != null && result.IsInstanceOfType(Answer) ? Answer : result.IsValueType && result != typeof(void) ? Activator.CreateInstance(result) : null;
+            return result == type ? value : typeof(Task).GetMethod(nameof(Task.FromResult))!.MakeGenericMethod(result).Invoke(null, [value]);
+        }
+    }
+
+    private static (T Part, Phone Phone) Part<T>(object answer = null)
+    {
+        var part = DispatchProxy.Create<T, Phone>();
+        var phone = (Phone)(object)part;
+        phone.Answer = answer;
+        return (part, phone);
+    }
+
+    [Fact]
+    public async Task The_user_picks_a_profile_picture_and_replaces_it_after_confirming()
+    {
+        var session = new SignInSession();
+        Assert.True((await session.Flow.SignInAsync(new SignInData.BasicSignInData(server.Address, "admin", "pass"), null)).Succeeded);
+        var gallery = new Queue<byte[]>([[1, 2, 3], [4, 5]]);
+        var pictures = new GalleryPictures(gallery);
+        var (dialogs, dialogPhone) = Part<IPageDialogService>(true);
+        var action = new ChangePictureExternalAction(Part<IDemoSystemService>().Part, Part<IToastMessageService>().Part, session.Claims,
+            Part<IResourcesProviderService>("text").Part, pictures, dialogs, session.Client, session.Client,
+            NullLogger<ChangePictureExternalAction>.Instance, new CommandBuilder());
+        var completed = 0;
+        var context = new ProfileActionsContext { ActionCompleted = () => completed++ };
+
+        await action.Command.ExecuteAsync(context);
+        var user = await session.Client.GetEntityAsync<IUserEntity>(session.Claims.UserId!.Value, nameof(IUserEntity.ThumbnailId));
+        var first = user.ThumbnailId;
+        Assert.NotEqual(Guid.Empty, first);
+        Assert.DoesNotContain(nameof(IPageDialogService.DisplayAlertAsync), dialogPhone.Calls);
+
+        await action.Command.ExecuteAsync(context);
+        user = await session.Client.GetEntityAsync<IUserEntity>(session.Claims.UserId!.Value, nameof(IUserEntity.ThumbnailId));
+        Assert.NotEqual(first, user.ThumbnailId);
+        Assert.Contains(nameof(IPageDialogService.DisplayAlertAsync), dialogPhone.Calls);
+        Assert.Equal(2, completed);
+        await session.Client.SignOutAsync(Lantedor.Mobile.Interfaces.Enums.SignOutMethod.SilentlyDisconnect);
+    }
+
+    private sealed class GalleryPictures(Queue<byte[]> gallery) : IPictureService
+    {
+        public bool CanTakePhoto => false;
+
+        public Task<DeviceMediaResult> GetPictureAsync(CaptureMethod method, int compressionQuality = 30, PhotoSize photoSize = PhotoSize.Medium) =>
+            Task.FromResult(DeviceMediaResult.CreateSuccess(new DeviceMedia(gallery.Dequeue(), ".jpg")));
+    }
+
+    private sealed class Logon : Lantedor.Mobile.Interfaces.Services.ILogonService
+    {
+        public int Tries;
+
+        public event EventHandler<LogonServiceStateChangedEventArgs> StateChanged;
+
+        public bool HasDisconnectedFromInactivity => false;
+
+        public bool HasDisconnectedUnintentionnaly => true;
+
+        public LogonServiceState State { get; set; } = LogonServiceState.LoggedOff;
+
+        public void Change(LogonServiceState state)
+        {
+            State = state;
+            StateChanged?.Invoke(this, new LogonServiceStateChangedEventArgs(state, string.Empty));
+        }
+
+        public Task LogoffManuallyAsync(Lantedor.Mobile.Interfaces.StartupParameters navigationParameters = null) => Task.CompletedTask;
+
+        public Task LogOffToSwitchServersAsync() => Task.CompletedTask;
+
+        public Task LogonAsync(bool useLastLoadBalancedServer = false)
+        {
+            Tries++;
+            Change(LogonServiceState.LoggingOn);
+            return Task.CompletedTask;
+        }
+    }
+
+    /// <summary>
+    /// The popup shown when the server dropped: "Reconnect" signs in again and the popup closes
+    /// once signed in; "Cancel" while trying closes it with no connection (the app then returns to
+    /// the sign-in page).
+    /// </summary>
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public async Task The_connecting_popup_signs_in_again_or_is_cancelled(bool serverBack)
+    {
+        var logon = new Logon();
+        var popup = new ConnectingPopupPageViewModel(Part<INavigationService>().Part, logon, new CommandBuilder(),
+            NullLogger<ConnectingPopupPageViewModel>.Instance, new ThreadService());
+        var parameters = new ConnectingPopupParameters { AutoCancelTimeoutInMs = 30000 };
+        await popup.InitializeAsync(parameters);
+        await popup.OnNavigatedTo(parameters);
+        Assert.True(popup.IsDialogVisible);
+        Assert.False(popup.IsBusy);
+
+        popup.SignInCommand.Execute();
+        Assert.Equal(1, logon.Tries);
+        Assert.True(popup.IsBusy);
+
+        if (serverBack)
+        {
+            logon.Change(LogonServiceState.LoggedOn);
+        }
+        else
+        {
+            popup.CancelCommand.Execute();
+        }
+
+        Assert.Equal(serverBack, await parameters.TaskCompletion.Task.WaitAsync(TimeSpan.FromSeconds(5)));
+    }
+}
