@@ -211,7 +211,7 @@ internal sealed class IncidentMapObjectProvider : MapObjectProviderBase
     /// </summary>
     private async void OnProviderIncidentAdded(object? sender, IncidentItem incident)
     {
-        if (!_mapService.IsLoaded)
+        if (_mapService?.IsLoaded != true)
             return;
 
         var mapObject = await CreateMapObject(await _mapService.GetMapIdAsync(), incident);
@@ -339,7 +339,7 @@ internal sealed class IncidentMapObjectProvider : MapObjectProviderBase
 
     private async void OnProviderIncidentLocationUpdated(object? sender, IncidentItem incident)
     {
-        if (!_mapService.IsLoaded)
+        if (_mapService?.IsLoaded != true)
             return;
 
         var mapId = await _mapService.GetMapIdAsync();

@@ -19,5 +19,8 @@ public static class HostAppDeviceServices
         containerRegistry.RegisterSingleton<IAnimationSettings, HostAnimationSettings>();
         containerRegistry.RegisterDelegate<IAudioService>(_ => new HostAudioService(output));
         containerRegistry.RegisterDelegate<IPhotosService>(_ => new HostPhotosService(Path.Combine(dataDirectory, "photos"), output));
+        var media = new HostDeviceMediaService(Path.Combine(dataDirectory, "photos"), output);
+        containerRegistry.RegisterInstance<Lantedor.Mobile.Core.Medias.IDevicePhotoMediaService>(media);
+        containerRegistry.RegisterInstance<Lantedor.Mobile.Core.Medias.IDeviceVideoMediaService>(media);
     }
 }
