@@ -279,7 +279,7 @@ public sealed class InputWidgetViewModel : WidgetViewModel
             {
                 // No location is given, so the cache is queried without the range limit, and an area
                 // map object is preferred when one exists.
-                var intrusionAreaMapObjects = await _mapService.QueryCacheAsync(mapObject => (mapObject as IEntityMapObject)?.EntityId == InputArea.Id, location: null);
+                var intrusionAreaMapObjects = _mapService is null ? null : await _mapService.QueryCacheAsync(mapObject => (mapObject as IEntityMapObject)?.EntityId == InputArea.Id, location: null);
                 // When no map object matches, navigation falls back to the area entity itself.
                 object? itemToNavigateTo = (object?)intrusionAreaMapObjects?.FirstOrDefault() ?? InputArea;
                 if (itemToNavigateTo is not null)
