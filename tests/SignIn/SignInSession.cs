@@ -8,6 +8,7 @@ using Lantedor.Mobile.Core.Events;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
+using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.SecurityCenterMobile.Common.Services;
 using Lantedor.SecurityCenterMobile.Common.Services.Role;
 using Lantedor.Workspace.Events;
@@ -27,7 +28,8 @@ namespace Lantedor.Tests.SignIn;
 internal sealed class SignInSession
 {
     /// <param name="newClient">The client the app takes with its new-client feature flag on (else the older one, its default).</param>
-    public SignInSession(bool newClient = false)
+    /// <param name="certificates">How the sign-in's certificates are checked (else by the app's validator, over plain HTTP).</param>
+    public SignInSession(bool newClient = false, Func<WorkspaceSecurityCenterClientBase, ICertificateValidationContextService> certificates = null)
     {
         Client = newClient
             ? new WorkspaceSecurityCenterClient(null, new UserTokenPrivilegesHelper(), null, NullLogger<WorkspaceSecurityCenterClient>.Instance)
@@ -36,6 +38,7 @@ internal sealed class SignInSession
             }
             : new OldWorkspaceSecurityCenterClient(null, new UserTokenPrivilegesHelper(), NullLogger<WorkspaceSecurityCenterClient>.Instance);
         var restSignIn = new RestSignInService(Client, new LogonInfoFactory([new MobileTokenLogonInfoCreator(), new MobileBasicLogonInfoCreator()]),
+            certificates?.Invoke(Client) ?? new CertificateValidationContextService(new CertificateValidatorService(Client, null, null, null, null, null, NullLogger<CertificateValidatorService>.Instance)),
             NullLogger<RestSignInService>.Instance);
         var container = new DryIocContainerExtension();
         Claims = new UserIdentityClaimsService(Client, new RoleVersionSpecificPrivilegeService(new AggregatedServiceAddedEvent(), new ServiceLocator(container), Client),

@@ -120,11 +120,18 @@ public abstract class WorkspaceSecurityCenterClientBase : MobileClient, IWorkspa
 
     public override async Task<IRestResponse> LogonAsync(LogonInfo logonInfo, CancellationToken cancelToken)
     {
+        // The caller's certificate context is kept per thread: it is read before the first wait.
+        var certificateHandler = CertificateHandler.CurrentContext;
         Directory = logonInfo.Directory;
         LoadBalancedServers = logonInfo.GetKnownLoadBalancedServers();
         LastSignOutMethod = SignOutMethod.None;
         RequestedPrivileges = _userTokenPrivilegesHelper?.GetRequestedPrivileges()?.ToList();
         RegistrationInProgress?.Invoke(this, EventArgs.Empty);
+        if (certificateHandler != null && !(await ReachAsync(logonInfo, certificateHandler, cancelToken).ConfigureAwait(false)).Trusted)
+        {
+            return new RestResponse(System.Net.HttpStatusCode.RequestTimeout, true);
+        }
+
         var response = await base.LogonAsync(logonInfo, cancelToken).ConfigureAwait(false);
         if (response.StatusCode == System.Net.HttpStatusCode.OK)
         {
@@ -241,9 +248,46 @@ public abstract class WorkspaceSecurityCenterClientBase : MobileClient, IWorkspa
     /// </summary>
     public async Task<bool> IsDirectoryTrusted(LogonInfo logonInfo, CancellationToken cancelToken)
     {
-        using var connection = new RestConnection(ValidateUrl(logonInfo.Directory), logonInfo.AuthorizationHeader, StreamerType);
-        var response = await connection.ExecuteRequestAsync("v2/help", "GET", null, cancelToken).ConfigureAwait(false);
-        return response.StatusCode != 0;
+        var (response, trusted) = await ReachAsync(logonInfo, CertificateHandler.CurrentContext, cancelToken).ConfigureAwait(false);
+        return response.StatusCode != 0 && trusted;
+    }
+
+    /// <summary>
+    /// The event hub checks the server's certificate as the connection's requests do.
+    /// </summary>
+    protected override void ConfigureRestConnection(RestConnection restConnection, string deviceCookie = null)
+    {
+        base.ConfigureRestConnection(restConnection, deviceCookie);
+        if (restConnection.Streamer is Lantedor.Sdk.Rest.Client.Connection.Streamers.SignalRStreamer signalRStreamer)
+        {
+            signalRStreamer.OverrideDefaultSignalRTransport(new Microsoft.AspNet.SignalR.Client.Transports.AutoTransport(new SignalRHttpClient((_, certificate, chain, errors) =>
+                restConnection.CertificateValidationCallback(restConnection.RestServerUrl, new CertificateValidationData(certificate, chain, errors)))));
+        }
+    }
+
+    /// <summary>
+    /// Asks <paramref name="logonInfo"/>'s directory once, then hands the addresses whose certificate
+    /// it presented to the caller's certificate context, which checks them (asking the user where a
+    /// certificate needs it); trusted when no certificate was presented or the context accepts them.
+    /// </summary>
+    private async Task<(IRestResponse Response, bool Trusted)> ReachAsync(LogonInfo logonInfo, CertificateHandler certificateHandler, CancellationToken cancelToken)
+    {
+        var presented = new List<string>();
+        void Presented(object sender, ValidateCertificateEventArgs e) => presented.Add(e.ServerUrl);
+        CertificateValidationRequested += Presented;
+        IRestResponse response;
+        try
+        {
+            using var connection = BuildRestConnection(logonInfo.Directory, null, null, logonInfo.AuthorizationHeader);
+            response = await connection.ExecuteRequestAsync("v2/help", "GET", null, cancelToken).ConfigureAwait(false);
+        }
+        finally
+        {
+            CertificateValidationRequested -= Presented;
+        }
+
+        var trusted = presented.Count == 0 || certificateHandler == null || await certificateHandler.ValidateCertificates(presented).ConfigureAwait(false);
+        return (response, trusted);
     }
 
     public Task<IRestResponse> SetLanguageAsync(string language)

@@ -12,12 +12,15 @@ public sealed class RestSignInService : IRestSignInService
 {
     private readonly IWorkspaceSecurityCenterClient _client;
     private readonly ILogonInfoFactory _logonInfoFactory;
+    private readonly ICertificateValidationContextService _certificateValidationContextService;
     private readonly ILogger<RestSignInService> _logger;
 
-    public RestSignInService(IWorkspaceSecurityCenterClient client, ILogonInfoFactory logonInfoFactory, ILogger<RestSignInService> logger)
+    public RestSignInService(IWorkspaceSecurityCenterClient client, ILogonInfoFactory logonInfoFactory,
+        ICertificateValidationContextService certificateValidationContextService, ILogger<RestSignInService> logger)
     {
         _client = client;
         _logonInfoFactory = logonInfoFactory;
+        _certificateValidationContextService = certificateValidationContextService;
         _logger = logger;
     }
 
@@ -33,7 +36,10 @@ public sealed class RestSignInService : IRestSignInService
         var logonInfo = _logonInfoFactory.Create(signInData);
         try
         {
-            var response = await _client.LogonAsync(logonInfo, token).ConfigureAwait(false);
+            // The user signing in is asked about a server whose certificate needs their permission;
+            // the context is left on the thread that made it.
+            using var certificateContext = _certificateValidationContextService.CreateContext(new CertificateValidationArgs { PromptForUntrustedServers = true });
+            var response = await _client.LogonAsync(logonInfo, token);
             _logger.LogInformation("Sign-in to {directory} answered {status}", signInData.Directory, response.StatusCode);
             return SignInResult.FromResponse(response);
         }
