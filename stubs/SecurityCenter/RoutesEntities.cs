@@ -16,6 +16,19 @@ public static class RoutesEntities
         "SpecificPartition", "CultureName",
     };
 
+    /// <summary>Fields every entity has; an asked one the store doesn't hold answers its default.</summary>
+    private static readonly Dictionary<string, JToken> EntityDefaults = new(StringComparer.OrdinalIgnoreCase)
+    {
+        ["Description"] = "", ["HiddenFromUI"] = false, ["Maintenance"] = false, ["RunningState"] = "Running", ["IsFederated"] = false,
+    };
+
+    /// <summary>Fields of one entity type, with their defaults likewise.</summary>
+    private static readonly Dictionary<string, JObject> TypeDefaults = new(StringComparer.OrdinalIgnoreCase)
+    {
+        ["Areas"] = new JObject { ["Link"] = Guid.Empty.ToString() },
+        ["Alarms"] = new JObject { ["EnableProcedure"] = false },
+    };
+
     /// <summary>Copies the asked fields of an entity ("*" or none: all); Id, Name and EntityType always.</summary>
     public static JObject Project(JObject entity, IEnumerable<string> fields)
     {
@@ -29,6 +42,11 @@ public static class RoutesEntities
             {
                 result[p.Name] = p.Value.DeepClone();
             }
+        }
+        var typeDefaults = TypeDefaults.TryGetValue((string)entity["EntityType"] ?? "", out var d) ? d.Properties().Select(p => (p.Name, p.Value)) : [];
+        foreach (var (name, value) in EntityDefaults.Select(p => (p.Key, p.Value)).Concat(typeDefaults))
+        {
+            if ((all || wanted.Contains(name, StringComparer.OrdinalIgnoreCase)) && Store.Field(entity, name) == null) result[name] = value.DeepClone();
         }
         return result;
     }
@@ -242,6 +260,10 @@ public static class RoutesEntities
         var id = (Guid)entity["Id"];
         switch (rel.ToLowerInvariant())
         {
+            case "members" when (string)entity["EntityType"] == "SystemConfigurations":
+                // The system's root: the areas that no other area lists.
+                var listed = store.OfType("Areas").SelectMany(a => Store.Guids(a["Members"])).ToHashSet();
+                return new JArray(store.OfType("Areas").Where(a => !listed.Contains((Guid)a["Id"])).Select(a => Project(a, fields)));
             case "areas":
                 // Parent areas: those listing this entity among their members.
                 return new JArray(store.OfType("Areas").Where(a => Store.Guids(a["Members"]).Contains(id)).Select(a => Project(a, fields)));

@@ -33,6 +33,11 @@ public sealed class HostLoggerProvider : ILoggerProvider
             {
                 var reason = exception == null ? string.Empty : $" ({exception.GetType().Name}: {exception.Message})";
                 output.WriteLine($"[log {logLevel}] {category[(category.LastIndexOf('.') + 1)..]}: {formatter(state, exception)}{reason}");
+                if (exception != null && Environment.GetEnvironmentVariable("LANTEDOR_HOST_LOG_STACK") == "1")
+                {
+                    // The whole exception, inner ones and stacks included, when asked for.
+                    output.WriteLine(exception);
+                }
             }
         }
     }
