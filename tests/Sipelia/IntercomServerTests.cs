@@ -147,14 +147,14 @@ public sealed class IntercomServerTests(GeneralSession session) : IClassFixture<
         new(new ServerSentEventReceiver(NullLogger<ServerSentEventReceiver>.Instance), new Connection(client), new Connection(client),
             new ConnectionWatchdogFactory(), NullLogger<SipeliaServerSentEventListener>.Instance, role.Details);
 
-    private sealed class RoleQueries(WorkspaceSecurityCenterClient client, SipeliaConnectionDetails details) : ISipeliaRestQueryServiceFactory
+    internal sealed class RoleQueries(WorkspaceSecurityCenterClient client, SipeliaConnectionDetails details) : ISipeliaRestQueryServiceFactory
     {
         private readonly SipeliaRestQueryServiceFactory _factory = new(client, NullLogger<RestQueryService>.Instance, details);
         public SipeliaConnectionDetails Details => details;
         public IRestQueryService Create() => _factory.Create();
     }
 
-    private sealed class Connection(WorkspaceSecurityCenterClient client) : IRestConnectionDetailsProvider, IRoleConnectionStateService
+    internal sealed class Connection(WorkspaceSecurityCenterClient client) : IRestConnectionDetailsProvider, IRoleConnectionStateService
     {
         public event EventHandler<UserTokenData> TokenApplied { add => client.TokenApplied += value; remove => client.TokenApplied -= value; }
         public event EventHandler<ConnectedEventArgs> Connected { add { } remove { } }

@@ -7,14 +7,14 @@ namespace Lantedor.Mobile.Sipelia.Converters
     public class CallStateToUnholdEnabledConverter : ValueConverter<CallState, bool>
     {
         /// <summary>
-        /// Unhold is offered only when the remote side holds, alone or together with a local hold;
-        /// LocallyHeld alone gives false.
+        /// Unhold is offered only when this side holds, alone or together with the remote side;
+        /// RemotelyHeld alone gives false.
         /// </summary>
         public override bool Convert(CallState callState)
         {
             return callState switch
             {
-                CallState.RemotelyHeld or CallState.MutuallyHeld => true,
+                CallState.LocallyHeld or CallState.MutuallyHeld => true,
                 _ => false
             };
         }

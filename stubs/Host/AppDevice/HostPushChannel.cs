@@ -2,7 +2,9 @@
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Core.Services;
+using Lantedor.Mobile.Application.Pages.Calls;
 using Lantedor.Mobile.Core.WebRtc;
+using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interface.PushNotifications;
 using Lantedor.Workspace.Calls;
 using Lantedor.Workspace.Events;
@@ -21,6 +23,8 @@ public sealed class HostPushChannel
 {
     private readonly Uri _server;
     private readonly TextWriter _output;
+    private bool _watchingConnection;
+    private bool _connectedOnce;
 
     private HostPushChannel(Uri server, string token, TextWriter output)
     {
@@ -112,6 +116,35 @@ public sealed class HostPushChannel
         }
 
         var request = new StartIncomingVoIPCallRequest(details.CallId, (string)payload["CallId"], caller, (string)payload["Offer"]?["Sdp"], true);
-        await ConsoleDispatcher.Main.DispatchAsync(() => InstanceResolver.Resolve<IVoIPPushNotificationCallInitiator>().InitializeAsync(request));
+        await ConsoleDispatcher.Main.DispatchAsync(() =>
+        {
+            // As the Android head's launch of a call: the app is told it runs for the call and
+            // whether it had connected, the call starts, and the running app shows the incoming call page.
+            var bootstrap = InstanceResolver.Resolve<IApplicationBootstrapService>();
+            bootstrap.Initialize(true, ConnectedOnce());
+            var initializing = InstanceResolver.Resolve<IVoIPPushNotificationCallInitiator>().InitializeAsync(request);
+            if (bootstrap.IsApplicationBootstrapModeRequired())
+            {
+                InstanceResolver.Resolve<INavigationService>().NavigateToIncomingCallPage(true, ex => _output.WriteLine($"[call] the incoming call page failed: {ex.Message}"));
+            }
+
+            return initializing;
+        });
+    }
+
+    /// <summary>
+    /// Whether the app has connected to its system since it started, as the Android head keeps it.
+    /// </summary>
+    private bool ConnectedOnce()
+    {
+        if (!_watchingConnection)
+        {
+            _watchingConnection = true;
+            var client = InstanceResolver.Resolve<IWorkspaceSecurityCenterClient>();
+            _connectedOnce = client.IsLoggedOn;
+            client.Connected += (_, _) => _connectedOnce = true;
+        }
+
+        return _connectedOnce;
     }
 }
