@@ -102,14 +102,14 @@ namespace Lantedor.Sdk.Rest.Client.Client.Manager
             public string Name
             {
                 get => GetField(nameof(Name));
-                set => SetField(value, nameof(Name));
+                set => SetField(newValue: value, propertyName: nameof(Name));
             }
 
             [Field(nameof(Version))]
             public string Version
             {
                 get => GetField(nameof(Version));
-                set => SetField(value, nameof(Version));
+                set => SetField(newValue: value, propertyName: nameof(Version));
             }
 
             [Field(nameof(SupportedEvents))]
@@ -179,14 +179,14 @@ namespace Lantedor.Sdk.Rest.Client.Client.Manager
             public string IconImage
             {
                 get => GetField(nameof(IconImage));
-                set => SetField(value, nameof(IconImage));
+                set => SetField(newValue: value, propertyName: nameof(IconImage));
             }
 
             [Field(nameof(SmallIconImage))]
             public string SmallIconImage
             {
                 get => GetField(nameof(SmallIconImage));
-                set => SetField(value, nameof(SmallIconImage));
+                set => SetField(newValue: value, propertyName: nameof(SmallIconImage));
             }
 
             /// <summary>

@@ -33,14 +33,14 @@ namespace Lantedor.Sdk.Rest.Client.Client.Manager
             public string InterfaceModuleType
             {
                 get => GetField(nameof(InterfaceModuleType));
-                set => SetField(value, nameof(InterfaceModuleType));
+                set => SetField(newValue: value, propertyName: nameof(InterfaceModuleType));
             }
 
             [Field(nameof(XmlInfo))]
             public string XmlInfo
             {
                 get => GetField(nameof(XmlInfo));
-                set => SetField(value, nameof(XmlInfo));
+                set => SetField(newValue: value, propertyName: nameof(XmlInfo));
             }
 
             public override void InitializeAllFields()

@@ -46,7 +46,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Manager
             public string Address
             {
                 get => GetField(nameof(Address));
-                set => SetField(value, nameof(Address));
+                set => SetField(newValue: value, propertyName: nameof(Address));
             }
 
             [Field(nameof(Serial))]

@@ -28,7 +28,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string AccessPointRuleType
         {
             get { return GetField(); }
-            set { SetField(value, nameof(AccessPointRuleType)); }
+            set { SetField(newValue: value, propertyName: nameof(AccessPointRuleType)); }
         }
 
         [Field(nameof(DefaultRule))]

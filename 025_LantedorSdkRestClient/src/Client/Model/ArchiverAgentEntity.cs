@@ -43,7 +43,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // renaming a property through nameof keeps the two in step only while they stay
             // identical.
             get => GetField(nameof(ArchiveBackupPath));
-            set => SetField(value, nameof(ArchiveBackupPath));
+            set => SetField(newValue: value, propertyName: nameof(ArchiveBackupPath));
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string AutomaticBackupFrequency
         {
             get => GetField(nameof(AutomaticBackupFrequency));
-            set => SetField(value, nameof(AutomaticBackupFrequency));
+            set => SetField(newValue: value, propertyName: nameof(AutomaticBackupFrequency));
         }
 
         /// <summary>
@@ -98,7 +98,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // This path has the same description as ArchiveBackupPath but is stored under a
             // separate field key, so setting one never changes the other.
             get => GetField(nameof(BackupFolder));
-            set => SetField(value, nameof(BackupFolder));
+            set => SetField(newValue: value, propertyName: nameof(BackupFolder));
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string DatabaseFolder
         {
             get => GetField(nameof(DatabaseFolder));
-            set => SetField(value, nameof(DatabaseFolder));
+            set => SetField(newValue: value, propertyName: nameof(DatabaseFolder));
         }
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string DatabaseInstance
         {
             get => GetField(nameof(DatabaseInstance));
-            set => SetField(value, nameof(DatabaseInstance));
+            set => SetField(newValue: value, propertyName: nameof(DatabaseInstance));
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string DatabaseName
         {
             get => GetField(nameof(DatabaseName));
-            set => SetField(value, nameof(DatabaseName));
+            set => SetField(newValue: value, propertyName: nameof(DatabaseName));
         }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // The password is kept in the field store like every other field, and it goes into the
             // entity's fields whenever it is set.
             get => GetField(nameof(DatabasePassword));
-            set => SetField(value, nameof(DatabasePassword));
+            set => SetField(newValue: value, propertyName: nameof(DatabasePassword));
         }
 
         /// <summary>
@@ -161,7 +161,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string DatabaseUser
         {
             get => GetField(nameof(DatabaseUser));
-            set => SetField(value, nameof(DatabaseUser));
+            set => SetField(newValue: value, propertyName: nameof(DatabaseUser));
         }
 
         /// <summary>

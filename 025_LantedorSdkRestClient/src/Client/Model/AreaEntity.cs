@@ -62,7 +62,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 			get => GetField(nameof(AntipassbackMode));
 			set
 			{
-				SetField(value, nameof(AntipassbackMode));
+				SetField(newValue: value, propertyName: nameof(AntipassbackMode));
 			}
 		}
 
@@ -335,7 +335,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 			get => GetField(nameof(MaxOccupancyMode));
 			set
 			{
-				SetField(value, nameof(MaxOccupancyMode));
+				SetField(newValue: value, propertyName: nameof(MaxOccupancyMode));
 			}
 		}
 
@@ -551,7 +551,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 				get => GetField(nameof(XmlInfo));
 				set
 				{
-					SetField(value, nameof(XmlInfo));
+					SetField(newValue: value, propertyName: nameof(XmlInfo));
 				}
 			}
 
@@ -597,7 +597,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 				get => GetField(nameof(FileExtension));
 				set
 				{
-					SetField(value, nameof(FileExtension));
+					SetField(newValue: value, propertyName: nameof(FileExtension));
 				}
 			}
 
@@ -610,7 +610,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 				get => GetField(nameof(FileData));
 				set
 				{
-					SetField(value, nameof(FileData));
+					SetField(newValue: value, propertyName: nameof(FileData));
 				}
 			}
 

@@ -41,7 +41,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string AccessStatus
         {
             get { return GetField(); }
-            set { SetField(value, nameof(AccessStatus)); }
+            set { SetField(newValue: value, propertyName: nameof(AccessStatus)); }
         }
 
         [Field(nameof(ActivationDate))]
@@ -81,7 +81,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string EmailAddress
         {
             get { return GetField(); }
-            set { SetField(value, nameof(EmailAddress)); }
+            set { SetField(newValue: value, propertyName: nameof(EmailAddress)); }
         }
 
         [Field(nameof(ExpirationDate))]
@@ -105,7 +105,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string ExpirationMode
         {
             get { return GetField(); }
-            set { SetField(value, nameof(ExpirationMode)); }
+            set { SetField(newValue: value, propertyName: nameof(ExpirationMode)); }
         }
 
         [Field(nameof(FirstName))]
@@ -113,7 +113,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string FirstName
         {
             get { return GetField(); }
-            set { SetField(value, nameof(FirstName)); }
+            set { SetField(newValue: value, propertyName: nameof(FirstName)); }
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string LastName
         {
             get { return GetField(); }
-            set { SetField(value, nameof(LastName)); }
+            set { SetField(newValue: value, propertyName: nameof(LastName)); }
         }
 
         [Field(nameof(MobilePhoneNumber))]
@@ -177,7 +177,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string MobilePhoneNumber
         {
             get { return GetField(); }
-            set { SetField(value, nameof(MobilePhoneNumber)); }
+            set { SetField(newValue: value, propertyName: nameof(MobilePhoneNumber)); }
         }
 
         /// <summary>
@@ -260,7 +260,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             public string Data
             {
                 get { return GetField(); }
-                set { SetField(value, nameof(Data)); }
+                set { SetField(newValue: value, propertyName: nameof(Data)); }
             }
         }
 

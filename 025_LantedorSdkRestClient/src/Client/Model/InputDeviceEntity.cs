@@ -30,7 +30,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string InputState
         {
             get { return GetField(nameof(InputState)); }
-            set { SetField(value, nameof(InputState)); }
+            set { SetField(newValue: value, propertyName: nameof(InputState)); }
         }
 
     }

@@ -62,7 +62,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // Strings use the non-generic GetField overload, while value types such as bool and
             // Guid use GetField<T>. Keep that pairing when adding a field of either kind.
             get { return GetField(nameof(FirmwareVersion)); }
-            set { SetField(value, nameof(FirmwareVersion)); }
+            set { SetField(newValue: value, propertyName: nameof(FirmwareVersion)); }
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string InterfaceType
         {
             get { return GetField(nameof(InterfaceType)); }
-            set { SetField(value, nameof(InterfaceType)); }
+            set { SetField(newValue: value, propertyName: nameof(InterfaceType)); }
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string IPAddress
         {
             get { return GetField(nameof(IPAddress)); }
-            set { SetField(value, nameof(IPAddress)); }
+            set { SetField(newValue: value, propertyName: nameof(IPAddress)); }
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string Manufacturer
         {
             get { return GetField(nameof(Manufacturer)); }
-            set { SetField(value, nameof(Manufacturer)); }
+            set { SetField(newValue: value, propertyName: nameof(Manufacturer)); }
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string Model
         {
             get { return GetField(nameof(Model)); }
-            set { SetField(value, nameof(Model)); }
+            set { SetField(newValue: value, propertyName: nameof(Model)); }
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // display and type names is not done in this class, so setting it here does not
             // rebuild it.
             get { return GetField(nameof(PhysicalName)); }
-            set { SetField(value, nameof(PhysicalName)); }
+            set { SetField(newValue: value, propertyName: nameof(PhysicalName)); }
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string SecurityProtocol
         {
             get { return GetField(nameof(SecurityProtocol)); }
-            set { SetField(value, nameof(SecurityProtocol)); }
+            set { SetField(newValue: value, propertyName: nameof(SecurityProtocol)); }
         }
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string Status
         {
             get { return GetField(nameof(Status)); }
-            set { SetField(value, nameof(Status)); }
+            set { SetField(newValue: value, propertyName: nameof(Status)); }
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string UniqueId
         {
             get { return GetField(nameof(UniqueId)); }
-            set { SetField(value, nameof(UniqueId)); }
+            set { SetField(newValue: value, propertyName: nameof(UniqueId)); }
         }
 
         /// <summary>
@@ -200,7 +200,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // The remarks tie this field to one encryption mode, so callers should expect it to be
             // empty or absent otherwise.
             get { return GetField(nameof(XmlInfo)); }
-            set { SetField(value, nameof(XmlInfo)); }
+            set { SetField(newValue: value, propertyName: nameof(XmlInfo)); }
         }
 
 

@@ -89,7 +89,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string AlarmState
         {
             get { return GetField(nameof(AlarmState)); }
-            set { SetField(value, nameof(AlarmState)); }
+            set { SetField(newValue: value, propertyName: nameof(AlarmState)); }
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string BypassedState
         {
             get { return GetField(nameof(BypassedState)); }
-            set { SetField(value, nameof(BypassedState)); }
+            set { SetField(newValue: value, propertyName: nameof(BypassedState)); }
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string OutputState
         {
             get { return GetField(nameof(OutputState)); }
-            set { SetField(value, nameof(OutputState)); }
+            set { SetField(newValue: value, propertyName: nameof(OutputState)); }
         }
 
     }

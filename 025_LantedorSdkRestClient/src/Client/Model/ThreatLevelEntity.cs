@@ -29,7 +29,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // Marked read-only through FieldValidFlags, yet the setter still writes the field
             // locally.
             get => GetField<string>(nameof(Color));
-            set => SetField(value, nameof(Color));
+            set => SetField(newValue: value, propertyName: nameof(Color));
         }
 
         /// <summary>

@@ -80,7 +80,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             public string Name
             {
                 get => GetField<string>(nameof(Name));
-                set => SetField(value, nameof(Name));
+                set => SetField(newValue: value, propertyName: nameof(Name));
             }
 
             /// <summary>

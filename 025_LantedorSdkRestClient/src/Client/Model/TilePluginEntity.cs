@@ -24,7 +24,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // Marked read-only through FieldValidFlags, yet the setter still writes the field
             // locally.
             get => GetField<string>(nameof(Context));
-            set => SetField(value, nameof(Context));
+            set => SetField(newValue: value, propertyName: nameof(Context));
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // Marked read-only through FieldValidFlags, yet the setter still writes the field
             // locally.
             get => GetField<string>(nameof(Url));
-            set => SetField(value, nameof(Url));
+            set => SetField(newValue: value, propertyName: nameof(Url));
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // The display mode is kept as a string rather than an enum, so any value the server
             // sends is accepted unchanged.
             get => GetField<string>(nameof(UrlDisplayMode));
-            set => SetField(value, nameof(UrlDisplayMode));
+            set => SetField(newValue: value, propertyName: nameof(UrlDisplayMode));
         }
 
         #endregion

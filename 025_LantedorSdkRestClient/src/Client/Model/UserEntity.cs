@@ -105,7 +105,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // The value is passed through as a string. Nothing here checks it against the listed
             // measurement systems.
             get => GetField(nameof(DefaultMeasurementSystem));
-            set => SetField(value, nameof(DefaultMeasurementSystem));
+            set => SetField(newValue: value, propertyName: nameof(DefaultMeasurementSystem));
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string FirstName
         {
             get => GetField(nameof(FirstName));
-            set => SetField(value, nameof(FirstName));
+            set => SetField(newValue: value, propertyName: nameof(FirstName));
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string LastMobileApplicationId
         {
             get => GetField(nameof(LastMobileApplicationId));
-            set => SetField(value, nameof(LastMobileApplicationId));
+            set => SetField(newValue: value, propertyName: nameof(LastMobileApplicationId));
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string LastName
         {
             get => GetField(nameof(LastName));
-            set => SetField(value, nameof(LastName));
+            set => SetField(newValue: value, propertyName: nameof(LastName));
         }
 
         /// <summary>
@@ -417,7 +417,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string MeasurementSystem
         {
             get => GetField(nameof(MeasurementSystem));
-            set => SetField(value, nameof(MeasurementSystem));
+            set => SetField(newValue: value, propertyName: nameof(MeasurementSystem));
         }
 
         /// <summary>
@@ -474,7 +474,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // The password is stored as a plain string field like any other field and is sent with
             // the entity's fields.
             get => GetField(nameof(Password));
-            set => SetField(value, nameof(Password));
+            set => SetField(newValue: value, propertyName: nameof(Password));
         }
 
         /// <summary>
@@ -552,7 +552,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string SpecificTimezone
         {
             get => GetField(nameof(SpecificTimezone));
-            set => SetField(value, nameof(SpecificTimezone));
+            set => SetField(newValue: value, propertyName: nameof(SpecificTimezone));
         }
 
         /// <summary>
@@ -596,7 +596,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string WebClientLanguage
         {
             get => GetField(nameof(WebClientLanguage));
-            set => SetField(value, nameof(WebClientLanguage));
+            set => SetField(newValue: value, propertyName: nameof(WebClientLanguage));
         }
 
         /// <summary>
@@ -1102,7 +1102,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             public string Path
             {
                 get => GetField(nameof(Path));
-                set => SetField(value, nameof(Path));
+                set => SetField(newValue: value, propertyName: nameof(Path));
             }
 
             /// <summary>
@@ -1125,7 +1125,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             public string Name
             {
                 get => GetField(nameof(Name));
-                set => SetField(value, nameof(Name));
+                set => SetField(newValue: value, propertyName: nameof(Name));
             }
 
             /// <summary>
@@ -1155,7 +1155,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             public string Context
             {
                 get => GetField(nameof(Context));
-                set => SetField(value, nameof(Context));
+                set => SetField(newValue: value, propertyName: nameof(Context));
             }
 
             /// <summary>
@@ -1211,7 +1211,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             public string Value
             {
                 get => GetField(nameof(Value));
-                set => SetField(value, nameof(Value));
+                set => SetField(newValue: value, propertyName: nameof(Value));
             }
 
             /// <inheritdoc />
@@ -1284,7 +1284,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             public string Description
             {
                 get => GetField(nameof(Description));
-                set => SetField(value, nameof(Description));
+                set => SetField(newValue: value, propertyName: nameof(Description));
             }
 
             /// <inheritdoc />

@@ -54,7 +54,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string AccessStatus
         {
             get { return GetField(nameof(AccessStatus)); }
-            set { SetField(value, nameof(AccessStatus)); }
+            set { SetField(newValue: value, propertyName: nameof(AccessStatus)); }
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string EmailAddress
         {
             get { return GetField(nameof(EmailAddress)); }
-            set { SetField(value, nameof(EmailAddress)); }
+            set { SetField(newValue: value, propertyName: nameof(EmailAddress)); }
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // The mode is held as a string, so compare it with "1" or "2" rather than with
             // integers.
             get { return GetField(nameof(ExpirationMode)); }
-            set { SetField(value, nameof(ExpirationMode)); }
+            set { SetField(newValue: value, propertyName: nameof(ExpirationMode)); }
         }
 
         /// <summary>
@@ -198,7 +198,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string FirstName
         {
             get { return GetField(nameof(FirstName)); }
-            set { SetField(value, nameof(FirstName)); }
+            set { SetField(newValue: value, propertyName: nameof(FirstName)); }
         }
 
         /// <summary>
@@ -284,7 +284,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string LastName
         {
             get { return GetField(nameof(LastName)); }
-            set { SetField(value, nameof(LastName)); }
+            set { SetField(newValue: value, propertyName: nameof(LastName)); }
         }
 
         /// <summary>
@@ -306,7 +306,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public string MobilePhoneNumber
         {
             get { return GetField(nameof(MobilePhoneNumber)); }
-            set { SetField(value, nameof(MobilePhoneNumber)); }
+            set { SetField(newValue: value, propertyName: nameof(MobilePhoneNumber)); }
         }
 
         /// <summary>
@@ -453,7 +453,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                 // Data holds the picture as Base64 text. An empty string is the value
                 // InitializeAllFields assigns.
                 get { return GetField(nameof(Data)); }
-                set { SetField(value, nameof(Data)); }
+                set { SetField(newValue: value, propertyName: nameof(Data)); }
             }
 
             /// <summary>
