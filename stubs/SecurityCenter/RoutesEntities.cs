@@ -27,6 +27,7 @@ public static class RoutesEntities
     {
         ["Areas"] = new JObject { ["Link"] = Guid.Empty.ToString() },
         ["Alarms"] = new JObject { ["EnableProcedure"] = false },
+        ["Users"] = new JObject { ["FirstName"] = "", ["LastName"] = "", ["ThumbnailId"] = Guid.Empty.ToString() },
     };
 
     /// <summary>Copies the asked fields of an entity ("*" or none: all); Id, Name and EntityType always.</summary>
