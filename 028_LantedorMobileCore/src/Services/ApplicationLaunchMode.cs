@@ -11,18 +11,14 @@ namespace Lantedor.Mobile.Core.Services
         Default,
 
         /// <summary>
-        /// Started to show a call.
-        /// </summary>
-        CALL_MODE,
-
-        /// <summary>
-        /// Started by an incoming call.
-        /// </summary>
-        IncomingCall,
-
-        /// <summary>
         /// Started by an incoming VoIP push call.
         /// </summary>
         IncomingVoIPCall,
+
+        /// <summary>
+        /// The same launch as <see cref="IncomingVoIPCall"/>, under the names other callers use.
+        /// </summary>
+        CALL_MODE = IncomingVoIPCall,
+        IncomingCall = IncomingVoIPCall,
     }
 }

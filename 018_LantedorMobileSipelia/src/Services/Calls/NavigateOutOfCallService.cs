@@ -20,7 +20,7 @@ internal sealed class NavigateOutOfCallService : INavigateOutOfCallService
         var navigationResult = await _navigationService.CloseAllModalAsync();
 
         // The bootstrap mode is restored only when the app was launched in call mode.
-        if (_bootstrapService.AppLaunchMode == ApplicationLaunchMode.IncomingVoIPCall)
+        if (_bootstrapService.AppLaunchMode == ApplicationLaunchMode.CALL_MODE)
         {
             _bootstrapService.RestoreApplicationDefaultMode();
         }
