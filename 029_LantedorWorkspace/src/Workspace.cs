@@ -46,9 +46,13 @@ public sealed class Workspace : IWorkspace, IDisposable
 
         // The screens get the actions the modules offer through this service, whatever the context.
         _containerRegistry.Register(typeof(IExternalModuleActionService<>), typeof(ExternalModuleActionService<>));
-        // Modules reach the map through the map service, which the maps module registers when it is
-        // loaded; until then there is no map, and they get none, as their checks for null expect.
-        _containerRegistry.RegisterDelegate(typeof(Components.Maps.IMapService), _ => null);
+        // The map, camera presenter and thumbnail services that other parts take are registered by
+        // the maps and video modules when they load; until then there is no map and no camera,
+        // and those parts get none, as their checks for null expect.
+        foreach (var service in new[] { typeof(Components.Maps.IMapService), typeof(ICameraPresenterService), typeof(IThumbnailService) })
+        {
+            _containerRegistry.RegisterDelegate(service, _ => null);
+        }
     }
 
     /// <inheritdoc />
