@@ -8,9 +8,9 @@ namespace Lantedor.Mobile.Core.Services.Navigation;
 
 /// <summary>
 /// Navigation on the application's root <see cref="NavigationPage"/>: pages registered by name are
-/// built by the container, their view models initialized and told when they are shown and left,
-/// the page life cycle delegates told at each step, and the parameters of a page closed without
-/// giving its result complete with the default value.
+/// built by the container, their view models (and those their views hand to them) initialized and
+/// told when they are shown and left, the page life cycle delegates told at each step, and the
+/// parameters of a page closed without giving its result complete with the default value.
 /// </summary>
 public sealed class NavigationService : INavigationService, IGenNavigation
 {
@@ -167,6 +167,11 @@ public sealed class NavigationService : INavigationService, IGenNavigation
                 await initializeAsync.InitializeAsync(parameters);
             }
 
+            foreach (var child in GetBoundChildViewModels(page).OfType<IInitializeAsync>())
+            {
+                await child.InitializeAsync(parameters);
+            }
+
             if ((closeAllModals || type == NavigationType.Absolute) && root.Navigation.ModalStack.Count > 0)
             {
                 await PopAllModalsAsync(root, animated);
@@ -278,6 +283,11 @@ public sealed class NavigationService : INavigationService, IGenNavigation
         {
             await navigatedAware.OnNavigatedTo(parameters);
         }
+
+        foreach (var child in GetBoundChildViewModels(page).OfType<INavigatedAware>())
+        {
+            await child.OnNavigatedTo(parameters);
+        }
     }
 
     private async Task NavigatedFromAsync(Page page)
@@ -295,6 +305,11 @@ public sealed class NavigationService : INavigationService, IGenNavigation
         if (GetViewModel(page) is INavigatedAware navigatedAware)
         {
             await navigatedAware.OnNavigatedFrom();
+        }
+
+        foreach (var child in GetBoundChildViewModels(page).OfType<INavigatedAware>())
+        {
+            await child.OnNavigatedFrom();
         }
     }
 
@@ -338,6 +353,34 @@ public sealed class NavigationService : INavigationService, IGenNavigation
     private static object GetViewModel(Page page) => page is NavigationPage navigationPage
         ? navigationPage.CurrentPage?.BindingContext
         : page.BindingContext;
+
+    /// <summary>
+    /// The view models of the page's views handed to a parent view model (through
+    /// <see cref="Mvvm.ViewModelHelper.ViewModelBindingProperty"/>), outermost first: they share the
+    /// page's navigation, so they are initialized with its parameters and told when it is shown and left.
+    /// </summary>
+    private static List<object> GetBoundChildViewModels(Page page)
+    {
+        var pageViewModel = GetViewModel(page);
+        var viewModels = new List<object>();
+        var pending = new Queue<IVisualTreeElement>(((IVisualTreeElement)(page is NavigationPage navigationPage ? navigationPage.CurrentPage : page))?.GetVisualChildren() ?? []);
+        while (pending.Count > 0)
+        {
+            var element = pending.Dequeue();
+            if (element is BindableObject bindable && bindable.IsSet(Mvvm.ViewModelHelper.ViewModelBindingProperty)
+                && bindable.BindingContext is { } viewModel && viewModel != pageViewModel && !viewModels.Contains(viewModel))
+            {
+                viewModels.Add(viewModel);
+            }
+
+            foreach (var child in element.GetVisualChildren())
+            {
+                pending.Enqueue(child);
+            }
+        }
+
+        return viewModels;
+    }
 
     private Page GetCurrentPage()
     {
