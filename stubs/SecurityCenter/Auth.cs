@@ -42,8 +42,11 @@ public static class Auth
             if (header != null && header.StartsWith("Token ", StringComparison.OrdinalIgnoreCase))
             {
                 var value = header.Substring(6).Trim();
-                if (store.Tokens.TryGetValue(value, out var token) && token.ValidUntil > DateTime.UtcNow && store.Find(token.UserId) is JObject tokenUser)
+                // A token signed before a restart is known again.
+                if ((store.Tokens.TryGetValue(value, out var token) || (token = RoutesSession.ReadSigned(value)) != null)
+                    && token.ValidUntil > DateTime.UtcNow && store.Find(token.UserId) is JObject tokenUser)
                 {
+                    store.Tokens[value] = token;
                     return new AuthResult(new Caller(tokenUser, value, appName), 200, null);
                 }
                 return Refuse(401, "InvalidCredentials");

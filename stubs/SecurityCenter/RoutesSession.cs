@@ -1,5 +1,6 @@
 // Stands in for the Security Center server: logon checks, server information, tokens, reports and the /Mobile* calls.
 using System.Security.Cryptography;
+using Microsoft.AspNetCore.WebUtilities;
 using Newtonsoft.Json.Linq;
 
 namespace SecurityCenter;
@@ -58,8 +59,7 @@ public static class RoutesSession
         var requested = req.Q("Privileges")?.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(Guid.Parse).ToHashSet();
         var cookie = req.Headers["DeviceCookie"].ToString();
         if (string.IsNullOrEmpty(cookie)) cookie = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
-        var token = new TokenInfo(Convert.ToHexString(RandomNumberGenerator.GetBytes(32)), req.Caller.UserId,
-            DateTime.UtcNow.AddMilliseconds(duration), req.Q("ApplicationType"), cookie, requested);
+        var token = Signed(req.Caller.UserId, DateTime.UtcNow.AddMilliseconds(duration), req.Q("ApplicationType"), cookie, requested);
         lock (store.Lock) store.Tokens[token.Token] = token;
         return Resp.Json(new JObject
         {
@@ -68,6 +68,37 @@ public static class RoutesSession
             ["MillisecondsValid"] = (long)duration,
             ["DeviceCookie"] = cookie,
         });
+    }
+
+    /// <summary>The key tokens are signed with; the same at every start, so a token outlives a restart as a real server's does.</summary>
+    private static readonly byte[] TokenKey = System.Text.Encoding.UTF8.GetBytes("Security Center stand-in web tokens");
+
+    /// <summary>A token whose value carries what it grants, signed: "payload.signature".</summary>
+    private static TokenInfo Signed(Guid userId, DateTime validUntil, string applicationType, string cookie, HashSet<Guid> privileges)
+    {
+        var payload = new JObject { ["U"] = userId, ["V"] = validUntil.Ticks, ["A"] = applicationType, ["C"] = cookie, ["P"] = privileges == null ? null : new JArray(privileges.Select(p => p.ToString())) };
+        var bytes = System.Text.Encoding.UTF8.GetBytes(payload.ToString(Newtonsoft.Json.Formatting.None));
+        var value = WebEncoders.Base64UrlEncode(bytes) + "." + WebEncoders.Base64UrlEncode(HMACSHA256.HashData(TokenKey, bytes));
+        return new TokenInfo(value, userId, new DateTime(validUntil.Ticks, DateTimeKind.Utc), applicationType, cookie, privileges);
+    }
+
+    /// <summary>Reads a token this server signed (before a restart too); null when the value isn't one.</summary>
+    public static TokenInfo ReadSigned(string value)
+    {
+        var parts = value.Split('.');
+        try
+        {
+            if (parts.Length != 2) return null;
+            var bytes = WebEncoders.Base64UrlDecode(parts[0]);
+            if (!CryptographicOperations.FixedTimeEquals(HMACSHA256.HashData(TokenKey, bytes), WebEncoders.Base64UrlDecode(parts[1]))) return null;
+            var payload = JObject.Parse(System.Text.Encoding.UTF8.GetString(bytes));
+            return Signed((Guid)payload["U"], new DateTime((long)payload["V"], DateTimeKind.Utc), (string)payload["A"], (string)payload["C"],
+                (payload["P"] as JArray)?.Select(p => (Guid)p).ToHashSet());
+        }
+        catch (FormatException)
+        {
+            return null;
+        }
     }
 
     private static Resp DescribeToken(Store store, Req req)

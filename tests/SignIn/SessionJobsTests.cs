@@ -3,6 +3,7 @@ using Lantedor.Mobile.Application.ExternalActions;
 using Lantedor.Mobile.Application.Pages.Login;
 using Lantedor.Mobile.Application.Pages.Login.ViewModels;
 using Lantedor.Mobile.Application.Services;
+using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Medias;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
@@ -153,4 +154,35 @@ public sealed class SessionJobsTests(StandInServer server) : IClassFixture<Stand
 
         Assert.Equal(serverBack, await parameters.TaskCompletion.Task.WaitAsync(TimeSpan.FromSeconds(5)));
     }
+
+    public sealed class SessionPage : ContentPage;
+
+    public sealed class PopupPage : ContentPage;
+
+    /// <summary>
+    /// When the session ends with the connecting popup open, the app returns to the startup page
+    /// (forward): the popup closes without a connection and no session page is left to go back to.
+    /// </summary>
+    [Fact]
+    public async Task Returning_to_the_startup_page_closes_the_connecting_popup_and_the_session_pages()
+    {
+        var container = new DryIocContainerExtension();
+        container.RegisterForNavigation<SessionPage>("session");
+        container.RegisterForNavigation<PopupPage>("popup");
+        container.RegisterForNavigation<StartupPage>("startup");
+        var navigation = new Lantedor.Mobile.Core.Services.Navigation.NavigationService(container, container.NavigationRegistry);
+        var root = new NavigationPage(new SessionPage());
+        navigation.InitWithRootNavigation(root);
+        await navigation.NavigateAsync("session");
+        var popup = navigation.NavigateAsyncWithResult<bool>("popup", new ConnectingPopupParameters(), true);
+        Assert.Single(root.Navigation.ModalStack);
+
+        await navigation.NavigateAsync("startup", null, false, true, Lantedor.Mobile.Core.Services.NavigationType.Forward);
+
+        Assert.False((await popup.WaitAsync(TimeSpan.FromSeconds(5))).Result);
+        Assert.Empty(root.Navigation.ModalStack);
+        Assert.IsType<StartupPage>(Assert.Single(root.Navigation.NavigationStack));
+    }
+
+    public sealed class StartupPage : ContentPage;
 }

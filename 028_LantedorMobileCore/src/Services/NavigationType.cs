@@ -21,7 +21,8 @@ public enum NavigationType
     Replace,
 
     /// <summary>
-    /// On top of the current page, like <see cref="Relative"/>.
+    /// In place of every page open: modal pages are closed and the pages below removed, so there
+    /// is no going back (returning to the sign-in pages when a session ends).
     /// </summary>
     Forward,
 

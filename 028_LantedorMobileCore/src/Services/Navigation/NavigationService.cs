@@ -172,7 +172,7 @@ public sealed class NavigationService : INavigationService, IGenNavigation
                 await child.InitializeAsync(parameters);
             }
 
-            if ((closeAllModals || type == NavigationType.Absolute) && root.Navigation.ModalStack.Count > 0)
+            if ((closeAllModals || type is NavigationType.Absolute or NavigationType.Forward) && root.Navigation.ModalStack.Count > 0)
             {
                 await PopAllModalsAsync(root, animated);
                 current = GetCurrentPage();
@@ -188,10 +188,11 @@ public sealed class NavigationService : INavigationService, IGenNavigation
             {
                 var previous = root.Navigation.NavigationStack.ToList();
                 await root.PushAsync(page, animated);
-                // Absolute keeps only the root page under the new one; Replace removes the page it replaces.
+                // Absolute keeps only the root page under the new one; Forward keeps none; Replace removes the page it replaces.
                 var removed = type switch
                 {
                     NavigationType.Absolute => previous.Skip(1).ToList(),
+                    NavigationType.Forward => previous,
                     NavigationType.Replace when previous.Count > 1 => previous.Skip(previous.Count - 1).ToList(),
                     _ => new List<Page>(),
                 };
