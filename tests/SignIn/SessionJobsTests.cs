@@ -1,5 +1,6 @@
 using System.Reflection;
 using Lantedor.Mobile.Application.ExternalActions;
+using Lantedor.Mobile.Application.Pages.Flyout.ViewModels;
 using Lantedor.Mobile.Application.Pages.Login;
 using Lantedor.Mobile.Application.Pages.Login.ViewModels;
 using Lantedor.Mobile.Application.Services;
@@ -153,6 +154,24 @@ public sealed class SessionJobsTests(StandInServer server) : IClassFixture<Stand
         }
 
         Assert.Equal(serverBack, await parameters.TaskCompletion.Task.WaitAsync(TimeSpan.FromSeconds(5)));
+    }
+
+    /// <summary>
+    /// The side menu's header is made before anyone signs in; it names the user once signed in.
+    /// </summary>
+    [Fact]
+    public async Task The_side_menu_header_names_the_user_once_signed_in()
+    {
+        var session = new SignInSession();
+        var header = new FlyoutHeaderViewModel(session.Claims, session.Client, new CommandBuilder());
+        var shown = new List<string>();
+        header.PropertyChanged += (_, e) => shown.Add(e.PropertyName == nameof(header.UserName) ? header.UserName : null);
+
+        Assert.True((await session.Flow.SignInAsync(new SignInData.BasicSignInData(server.Address, "admin", "pass"), null)).Succeeded);
+
+        Assert.Contains("admin", shown);
+        Assert.Equal(server.Address, header.Directory);
+        await session.Client.SignOutAsync(Lantedor.Mobile.Interfaces.Enums.SignOutMethod.SilentlyDisconnect);
     }
 
     public sealed class SessionPage : ContentPage;

@@ -160,7 +160,6 @@ public abstract class WorkspaceSecurityCenterClientBase : MobileClient, IWorkspa
             var userToken = await GetUserToken(Rest.AuthorizationHeader, TokenApplicationType, RequestedPrivileges, tokenValidity).ConfigureAwait(false);
             await ApplyTokenAsync(userToken).ConfigureAwait(false);
 
-            IdentityClaims = await GetTokenIdentityClaimsAsync().ConfigureAwait(false);
             MobileApplicationId = await Rest.GetApplicationId().ConfigureAwait(false);
             var mobileVersion = _restServiceInfo?.GetField("MobileVersion");
             MobileVersion = Version.TryParse(mobileVersion, out var version) ? version : SecurityCenterVersion;
@@ -191,6 +190,15 @@ public abstract class WorkspaceSecurityCenterClientBase : MobileClient, IWorkspa
         _connected = true;
         _analyticsService?.TrackEvent("Connected", new Dictionary<string, string> { ["Version"] = SecurityCenterVersion?.ToString() });
         Connected?.Invoke(this, new ConnectedEventArgs(0));
+    }
+
+    /// <summary>
+    /// The claims of each token applied are read before the token's listeners hear of it.
+    /// </summary>
+    protected override async Task AfterTokenAppliedAsync()
+    {
+        await base.AfterTokenAppliedAsync().ConfigureAwait(false);
+        IdentityClaims = await GetTokenIdentityClaimsAsync().ConfigureAwait(false);
     }
 
     /// <summary>
