@@ -10,7 +10,8 @@ public sealed class HostOptions
     public const string Usage =
         "usage: Lantedor.Host [--server <address>] [--data <folder>] [--fresh] [--set <name>=<value>]...\n" +
         "  --server   the Security Center address (else the LANTEDOR_SERVER setting); handed to the app as its\n" +
-        "             managed directory setting, so the sign-in screens offer it\n" +
+        "             managed directory setting: the sign-in page lists only the saved systems at that address\n" +
+        "             and hides the demo system (a new system's address is still typed)\n" +
         "  --data     where the phone's storage is kept (else LANTEDOR_HOST_DATA, else the user's local data folder)\n" +
         "  --fresh    start with empty storage, as a newly installed app\n" +
         "  --set      another managed setting handed to the app\n" +
