@@ -11,11 +11,12 @@ public class IntrusionAreaEntityWrapper : IntrusionAreaEntity
 {
     /// <summary>
     /// Initializes a new instance of the <see cref="IntrusionAreaEntityWrapper"/> class from the
-    /// area it copies.
+    /// area it copies, with the area's privilege cache: the privileges its drawer asked for answer
+    /// the wrapper's checks without a call to the server.
     /// </summary>
     public IntrusionAreaEntityWrapper(IIntrusionAreaEntity entity)
-        : base(entity)
     {
+        LoadFrom(entity);
     }
 
     /// <summary>
