@@ -572,8 +572,9 @@ public static class PluginMissionControl
     private static void Fill(JObject document, string fileName, string contentType, byte[] bytes, Guid user)
     {
         var name = string.IsNullOrEmpty(fileName) ? "document" : fileName;
-        document["Name"] = Path.GetFileNameWithoutExtension(name);
-        document["FileType"] = Path.GetExtension(name).TrimStart('.');
+        // The name keeps its extension; the file type is that extension, dot included.
+        document["Name"] = name;
+        document["FileType"] = Path.GetExtension(name);
         document["ContentType"] = contentType ?? "application/octet-stream";
         document["Size"] = bytes.LongLength;
         document["LastTimeModified"] = DateTime.UtcNow;

@@ -2,6 +2,7 @@ using Lantedor.Client;
 using Lantedor.Mobile.Core.Cache;
 using Lantedor.Mobile.Core.Enums;
 using Lantedor.Mobile.Core.Services.FeatureFlags;
+using Lantedor.Mobile.MissionControl.Data;
 using Lantedor.Mobile.MissionControl.Enums;
 using Lantedor.Mobile.MissionControl.Models;
 using Lantedor.Mobile.MissionControl.Models.Commands;
@@ -33,13 +34,14 @@ public sealed class IncidentDocumentsAndProcedureTests(GeneralSession session) :
 
         await api.UploadDocumentAsync(WarehouseMotion, new DocumentUpload { Name = "document1", Extension = ".jpg", File = picture, DocumentType = MediaType.Picture });
         var document = Assert.Single(await api.GetDocumentsAsync(WarehouseMotion));
-        Assert.Equal(("document1", "jpg", picture.Length), (document.Name, document.FileType, (int)document.Size));
+        // The drawer shows only documents whose type it knows and matches an upload by its full name.
+        Assert.Equal(("document1.jpg", MediaType.Picture, picture.Length), (document.Name, document.FileType.GetDocumentType(), (int)document.Size));
         Assert.Equal(picture, await api.GetDocumentAsync(WarehouseMotion, document.Id));
 
         var edited = new byte[] { 0xFF, 0xD8, 9, 9 };
         await api.UpdateDocumentAsync(document.Id, new DocumentUpload { Name = "dock", Extension = ".jpg", File = edited, DocumentType = MediaType.Picture });
         var replaced = Assert.Single(await api.GetDocumentsAsync(WarehouseMotion));
-        Assert.Equal(("dock", 2), (replaced.Name, replaced.Revision));
+        Assert.Equal(("dock.jpg", 2), (replaced.Name, replaced.Revision));
         Assert.Equal(edited, await api.GetDocumentAsync(WarehouseMotion, document.Id));
 
         Assert.True(await api.DetachDocumentAsync(WarehouseMotion, document.Id));
