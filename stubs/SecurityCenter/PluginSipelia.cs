@@ -287,7 +287,7 @@ public static class PluginSipelia
     private static Channel<JObject> PushChannel(Store store, string token) =>
         Pushes.GetOrCreateValue(store).GetOrAdd(token, _ => Channel.CreateUnbounded<JObject>());
 
-    private static void Push(Store store, string token, JObject data) => PushChannel(store, token).Writer.TryWrite(data);
+    internal static void Push(Store store, string token, JObject data) => PushChannel(store, token).Writer.TryWrite(data);
 
     /// <summary>GET /push/{token}: the pushes sent to a phone's token, as server-sent events; kept until the phone reads them.</summary>
     public static async Task PushStreamAsync(HttpContext context, Store store, string token)

@@ -9,6 +9,7 @@ public static class RoutesSession
 {
     public static void Map(Router r, Store store, Streams streams)
     {
+        Mailbox.Watch(store);
         // Reaching a route means the credentials passed (an expired password was changed on the way).
         r.Add("GET", "v2/help", (req, m) => Resp.Json(new JObject
         {
@@ -238,7 +239,7 @@ public static class RoutesSession
         return Resp.Ok();
     }
 
-    private static JArray Inbox(Store store, Guid user)
+    internal static JArray Inbox(Store store, Guid user)
     {
         if (!store.Notifications.TryGetValue(user, out var inbox)) store.Notifications[user] = inbox = new JArray();
         return inbox;
@@ -268,7 +269,7 @@ public static class RoutesSession
         return Resp.Ok();
     }
 
-    /// <summary>Applies [{Id, ...changed fields}] to the caller's notifications (read flags and the like).</summary>
+    /// <summary>Applies [{UniqueId, Read}] to the caller's notifications' read flags.</summary>
     private static Resp UpdateEntries(Store store, Req req)
     {
         lock (store.Lock)
@@ -276,10 +277,9 @@ public static class RoutesSession
             var inbox = Inbox(store, req.Caller.UserId);
             foreach (JObject update in req.Json() as JArray ?? new JArray())
             {
-                var id = (string)(update["Id"] ?? update["NotificationId"]);
-                if (inbox.FirstOrDefault(n => string.Equals((string)n["Id"], id, StringComparison.OrdinalIgnoreCase)) is JObject entry)
+                if (inbox.FirstOrDefault(n => string.Equals((string)n["UniqueId"], (string)update["UniqueId"], StringComparison.OrdinalIgnoreCase)) is JObject entry)
                 {
-                    foreach (var p in update.Properties().Where(p => p.Name is not "Id" and not "NotificationId")) entry[p.Name] = p.Value.DeepClone();
+                    entry["IsRead"] = update["Read"];
                 }
             }
         }
@@ -291,7 +291,7 @@ public static class RoutesSession
         lock (store.Lock)
         {
             var inbox = Inbox(store, req.Caller.UserId);
-            foreach (var entry in inbox.Where(n => id == null || string.Equals((string)n["Id"], id, StringComparison.OrdinalIgnoreCase)).ToList()) entry.Remove();
+            foreach (var entry in inbox.Where(n => id == null || string.Equals((string)n["UniqueId"], id, StringComparison.OrdinalIgnoreCase)).ToList()) entry.Remove();
         }
         return Resp.Ok();
     }

@@ -216,7 +216,7 @@ namespace Lantedor.Mobile.Application.Services
 				{
 					INotificationResult notificationResult = result.Result;
 					await envelope.OnNotificationResult(_navigationService, notificationResult);
-					if (notificationResult.Action == NotificationAction.Clicked)
+					if (notificationResult.Action is NotificationAction.Clicked or NotificationAction.InAppAction)
 					{
 						if (envelope.UseDefaultBehaviorWhenNotificationClicked)
 						{

@@ -1,5 +1,7 @@
-// Stands in for the phone's push service (Firebase Cloud Messaging) and the Android head's handling of a pushed call (the telecom ringing, then the call launch handed to the app).
+// Stands in for the phone's push service (Firebase Cloud Messaging) and the Android head's handling of a push: a pushed call (the telecom ringing, then the call launch handed to the app), or a notification opened by a tap.
+using Lantedor.Mobile.Client.Model.Notifications;
 using Lantedor.Mobile.Core.Container;
+using Lantedor.Mobile.Core.Notifications;
 using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Application.Pages.Calls;
@@ -9,6 +11,7 @@ using Lantedor.Mobile.Interface.PushNotifications;
 using Lantedor.Workspace.Calls;
 using Lantedor.Workspace.Events;
 using Lantedor.Workspace.Services;
+using Microsoft.Maui.Controls.Internals;
 using Newtonsoft.Json.Linq;
 
 namespace Lantedor.Host.AppDevice;
@@ -97,6 +100,28 @@ public sealed class HostPushChannel
         }
 
         _output.WriteLine($"[push] {data["title"]}: {data["body"]}");
+        OpenAsync(data).OnException(ex => _output.WriteLine($"[push] opening the push failed: {ex.Message}")).FireAndForget();
+    }
+
+    /// <summary>
+    /// As the Android head's notification of a push: tapped (Open), the app gets the pushed
+    /// notification with the tap, as the head's notification action hands it over.
+    /// </summary>
+    private async Task OpenAsync(JObject data)
+    {
+        if (!await HostPlatform.Dialogs.ShowAlert(null, new AlertArguments((string)data["title"], (string)data["body"], "Open", "Dismiss")))
+        {
+            return;
+        }
+
+        _ = Guid.TryParse((string)data["sourceEntity"], out var sourceEntity);
+        _ = int.TryParse((string)data["badge"], out var badge);
+        var notification = new OfflineNotification(Guid.Parse((string)data["uniqueId"]), Guid.Empty, (string)data["title"], (string)data["body"], sourceEntity, (string)data["payloadType"], (string)data["payload"], DateTime.UtcNow, badge)
+        {
+            IsInMailbox = bool.TryParse((string)data["isInMailbox"], out var inMailbox) && inMailbox,
+        };
+        var result = new NotificationResult { Action = NotificationAction.InAppAction, Payload = notification.Payload };
+        ConsoleDispatcher.Main.Dispatch(() => InstanceResolver.Resolve<OfflineNotificationReceivedEvent>().Publish(new OfflineNotificationReceivedEventArgs(notification, result)));
     }
 
     /// <summary>
