@@ -1,0 +1,61 @@
+using Lantedor.Host;
+using Lantedor.Mobile.Core.Container;
+using Lantedor.Tests.Server;
+using Lantedor.Tests.Start;
+
+namespace Lantedor.Tests.Controls;
+
+/// <summary>
+/// The app started as the phone stand-in starts it, signed in to the Security Center stand-in: an
+/// entity tapped in the area view opens the drawer, whose widgets are built with their views from
+/// the markup loaded at run time.
+/// </summary>
+[Collection(AppStartCollection.Name)]
+public sealed class DrawerWidgetTests(StandInServer server) : IClassFixture<StandInServer>
+{
+    [Fact]
+    public void An_intrusion_area_tapped_in_the_area_view_shows_its_widget_in_the_drawer()
+    {
+        var transcript = RunApp(
+            "tap Connect new system", $"type 1 {server.Address}", "wait 5 Continue", "tap Continue", "wait 5 Signin",
+            "type 1 admin", "type 2 pass", "tap Signin", "wait 20 Favorites",
+            "menu", "tap Areaview", "wait 10 Head office", "tap Head office", "wait 10 Office perimeter",
+            "tap Office perimeter", "wait 10 Abnormal states", "show", "quit");
+
+        var drawer = transcript[transcript.LastIndexOf("> show", StringComparison.Ordinal)..];
+        Assert.DoesNotContain("An error occurred while creating the drawer", transcript);
+        // The area's widget: its state, the arming action and the inputs it lists.
+        Assert.Contains("Disarmed not ready", drawer);
+        Assert.Contains(" Arm]", drawer);
+        Assert.Contains("Office window contact", drawer);
+    }
+
+    private static string RunApp(params string[] commands)
+    {
+        var data = Path.Combine(Path.GetTempPath(), "lantedor-drawer-" + Guid.NewGuid().ToString("N"));
+        var output = new StringWriter();
+        var (consoleIn, consoleOut) = (Console.In, Console.Out);
+        var synchronizationContext = SynchronizationContext.Current;
+        InstanceResolver.SetContainer(null);
+        Console.SetIn(new StringReader(string.Join("\n", commands) + "\n"));
+        Console.SetOut(TextWriter.Synchronized(output));
+        try
+        {
+            var options = HostOptions.Parse(["--data", data, "--fresh"], out _);
+            Assert.Equal(0, HostRunner.Run(options, AppStart.CreateMauiApp, AppStart.Created, AppStart.BackButtonPressed));
+        }
+        finally
+        {
+            Console.SetIn(consoleIn);
+            Console.SetOut(consoleOut);
+            SynchronizationContext.SetSynchronizationContext(synchronizationContext);
+            InstanceResolver.SetContainer(null);
+            if (Directory.Exists(data))
+            {
+                Directory.Delete(data, true);
+            }
+        }
+
+        return output.ToString();
+    }
+}
