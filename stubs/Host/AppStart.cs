@@ -26,6 +26,7 @@ public static class AppStart
     {
         var containerRegistry = InstanceResolver.ContainerRegistry;
         HostDeviceServices.Register(containerRegistry, Console.Out);
+        HostGeolocationProvider.Location = options.Location;
         HostAppDeviceServices.Register(containerRegistry, options.DataDirectory, Console.Out);
         HostCallServices.Register(containerRegistry, options, Console.Out);
 

@@ -8,13 +8,14 @@ namespace Lantedor.Host;
 public sealed class HostOptions
 {
     public const string Usage =
-        "usage: Lantedor.Host [--server <address>] [--data <folder>] [--fresh] [--set <name>=<value>]...\n" +
+        "usage: Lantedor.Host [--server <address>] [--data <folder>] [--fresh] [--location <lat>,<lon>] [--set <name>=<value>]...\n" +
         "  --server   the Security Center address (else the LANTEDOR_SERVER setting); handed to the app as its\n" +
         "             managed directory setting: the sign-in page lists only the saved systems at that address\n" +
         "             and hides the demo system (a new system's address is still typed)\n" +
         "  --data     where the phone's storage is kept (else LANTEDOR_HOST_DATA, else the user's local data folder)\n" +
         "  --fresh    start with empty storage, as a newly installed app\n" +
         "  --set      another managed setting handed to the app\n" +
+        "  --location the phone's position, <latitude>,<longitude> in degrees (else the phone has no location)\n" +
         "Commands are read from the terminal or from piped lines; 'help' lists them.";
 
     public string Server { get; set; }
@@ -22,6 +23,11 @@ public sealed class HostOptions
     public string DataDirectory { get; set; }
 
     public bool Fresh { get; set; }
+
+    /// <summary>
+    /// Gets or sets the phone's position (latitude, longitude), or null when it has no location.
+    /// </summary>
+    public (double Latitude, double Longitude)? Location { get; set; }
 
     /// <summary>
     /// The managed settings (Android's application restrictions) handed to the app at start.
@@ -65,6 +71,16 @@ public sealed class HostOptions
                         break;
                     case "--fresh":
                         options.Fresh = true;
+                        break;
+                    case "--location":
+                        var position = Next().Split(',');
+                        if (position.Length != 2 || !double.TryParse(position[0], System.Globalization.CultureInfo.InvariantCulture, out var latitude)
+                            || !double.TryParse(position[1], System.Globalization.CultureInfo.InvariantCulture, out var longitude))
+                        {
+                            throw new ArgumentException("--location takes <latitude>,<longitude>");
+                        }
+
+                        options.Location = (latitude, longitude);
                         break;
                     case "--set":
                         var pair = Next();
