@@ -1,0 +1,50 @@
+using System.Reflection;
+using Lantedor.Mobile.Application.Services;
+using Lantedor.Mobile.General.Components.Notifications;
+using Lantedor.Mobile.Core.Services;
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+using Lantedor.Tests.General;
+using Lantedor.Tests.SignIn;
+using Lantedor.Workspace;
+using Microsoft.Extensions.Logging.Abstractions;
+
+namespace Lantedor.Tests.Application;
+
+/// <summary>
+/// Job 13 against the stand-in: a message sent to the signed-in user lands in the user's inbox,
+/// unread; reading it and deleting it are kept by the server.
+/// </summary>
+public sealed class InboxTests(GeneralSession session) : IClassFixture<GeneralSession>
+{
+    private static readonly Guid Admin = Guid.Parse("e5e70000-0000-4000-8000-000000000001");
+
+    [Fact]
+    public async Task A_message_sent_to_the_user_is_listed_in_the_inbox_then_read_and_deleted()
+    {
+        var workspace = DispatchProxy.Create<IWorkspace, SessionJobsTests.Phone>();
+        ((SessionJobsTests.Phone)(object)workspace).Answer = new ComponentCollection { new SendMessageEnvelopeBuilder() };
+        var builder = new EnvelopeBuilderService(session.Client, workspace, session, null, session.Commands, NullLogger<EnvelopeBuilderService>.Instance);
+        var mailbox = new MailboxService(session.Client, session, workspace, builder, session.Client.PushNotificationManager,
+            DispatchProxy.Create<IBadgeService, SessionJobsTests.Phone>(), NullLogger<MailboxService>.Instance);
+
+        var user = (IPrivilegedEntity)await session.Client.GetEntityAsync<IEntity>(Admin);
+        await user.SendMessageAsync("Gate 3 needs a check", null);
+        await mailbox.RefreshMailboxAsync();
+        var envelope = Assert.Single(mailbox.GetEnvelopes());
+        Assert.IsType<SendMessageEnvelope>(envelope);
+        Assert.Equal("Gate 3 needs a check", envelope.SummaryMessage);
+        Assert.False(envelope.IsRead);
+        Assert.Equal(1u, mailbox.UnreadCount);
+
+        envelope.IsRead = true;
+        await Task.Delay(500);
+        await mailbox.RefreshMailboxAsync();
+        envelope = Assert.Single(mailbox.GetEnvelopes());
+        Assert.True(envelope.IsRead);
+        Assert.Equal(0u, mailbox.UnreadCount);
+
+        await mailbox.DestroyAsync(envelope);
+        await mailbox.RefreshMailboxAsync();
+        Assert.Empty(mailbox.GetEnvelopes());
+    }
+}
