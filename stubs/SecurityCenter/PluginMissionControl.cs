@@ -25,6 +25,7 @@ public static class PluginMissionControl
 
     private static readonly Guid NewState = Guid.Parse("775A9416-BE54-4628-806E-80DAF4DBAE65");
     private static readonly Guid ParkedState = Guid.Parse("F397A502-3707-4454-AC50-A86155E7E89F");
+    private static readonly Guid FinalStep = Guid.Parse("8B4719CE-0FB9-4A8C-B1CE-7824D77A3C48");
     private const int RecipientsSpecific = 2, AlterationForward = 2, AlterationTransfer = 3;
 
     /// <summary>Fields kept on an incident for the stand-in's own use, left out of answers.</summary>
@@ -359,7 +360,7 @@ public static class PluginMissionControl
     /// AnswerProcedureStep {ActionType, OptionId, Comment} on the incident's current step. Complete
     /// goes to the option's "NextStepId" (else the following step), Skip to the following step,
     /// Previous to the step answered before, Reset to the first step, Resume stays; the procedure
-    /// ends (empty id) after its last step.
+    /// ends on the final step after its last step.
     /// </summary>
     private static Resp AnswerStep(PluginCall call, JObject incident, JObject input, out JObject fields)
     {
@@ -403,7 +404,9 @@ public static class PluginMissionControl
                 next = (Guid)step["Id"];
                 break;
         }
-        incident["CurrentStepId"] = next == Guid.Empty ? null : next;
+        // A finished procedure rests on the final step every procedure ends with.
+        if (next == Guid.Empty) next = FinalStep;
+        incident["CurrentStepId"] = next;
         fields = new JObject
         {
             ["ActionType"] = action,

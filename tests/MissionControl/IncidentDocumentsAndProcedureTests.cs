@@ -70,7 +70,8 @@ public sealed class IncidentDocumentsAndProcedureTests(GeneralSession session) :
         Assert.Equal(steps[2].Id, answered.CurrentStepId);
 
         answered = await api.SendIncidentCommand(new AnswerProcedureStepCommand(DoorForced, ProcedureStepActionType.Complete, steps[2].Options.Single().Id, null));
-        Assert.Null(answered.CurrentStepId);
+        // The drawer shows a procedure resting on the final step as completed.
+        Assert.Equal(Guid.Parse("8B4719CE-0FB9-4A8C-B1CE-7824D77A3C48"), answered.CurrentStepId);
     }
 
     private sealed class NoFlags : IFeatureFlagService
