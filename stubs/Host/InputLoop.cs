@@ -27,6 +27,9 @@ public sealed class InputLoop
         "  show | tree | help      draw the screen again | dump its element tree | this help\n" +
         "  quit                    leave the app";
 
+    private static readonly MethodInfo CellTapped =
+        typeof(Cell).GetMethod("OnTapped", BindingFlags.Instance | BindingFlags.NonPublic);
+
     private static readonly MethodInfo SendTapped =
         typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
 
@@ -451,6 +454,10 @@ public sealed class InputLoop
                 if (target.ItemView is TextCell { Command: { } command } textCell && command.CanExecute(textCell.CommandParameter))
                 {
                     command.Execute(textCell.CommandParameter);
+                }
+                else if (target.ItemView is ViewCell viewCell)
+                {
+                    CellTapped.Invoke(viewCell, null);
                 }
 
                 return null;

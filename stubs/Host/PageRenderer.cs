@@ -759,6 +759,18 @@ public sealed class PageRenderer
             {
                 switch (cell)
                 {
+                    case ViewCell viewCell when viewCell.GetType().GetProperty("Command")?.GetValue(viewCell) != null:
+                        // A row with a command (e.g. a navigation row) is tapped as a whole, as the table does.
+                        var row = Add(TargetKind.Item, null, null);
+                        row.Owner = tableView;
+                        row.ItemView = viewCell;
+                        var rowTexts = new List<string>();
+                        var rowInner = new List<string>();
+                        Walk(viewCell.View, new Context(rowInner, rowTexts, context.Depth + 1));
+                        row.Text = string.Join(" | ", rowTexts.Where(text => !string.IsNullOrWhiteSpace(text)));
+                        context.Lines.Add($"{context.Pad}{row.Number}) {row.Text}");
+                        context.Lines.AddRange(rowInner);
+                        break;
                     case ViewCell viewCell:
                         Walk(viewCell.View, context);
                         break;
