@@ -30,7 +30,7 @@ public sealed class DrawerWidgetTests(StandInServer server) : IClassFixture<Stan
         Assert.Contains("Office window contact", drawer);
     }
 
-    private static string RunApp(params string[] commands)
+    internal static string RunApp(params string[] commands)
     {
         var data = Path.Combine(Path.GetTempPath(), "lantedor-drawer-" + Guid.NewGuid().ToString("N"));
         var output = new StringWriter();
