@@ -90,6 +90,8 @@ public static class HostPlatform
                 page.IsPlatformEnabled = true;
             }
 
+            AppDevice.HostCameraPreviewHandler.Attach(page);
+
             if (page.Width < 0)
             {
                 var display = DeviceDisplay.Current.MainDisplayInfo;

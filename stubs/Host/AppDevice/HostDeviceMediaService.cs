@@ -25,10 +25,15 @@ public sealed class HostDeviceMediaService : IDevicePhotoMediaService, IDeviceVi
 
     public bool CanTakeVideo => false;
 
+    /// <summary>
+    /// The picture the host's camera takes (a PNG).
+    /// </summary>
+    public static byte[] TakePicture() => Convert.FromBase64String(Picture);
+
     public Task<DeviceMediaResult> TakePhotoAsync(DevicePhotoMediaCaptureOptions options)
     {
         _output.WriteLine("[camera] photo taken");
-        return Task.FromResult(DeviceMediaResult.CreateSuccess(new DeviceMedia(Convert.FromBase64String(Picture), ".png")));
+        return Task.FromResult(DeviceMediaResult.CreateSuccess(new DeviceMedia(TakePicture(), ".png")));
     }
 
     public async Task<DeviceMediaResult> SelectPhotoAsync(DevicePhotoMediaSelectionOptions options)
