@@ -57,7 +57,7 @@ public static partial class CoreAppBuilderExtensions
         containerRegistry.RegisterSingleton(typeof(ICompassService), typeof(CompassService));
         containerRegistry.RegisterSingleton(typeof(ISignalProcessingService), typeof(SignalProcessingService));
         containerRegistry.RegisterSingleton(typeof(IMemoryLeakMonitor), typeof(MemoryLeakMonitor));
-        containerRegistry.RegisterSingleton(typeof(ICache), typeof(InMemoryCache));
+        containerRegistry.Register(typeof(ICache), typeof(InMemoryCache));
         containerRegistry.RegisterSingleton(typeof(ITimeProvider), typeof(SystemTimeProvider));
         containerRegistry.RegisterSingleton(typeof(ICultureService), typeof(CultureService));
         containerRegistry.RegisterSingleton(typeof(IEnforcedSettingsService), typeof(EnforcedSettingsService));

@@ -42,7 +42,8 @@ namespace Lantedor.Mobile.Core.Services
         /// <inheritdoc />
         public async Task DisplayActionSheetAsync(string title, string cancelButton, ExtendedCommand destroyCommand, IEnumerable<ExtendedCommand> otherCommands)
         {
-            var commands = (otherCommands ?? Enumerable.Empty<ExtendedCommand>()).Where(command => command is not null).ToList();
+            // Only the actions that can run now are offered.
+            var commands = (otherCommands ?? Enumerable.Empty<ExtendedCommand>()).Where(command => command is ICommand runnable && runnable.CanExecute(null)).ToList();
             var choice = await DisplayActionSheetAsync(title, cancelButton, destroyCommand?.ToString(), commands.Select(command => command.ToString()).ToArray());
             if (choice is null || choice == cancelButton)
             {
