@@ -22,15 +22,18 @@ public static class RoutesEntities
         ["Description"] = "", ["HiddenFromUI"] = false, ["Maintenance"] = false, ["RunningState"] = "Running", ["IsFederated"] = false,
     };
 
+    /// <summary>Common fields answered with every entity, asked or not, as Id, Name and EntityType are.</summary>
+    private static readonly HashSet<string> Always = new(StringComparer.OrdinalIgnoreCase) { "Id", "Name", "EntityType", "HiddenFromUI", "Maintenance", "RunningState", "IsFederated" };
+
     /// <summary>Fields of one entity type, with their defaults likewise.</summary>
     private static readonly Dictionary<string, JObject> TypeDefaults = new(StringComparer.OrdinalIgnoreCase)
     {
         ["Areas"] = new JObject { ["Link"] = Guid.Empty.ToString() },
         ["Alarms"] = new JObject { ["EnableProcedure"] = false },
-        ["Users"] = new JObject { ["FirstName"] = "", ["LastName"] = "", ["ThumbnailId"] = Guid.Empty.ToString() },
+        ["Users"] = new JObject { ["FirstName"] = "", ["LastName"] = "", ["EmailAddress"] = "", ["ThumbnailId"] = Guid.Empty.ToString() },
     };
 
-    /// <summary>Copies the asked fields of an entity ("*" or none: all); Id, Name and EntityType always.</summary>
+    /// <summary>Copies the asked fields of an entity ("*" or none: all) and the common ones always answered.</summary>
     public static JObject Project(JObject entity, IEnumerable<string> fields)
     {
         var wanted = fields?.Where(f => !string.IsNullOrWhiteSpace(f)).Select(f => f.Trim()).ToList();
@@ -39,7 +42,7 @@ public static class RoutesEntities
         foreach (var p in entity.Properties())
         {
             if (Hidden.Contains(p.Name)) continue;
-            if (all || p.Name is "Id" or "Name" or "EntityType" || wanted.Any(w => string.Equals(w, p.Name, StringComparison.OrdinalIgnoreCase)))
+            if (all || Always.Contains(p.Name) || wanted.Any(w => string.Equals(w, p.Name, StringComparison.OrdinalIgnoreCase)))
             {
                 result[p.Name] = p.Value.DeepClone();
             }
@@ -47,7 +50,7 @@ public static class RoutesEntities
         var typeDefaults = TypeDefaults.TryGetValue((string)entity["EntityType"] ?? "", out var d) ? d.Properties().Select(p => (p.Name, p.Value)) : [];
         foreach (var (name, value) in EntityDefaults.Select(p => (p.Key, p.Value)).Concat(typeDefaults))
         {
-            if ((all || wanted.Contains(name, StringComparer.OrdinalIgnoreCase)) && Store.Field(entity, name) == null) result[name] = value.DeepClone();
+            if ((all || (Always.Contains(name) && entity["EntityType"] != null) || wanted.Contains(name, StringComparer.OrdinalIgnoreCase)) && Store.Field(entity, name) == null) result[name] = value.DeepClone();
         }
         return result;
     }

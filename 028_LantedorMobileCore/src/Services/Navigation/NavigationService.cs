@@ -153,7 +153,9 @@ public sealed class NavigationService : INavigationService, IGenNavigation
             }
 
             var page = (Page)_containerProvider.Resolve(pageType);
-            modal |= page is PopupPage;
+            var popsModals = (closeAllModals || type is NavigationType.Absolute or NavigationType.Forward) && root.Navigation.ModalStack.Count > 0;
+            // Over a modal page (not a popup) a page can only show as modal too; pushed below it, it would stay hidden.
+            modal |= page is PopupPage || (!popsModals && root.Navigation.ModalStack.LastOrDefault() is Page top and not PopupPage);
             parameters.IsNavigationModal = modal;
             _pageParameters.AddOrUpdate(page, parameters);
 
@@ -172,7 +174,7 @@ public sealed class NavigationService : INavigationService, IGenNavigation
                 await child.InitializeAsync(parameters);
             }
 
-            if ((closeAllModals || type is NavigationType.Absolute or NavigationType.Forward) && root.Navigation.ModalStack.Count > 0)
+            if (popsModals)
             {
                 await PopAllModalsAsync(root, animated);
                 current = GetCurrentPage();
