@@ -214,6 +214,7 @@ public sealed class Module : WorkspaceModuleBase
 
         // Register the actions that should not be filtered out.
         Register<SignOutExternalAction>(containerRegistry => containerRegistry.RegisterForAggregation<IExternalModuleAction<ProfileActionsContext>, SignOutExternalAction>());
+        Register<InboxExternalAction>(containerRegistry => containerRegistry.RegisterForAggregation<IExternalModuleAction<SideMenuContext>, InboxExternalAction>());
 
         //Events
         Register<FlyoutNavigationRequestEvent>(containerRegistry => containerRegistry.RegisterForEventBroadcasting<FlyoutNavigationRequestEvent>());

@@ -48,3 +48,29 @@ public sealed class InboxTests(GeneralSession session) : IClassFixture<GeneralSe
         Assert.Empty(mailbox.GetEnvelopes());
     }
 }
+
+/// <summary>
+/// Job 13 as a new user reaches it: a message waiting in the user's mailbox is listed on the inbox
+/// page that the side menu opens.
+/// </summary>
+[Collection(Lantedor.Tests.Start.AppStartCollection.Name)]
+public sealed class InboxPageTests(Lantedor.Tests.Server.StandInServer server) : IClassFixture<Lantedor.Tests.Server.StandInServer>
+{
+    [Fact]
+    public async Task The_side_menu_opens_the_inbox_with_the_waiting_message()
+    {
+        using var http = new HttpClient();
+        http.DefaultRequestHeaders.Authorization = new("Basic", Convert.ToBase64String("guard:Guard123"u8.ToArray()));
+        var sent = await http.PostAsync($"{server.Address}/v2/Entities/e5e70000-0000-4000-8000-000000000001/SendMessage",
+            new StringContent("{\"Message\":\"Gate 3 needs a check\"}", System.Text.Encoding.UTF8, "application/json"));
+        sent.EnsureSuccessStatusCode();
+
+        var transcript = Lantedor.Tests.Controls.DrawerWidgetTests.RunApp(
+            "tap Connect new system", $"type 1 {server.Address}", "wait 5 Continue", "tap Continue", "wait 5 Signin",
+            "type 1 admin", "type 2 pass", "tap Signin", "wait 20 Favorites", "menu", "tap Inbox", "wait 10 Gate 3", "show", "quit");
+
+        var inbox = transcript[transcript.LastIndexOf("> show", StringComparison.Ordinal)..];
+        Assert.Contains("(InboxPage", inbox);
+        Assert.Contains("Message | Gate 3 needs a check", inbox);
+    }
+}
