@@ -46,6 +46,8 @@ public sealed class Workspace : IWorkspace, IDisposable
 
         // The screens get the actions the modules offer through this service, whatever the context.
         _containerRegistry.Register(typeof(IExternalModuleActionService<>), typeof(ExternalModuleActionService<>));
+        // The developer settings list the settings and flags declared as static members.
+        _containerRegistry.Register(typeof(Data.IStaticPropertiesValueProvider), typeof(Data.StaticPropertiesValueProvider));
         // The map, camera presenter and thumbnail services that other parts take are registered by
         // the maps and video modules when they load; until then there is no map and no camera,
         // and those parts get none, as their checks for null expect.

@@ -6,6 +6,8 @@ using Lantedor.Host.DeviceServices;
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Events;
 using Lantedor.Mobile.Core.Services;
+using Lantedor.Mobile.Core.Services.Environments.PreProcessorSymbols;
+using Lantedor.Mobile.Core.Services.ValueProviderOverriders;
 using Lantedor.SecurityCenterMobile.Common;
 using Lantedor.Workspace;
 
@@ -47,7 +49,14 @@ public static class AppStart
             .UseSecurityCenterMobileCommon(containerRegistry)
             .UseConsoleHost();
 
-        return builder.Build();
+        var app = builder.Build();
+        if (options.Horizon)
+        {
+            // Set before the modules register their pages, as the developer settings set it for the next start.
+            InstanceResolver.Resolve<IValueProviderOverrider<IPreProcessorSymbolService>>().OverrideValueFor(typeof(bool), "HORIZON", true);
+        }
+
+        return app;
     }
 
     /// <summary>

@@ -23,6 +23,7 @@ public sealed class InputLoop
         "  menu                    open the side menu (flyout)\n" +
         "  tab <n|text>            switch to a tab\n" +
         "  refresh                 pull to refresh the page's list\n" +
+        "  browse <url>            the page's web view follows a link to the address\n" +
         "  wait [seconds] [text]   let the app run (default 1 s); with text, until the screen shows it (at most the seconds, else 10 s)\n" +
         "  show | tree | help      draw the screen again | dump its element tree | this help\n" +
         "  quit                    leave the app";
@@ -193,6 +194,9 @@ public sealed class InputLoop
                 break;
             case "refresh":
                 Report(Refresh());
+                break;
+            case "browse":
+                Report(Browse(Unquote(rest)));
                 break;
             default:
                 _out.WriteLine($"! unknown command '{verb}' (help lists them)");
@@ -727,6 +731,31 @@ public sealed class InputLoop
         }
 
         refreshView.IsRefreshing = true;
+        return null;
+    }
+
+    /// <summary>
+    /// As the Android head's web view handler: a link in the Horizon scheme goes to the app as a
+    /// custom URL scheme callback and is not loaded; any other is loaded.
+    /// </summary>
+    private string Browse(string url)
+    {
+        var page = PageRenderer.VisiblePage(_window());
+        var webView = page == null ? null : Descendants(page).OfType<WebView>().FirstOrDefault(view => view.IsVisible);
+        if (webView == null)
+        {
+            return "! no web page on this screen";
+        }
+
+        if (url.StartsWith("com.lantedor.securitycenter.cloud:/", StringComparison.CurrentCultureIgnoreCase))
+        {
+            Lantedor.Mobile.Core.Container.InstanceResolver.Resolve<Lantedor.Mobile.Core.Events.CustomUrlSchemeCallbackEvent>().Publish(url);
+        }
+        else
+        {
+            webView.Source = url;
+        }
+
         return null;
     }
 

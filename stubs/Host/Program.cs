@@ -8,7 +8,7 @@ namespace Lantedor.Host;
 public sealed class HostOptions
 {
     public const string Usage =
-        "usage: Lantedor.Host [--server <address>] [--data <folder>] [--fresh] [--location <lat>,<lon>] [--set <name>=<value>]...\n" +
+        "usage: Lantedor.Host [--server <address>] [--data <folder>] [--fresh] [--location <lat>,<lon>] [--horizon] [--set <name>=<value>]...\n" +
         "  --server   the Security Center address (else the LANTEDOR_SERVER setting); handed to the app as its\n" +
         "             managed directory setting: the sign-in page lists only the saved systems at that address\n" +
         "             and hides the demo system (a new system's address is still typed)\n" +
@@ -16,6 +16,7 @@ public sealed class HostOptions
         "  --fresh    start with empty storage, as a newly installed app\n" +
         "  --set      another managed setting handed to the app\n" +
         "  --location the phone's position, <latitude>,<longitude> in degrees (else the phone has no location)\n" +
+        "  --horizon  run as the Horizon (cloud) build: the HORIZON symbol is set, as in the developer settings\n" +
         "Commands are read from the terminal or from piped lines; 'help' lists them.";
 
     public string Server { get; set; }
@@ -28,6 +29,11 @@ public sealed class HostOptions
     /// Gets or sets the phone's position (latitude, longitude), or null when it has no location.
     /// </summary>
     public (double Latitude, double Longitude)? Location { get; set; }
+
+    /// <summary>
+    /// Gets or sets whether the app runs as its Horizon (cloud) build.
+    /// </summary>
+    public bool Horizon { get; set; }
 
     /// <summary>
     /// The managed settings (Android's application restrictions) handed to the app at start.
@@ -81,6 +87,9 @@ public sealed class HostOptions
                         }
 
                         options.Location = (latitude, longitude);
+                        break;
+                    case "--horizon":
+                        options.Horizon = true;
                         break;
                     case "--set":
                         var pair = Next();

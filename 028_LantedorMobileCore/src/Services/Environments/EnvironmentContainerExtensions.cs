@@ -9,11 +9,14 @@ namespace Lantedor.Mobile.Core.Services.Environments
     {
         /// <summary>
         /// Registers <typeparamref name="TEnvironment"/> as one of the application's environments,
-        /// under <paramref name="environment"/>'s name.
+        /// one instance kept under <paramref name="environment"/> itself, the key it is resolved by.
         /// </summary>
         public static IContainerRegistry RegisterEnvironment<TEnvironment>(this IContainerRegistry containerRegistry, CoreEnvironment environment)
             where TEnvironment : IEnvironment
-            => containerRegistry.RegisterEnvironment<TEnvironment>(environment.ToString());
+        {
+            containerRegistry.GetContainer().Register(typeof(IEnvironment), typeof(TEnvironment), DryIoc.Reuse.Singleton, serviceKey: environment);
+            return containerRegistry;
+        }
 
         /// <summary>
         /// Registers <typeparamref name="TEnvironment"/> as one of the application's environments,

@@ -361,6 +361,7 @@ public sealed class NavigationService : INavigationService, IGenNavigation
     /// The view models of the page's views handed to a parent view model (through
     /// <see cref="Mvvm.ViewModelHelper.ViewModelBindingProperty"/>), outermost first: they share the
     /// page's navigation, so they are initialized with its parameters and told when it is shown and left.
+    /// The tabs of a tabbed page, each bound to its own view model, count as such views.
     /// </summary>
     private static List<object> GetBoundChildViewModels(Page page)
     {
@@ -370,7 +371,7 @@ public sealed class NavigationService : INavigationService, IGenNavigation
         while (pending.Count > 0)
         {
             var element = pending.Dequeue();
-            if (element is BindableObject bindable && bindable.IsSet(Mvvm.ViewModelHelper.ViewModelBindingProperty)
+            if (element is BindableObject bindable && (bindable.IsSet(Mvvm.ViewModelHelper.ViewModelBindingProperty) || element is Page { Parent: MultiPage<Page> })
                 && bindable.BindingContext is { } viewModel && viewModel != pageViewModel && !viewModels.Contains(viewModel))
             {
                 viewModels.Add(viewModel);
