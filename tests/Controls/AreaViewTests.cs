@@ -58,9 +58,14 @@ public sealed class AreaViewTests(StandInServer server) : IClassFixture<StandInS
             "tap Front door", "tap Server room", "wait 5 Show (2)", "show",
             "tap More actions", "wait 5 Add favorite", "tap Add favorite", "wait 5", "tap Cancel", "tap 4", "wait 10 Favorites", "show",
             "tap AreaViewFilter", "wait 5 Select all", "tap Front door", "tap Server room", "wait 5 Show (2)",
-            "tap More actions", "wait 5 Remove favorite", "tap Remove favorite", "wait 5", "tap Cancel", "wait 5", "show")));
+            "tap More actions", "wait 5 Remove favorite", "tap Remove favorite", "wait 5", "tap Cancel", "wait 5", "show",
+            // An entity unticked on the page of the selection leaves the selection.
+            "tap Head office", "wait 10 Server room", "tap AreaViewFilter", "wait 5 Select all", "tap Front door", "tap Server room",
+            "wait 5 Show (2)", "tap More actions", "wait 5 Filter (2)", "tap Filter (2)", "wait 5 2 selected", "tap Front door", "tap Done",
+            "wait 5 Show (1)", "show")));
 
-        Assert.Equal(3, shown.Count);
+        Assert.Equal(4, shown.Count);
+        Assert.Contains("Show (1)", shown[3]);
         Assert.Contains("Show (2)", shown[0]);
         // At the root the favourites come first, under their own heading.
         Assert.Matches(@"\) Favorites\s+\d+\) Front door\s+\d+\) Server room\s+\d+\) System", shown[1]);

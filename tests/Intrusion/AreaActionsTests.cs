@@ -1,4 +1,5 @@
 using System.Net;
+using Lantedor.Mobile.Core.Extensions;
 using Lantedor.Mobile.IntrusionDetection.Enumerations;
 using Lantedor.Mobile.IntrusionDetection.Services;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
@@ -30,7 +31,10 @@ public sealed class AreaActionsTests(GeneralSession session) : IClassFixture<Gen
         Assert.Equal(HttpStatusCode.OK, (await area.TriggerIntrusionAlarmAsync()).StatusCode);
         Assert.True((await Area(Warehouse)).IsInAlarm);
         Assert.Equal(HttpStatusCode.OK, (await area.SilenceIntrusionAlarmAsync()).StatusCode);
-        Assert.True((await Area(Warehouse)).IsAreaAlarmSilenced);
+        // A silenced alarm is still an alarm, shown as such, until acknowledged.
+        var silenced = await Area(Warehouse);
+        Assert.True(silenced.IsAreaAlarmSilenced && silenced.IsInAlarm);
+        Assert.Equal("Alarm active", EnumExtensions.ToText(silenced.AlarmStateId));
         Assert.Equal(HttpStatusCode.OK, (await area.AcknowledgeIntrusionAlarmAsync()).StatusCode);
         Assert.False((await Area(Warehouse)).IsInAlarm);
     }

@@ -371,6 +371,8 @@ namespace Lantedor.Mobile.Windows.Controls.EntityBrowser.ViewModels
             // The list is copied before UnselectAll, which clears IsMultiSelected on shared
             // instances and would otherwise empty the filter result.
             ObservableCollection<IEntityItem> selectedEntityItems = new(entities.Where(entity => entity.IsMultiSelected).ToList());
+            // Items unticked on the selection page are no longer multi-selected, so UnselectAll leaves them selected.
+            SelectedItems.Where(item => selectedEntityItems.All(selected => selected.Entity.Id != item.Entity.Id)).ToList().ForEach(item => SelectedItems.Remove(item));
 
             UnselectAll();
 

@@ -20,9 +20,10 @@ public class IntrusionAreaEntityWrapper : IntrusionAreaEntity
     }
 
     /// <summary>
-    /// Gets the alarm state; <see cref="AlarmStateId.Normal"/> when unknown.
+    /// Gets the alarm state; a silenced alarm is still <see cref="AlarmStateId.InAlarm"/> until acknowledged;
+    /// <see cref="AlarmStateId.Normal"/> when unknown.
     /// </summary>
-    public AlarmStateId AlarmStateId => Enum.TryParse(AlarmState, out AlarmStateId id) ? id : AlarmStateId.Normal;
+    public AlarmStateId AlarmStateId => Enum.TryParse(AlarmState, out AlarmStateId id) ? id : IsAreaAlarmSilenced ? AlarmStateId.InAlarm : AlarmStateId.Normal;
 
     /// <summary>
     /// Gets the arming state; <see cref="ArmingStateId.Unknown"/> when unknown.

@@ -1,3 +1,4 @@
+using Lantedor.Mobile.Core.Attributes;
 using Lantedor.Resources;
 
 namespace Lantedor.Workspace.RestWrappers.Enumerations;
@@ -8,18 +9,22 @@ namespace Lantedor.Workspace.RestWrappers.Enumerations;
 public enum AlarmStateId
 {
     /// <summary>No alarm.</summary>
+    [Text("")]
     [StateColor(1)]
     Normal,
 
     /// <summary>In alarm.</summary>
+    [Text("STE_LABEL_ALARM_ACTIVE", true)]
     [StateColor(2, "#FFE53935")]
     InAlarm,
 
     /// <summary>In alarm after the entry delay runs out.</summary>
+    [Text("STE_LABEL_ALARM_ENTRY_DELAY", true)]
     [StateColor(3, "#FFFB8C00")]
     InTimedAlarm,
 
     /// <summary>In alarm, waiting for validation.</summary>
+    [Text("STE_LABEL_ALARM_ACTIVE", true)]
     [StateColor(4, "#FFE53935")]
     InValidityAlarm,
 }

@@ -1,3 +1,4 @@
+using Lantedor.Mobile.Core.Attributes;
 namespace Lantedor.Workspace.RestWrappers.Enumerations;
 
 /// <summary>
@@ -6,10 +7,12 @@ namespace Lantedor.Workspace.RestWrappers.Enumerations;
 public enum OutputStateId
 {
     /// <summary>Off.</summary>
+    [Text("STE_LABEL_OUTPUT_STATE_INACTIVE", true)]
     [StateColor(1, "#FF43A047")]
     Off,
 
     /// <summary>Active.</summary>
+    [Text("STE_LABEL_OUTPUT_STATE_ACTIVE", true)]
     [StateColor(2, "#FFE53935")]
     Active,
 }
