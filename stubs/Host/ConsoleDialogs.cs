@@ -80,6 +80,7 @@ public sealed class ConsoleDialogs
         {
             Text = arguments.InitialValue,
             Placeholder = arguments.Placeholder,
+            MaxLength = arguments.MaxLength,
         };
         Open(dialog);
         return tcs.Task;
@@ -142,6 +143,11 @@ public sealed class ConsoleDialogs
         public string Text { get; set; }
 
         public string Placeholder { get; init; }
+
+        /// <summary>
+        /// The most characters the field takes, as the phone's keyboard stops there; -1 for no limit.
+        /// </summary>
+        public int MaxLength { get; init; } = -1;
 
         /// <summary>
         /// Closes the dialog as if <paramref name="button"/> was tapped; null cancels it.

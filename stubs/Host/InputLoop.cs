@@ -514,7 +514,8 @@ public sealed class InputLoop
         var dialog = _dialogs.Current;
         if (dialog is { HasField: true })
         {
-            dialog.Text = Unquote(rest);
+            var typed = Unquote(rest);
+            dialog.Text = dialog.MaxLength >= 0 && typed.Length > dialog.MaxLength ? typed[..dialog.MaxLength] : typed;
             return null;
         }
 

@@ -6,6 +6,7 @@ using Lantedor.Mobile.Application.Pages.Login.ViewModels;
 using Lantedor.Mobile.Application.Services;
 using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Medias;
+using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Interfaces.Services;
@@ -156,14 +157,49 @@ public sealed class SessionJobsTests(StandInServer server) : IClassFixture<Stand
         Assert.Equal(serverBack, await parameters.TaskCompletion.Task.WaitAsync(TimeSpan.FromSeconds(5)));
     }
 
+    private sealed class ProfileActions(params IExternalModuleAction<ProfileActionsContext>[] actions) : IExternalModuleActionService<ProfileActionsContext>
+    {
+        public event EventHandler<IEnumerable<IExternalModuleAction<ProfileActionsContext>>> ExternalModuleActionsInitOrAdded
+        {
+            add => value(this, actions);
+            remove { }
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    private sealed class ProfileAction : Lantedor.Workspace.ExternalActions.ExternalActionContexts.ExternalModuleActionBase<ProfileActionsContext>
+    {
+        public int Runs;
+
+        public ProfileAction(string text, bool visible = true) : base(new CommandBuilder())
+        {
+            DisplayText = text;
+            IsVisible = visible;
+            IsEnable = true;
+        }
+
+        protected override Task ExecuteAsync(ProfileActionsContext context)
+        {
+            Runs++;
+            return Task.CompletedTask;
+        }
+    }
+
     /// <summary>
     /// The side menu's header is made before anyone signs in; it names the user once signed in.
+    /// Tapped, it offers the profile actions that are visible and runs the one picked.
     /// </summary>
     [Fact]
-    public async Task The_side_menu_header_names_the_user_once_signed_in()
+    public async Task The_side_menu_header_names_the_user_once_signed_in_and_offers_the_profile_actions()
     {
         var session = new SignInSession();
-        var header = new FlyoutHeaderViewModel(session.Claims, session.Client, new CommandBuilder());
+        var (switchServer, signOut, hidden) = (new ProfileAction("Switch server"), new ProfileAction("Sign out"), new ProfileAction("Hidden", false));
+        var (dialogs, dialogPhone) = Part<IPageDialogService>("Sign out");
+        var header = new FlyoutHeaderViewModel(session.Claims, session.Client, new ProfileActions(switchServer, signOut, hidden), dialogs,
+            Part<IFlyoutPresenter>().Part, new CommandBuilder());
         var shown = new List<string>();
         header.PropertyChanged += (_, e) => shown.Add(e.PropertyName == nameof(header.UserName) ? header.UserName : null);
 
@@ -171,6 +207,10 @@ public sealed class SessionJobsTests(StandInServer server) : IClassFixture<Stand
 
         Assert.Contains("admin", shown);
         Assert.Equal(server.Address, header.Directory);
+        header.ShowProfileActionsCommand.Execute(null);
+        Assert.Equal(1, signOut.Runs);
+        Assert.Equal(0, switchServer.Runs + hidden.Runs);
+        Assert.Contains(nameof(IPageDialogService.DisplayActionSheetAsync), dialogPhone.Calls);
         await session.Client.SignOutAsync(Lantedor.Mobile.Interfaces.Enums.SignOutMethod.SilentlyDisconnect);
     }
 

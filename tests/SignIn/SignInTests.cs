@@ -83,6 +83,52 @@ public sealed class SignInTests(StandInServer server) : IClassFixture<StandInSer
         Assert.Equal(ResourcesProvider.GetString("STR_INSUFFICIENT_PRIVILEGES"), result.ErrorMessage);
     }
 
+    private sealed class Toasts : IToastMessageService
+    {
+        public List<string> Shown = [];
+
+        public void DisplayShortToast(string message) => Shown.Add(message);
+
+        public void DisplayLongToast(string message) => Shown.Add(message);
+    }
+
+    private sealed class AddPageLoop : IAddOrModifyASystemPageFeedbackLoopBuilder
+    {
+        public Action<Lantedor.Workspace.Services.SignIn.SignInResult> Failed;
+
+        public IFeedbackLoop Build() => System.Reflection.DispatchProxy.Create<IFeedbackLoop, SessionJobsTests.Phone>();
+
+        public IAddOrModifyASystemPageFeedbackLoopBuilder WithSignInSucceededCallback(Func<Lantedor.Mobile.Application.FeedbackLoop.SideEffects.SuccessfulSignInData, Task> callback) => this;
+
+        public IAddOrModifyASystemPageFeedbackLoopBuilder WithOpenIdProvidersRetrievedCallback(Action<OpenIdProvidersRetrievedEvent> callback) => this;
+
+        public IAddOrModifyASystemPageFeedbackLoopBuilder WithSignInFailedCallback(Action<Lantedor.Workspace.Services.SignIn.SignInResult> onSignInFailed)
+        {
+            Failed = onSignInFailed;
+            return this;
+        }
+    }
+
+    [Theory]
+    [InlineData("admin", "wrong", "STR_INVALID_CREDENTIALS")]
+    [InlineData("nologon", "Nologon1", "STR_INSUFFICIENT_PRIVILEGES")]
+    [InlineData("nomobile", "Nomobile1", "STR_INSUFFICIENT_PRIVILEGES")]
+    [InlineData("expired", "Expired1", "STR_PASSWORD_EXPIRED")]
+    public async Task The_page_adding_a_system_says_why_the_sign_in_was_refused(string username, string password, string message)
+    {
+        var (loop, toasts) = (new AddPageLoop(), new Toasts());
+        _ = new Lantedor.Mobile.Application.Pages.SignIn.AddOrModifyASystemPage.ViewModels.AddOrModifyASystemPageViewModel(
+            System.Reflection.DispatchProxy.Create<INavigationService, SessionJobsTests.Phone>(), loop, toasts,
+            NullLogger<Lantedor.Mobile.Application.Pages.SignIn.AddOrModifyASystemPage.ViewModels.AddOrModifyASystemPageViewModel>.Instance,
+            new Lantedor.Mobile.Core.Services.Commands.CommandBuilder());
+        var session = new SignInSession();
+
+        loop.Failed(await session.Flow.SignInAsync(Credentials(username, password), null));
+
+        Assert.Equal(ResourcesProvider.GetString(message), Assert.Single(toasts.Shown));
+        await session.Client.SignOutAsync(SignOutMethod.SilentlyDisconnect);
+    }
+
     [Fact]
     public async Task An_expired_password_is_changed_under_the_server_rules_then_the_new_one_signs_in()
     {

@@ -18,6 +18,7 @@ public static class HostAppDeviceServices
         containerRegistry.RegisterSingleton<INativeTimeFormatService, HostNativeTimeFormatService>();
         containerRegistry.RegisterSingleton<IAnimationSettings, HostAnimationSettings>();
         containerRegistry.RegisterDelegate<IAudioService>(_ => new HostAudioService(output));
+        containerRegistry.RegisterDelegate<Lantedor.Workspace.Services.Horizon.IHorizonWebBrowserCookieStorageService>(_ => new HostWebBrowserCookieStorageService(output));
         containerRegistry.RegisterDelegate<IPhotosService>(_ => new HostPhotosService(Path.Combine(dataDirectory, "photos"), output));
         var media = new HostDeviceMediaService(Path.Combine(dataDirectory, "photos"), output);
         containerRegistry.RegisterInstance<Lantedor.Mobile.Core.Medias.IDevicePhotoMediaService>(media);

@@ -356,14 +356,17 @@ internal sealed class AddOrModifyASystemPageViewModel : PageViewModelBase
 
     private void OnSignInFailed(SignInResult signInResult)
     {
-        if (signInResult is null || signInResult.Cancelled)
+        // A cancelled sign-in is silent unless it gives a reason (no mobile privilege, expired
+        // password not changed).
+        if (signInResult is null || (signInResult.Cancelled && string.IsNullOrWhiteSpace(signInResult.ErrorMessage)))
         {
             return;
         }
 
-        var message = string.IsNullOrWhiteSpace(signInResult.ErrorMessage)
-            ? ResourcesProvider.GetString("STE_MESSAGE_ERROR_VIDEO_BUILD_UNKNOWN")
-            : signInResult.ErrorMessage;
+        var message = !string.IsNullOrWhiteSpace(signInResult.ErrorMessage) ? signInResult.ErrorMessage
+            : signInResult.LogonResult == "InvalidCredentials" ? ResourcesProvider.GetString("STR_INVALID_CREDENTIALS")
+            : signInResult.LogonResult == "InsufficientPrivileges" ? ResourcesProvider.GetString("STR_INSUFFICIENT_PRIVILEGES")
+            : ResourcesProvider.GetString("STE_MESSAGE_ERROR_VIDEO_BUILD_UNKNOWN");
         _toastMessageService.DisplayLongToast(message);
     }
 }
