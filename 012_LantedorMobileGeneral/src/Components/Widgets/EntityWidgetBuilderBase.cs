@@ -47,7 +47,8 @@ public abstract class EntityWidgetBuilderBase<TEntity, TViewModel> : WidgetBuild
 
         return context.ManagedItems.First() switch
         {
-            TEntity entity => IsSupportedEntity(entity),
+            // Read through the drawer's cache, which holds the fields the builders asked for.
+            TEntity entity => IsSupportedEntity(await context.EntityCache.GetEntityAsync<IEntity>(((IEntity)entity).Id, true) as TEntity ?? entity),
             IEntityMapObject mapObject => await IsMapObjectOfTypeAsync(context, mapObject, EntityType)
                                           && IsSupportedEntity(mapObject.Entity as TEntity),
             _ => false,
