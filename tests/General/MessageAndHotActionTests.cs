@@ -45,7 +45,8 @@ public sealed class HotActionTests(GeneralSession session) : IClassFixture<Gener
         var action = new HotActionsExternalAction(session.Client, session.Claims, session, session, null, NullLogger<HotActionsExternalAction>.Instance, session.Commands);
         session.Toasts.Clear();
         await action.Command.ExecuteAsync(new SideMenuContext());
-        Assert.Equal([string.Format(ResourcesProvider.GetString("STR_MESSAGE_XEXECUTED"), "Unlock the front door")], session.Toasts);
+        // The toast names the action run.
+        Assert.Equal(["Unlock the front door executed"], session.Toasts);
         var door = await session.Client.GetEntityAsync<IDoorEntity>(Guid.Parse("d0000000-0000-4000-8000-000000000001"), "IsLocked");
         Assert.False(door.IsLocked);
     }

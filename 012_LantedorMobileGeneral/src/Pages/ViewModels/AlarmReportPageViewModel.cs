@@ -486,7 +486,7 @@ public sealed class AlarmReportPageViewModel : PageViewModelBase
     {
         if (failed > 0)
         {
-            _toastService.DisplayLongToast(ResourcesProvider.GetString("STR_MESSAGE_XFAILEDTOEXECUTE"));
+            _toastService.DisplayLongToast(string.Format(ResourcesProvider.GetString("STR_MESSAGE_XFAILEDTOEXECUTE"), ResourcesProvider.GetString("Str_Acknowledge")));
         }
         else
         {
