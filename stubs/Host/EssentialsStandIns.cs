@@ -1,4 +1,4 @@
-// Stands in for the phone and MAUI's Android platform: MAUI Essentials' device features (preferences, secure storage, device, display, files, network, app info, vibration, browser, share, location, main thread).
+// Stands in for the phone and MAUI's Android platform: MAUI Essentials' device features (preferences, secure storage, device, display, files, network, app info, vibration, browser, share, e-mail, location, main thread).
 using System.Globalization;
 using System.Reflection;
 using System.Text.Json;
@@ -31,6 +31,7 @@ public static class EssentialsStandIns
         Set(typeof(Launcher), "SetDefault", new HostLauncher(output));
         Set(typeof(Browser), "SetDefault", new HostBrowser(output));
         Set(typeof(Share), "SetDefault", new HostShare(output));
+        Set(typeof(Microsoft.Maui.ApplicationModel.Communication.Email), "SetDefault", new HostEmail(output));
         Set(typeof(Microsoft.Maui.Devices.Sensors.Geolocation), "SetDefault", new HostGeolocation());
 
         var setMainThread = typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
@@ -407,6 +408,30 @@ public static class EssentialsStandIns
         public Task RequestAsync(ShareMultipleFilesRequest request)
         {
             _output.WriteLine($"[share] files {string.Join(", ", request?.Files?.Select(file => file.FullPath) ?? Array.Empty<string>())}");
+            return Task.CompletedTask;
+        }
+    }
+
+    /// <summary>
+    /// The mail app: an e-mail written is printed, with its recipients and attachments.
+    /// </summary>
+    private sealed class HostEmail(TextWriter output) : Microsoft.Maui.ApplicationModel.Communication.IEmail
+    {
+        public bool IsComposeSupported => true;
+
+        public Task ComposeAsync() => ComposeAsync(new Microsoft.Maui.ApplicationModel.Communication.EmailMessage());
+
+        public Task ComposeAsync(string subject, string body, params string[] to) =>
+            ComposeAsync(new Microsoft.Maui.ApplicationModel.Communication.EmailMessage(subject, body, to));
+
+        public Task ComposeAsync(Microsoft.Maui.ApplicationModel.Communication.EmailMessage message)
+        {
+            output.WriteLine($"[email] to {string.Join(", ", message?.To ?? [])}: {message?.Subject}");
+            foreach (var attachment in message?.Attachments ?? [])
+            {
+                output.WriteLine($"[email] attached {attachment.FullPath}");
+            }
+
             return Task.CompletedTask;
         }
     }

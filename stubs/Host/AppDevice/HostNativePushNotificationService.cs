@@ -4,11 +4,11 @@ using Lantedor.Mobile.Interfaces.Services;
 namespace Lantedor.Host.AppDevice;
 
 /// <summary>
-/// Notifications are off; the token is the host's push channel's, when it has one.
+/// The user allowed the app's notifications (the host shows them and the pushes it relays); the token is the host's push channel's, when it has one.
 /// </summary>
 public sealed class HostNativePushNotificationService : INativePushNotificationService
 {
-    public bool AreRemoteNotificationsEnabled() => false;
+    public bool AreRemoteNotificationsEnabled() => true;
 
     public Task<string> RefreshPushHandleTokenAsync() => Task.FromResult(HostPushChannel.Current?.Token);
 

@@ -14,18 +14,18 @@ public class DiagnosticPageViewModel : PageViewModelBase
     private readonly ILogger _logger;
 
     /// <summary>
-    /// These getters read _diagnosticData directly. It stays null until OnNavigatedTo receives
-    /// DiagnosticParameters.
+    /// These getters read _diagnosticData, which stays null until OnNavigatedTo receives
+    /// DiagnosticParameters (the page binds them before: they give null then).
     /// </summary>
-    public string TracerId => _diagnosticData.TracerID;
+    public string TracerId => _diagnosticData?.TracerID;
 
-    public string LogSeverity => _diagnosticData.LogSeverity;
+    public string LogSeverity => _diagnosticData?.LogSeverity;
 
-    public DateTime Timestamp => _diagnosticData.Timestamp;
+    public DateTime Timestamp => _diagnosticData?.Timestamp ?? default;
 
-    public string Message => _diagnosticData.Message;
+    public string Message => _diagnosticData?.Message;
 
-    public string Details => _diagnosticData.Details;
+    public string Details => _diagnosticData?.Details;
 
     public DiagnosticPageViewModel(INavigationService navigationService, ICommandBuilder commandBuilder, ILogger<DiagnosticPageViewModel> logger)
         : base(navigationService, commandBuilder)

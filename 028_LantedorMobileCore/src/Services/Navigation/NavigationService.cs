@@ -49,7 +49,16 @@ public sealed class NavigationService : INavigationService, IGenNavigation
         {
             RootNavigation.Popped += OnRootNavigationPopped;
         }
+
+        // A modal page the platform closes (the back button pops it itself) too.
+        if (Application.Current != null)
+        {
+            Application.Current.ModalPopped -= OnModalPopped;
+            Application.Current.ModalPopped += OnModalPopped;
+        }
     }
+
+    private void OnModalPopped(object sender, ModalPoppedEventArgs e) => OnRootNavigationPopped(sender, new NavigationEventArgs(e.Modal));
 
     /// <inheritdoc />
     public async Task<INavigationResult> NavigateAsync(string name, NavigationParameters parameters = null,
