@@ -201,7 +201,8 @@ public sealed class Container : IContainer
         lock (_sync)
         {
             if (_registrations.TryGetValue(serviceType, out var factories))
-                factory = factories.LastOrDefault(f => Equals(f.Key, serviceKey));
+                factory = factories.LastOrDefault(f => Equals(f.Key, serviceKey))
+                          ?? (serviceKey == null ? factories.LastOrDefault(f => f.Key is DefaultKey) : null);
             if (factory == null && serviceKey == null && serviceType.IsGenericType
                 && _registrations.ContainsKey(serviceType.GetGenericTypeDefinition()))
                 factory = CloseOpenGeneric(serviceType, null);
@@ -442,7 +443,7 @@ public sealed class Container : IContainer
     {
         lock (_sync)
         {
-            if (_registrations.TryGetValue(type, out var factories) && factories.Any(f => f.Key == null))
+            if (_registrations.TryGetValue(type, out var factories) && factories.Any(f => f.Key == null || f.Key is DefaultKey))
                 return true;
             if (type.IsGenericType && _registrations.ContainsKey(type.GetGenericTypeDefinition()))
                 return true;
@@ -475,6 +476,15 @@ public sealed class Container : IContainer
             visiting.Remove(type);
         }
     }
+}
+
+/// <summary>
+/// Key of one of several default registrations of a service: each is resolved with the others,
+/// and a plain resolve takes the last registered when no unkeyed one stands.
+/// </summary>
+public sealed record DefaultKey(int RegistrationOrder)
+{
+    public static DefaultKey Of(int registrationOrder) => new(registrationOrder);
 }
 
 /// <summary>Generic shortcuts over <see cref="IResolver"/>.</summary>

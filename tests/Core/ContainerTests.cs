@@ -50,16 +50,17 @@ public sealed class ContainerTests
     {
         var container = new DryIocContainerExtension();
         container.RegisterSingletonForAggregation<IGreeter, ISettings, Greeter>();
-        container.RegisterForAggregation<ISettings, Greeter>();
         container.RegisterForAggregation<ISettings>(_ => null);
+        container.RegisterForAggregation<ISettings, Greeter>();
 
         var settings = container.ResolveMany<ISettings>().ToList();
 
         Assert.Equal(3, settings.Count);
         Assert.Same(container.Resolve<IGreeter>(), settings[0]);
-        Assert.Null(settings[2]);
-        // Only aggregated registrations exist for ISettings: no single default to resolve.
-        Assert.Throws<ContainerException>(() => container.Resolve<ISettings>());
+        Assert.Null(settings[1]);
+        // Only aggregated registrations exist for ISettings: the last one answers a plain resolve,
+        // as a service registered only for aggregation is taken alone (the tile templates).
+        Assert.NotSame(settings[0], Assert.IsType<Greeter>(container.Resolve<ISettings>()));
     }
 
     [Fact]

@@ -53,3 +53,34 @@ public sealed class AreaFavouritesTests(StandInServer server) : IClassFixture<St
         Assert.Equal(ArmingStateId.Disarmed, tile.ArmingStateId);
     }
 }
+
+/// <summary>
+/// Jobs 19 and 37 as a new user reaches them: with area favourites turned on in the developer
+/// settings before signing in, the home favourites page shows the user's favourite area as a tile
+/// with its arming state, and a tap opens it in the drawer.
+/// </summary>
+[Collection(Lantedor.Tests.Start.AppStartCollection.Name)]
+public sealed class FavouritesPageTests(StandInServer server) : IClassFixture<StandInServer>
+{
+    [Fact]
+    public async Task The_favourites_page_shows_a_favourite_area_as_a_tile_that_opens_its_drawer()
+    {
+        using var http = new HttpClient();
+        http.DefaultRequestHeaders.Authorization = new("Basic", Convert.ToBase64String("admin:pass"u8.ToArray()));
+        (await http.PostAsync($"{server.Address}/v2/Entities/e5e70000-0000-4000-8000-000000000001/Favorites",
+            new StringContent("{\"Id\":\"1a000000-0000-4000-8000-000000000002\"}", System.Text.Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
+
+        var transcript = Lantedor.Tests.Controls.DrawerWidgetTests.RunApp(
+            "menu", "tap Settings", "wait 5 Advanced", "tap Advanced", "wait 5 Dev mode", "tap Dev mode", "wait 5 IntrusionAreaFavorites",
+            "tap 31", "back", "wait 2", "back", "wait 2", "back", "wait 2",
+            "tap Connect new system", $"type 1 {server.Address}", "wait 5 Continue", "tap Continue", "wait 5 Signin",
+            "type 1 admin", "type 2 pass", "tap Signin", "wait 20 Warehouse zone", "show", "tap Warehouse zone", "wait 5 Trigger alarm", "show", "quit");
+
+        var shown = transcript.Split("\n> ").Where(part => part.StartsWith("show", StringComparison.Ordinal)).ToList();
+        Assert.Contains("(31 IntrusionAreaFavorites: on)", transcript);
+        Assert.Equal(2, shown.Count);
+        Assert.Contains("(FavoritesPage", shown[0]);
+        Assert.Contains(") Warehouse zone | Master armed", shown[0]);
+        Assert.Contains("Trigger alarm", shown[1]);
+    }
+}

@@ -14,6 +14,7 @@ namespace Lantedor.Mobile.Core.Container;
 public sealed class DryIocContainerExtension : IContainerRegistry, IContainerProvider
 {
     private readonly DryIocContainer _container;
+    private int _aggregatedRegistrations;
 
     /// <summary>
     /// Creates an empty container that resolves itself as <see cref="IContainerProvider"/>,
@@ -61,13 +62,13 @@ public sealed class DryIocContainerExtension : IContainerRegistry, IContainerPro
 
     public IContainerRegistry RegisterForAggregation(Type from, Type to, bool singleton = false)
     {
-        _container.Register(from, to, singleton ? Reuse.Singleton : Reuse.Transient, serviceKey: new AggregationKey(to));
+        _container.Register(from, to, singleton ? Reuse.Singleton : Reuse.Transient, serviceKey: NextAggregationKey());
         return this;
     }
 
     public IContainerRegistry RegisterForAggregation(Type type, Func<IContainerProvider, object> factory)
     {
-        _container.RegisterDelegate(type, _ => factory(this), serviceKey: new AggregationKey(type));
+        _container.RegisterDelegate(type, _ => factory(this), serviceKey: NextAggregationKey());
         return this;
     }
 
@@ -76,7 +77,7 @@ public sealed class DryIocContainerExtension : IContainerRegistry, IContainerPro
         _container.Register(service, implementation, Reuse.Singleton);
         // The aggregated entry resolves the service, so both give the same (decorated) instance.
         _container.RegisterDelegate(aggregate, resolver => resolver.Resolve(service, IfUnresolved.Throw),
-            serviceKey: new AggregationKey(implementation));
+            serviceKey: NextAggregationKey());
         return this;
     }
 
@@ -122,10 +123,8 @@ public sealed class DryIocContainerExtension : IContainerRegistry, IContainerPro
     private static bool IsEventType(Type type) => typeof(BroadcastEventBase).IsAssignableFrom(type);
 
     /// <summary>
-    /// Key of one aggregated registration: unique, so aggregated registrations never replace each other.
+    /// Key of one aggregated registration: unique, so aggregated registrations never replace each
+    /// other; a default key, so the last one answers a plain resolve of its service.
     /// </summary>
-    private sealed class AggregationKey(Type implementationType)
-    {
-        public override string ToString() => $"Aggregated {implementationType?.Name}";
-    }
+    private DefaultKey NextAggregationKey() => DefaultKey.Of(Interlocked.Increment(ref _aggregatedRegistrations));
 }

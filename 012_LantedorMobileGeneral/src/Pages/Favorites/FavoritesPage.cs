@@ -1,5 +1,6 @@
+using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Mvvm;
-using Lantedor.Mobile.UI.Behaviors;
+using Lantedor.Mobile.Windows.Controls.DataTemplates;
 using Lantedor.Mobile.Windows.Controls.Widgets.Views;
 using Lantedor.Resources;
 using Microsoft.Maui.Controls;
@@ -7,7 +8,7 @@ using Microsoft.Maui.Controls;
 namespace Lantedor.Mobile.General.Pages.Favorites;
 
 /// <summary>
-/// The favorites page: the favorite entities by name, above the drawer that shows the one tapped.
+/// The favorites page: the favorite entities as tiles, above the drawer that shows the one tapped.
 /// An edit button opens the choice of favorites.
 /// </summary>
 [AttachedViewModel(typeof(FavoritesPageViewModel))]
@@ -24,26 +25,21 @@ public sealed class FavoritesPage : ContentPage
         var list = new CollectionView
         {
             SelectionMode = SelectionMode.None,
+            ItemsLayout = new GridItemsLayout(2, ItemsLayoutOrientation.Vertical),
             EmptyView = new Label
             {
                 Text = ResourcesProvider.GetString("STE_LABEL_NO_FAVORITES"),
                 HorizontalOptions = LayoutOptions.Center,
                 VerticalOptions = LayoutOptions.Center,
             },
-            ItemTemplate = new DataTemplate(() =>
-            {
-                var name = new Label { FontSize = 16, Margin = new Thickness(15, 12), VerticalOptions = LayoutOptions.Center };
-                name.SetBinding(Label.TextProperty, new Binding(nameof(FavoriteItem.Name)));
-                name.SetDynamicResource(Label.TextColorProperty, "ForegroundColor");
-                name.SetBinding(TapGesture.CommandProperty, new Binding(nameof(FavoritesPageViewModel.SelectCommand),
-                    source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(FavoritesPageViewModel))));
-                name.SetBinding(TapGesture.CommandParameterProperty, new Binding("."));
-                return name;
-            }),
+            // Each module's tile template, as the favorites list shows it.
+            ItemTemplate = InstanceResolver.Resolve<FavoriteTileTemplateSelector>(),
         };
         list.SetBinding(ItemsView.ItemsSourceProperty, new Binding(nameof(FavoritesPageViewModel.Favorites)));
 
+        // The drawer takes its own view model; the list stays on the page's.
         var refresh = new RefreshView { Content = list };
+        refresh.SetBinding(BindingContextProperty, new Binding(nameof(BindingContext), source: this));
         refresh.SetBinding(RefreshView.IsRefreshingProperty, new Binding(nameof(FavoritesPageViewModel.IsRefreshing), BindingMode.TwoWay));
         refresh.SetBinding(RefreshView.CommandProperty, new Binding(nameof(FavoritesPageViewModel.RefreshCommand)));
 

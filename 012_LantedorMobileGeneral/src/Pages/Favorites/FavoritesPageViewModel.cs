@@ -13,29 +13,34 @@ using Lantedor.Mobile.Interfaces;
 using Lantedor.Mobile.Interfaces.Services.PersistentSettings;
 using Lantedor.Resources;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+using Lantedor.Mobile.Windows.Controls.Services;
+using Lantedor.Workspace.Components.Tiles;
 using Lantedor.Workspace.Services;
 using Microsoft.Extensions.Logging;
 
 namespace Lantedor.Mobile.General.Pages.Favorites;
 
 /// <summary>
-/// A favorite entity in the list.
+/// How the favorites' tiles are built: for the favorites list, a tap opening the entity in the
+/// drawer.
 /// </summary>
-public sealed class FavoriteItem
+internal sealed class FavoritesTileViewModelBuilderContext : ITileViewModelBuilderContext
 {
-    public FavoriteItem(IEntity entity)
+    public FavoritesTileViewModelBuilderContext(Func<object, Task> onTappedCallback)
     {
-        Entity = entity;
+        OnTappedCallback = onTappedCallback;
     }
 
-    public IEntity Entity { get; }
+    public TileViewModelContext TileViewModelContext => TileViewModelContext.FavoritesList;
 
-    public string Name => Entity.Name;
+    public IComparer<IEntity> TileComparer => null;
+
+    public Func<object, Task> OnTappedCallback { get; }
 }
 
 /// <summary>
-/// The favorites of the user, kept up to date when they change; offline ones only when the
-/// settings say so.
+/// The favorites of the user as tiles, kept up to date when they change; offline ones only when
+/// the settings say so.
 /// </summary>
 public sealed class FavoritesPageViewModel : PageViewModelBase
 {
@@ -43,6 +48,7 @@ public sealed class FavoritesPageViewModel : PageViewModelBase
     private readonly IFavoritesEditorService _favoritesEditorService;
     private readonly IUserFavoritesService _userFavoritesService;
     private readonly IGeneralPersistentSettings _generalPersistentSettings;
+    private readonly ITileViewModelBuilderFactory _tileViewModelBuilderFactory;
     private readonly IThreadService _threadService;
     private readonly ILogger<FavoritesPageViewModel> _logger;
     private IDrawerViewModel _drawer;
@@ -54,6 +60,7 @@ public sealed class FavoritesPageViewModel : PageViewModelBase
                                   IFavoritesEditorService favoritesEditorService,
                                   IUserFavoritesService userFavoritesService,
                                   IGeneralPersistentSettings generalPersistentSettings,
+                                  ITileViewModelBuilderFactory tileViewModelBuilderFactory,
                                   IThreadService threadService,
                                   ILogger<FavoritesPageViewModel> logger)
         : base(navigationService, commandBuilder)
@@ -62,13 +69,13 @@ public sealed class FavoritesPageViewModel : PageViewModelBase
         _favoritesEditorService = favoritesEditorService;
         _userFavoritesService = userFavoritesService;
         _generalPersistentSettings = generalPersistentSettings;
+        _tileViewModelBuilderFactory = tileViewModelBuilderFactory;
         _threadService = threadService;
         _logger = logger;
 
         Title = ResourcesProvider.GetString("STE_LABEL_FAVORITES");
         RefreshCommand = commandBuilder.WithPostExecutionAction(() => IsRefreshing = false).Build(RefreshAsync);
         EditCommand = commandBuilder.ThatPreventsMultipleExecutions().Build(EditAsync);
-        SelectCommand = commandBuilder.Build<FavoriteItem>(SelectAsync);
 
         _userFavoritesService.FavoritesChanged += OnFavoritesChanged;
     }
@@ -77,9 +84,7 @@ public sealed class FavoritesPageViewModel : PageViewModelBase
 
     public IAsyncCommand EditCommand { get; }
 
-    public IAsyncCommand<FavoriteItem> SelectCommand { get; }
-
-    public ObservableCollection<FavoriteItem> Favorites { get; } = new();
+    public ObservableCollection<ITileViewModel> Favorites { get; } = new();
 
     public IDrawerViewModel Drawer
     {
@@ -104,6 +109,7 @@ public sealed class FavoritesPageViewModel : PageViewModelBase
         if (destroying)
         {
             _userFavoritesService.FavoritesChanged -= OnFavoritesChanged;
+            DestroyTiles(Favorites.ToList());
         }
 
         base.Destroy(destroying);
@@ -118,18 +124,20 @@ public sealed class FavoritesPageViewModel : PageViewModelBase
         {
             var favorites = await _favoritesProviderService.GetFavoritesAsync();
             var showOffline = _generalPersistentSettings.FavoritesShowOfflineEntities;
-            var items = favorites
-                .Where(entity => showOffline || !IsOffline(entity))
-                .Select(entity => new FavoriteItem(entity))
-                .ToList();
+            var tiles = await _tileViewModelBuilderFactory.BuildFromAsync(
+                favorites.Where(entity => showOffline || !IsOffline(entity)).ToList(),
+                new FavoritesTileViewModelBuilderContext(SelectAsync));
 
             await _threadService.InvokeOnMainThreadAsync(() =>
             {
+                var previous = Favorites.ToList();
                 Favorites.Clear();
-                foreach (var item in items)
+                foreach (var tile in tiles)
                 {
-                    Favorites.Add(item);
+                    Favorites.Add(tile);
                 }
+
+                DestroyTiles(previous);
             });
         }
         catch (Exception exception)
@@ -152,11 +160,22 @@ public sealed class FavoritesPageViewModel : PageViewModelBase
         await RefreshAsync();
     }
 
-    private async Task SelectAsync(FavoriteItem item)
+    private async Task SelectAsync(object entity)
     {
-        if (item != null && Drawer != null)
+        if (entity != null && Drawer != null)
         {
-            await Drawer.SetRequestedAsync(new List<object> { item.Entity }, FavoritesPageDescriptor.Id);
+            await Drawer.SetRequestedAsync(new List<object> { entity }, FavoritesPageDescriptor.Id);
+        }
+    }
+
+    /// <summary>
+    /// Tiles no longer shown stop following their entities.
+    /// </summary>
+    private static void DestroyTiles(IEnumerable<ITileViewModel> tiles)
+    {
+        foreach (var tile in tiles.OfType<IDestructible>())
+        {
+            tile.Destroy();
         }
     }
 
