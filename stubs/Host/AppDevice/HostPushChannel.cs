@@ -147,13 +147,14 @@ public sealed class HostPushChannel
             // whether it had connected, the call starts, and the running app shows the incoming call page.
             var bootstrap = InstanceResolver.Resolve<IApplicationBootstrapService>();
             bootstrap.Initialize(true, ConnectedOnce());
-            var initializing = InstanceResolver.Resolve<IVoIPPushNotificationCallInitiator>().InitializeAsync(request);
             if (bootstrap.IsApplicationBootstrapModeRequired())
             {
                 InstanceResolver.Resolve<INavigationService>().NavigateToIncomingCallPage(true, ex => _output.WriteLine($"[call] the incoming call page failed: {ex.Message}"));
             }
 
-            return initializing;
+            // Started after the page is asked for: set up at once here, the call's page would
+            // otherwise open first and end under the incoming call page.
+            return InstanceResolver.Resolve<IVoIPPushNotificationCallInitiator>().InitializeAsync(request);
         });
     }
 
