@@ -269,7 +269,8 @@ public sealed class Workspace : IWorkspace, IDisposable
         Interlocked.Increment(ref _connectionCount);
         _threadService.InvokeOnMainThread(() =>
         {
-            Pages.Clear();
+            // One by one: the side menu follows the pages removed, not a reset of the list.
+            Pages.ToList().ForEach(page => Pages.Remove(page));
             Components.Clear();
         });
     }

@@ -93,4 +93,28 @@ public sealed class LicenceGateStandInTests(StandInServer server) : IClassFixtur
             Assert.DoesNotContain($"Unable to find a constructor of {module.Namespace}.", messages);
         }
     }
+
+    /// <summary>
+    /// The side menu follows pages added and removed, not a reset of the list: signed out, the
+    /// user's pages leave one by one, so the next user's menu holds none of them.
+    /// </summary>
+    [Fact]
+    public async Task Signing_out_removes_the_users_pages_one_by_one()
+    {
+        var (container, workspace, _) = await SignInAsync(server.Address);
+        var loaded = workspace.Pages.Count;
+        var (removed, reset) = (0, false);
+        workspace.Pages.CollectionChanged += (_, e) =>
+        {
+            removed += e.OldItems?.Count ?? 0;
+            reset |= e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset;
+        };
+
+        await container.Resolve<IWorkspaceSecurityCenterClient>().SignOutAsync(Lantedor.Mobile.Interfaces.Enums.SignOutMethod.ManuallySignOut);
+        for (var i = 0; i < 100 && workspace.Pages.Count > 0; i++) await Task.Delay(50);
+
+        Assert.True(loaded > 0);
+        Assert.False(reset);
+        Assert.Equal(loaded, removed);
+    }
 }
