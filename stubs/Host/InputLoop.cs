@@ -374,6 +374,8 @@ public sealed class InputLoop
             case TargetKind.Picker:
                 var picker = (Picker)target.Element;
                 return $"choices of '{target.Text}': {string.Join(" / ", picker.Items)}  (type {target.Number} <choice>)";
+            case TargetKind.Entry when PageRenderer.FindTap((View)target.Element) != null:
+                return TapView((View)target.Element);
             case TargetKind.Entry:
             case TargetKind.DateTime:
                 return $"(a field: type {target.Number} <text>)";

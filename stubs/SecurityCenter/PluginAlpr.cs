@@ -152,12 +152,12 @@ public static class PluginAlpr
         return Resp.Json(Info(call, read));
     }
 
-    /// <summary>[{EntityId, EnforcementStatus}]: what the user decided on the read; answers 200 with no body.</summary>
+    /// <summary>[{EntityId, EnforcementStatus}]: what the user decided on the read, none when the read as a whole
+    /// is accepted (as the app sends it); answers 200 with no body.</summary>
     private static Resp Enforce(PluginCall call, string id, JArray enforced)
     {
         var read = FindRead(call, id);
         if (read == null) return Resp.NotFound($"Read {id}");
-        if (enforced.Count == 0) return Resp.Error(400, "Nothing to enforce");
         var stored = read["Enforcements"] as JArray ?? new JArray();
         foreach (JObject item in enforced)
         {

@@ -503,10 +503,12 @@ public static class PluginMissionControl
             var call = new PluginCall(store, new Req(ctx.Request.Method, string.Join('/', s), new(), "", auth.Caller, ctx.Request.Headers), roleId, data,
                 ctx.Request.Method, string.Join('/', s), new(StringComparer.OrdinalIgnoreCase), null, null);
             IFormFile file = null;
+            string description = null;
             if (ctx.Request.HasFormContentType)
             {
                 var form = await ctx.Request.ReadFormAsync();
                 file = form.Files.GetFile("File") ?? form.Files.FirstOrDefault();
+                description = form["Description"].FirstOrDefault();
             }
             byte[] bytes = null;
             if (file != null)
@@ -515,7 +517,7 @@ public static class PluginMissionControl
                 await file.CopyToAsync(buffer);
                 bytes = buffer.ToArray();
             }
-            resp = Documents(call, s, file?.FileName, file?.ContentType, bytes);
+            resp = Documents(call, s, file?.FileName, file?.ContentType, bytes, description);
         }
         ctx.Response.StatusCode = resp.Status;
         ctx.Response.ContentType = resp.ContentType;
@@ -523,7 +525,7 @@ public static class PluginMissionControl
         else await ctx.Response.WriteAsync(resp.Body ?? "");
     }
 
-    private static Resp Documents(PluginCall call, string[] s, string fileName, string contentType, byte[] bytes)
+    private static Resp Documents(PluginCall call, string[] s, string fileName, string contentType, byte[] bytes, string description)
     {
         bool Is(int i, string name) => s.Length > i && s[i].Equals(name, StringComparison.OrdinalIgnoreCase);
         if (!Is(1, "Incidents")) return Resp.NotFound("Route");
@@ -539,6 +541,7 @@ public static class PluginMissionControl
                 if (found.Document == null) return Resp.NotFound($"Document {s[3]}");
                 if (bytes == null) return Resp.Error(400, "No file");
                 Fill(found.Document, fileName, contentType, bytes, call.UserId);
+                found.Document["Description"] = description ?? "";
                 found.Document["Revision"] = ((int?)found.Document["Revision"] ?? 0) + 1;
                 return Resp.Json(DocumentInfo(found.Document));
             }
@@ -550,7 +553,7 @@ public static class PluginMissionControl
             {
                 case "POST" when s.Length == 4:
                     if (bytes == null) return Resp.Error(400, "No file");
-                    document = new JObject { ["Id"] = Guid.NewGuid(), ["Revision"] = 1, ["Status"] = 0, ["IsArchived"] = false, ["ReadOnly"] = false, ["Description"] = "" };
+                    document = new JObject { ["Id"] = Guid.NewGuid(), ["Revision"] = 1, ["Status"] = 0, ["IsArchived"] = false, ["ReadOnly"] = false, ["Description"] = description ?? "" };
                     Fill(document, fileName, contentType, bytes, call.UserId);
                     documents.Add(document);
                     events.Add(Log(call, incident, DocumentAttached, new JObject { ["DocumentId"] = document["Id"] }));

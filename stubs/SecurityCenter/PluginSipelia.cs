@@ -151,6 +151,8 @@ public static class PluginSipelia
                 var own = Contacts(call).FirstOrDefault(c => (string)c["UserId"] == call.UserId.ToString());
                 if (own == null) return Resp.Error(403, "The user has no intercom contact");
                 if ((string)callee["Id"] == (string)own["Id"]) return Resp.Error(400, "A contact cannot call itself");
+                // A phone holds one call: a call the user started before (on a phone since closed) was left.
+                foreach (var left in Calls(call).OfType<JObject>().Where(c => (string)c["CallerUserId"] == call.UserId.ToString() && (string)c["State"] is "Ringing" or "Connected" or "Held")) left["State"] = "Ended";
                 var favorites = new HashSet<string>();
                 var present = Present(call, callee, favorites);
                 var bridgeId = Guid.NewGuid().ToString();

@@ -29,7 +29,8 @@ public sealed class PlateImageManagerStandInTests(StandInServer server) : IClass
 
         Assert.Equal("ABC123", edited.ReadInfo.PlateNumber);
         Assert.Equal(ValidationStatus.ValidPermit, edited.PermitInfo.ValidationStatus);
-        Assert.True(await reads.EnforceReadAsync(edited.ReadInfo.ReadId, [new EnforcedEntity(permit.Id, EnforcementStatus.Accepted)]));
+        // Accepted as the app accepts a read: naming no entity.
+        Assert.True(await reads.EnforceReadAsync(edited.ReadInfo.ReadId, []));
         Assert.Contains(await history.GetReadHistoryAsync("test-phone"), item => item.ReadInfo.ReadId == read.ReadInfo.ReadId && item.ReadInfo.PlateNumber == "ABC123");
     }
 }

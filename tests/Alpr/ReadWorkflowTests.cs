@@ -88,6 +88,12 @@ public sealed class ReadWorkflowTests
     }
 
     [Fact]
+    public void A_history_row_not_yet_given_its_read_gets_no_icon()
+    {
+        Assert.Null(new Lantedor.Mobile.AlprImageManager.Converters.PlateReadResultModelToResultIconConverter().Convert(null));
+    }
+
+    [Fact]
     public async Task An_edited_read_is_sent_with_its_original_values_and_a_refused_update_is_reported()
     {
         var readConverter = new ReadInfoDataToModelConverter(Null<ITimeFormatService>(), NullLogger<ReadInfoDataToModelConverter>.Instance);

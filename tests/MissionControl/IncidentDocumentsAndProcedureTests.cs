@@ -32,16 +32,16 @@ public sealed class IncidentDocumentsAndProcedureTests(GeneralSession session) :
         var api = Api();
         var picture = new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 };
 
-        await api.UploadDocumentAsync(WarehouseMotion, new DocumentUpload { Name = "document1", Extension = ".jpg", File = picture, DocumentType = MediaType.Picture });
+        await api.UploadDocumentAsync(WarehouseMotion, new DocumentUpload { Name = "document1", Description = "Loading bay", Extension = ".jpg", File = picture, DocumentType = MediaType.Picture });
         var document = Assert.Single(await api.GetDocumentsAsync(WarehouseMotion));
         // The drawer shows only documents whose type it knows and matches an upload by its full name.
-        Assert.Equal(("document1.jpg", MediaType.Picture, picture.Length), (document.Name, document.FileType.GetDocumentType(), (int)document.Size));
+        Assert.Equal(("document1.jpg", "Loading bay", MediaType.Picture, picture.Length), (document.Name, document.Description, document.FileType.GetDocumentType(), (int)document.Size));
         Assert.Equal(picture, await api.GetDocumentAsync(WarehouseMotion, document.Id));
 
         var edited = new byte[] { 0xFF, 0xD8, 9, 9 };
-        await api.UpdateDocumentAsync(document.Id, new DocumentUpload { Name = "dock", Extension = ".jpg", File = edited, DocumentType = MediaType.Picture });
+        await api.UpdateDocumentAsync(document.Id, new DocumentUpload { Name = "dock", Description = "Dock", Extension = ".jpg", File = edited, DocumentType = MediaType.Picture });
         var replaced = Assert.Single(await api.GetDocumentsAsync(WarehouseMotion));
-        Assert.Equal(("dock.jpg", 2), (replaced.Name, replaced.Revision));
+        Assert.Equal(("dock.jpg", "Dock", 2), (replaced.Name, replaced.Description, replaced.Revision));
         Assert.Equal(edited, await api.GetDocumentAsync(WarehouseMotion, document.Id));
 
         Assert.True(await api.DetachDocumentAsync(WarehouseMotion, document.Id));

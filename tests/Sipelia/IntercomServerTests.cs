@@ -84,8 +84,14 @@ public sealed class IntercomServerTests(GeneralSession session) : IClassFixture<
         Assert.Equal(bridge.Id, await answered.Task.WaitAsync(TimeSpan.FromSeconds(10)));
         Assert.True(await api.SendHoldAsync(new HoldPayload(bridge.Id)));
         Assert.True(await api.SendUnholdAsync(new UnholdPayload(bridge.Id)));
-        await api.SendHangupAsync(new HangupPayload(bridge.Id));
-        Assert.False(await api.SendAnswerAsync(new AnswerPayload(bridge.Id, new Answer(SignalingMessageType.answer, "v=0"))));
+
+        // Called again as from a phone restarted mid-call: the call it left is over and keeps the intercom busy no more.
+        var again = await api.SendOfferAsync(new OfferPayload("1001", new Offer(SignalingMessageType.offer, "v=0")));
+        await Task.Delay(500);
+        lock (ringing) Assert.Contains(again.Id, ringing);
+        Assert.False(await api.SendHoldAsync(new HoldPayload(bridge.Id)));
+        await api.SendHangupAsync(new HangupPayload(again.Id));
+        Assert.False(await api.SendAnswerAsync(new AnswerPayload(again.Id, new Answer(SignalingMessageType.answer, "v=0"))));
     }
 
     [Fact]

@@ -15,8 +15,12 @@ namespace Lantedor.Mobile.AlprImageManager.Converters
         /// <inheritdoc />
         public override ImageSource Convert(ParkingInfoModel? value)
         {
-            // The value is dereferenced without a null check, unlike in the colour and text
-            // converters.
+            // A row's icon is converted once before the row is given its read.
+            if (value is null)
+            {
+                return null;
+            }
+
             if (string.IsNullOrWhiteSpace(value.ReadInfo.PlateNumber) || value.ReadInfo.PlateNumber == "-")
             {
                 return GetImageSource("read_no_plate.png");
