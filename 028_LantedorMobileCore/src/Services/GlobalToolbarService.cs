@@ -18,6 +18,7 @@ namespace Lantedor.Mobile.Core.Services
         private readonly Dictionary<string, ToolbarItem> _items = new();
         private readonly HashSet<Page> _pagesShowingItems = new();
         private readonly HashSet<ToolbarItem> _removedItems = new();
+        private readonly HashSet<Page> _watchedPages = new();
         private Application _observedApplication;
 
         public GlobalToolbarService(IThreadService threadService)
@@ -124,6 +125,28 @@ namespace Lantedor.Mobile.Core.Services
 
             page.ToolbarItems.Add(item);
             _pagesShowingItems.Add(page);
+            if (_watchedPages.Add(page) && page.ToolbarItems is System.Collections.Specialized.INotifyCollectionChanged items)
+            {
+                items.CollectionChanged += (_, e) => TakeOffRemovedItems(page, e.NewItems);
+            }
+        }
+
+        /// <summary>
+        /// Pages get back the toolbar items they showed when shown again, after they appeared: a
+        /// global icon removed meanwhile is taken off again, once the page's items are settled.
+        /// </summary>
+        private void TakeOffRemovedItems(Page page, System.Collections.IList added)
+        {
+            if (added?.OfType<ToolbarItem>().Any(_removedItems.Contains) == true)
+            {
+                _threadService.QueueOnMainThread(() =>
+                {
+                    foreach (var staleItem in page.ToolbarItems.Where(_removedItems.Contains).ToList())
+                    {
+                        page.ToolbarItems.Remove(staleItem);
+                    }
+                });
+            }
         }
 
         /// <summary>
