@@ -24,6 +24,7 @@ public sealed class InputLoop
         "  tab <n|text>            switch to a tab\n" +
         "  refresh                 pull to refresh the page's list\n" +
         "  browse <url>            the page's web view follows a link to the address\n" +
+        "  link <url>              the phone opens the app from a link (com.lantedor.platformmobile://...)\n" +
         "  wait [seconds] [text]   let the app run (default 1 s); with text, until the screen shows it (at most the seconds, else 10 s)\n" +
         "  show | tree | help      draw the screen again | dump its element tree | this help\n" +
         "  quit                    leave the app";
@@ -197,6 +198,9 @@ public sealed class InputLoop
                 break;
             case "browse":
                 Report(Browse(Unquote(rest)));
+                break;
+            case "link":
+                Report(Link(Unquote(rest)));
                 break;
             default:
                 _out.WriteLine($"! unknown command '{verb}' (help lists them)");
@@ -759,6 +763,22 @@ public sealed class InputLoop
             webView.Source = url;
         }
 
+        return null;
+    }
+
+    /// <summary>
+    /// As the Android head's activity given a link: the app hears of it when the flag for opening
+    /// links is on.
+    /// </summary>
+    private static string Link(string url)
+    {
+        if (!Lantedor.Mobile.Core.Container.InstanceResolver.Resolve<Lantedor.Mobile.Core.Services.FeatureFlags.IFeatureFlagService>()
+                .IsFlagEnabled(Lantedor.Client.FeatureFlags.OpenCameraFromLink))
+        {
+            return "(the app doesn't take links: its OpenCameraFromLink flag is off)";
+        }
+
+        Lantedor.Mobile.Core.Container.InstanceResolver.Resolve<Lantedor.SecurityCenterMobile.Common.Events.OpenedAppFromLinkEvent>().Publish(url, false);
         return null;
     }
 
