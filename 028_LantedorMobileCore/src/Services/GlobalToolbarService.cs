@@ -105,10 +105,7 @@ namespace Lantedor.Mobile.Core.Services
         /// </summary>
         private void OnPageAppearing(object sender, Page page)
         {
-            foreach (var staleItem in page.ToolbarItems.Where(_removedItems.Contains).ToList())
-            {
-                page.ToolbarItems.Remove(staleItem);
-            }
+            TakeOffRemovedItems(page);
 
             foreach (var item in _items.Values)
             {
@@ -127,25 +124,24 @@ namespace Lantedor.Mobile.Core.Services
             _pagesShowingItems.Add(page);
             if (_watchedPages.Add(page) && page.ToolbarItems is System.Collections.Specialized.INotifyCollectionChanged items)
             {
-                items.CollectionChanged += (_, e) => TakeOffRemovedItems(page, e.NewItems);
+                // Pages get back the toolbar items they showed when shown again, after they
+                // appeared: a global icon removed meanwhile is taken off again, once the page's
+                // items are settled.
+                items.CollectionChanged += (_, e) =>
+                {
+                    if (e.NewItems?.OfType<ToolbarItem>().Any(_removedItems.Contains) == true)
+                    {
+                        _threadService.QueueOnMainThread(() => TakeOffRemovedItems(page));
+                    }
+                };
             }
         }
 
-        /// <summary>
-        /// Pages get back the toolbar items they showed when shown again, after they appeared: a
-        /// global icon removed meanwhile is taken off again, once the page's items are settled.
-        /// </summary>
-        private void TakeOffRemovedItems(Page page, System.Collections.IList added)
+        private void TakeOffRemovedItems(Page page)
         {
-            if (added?.OfType<ToolbarItem>().Any(_removedItems.Contains) == true)
+            foreach (var staleItem in page.ToolbarItems.Where(_removedItems.Contains).ToList())
             {
-                _threadService.QueueOnMainThread(() =>
-                {
-                    foreach (var staleItem in page.ToolbarItems.Where(_removedItems.Contains).ToList())
-                    {
-                        page.ToolbarItems.Remove(staleItem);
-                    }
-                });
+                page.ToolbarItems.Remove(staleItem);
             }
         }
 
