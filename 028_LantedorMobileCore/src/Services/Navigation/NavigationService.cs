@@ -51,10 +51,10 @@ public sealed class NavigationService : INavigationService, IGenNavigation
         }
 
         // A modal page the platform closes (the back button pops it itself) too.
-        if (Application.Current != null)
+        if (Application.Current is { } application)
         {
-            Application.Current.ModalPopped -= OnModalPopped;
-            Application.Current.ModalPopped += OnModalPopped;
+            application.ModalPopped -= OnModalPopped;
+            application.ModalPopped += OnModalPopped;
         }
     }
 
