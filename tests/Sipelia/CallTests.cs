@@ -145,8 +145,9 @@ public sealed class CallTests(GeneralSession session) : IClassFixture<GeneralSes
         container.RegisterInstance(typeof(ICallHistoryStorageService), new CallHistoryStorageService(new SerializationService(),
             (IPersistentStorageService)container.Resolve(typeof(IPersistentStorageService)), NullLogger<CallHistoryStorageService>.Instance));
         container.RegisterSingleton(typeof(ICallHistoryService), typeof(CallHistoryService));
+        // The history listens to the calls before the test does, so a call the test sees end is listed.
+        container.Resolve(typeof(ICallHistoryService));
         var phone = new PhoneCalls(container);
-        phone.Resolve<ICallHistoryService>();
 
         // The call's signalling comes on the role's event stream, open once the stand-in shows the
         // administrator available.
