@@ -37,8 +37,12 @@ public sealed class InboxTests(GeneralSession session) : IClassFixture<GeneralSe
         Assert.Equal(1u, mailbox.UnreadCount);
 
         envelope.IsRead = true;
-        await Task.Delay(500);
-        await mailbox.RefreshMailboxAsync();
+        for (var i = 0; i < 40 && mailbox.UnreadCount != 0; i++)
+        {
+            await Task.Delay(250);
+            await mailbox.RefreshMailboxAsync();
+        }
+
         envelope = Assert.Single(mailbox.GetEnvelopes());
         Assert.True(envelope.IsRead);
         Assert.Equal(0u, mailbox.UnreadCount);

@@ -46,10 +46,14 @@ public sealed class AreaFavouritesTests(StandInServer server) : IClassFixture<St
         var tile = Assert.IsType<IntrusionAreaTileViewModel>(await new IntrusionAreaTileViewBuilder(container).CreateViewModelAsync(area));
         Assert.Equal(ArmingStateId.MasterArmed, tile.ArmingStateId);
 
-        // The tile starts listening in the background and sees no change made before it listens.
-        await Task.Delay(1500);
-        await new IntrusionAreaEntityWrapper((IIntrusionAreaEntity)area).DisarmZoneAsync();
-        for (var i = 0; i < 100 && tile.ArmingStateId != ArmingStateId.Disarmed; i++) await Task.Delay(50);
+        // The tile starts listening in the background and sees no change made before it listens,
+        // so the area is disarmed again until the tile follows.
+        for (var i = 0; i < 40 && tile.ArmingStateId != ArmingStateId.Disarmed; i++)
+        {
+            await new IntrusionAreaEntityWrapper((IIntrusionAreaEntity)area).DisarmZoneAsync();
+            await Task.Delay(250);
+        }
+
         Assert.Equal(ArmingStateId.Disarmed, tile.ArmingStateId);
     }
 }
