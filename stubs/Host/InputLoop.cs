@@ -330,6 +330,12 @@ public sealed class InputLoop
         {
             case TargetKind.Button:
                 var view = (VisualElement)target.Element;
+                // A button disabled while the page is working (a server check) is waited for, as a user would.
+                for (var i = 0; i < 25 && !view.IsEnabled; i++)
+                {
+                    _dispatcher.RunFor(TimeSpan.FromMilliseconds(200));
+                }
+
                 if (!view.IsEnabled)
                 {
                     return $"! '{target.Text}' is disabled";

@@ -17,7 +17,7 @@ public sealed class DrawerWidgetTests(StandInServer server) : IClassFixture<Stan
     public void An_intrusion_area_tapped_in_the_area_view_shows_its_widget_in_the_drawer()
     {
         var transcript = RunApp(
-            "tap Connect new system", $"type 1 {server.Address}", "wait 5 Continue", "tap Continue", "wait 5 Signin",
+            "tap Connect new system", "wait 5 Directory", $"type 1 {server.Address}", "wait 5 Continue", "tap Continue", "wait 5 Signin",
             "type 1 admin", "type 2 pass", "tap Signin", "wait 20 Favorites",
             "menu", "tap Areaview", "wait 10 Head office", "tap Head office", "wait 10 Office perimeter",
             "tap Office perimeter", "wait 10 Abnormal states", "show", "quit");

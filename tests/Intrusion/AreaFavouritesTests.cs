@@ -77,7 +77,7 @@ public sealed class FavouritesPageTests(StandInServer server) : IClassFixture<St
         var transcript = Lantedor.Tests.Controls.DrawerWidgetTests.RunApp(
             "menu", "tap Settings", "wait 5 Advanced", "tap Advanced", "wait 5 Dev mode", "tap Dev mode", "wait 5 IntrusionAreaFavorites",
             "tap 31", "back", "wait 2", "back", "wait 2", "back", "wait 2",
-            "tap Connect new system", $"type 1 {server.Address}", "wait 5 Continue", "tap Continue", "wait 5 Signin",
+            "tap Connect new system", "wait 5 Directory", $"type 1 {server.Address}", "wait 5 Continue", "tap Continue", "wait 5 Signin",
             "type 1 admin", "type 2 pass", "tap Signin", "wait 20 Warehouse zone", "show", "tap Warehouse zone", "wait 5 Trigger alarm", "show", "quit");
 
         var shown = transcript.Split("\n> ").Where(part => part.StartsWith("show", StringComparison.Ordinal)).ToList();
