@@ -69,9 +69,9 @@ public sealed class InboxPageTests(Lantedor.Tests.Server.StandInServer server) :
             new StringContent("{\"Message\":\"Gate 3 needs a check\"}", System.Text.Encoding.UTF8, "application/json"));
         sent.EnsureSuccessStatusCode();
 
-        var transcript = Lantedor.Tests.Controls.DrawerWidgetTests.RunApp(
-            "tap Connect new system", "wait 5 Directory", $"type 1 {server.Address}", "wait 5 Continue", "tap Continue", "wait 5 Signin",
-            "type 1 admin", "type 2 pass", "tap Signin", "wait 20 Favorites", "menu", "tap Inbox", "wait 10 Gate 3", "show", "quit");
+        var transcript = Lantedor.Tests.Controls.DrawerWidgetTests.RunApp([
+            .. Lantedor.Tests.Controls.DrawerWidgetTests.SignInAsAdministrator(server.Address),
+            "wait 20 Favorites", "menu", "tap Inbox", "wait 10 Gate 3", "show", "quit"]);
 
         var inbox = transcript[transcript.LastIndexOf("> show", StringComparison.Ordinal)..];
         Assert.Contains("(InboxPage", inbox);

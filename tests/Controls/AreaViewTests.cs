@@ -13,8 +13,7 @@ public sealed class AreaViewTests(StandInServer server) : IClassFixture<StandInS
 {
     private string[] SignedInAreaView(params string[] commands) =>
     [
-        "tap Connect new system", "wait 5 Directory", $"type 1 {server.Address}", "wait 5 Continue", "tap Continue", "wait 5 Signin",
-        "type 1 admin", "type 2 pass", "tap Signin", "wait 20 Favorites",
+        .. DrawerWidgetTests.SignInAsAdministrator(server.Address), "wait 20 Favorites",
         "menu", "tap Areaview", "wait 10 Head office", .. commands, "quit",
     ];
 

@@ -16,11 +16,10 @@ public sealed class DrawerWidgetTests(StandInServer server) : IClassFixture<Stan
     [Fact]
     public void An_intrusion_area_tapped_in_the_area_view_shows_its_widget_in_the_drawer()
     {
-        var transcript = RunApp(
-            "tap Connect new system", "wait 5 Directory", $"type 1 {server.Address}", "wait 5 Continue", "tap Continue", "wait 5 Signin",
-            "type 1 admin", "type 2 pass", "tap Signin", "wait 20 Favorites",
+        var transcript = RunApp([
+            .. SignInAsAdministrator(server.Address), "wait 20 Favorites",
             "menu", "tap Areaview", "wait 10 Head office", "tap Head office", "wait 10 Office perimeter",
-            "tap Office perimeter", "wait 10 Abnormal states", "show", "quit");
+            "tap Office perimeter", "wait 10 Abnormal states", "show", "quit"]);
 
         var drawer = transcript[transcript.LastIndexOf("> show", StringComparison.Ordinal)..];
         Assert.DoesNotContain("An error occurred while creating the drawer", transcript);
@@ -29,6 +28,16 @@ public sealed class DrawerWidgetTests(StandInServer server) : IClassFixture<Stan
         Assert.Contains(" Arm]", drawer);
         Assert.Contains("Office window contact", drawer);
     }
+
+    /// <summary>
+    /// The commands that add the stand-in at <paramref name="address"/> as a new system and sign in
+    /// to it as the administrator.
+    /// </summary>
+    internal static string[] SignInAsAdministrator(string address) =>
+    [
+        "tap Connect new system", "wait 5 Directory", $"type 1 {address}", "wait 5 Continue", "tap Continue", "wait 5 Signin",
+        "type 1 admin", "type 2 pass", "tap Signin",
+    ];
 
     internal static string RunApp(params string[] commands)
     {

@@ -74,11 +74,11 @@ public sealed class FavouritesPageTests(StandInServer server) : IClassFixture<St
         (await http.PostAsync($"{server.Address}/v2/Entities/e5e70000-0000-4000-8000-000000000001/Favorites",
             new StringContent("{\"Id\":\"1a000000-0000-4000-8000-000000000002\"}", System.Text.Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
 
-        var transcript = Lantedor.Tests.Controls.DrawerWidgetTests.RunApp(
+        var transcript = Lantedor.Tests.Controls.DrawerWidgetTests.RunApp([
             "menu", "tap Settings", "wait 5 Advanced", "tap Advanced", "wait 5 Dev mode", "tap Dev mode", "wait 5 IntrusionAreaFavorites",
             "tap 31", "back", "wait 2", "back", "wait 2", "back", "wait 2",
-            "tap Connect new system", "wait 5 Directory", $"type 1 {server.Address}", "wait 5 Continue", "tap Continue", "wait 5 Signin",
-            "type 1 admin", "type 2 pass", "tap Signin", "wait 20 Warehouse zone", "show", "tap Warehouse zone", "wait 5 Trigger alarm", "show", "quit");
+            .. Lantedor.Tests.Controls.DrawerWidgetTests.SignInAsAdministrator(server.Address),
+            "wait 20 Warehouse zone", "show", "tap Warehouse zone", "wait 5 Trigger alarm", "show", "quit"]);
 
         var shown = transcript.Split("\n> ").Where(part => part.StartsWith("show", StringComparison.Ordinal)).ToList();
         Assert.Contains("(31 IntrusionAreaFavorites: on)", transcript);

@@ -87,7 +87,12 @@ public sealed class IntercomServerTests(GeneralSession session) : IClassFixture<
 
         // Called again as from a phone restarted mid-call: the call it left is over and keeps the intercom busy no more.
         var again = await api.SendOfferAsync(new OfferPayload("1001", new Offer(SignalingMessageType.offer, "v=0")));
-        await Task.Delay(500);
+        for (var i = 0; i < 40; i++)
+        {
+            lock (ringing) if (ringing.Contains(again.Id)) break;
+            await Task.Delay(250);
+        }
+
         lock (ringing) Assert.Contains(again.Id, ringing);
         Assert.False(await api.SendHoldAsync(new HoldPayload(bridge.Id)));
         await api.SendHangupAsync(new HangupPayload(again.Id));
