@@ -1,6 +1,9 @@
 using System.Reflection;
 using System.Xml.Linq;
 using Lantedor.Mobile.Application.Pages.Diagnostics;
+using Lantedor.Mobile.Application.Pages.Settings.DevMode;
+using Lantedor.Mobile.Application.Pages.Settings.DevMode.Services;
+using Lantedor.Mobile.Application.Pages.Settings.DevMode.ViewModels;
 using Lantedor.Mobile.Application.Pages.Settings.ViewModels;
 using Lantedor.Mobile.Application.Pages.ViewModels;
 using Lantedor.Mobile.Application.PersistentSettings;
@@ -17,7 +20,9 @@ using Lantedor.Mobile.Core.Services.FeatureFlags;
 using Lantedor.Mobile.Core.Services.ValueProviderOverriders;
 using Lantedor.Mobile.General.PersistentSettings;
 using Lantedor.Mobile.Interfaces.Services;
+using Lantedor.Mobile.Interfaces.Services.Role;
 using Lantedor.SecurityCenterMobile.Common.Services.Environments;
+using Lantedor.Workspace;
 using Lantedor.Workspace.Data;
 using Lantedor.Workspace.Services;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -102,6 +107,32 @@ public sealed class SettingsAndDiagnosticsTests : IDisposable
         Assert.Equal(4, new GeneralPersistentSettings(new PersistentStorageService(_directory)).MaxCamerasPerPage);
         Assert.False(featureFlags.TryGetOverridenValue(typeof(bool), "flag", out _));
         Assert.Single(device.Toasts);
+    }
+
+    [Fact]
+    public async Task A_colour_set_on_the_dev_mode_advanced_settings_tab_is_the_same_after_a_restart()
+    {
+        // The colour's field hands back the text it shows, as the phone's does when the tab opens.
+        var colour = await OpenAdvancedSettingsTabAsync();
+        var shown = colour.Value.ToString();
+        colour.Value = shown;
+        Assert.Equal(shown, (await OpenAdvancedSettingsTabAsync()).Value);
+
+        colour.Value = "#FF0000";
+        Assert.Equal("#FF0000", (await OpenAdvancedSettingsTabAsync()).Value);
+    }
+
+    /// <summary>
+    /// Starts the app's overrides of the advanced settings over the phone's storage, as at each
+    /// start, and opens their dev mode tab; its colour row.
+    /// </summary>
+    private async Task<DevSettingItem> OpenAdvancedSettingsTabAsync()
+    {
+        var overrider = new ValueProviderOverriderPersister<IRoleAdvancedSettingsService>(new ValueProviderOverrider<IRoleAdvancedSettingsService>(), new PersistentStorageService(_directory));
+        var tab = new DevModeSettingsPageViewModel<DevModeAdvancedSettingsSource, IValueProviderOverrider<IRoleAdvancedSettingsService>>("Advanced Settings", null,
+            new DevModeAdvancedSettingsSource(DispatchProxy.Create<IWorkspaceSecurityCenterClient, Client>(), new StaticPropertiesValueProvider()), overrider, new CommandBuilder());
+        await tab.InitializeAsync(new NavigationParameters());
+        return tab.DevSettingItems.Single(item => item.Label == AdvancedSettingDefinitions.CameraWatermarkColor.Name);
     }
 
     /// <summary>The user on the filter and export pages the diagnostics page opens.</summary>

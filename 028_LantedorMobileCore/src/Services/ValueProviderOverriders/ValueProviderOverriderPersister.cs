@@ -28,7 +28,7 @@ namespace Lantedor.Mobile.Core.Services.ValueProviderOverriders
                 var type = Type.GetType(stored.Type);
                 if (type is not null)
                 {
-                    _inner.OverrideValueFor(type, stored.Key, stored.Value?.ToObject(type));
+                    _inner.OverrideValueFor(type, stored.Key, stored.Value?.ToObject(Type.GetType(stored.ValueType ?? stored.Type)));
                 }
             }
         }
@@ -46,6 +46,7 @@ namespace Lantedor.Mobile.Core.Services.ValueProviderOverriders
                 Type = valueType.AssemblyQualifiedName,
                 Key = key,
                 Value = value is null ? null : JToken.FromObject(value),
+                ValueType = value?.GetType().AssemblyQualifiedName,
             });
             Save();
         }
@@ -85,6 +86,12 @@ namespace Lantedor.Mobile.Core.Services.ValueProviderOverriders
             public string Key { get; set; }
 
             public JToken Value { get; set; }
+
+            /// <summary>
+            /// The type of the value as it was set, which may differ from <see cref="Type"/> (a
+            /// setting's text that didn't parse as its type), so it is read back as it was set.
+            /// </summary>
+            public string ValueType { get; set; }
         }
     }
 }
