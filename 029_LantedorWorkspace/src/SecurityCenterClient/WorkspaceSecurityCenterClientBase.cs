@@ -163,6 +163,7 @@ public abstract class WorkspaceSecurityCenterClientBase : MobileClient, IWorkspa
             MobileApplicationId = await Rest.GetApplicationId().ConfigureAwait(false);
             var mobileVersion = _restServiceInfo?.GetField("MobileVersion");
             MobileVersion = Version.TryParse(mobileVersion, out var version) ? version : SecurityCenterVersion;
+            InboxSizePerUser = int.TryParse(_restServiceInfo?.GetField("InboxSizePerUser"), out var inboxSize) ? inboxSize : 0;
 
             var systemConfiguration = await GetEntityAsync<ISystemConfigurationEntity>(Guids.SystemConfiguration, token,
                 "PasswordExpiryNotificationPeriod").ConfigureAwait(false);
