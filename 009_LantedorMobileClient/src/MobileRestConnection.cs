@@ -79,6 +79,7 @@ namespace Lantedor.Mobile.Client
         }
 
         public event Action<JObject> MobileRegistered;
+        public event Action<JObject> NotificationReceived;
         public event Action<bool> ConnectionForceDropped;
         public event EventHandler<ReceiveTimelineContentArgs> VideoReceiveTimelineContent;
         public event EventHandler<TeardownArgs> VideoTeardown;
@@ -96,6 +97,7 @@ namespace Lantedor.Mobile.Client
             if (_restStreamer is SignalRStreamer signalrStreamer)
             {
                 signalrStreamer.HubProxy.On<string>("mobileRegistered", payload => { OnMobileRegistered(JObject.Parse(payload)); });
+                signalrStreamer.HubProxy.On<string>("notificationReceived", payload => { OnNotificationReceived(JObject.Parse(payload)); });
                 signalrStreamer.HubProxy.On<bool>("disconnectRequest", tryReconnect => { OnDisconnectRequest(tryReconnect); });
                 // The hub callback cannot await, so the fetch runs unobserved.
                 signalrStreamer.HubProxy.On("fetchEvent", () => { FetchEventRequestAsync().FireAndForget(); });
@@ -132,6 +134,11 @@ namespace Lantedor.Mobile.Client
         public void OnMobileRegistered(JObject payload)
         {
             MobileRegistered?.Invoke(payload);
+        }
+
+        public void OnNotificationReceived(JObject payload)
+        {
+            NotificationReceived?.Invoke(payload);
         }
 
         public void OnDisconnectRequest(bool tryReconnect)
@@ -295,6 +302,10 @@ namespace Lantedor.Mobile.Client
                     // The whole payload is passed on, unlike the SignalR path, which parses a
                     // string argument into a JObject.
                     OnMobileRegistered(e.Payload);
+                    break;
+
+                case "notificationreceived":
+                    OnNotificationReceived(e.Payload);
                     break;
 
                 case "teardownmediaconnection":

@@ -1,5 +1,6 @@
 // Stands in for the Security Center server's mobile notifications: a message sent to a user, or an alarm triggered for its
-// recipients, is filed in each user's mailbox (GET MobilePushNotifications/Entries) and pushed to the user's registered phones.
+// recipients, is filed in each user's mailbox (GET MobilePushNotifications/Entries), sent on the user's open event channels and
+// pushed to the user's registered phones.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -7,12 +8,12 @@ namespace SecurityCenter;
 
 public static class Mailbox
 {
-    public static void Watch(Store store) => store.Changed += change =>
+    public static void Watch(Store store, Streams streams) => store.Changed += change =>
     {
-        if (change.Kind == "eventReceived") File(store, change.Event);
+        if (change.Kind == "eventReceived") File(store, streams, change.Event);
     };
 
-    private static void File(Store store, JObject ev)
+    private static void File(Store store, Streams streams, JObject ev)
     {
         var source = (Guid)ev["SourceEntity"];
         var payload = (JObject)ev.DeepClone();
@@ -59,6 +60,7 @@ public static class Mailbox
                     ? list.Select(r => (string)r["PushHandle"]).Where(t => !string.IsNullOrEmpty(t)).Distinct().ToList() : new List<string>();
             }
 
+            streams.Notify(user, entry);
             foreach (var token in tokens)
             {
                 PluginSipelia.Push(store, token, new JObject

@@ -9,7 +9,7 @@ public static class RoutesSession
 {
     public static void Map(Router r, Store store, Streams streams)
     {
-        Mailbox.Watch(store);
+        Mailbox.Watch(store, streams);
         // Reaching a route means the credentials passed (an expired password was changed on the way).
         r.Add("GET", "v2/help", (req, m) => Resp.Json(new JObject
         {

@@ -1,6 +1,7 @@
 // Stands in for the Security Center server: the event channels. Server-sent events on v2/EntitiesStream
 // (commands posted to v2/EntitiesStream/{SessionId}/invoke) and the SignalR 2 hub protocol on /signalr
-// (server-sent-events and long-polling transports); both carry entityInvalidated/Added/Removed and eventReceived.
+// (server-sent-events and long-polling transports); both carry entityInvalidated/Added/Removed, eventReceived and the user's
+// notificationReceived.
 using System.Collections.Concurrent;
 using System.Text;
 using System.Threading.Channels;
@@ -144,6 +145,17 @@ public sealed class Streams
         finally
         {
             _pluginListeners.TryRemove(id, out _);
+        }
+    }
+
+    /// <summary>Sends a new mailbox entry of a user on each of the user's open event channels, as notificationReceived.</summary>
+    public void Notify(Guid user, JObject entry)
+    {
+        foreach (var session in _sessions.Values.Where(s => !s.Closed && s.Caller.UserId == user))
+        {
+            session.Out.Writer.TryWrite(session.HubName == null
+                ? new JObject { ["MsgType"] = "notificationReceived", ["Payload"] = entry.DeepClone() }
+                : new JObject { ["H"] = session.HubName, ["M"] = "notificationReceived", ["A"] = new JArray(entry.ToString(Formatting.None)) });
         }
     }
 

@@ -1,6 +1,7 @@
 using System.Reflection;
 using Lantedor.Mobile.Application.Services;
 using Lantedor.Mobile.General.Components.Notifications;
+using Lantedor.Mobile.Core.Notifications;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Tests.General;
@@ -50,6 +51,31 @@ public sealed class InboxTests(GeneralSession session) : IClassFixture<GeneralSe
         await mailbox.DestroyAsync(envelope);
         await mailbox.RefreshMailboxAsync();
         Assert.Empty(mailbox.GetEnvelopes());
+    }
+}
+
+/// <summary>
+/// Job 13 while the app runs: a message and an alarm for the signed-in user come on the client's
+/// event channel and are filed in the inbox, each once, without a refresh.
+/// </summary>
+public sealed class LiveInboxTests(GeneralSession session) : IClassFixture<GeneralSession>
+{
+    [Fact]
+    public async Task A_message_and_an_alarm_for_the_user_reach_the_inbox_without_a_refresh()
+    {
+        var workspace = DispatchProxy.Create<IWorkspace, SessionJobsTests.Phone>();
+        ((SessionJobsTests.Phone)(object)workspace).Answer = new ComponentCollection { new SendMessageEnvelopeBuilder(), new AlarmTriggeredEnvelopeBuilder() };
+        var builder = new EnvelopeBuilderService(session.Client, workspace, session, null, session.Commands, NullLogger<EnvelopeBuilderService>.Instance);
+        var mailbox = new MailboxService(session.Client, session, workspace, builder, session.Client.PushNotificationManager,
+            DispatchProxy.Create<IBadgeService, SessionJobsTests.Phone>(), NullLogger<MailboxService>.Instance);
+        _ = new NotificationService(DispatchProxy.Create<ILocalNotificationService, SessionJobsTests.Phone>(), session.Client, null, session, null, workspace,
+            session, session.Threads, builder, mailbox, null, NullLogger<NotificationService>.Instance);
+
+        var user = (IPrivilegedEntity)await session.Client.GetEntityAsync<IEntity>(Guid.Parse("e5e70000-0000-4000-8000-000000000001"));
+        await user.SendMessageAsync("Gate 3 needs a check", null);
+        await AlarmPages.TriggerAsync(session, AlarmPages.ForcedDoor);
+        await SettingsAndDiagnosticsTests.WaitUntil(() => mailbox.GetEnvelopes().Count == 2);
+        Assert.Equal(["Forced door alarm", "Gate 3 needs a check"], mailbox.GetEnvelopes().Select(envelope => envelope.SummaryMessage).Order());
     }
 }
 

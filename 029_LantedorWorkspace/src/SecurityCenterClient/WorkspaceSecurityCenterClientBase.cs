@@ -262,11 +262,18 @@ public abstract class WorkspaceSecurityCenterClientBase : MobileClient, IWorkspa
     }
 
     /// <summary>
-    /// The event hub checks the server's certificate as the connection's requests do.
+    /// The event hub checks the server's certificate as the connection's requests do; the
+    /// notifications the server sends the user on the connection's event channel are raised as
+    /// <see cref="NotificationReceived"/>.
     /// </summary>
     protected override void ConfigureRestConnection(RestConnection restConnection, string deviceCookie = null)
     {
         base.ConfigureRestConnection(restConnection, deviceCookie);
+        if (restConnection is MobileRestConnection mobileRestConnection)
+        {
+            mobileRestConnection.NotificationReceived += payload => OnNotificationReceived(payload.ToObject<Notification>());
+        }
+
         if (restConnection.Streamer is Lantedor.Sdk.Rest.Client.Connection.Streamers.SignalRStreamer signalRStreamer)
         {
             signalRStreamer.OverrideDefaultSignalRTransport(new Microsoft.AspNet.SignalR.Client.Transports.AutoTransport(new SignalRHttpClient((_, certificate, chain, errors) =>
