@@ -42,6 +42,25 @@ public sealed class DrawerWidgetTests(StandInServer server) : IClassFixture<Stan
     internal static string RunApp(params string[] commands)
     {
         var data = Path.Combine(Path.GetTempPath(), "lantedor-drawer-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            return RunApp(data, true, commands);
+        }
+        finally
+        {
+            if (Directory.Exists(data))
+            {
+                Directory.Delete(data, true);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Runs the app with the phone's storage in <paramref name="data"/>, kept for a later run;
+    /// <paramref name="fresh"/> starts it empty, as a newly installed app.
+    /// </summary>
+    internal static string RunApp(string data, bool fresh, params string[] commands)
+    {
         var output = new StringWriter();
         var (consoleIn, consoleOut) = (Console.In, Console.Out);
         var synchronizationContext = SynchronizationContext.Current;
@@ -50,7 +69,7 @@ public sealed class DrawerWidgetTests(StandInServer server) : IClassFixture<Stan
         Console.SetOut(TextWriter.Synchronized(output));
         try
         {
-            var options = HostOptions.Parse(["--data", data, "--fresh"], out _);
+            var options = HostOptions.Parse(fresh ? ["--data", data, "--fresh"] : ["--data", data], out _);
             Assert.Equal(0, HostRunner.Run(options, AppStart.CreateMauiApp, AppStart.Created, AppStart.BackButtonPressed));
         }
         finally
@@ -59,10 +78,6 @@ public sealed class DrawerWidgetTests(StandInServer server) : IClassFixture<Stan
             Console.SetOut(consoleOut);
             SynchronizationContext.SetSynchronizationContext(synchronizationContext);
             InstanceResolver.SetContainer(null);
-            if (Directory.Exists(data))
-            {
-                Directory.Delete(data, true);
-            }
         }
 
         return output.ToString();

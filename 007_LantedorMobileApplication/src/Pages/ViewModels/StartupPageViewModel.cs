@@ -137,9 +137,10 @@ internal sealed partial class StartupPageViewModel
 
             _timer?.Start();
 
-            // Any other parameter type leaves the page busy, with only the diagnostics timer
-            // running.
-            if (parameters is StartupParameters pageParameters)
+            // A return to this page (the page above it closed, e.g. the password page that signed
+            // in), or any other parameter type, leaves the page busy, with only the diagnostics
+            // timer running.
+            if (!parameters.IsNavigatingBack && parameters is StartupParameters pageParameters)
             {
                 // Request the notification permission on Android if not prompted yet
                 if (_deviceInfoService.DeviceOS == DeviceOS.Android && !_applicationPersistentSettings.PromptedToEnablePushNotifications)
