@@ -51,7 +51,11 @@ public static class PluginMissionControl
             case (2, "POST"):
                 return TriggerIncident(call, call.Input() as JObject ?? new JObject());
             case (3, "GET"):
-                lock (store.Lock) return Find(call, s[2]) is JObject incident ? Resp.Json(Public(incident)) : Resp.NotFound($"Incident {s[2]}");
+            {
+                // isRecipient=True finds the incident only for its recipients, as the list does.
+                var onlyMine = string.Equals(call.Query.GetValueOrDefault("isRecipient"), "True", StringComparison.OrdinalIgnoreCase);
+                lock (store.Lock) return Find(call, s[2]) is JObject incident && (!onlyMine || IsRecipient(incident, call.UserId)) ? Resp.Json(Public(incident)) : Resp.NotFound($"Incident {s[2]}");
+            }
             case (3, "POST"):
                 return Command(call, s[2], call.Input() as JObject ?? new JObject());
             case (4, "GET") when s[3].Equals("Events", StringComparison.OrdinalIgnoreCase):
@@ -304,13 +308,15 @@ public static class PluginMissionControl
                     incident["RecipientsMode"] = RecipientsSpecific;
                     // A transfer hands the incident over: its owner lets go.
                     if (type == Transfer) incident["OwnerId"] = null;
-                    Ev(RecipientsAltered, new JObject
+                    var altered = Ev(RecipientsAltered, new JObject
                     {
                         ["AlterationType"] = type == Transfer ? AlterationTransfer : AlterationForward,
                         ["AddedRecipients"] = new JArray(after.Except(before).Select(r => r.ToString())),
                         ["RemovedRecipients"] = new JArray(before.Except(after).Select(r => r.ToString())),
                         ["RecipientsMode"] = RecipientsSpecific,
                     });
+                    // The recipients the change removes hear of it too, so they drop the incident.
+                    foreach (var removed in before.Except(after)) ((JArray)altered["_To"]).Add(removed.ToString());
                     break;
                 }
                 default:

@@ -20,6 +20,7 @@ public sealed class IncidentWorkTests(GeneralSession session) : IClassFixture<Ge
 {
     private static readonly Guid DoorForced = new("1c000000-0000-4000-8000-000000000001");
     private static readonly Guid Admin = new("e5e70000-0000-4000-8000-000000000001");
+    private static readonly Guid Guard = new("e5e70000-0000-4000-8000-000000000005");
     private static readonly Guid New = new("775a9416-be54-4628-806e-80daf4dbae65");
     private static readonly Guid InProgress = new("fd980618-2310-4011-b10e-4c8c73e39750");
 
@@ -85,6 +86,34 @@ public sealed class IncidentWorkTests(GeneralSession session) : IClassFixture<Ge
         }
 
         Assert.Equal(DoorForced, (await received.Task.WaitAsync(TimeSpan.FromSeconds(1))).IncidentId);
+    }
+
+    [Fact]
+    public async Task A_transfer_reaches_the_user_who_gives_the_incident_away()
+    {
+        var api = Api();
+        var incident = (await api.SendCommand(new TriggerIncidentCommand(new Guid("7e9e0000-0000-4000-8000-000000000001"), new IncidentLocation(new Guid("d0000000-0000-4000-8000-000000000001"))))).Id;
+        var heard = new TaskCompletionSource();
+        var altered = new TaskCompletionSource<IncidentEvent>();
+        var receiver = new IncidentEventsReceiver(session.Client, NullLogger<IncidentEventsReceiver>.Instance);
+        receiver.IncidentEventReceived += (_, incidentEvent) =>
+        {
+            heard.TrySetResult();
+            if (incidentEvent is RecipientAlteredEvent) altered.TrySetResult(incidentEvent);
+        };
+
+        // The stream opens in the background; comments are sent until one is heard back.
+        for (var i = 0; i < 20 && !heard.Task.IsCompleted; i++)
+        {
+            await api.SendIncidentCommand(new AddCommentCommand(incident, "Handing over"));
+            await Task.WhenAny(heard.Task, Task.Delay(250));
+        }
+
+        await api.SendIncidentCommand(new TransferIncidentCommand(incident, new HashSet<Guid> { Guard }));
+
+        Assert.Equal(incident, (await altered.Task.WaitAsync(TimeSpan.FromSeconds(5))).IncidentId);
+        // Looked up again on the event, it is no longer the giver's: the list drops it.
+        Assert.Null(await api.GetIncident(incident));
     }
 
     private sealed class NoFlags : IFeatureFlagService
