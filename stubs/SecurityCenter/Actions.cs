@@ -20,7 +20,7 @@ public static class Actions
         ["AcknowledgeIntrusionAlarm"] = (s, r, id) => SetState(s, id, "IntrusionAreaAlarmAcknowledged", ("AlarmState", "Normal")),
         ["BypassInput"] = (s, r, id) => SetState(s, id, null, ("BypassedState", "Bypassed")),
         ["UnbypassInput"] = (s, r, id) => SetState(s, id, null, ("BypassedState", "NotBypassed")),
-        ["TriggerOutput"] = (s, r, id) => SetState(s, id, "OutputTriggered", ("OutputState", "Active")),
+        ["TriggerOutput"] = TriggerOutput,
         ["EnableMaintenance"] = (s, r, id) => SetState(s, id, null, ("Maintenance", true), ("MaintenanceReason", r.JsonObject()["Reason"]), ("MaintenanceEndTime", r.JsonObject()["EndTime"])),
         ["DisableMaintenance"] = (s, r, id) => SetState(s, id, null, ("Maintenance", false)),
         ["ForgiveAntipassback"] = (s, r, id) => SetState(s, id, "CardholderAntipassbackForgiven"),
@@ -166,6 +166,38 @@ public static class Actions
             }
             SetState(store, id, "DoorLock", ("IsLocked", true));
         });
+        return resp;
+    }
+
+    /// <summary>
+    /// Triggers an output with the behaviour given (OutputBehaviorId; none: Active): the output takes
+    /// the behaviour's "OutputState", and after a pulse ("PulseDuration", seconds) the state it had before.
+    /// </summary>
+    private static Resp TriggerOutput(Store store, Req req, Guid id)
+    {
+        string state, before;
+        int? pulse;
+        lock (store.Lock)
+        {
+            var output = store.Find(id);
+            if (output == null) return Resp.NotFound($"Output {id}");
+            var behavior = Guid.TryParse((string)req.JsonObject()["OutputBehaviorId"], out var behaviorId) ? store.Find(behaviorId) : null;
+            state = (string)behavior?["OutputState"] ?? "Active";
+            pulse = (int?)behavior?["PulseDuration"];
+            before = (string)output["OutputState"];
+        }
+        var resp = SetState(store, id, "OutputTriggered", ("OutputState", state));
+        if (pulse is int seconds)
+        {
+            _ = Task.Delay(TimeSpan.FromSeconds(seconds)).ContinueWith(_ =>
+            {
+                lock (store.Lock)
+                {
+                    if (store.Find(id) is not JObject output || (string)output["OutputState"] != state) return;
+                }
+                SetState(store, id, null, ("OutputState", before));
+            });
+        }
         return resp;
     }
 

@@ -93,7 +93,7 @@ public sealed class WidgetTests(GeneralSession session) : IClassFixture<GeneralS
     }
 
     [Fact]
-    public async Task An_output_opened_from_its_entity_is_triggered_with_a_behaviour_of_the_system()
+    public async Task An_output_opened_from_its_entity_is_pulsed_with_a_behaviour_of_the_system()
     {
         var output = await session.Client.GetEntityAsync<IOutputDeviceEntity>(Siren);
         var drawer = new OutputDrawerContext(null, session.Client, new WidgetViewContext(output, session.Client.BuildEntityMonitor(), null), null, session.Threads);
@@ -102,11 +102,12 @@ public sealed class WidgetTests(GeneralSession session) : IClassFixture<GeneralS
         await widget.SetManagedItem(wrapper, null);
         Assert.True(widget.IsTriggerCommandEnabled);
 
-        // After a trigger the widget stays busy a few seconds; the output is active long before.
+        // The pulse shows the output active, then back to normal when it ends.
         var trigger = widget.TriggerOutputCommand.ExecuteAsync(Assert.Single(widget.OutputBehaviors, behaviour => behaviour.Name == "Pulse"));
-        await Task.WhenAny(trigger, Task.Delay(1000));
+        await Until(() => widget.OutputStateId == OutputStateId.Active, "the widget reads the output active");
+        await Until(() => widget.OutputStateId == OutputStateId.Off, "the widget reads the output back to normal");
 
-        Assert.Equal("Active", (await session.Client.GetEntityAsync<IOutputDeviceEntity>(Siren, "OutputState")).OutputState);
+        await trigger;
         Assert.DoesNotContain(session.Toasts, toast => toast.Contains("Pulse"));
     }
 
