@@ -31,26 +31,26 @@ public sealed class InboxTests(GeneralSession session) : IClassFixture<GeneralSe
         var user = (IPrivilegedEntity)await session.Client.GetEntityAsync<IEntity>(Admin);
         await user.SendMessageAsync("Gate 3 needs a check", null);
         await mailbox.RefreshMailboxAsync();
-        var envelope = Assert.Single(mailbox.GetEnvelopes());
+        // Beside the seeded welcome message.
+        var envelope = Assert.Single(mailbox.GetEnvelopes(), waiting => waiting.SummaryMessage == "Gate 3 needs a check");
         Assert.IsType<SendMessageEnvelope>(envelope);
-        Assert.Equal("Gate 3 needs a check", envelope.SummaryMessage);
         Assert.False(envelope.IsRead);
-        Assert.Equal(1u, mailbox.UnreadCount);
+        Assert.Equal(2u, mailbox.UnreadCount);
 
         envelope.IsRead = true;
-        for (var i = 0; i < 40 && mailbox.UnreadCount != 0; i++)
+        for (var i = 0; i < 40 && mailbox.UnreadCount != 1; i++)
         {
             await Task.Delay(250);
             await mailbox.RefreshMailboxAsync();
         }
 
-        envelope = Assert.Single(mailbox.GetEnvelopes());
+        envelope = Assert.Single(mailbox.GetEnvelopes(), waiting => waiting.SummaryMessage == "Gate 3 needs a check");
         Assert.True(envelope.IsRead);
-        Assert.Equal(0u, mailbox.UnreadCount);
+        Assert.Equal(1u, mailbox.UnreadCount);
 
         await mailbox.DestroyAsync(envelope);
         await mailbox.RefreshMailboxAsync();
-        Assert.Empty(mailbox.GetEnvelopes());
+        Assert.Equal("Stand-in server ready", Assert.Single(mailbox.GetEnvelopes()).SummaryMessage);
     }
 }
 
@@ -80,14 +80,14 @@ public sealed class LiveInboxTests(GeneralSession session) : IClassFixture<Gener
 }
 
 /// <summary>
-/// Job 13 as a new user reaches it: a message waiting in the user's mailbox is listed on the inbox
-/// page that the side menu opens.
+/// Job 13 as a new user reaches it: the messages waiting in the user's mailbox, the seeded welcome
+/// among them, are listed on the inbox page that the side menu opens.
 /// </summary>
 [Collection(Lantedor.Tests.Start.AppStartCollection.Name)]
 public sealed class InboxPageTests(Lantedor.Tests.Server.StandInServer server) : IClassFixture<Lantedor.Tests.Server.StandInServer>
 {
     [Fact]
-    public async Task The_side_menu_opens_the_inbox_with_the_waiting_message()
+    public async Task The_side_menu_opens_the_inbox_with_the_waiting_messages()
     {
         using var http = new HttpClient();
         http.DefaultRequestHeaders.Authorization = new("Basic", Convert.ToBase64String("guard:Guard123"u8.ToArray()));
@@ -102,5 +102,6 @@ public sealed class InboxPageTests(Lantedor.Tests.Server.StandInServer server) :
         var inbox = transcript[transcript.LastIndexOf("> show", StringComparison.Ordinal)..];
         Assert.Contains("(InboxPage", inbox);
         Assert.Contains("Message | Gate 3 needs a check", inbox);
+        Assert.Contains("Welcome | Stand-in server ready", inbox);
     }
 }
