@@ -23,7 +23,7 @@ public sealed class InputLoop
         "  menu                    open the side menu (flyout)\n" +
         "  tab <n|text>            switch to a tab\n" +
         "  refresh                 pull to refresh the page's list\n" +
-        "  browse <url>            the page's web view follows a link to the address\n" +
+        "  browse <url|values>     the page's web view follows a link to the address (values: name=value&... fill in its page's form)\n" +
         "  link <url>              the phone opens the app from a link (com.lantedor.platformmobile://...)\n" +
         "  wait [seconds] [text]   let the app run (default 1 s); with text, until the screen shows it (at most the seconds, else 10 s)\n" +
         "  show | tree | help      draw the screen again | dump its element tree | this help\n" +
@@ -749,7 +749,9 @@ public sealed class InputLoop
 
     /// <summary>
     /// As the Android head's web view handler: a link in the Horizon scheme goes to the app as a
-    /// custom URL scheme callback and is not loaded; any other is loaded.
+    /// custom URL scheme callback and is not loaded; any other is loaded, and a web page's redirect
+    /// into the Horizon scheme goes to the app the same way (a page it stays on is shown). Values
+    /// ("username=...&password=...") instead of an address fill in the shown page's form.
     /// </summary>
     private string Browse(string url)
     {
@@ -760,13 +762,29 @@ public sealed class InputLoop
             return "! no web page on this screen";
         }
 
+        var form = Lantedor.Host.DeviceServices.HostWebPages.IsFormValues(url) ? (webView.Source as UrlWebViewSource)?.Url : null;
+        if (form != null)
+        {
+            // The form is sent from the page shown, which stays the page its values fill in.
+            url = Lantedor.Host.DeviceServices.HostWebPages.Fill(form, url);
+        }
+
         if (url.StartsWith("com.lantedor.securitycenter.cloud:/", StringComparison.CurrentCultureIgnoreCase))
         {
             Lantedor.Mobile.Core.Container.InstanceResolver.Resolve<Lantedor.Mobile.Core.Events.CustomUrlSchemeCallbackEvent>().Publish(url);
         }
         else
         {
-            webView.Source = url;
+            if (form == null)
+            {
+                webView.Source = url;
+            }
+
+            if (Lantedor.Host.DeviceServices.HostWebPages.IsWebAddress(url))
+            {
+                var (ended, loaded) = Task.Run(() => Lantedor.Host.DeviceServices.HostWebPages.OpenAsync(url, address => address.StartsWith("com.lantedor.securitycenter.cloud:/", StringComparison.CurrentCultureIgnoreCase))).GetAwaiter().GetResult();
+                return ended == null ? $"[web page] {loaded}" : Browse(ended);
+            }
         }
 
         return null;

@@ -104,6 +104,7 @@ public static class Program
 
         streams.MapEndpoints(app);
         app.Map("/v2/ReverseProxy/{roleId}/{**rest}", async context => await PluginMissionControl.ReverseProxyAsync(context, store));
+        OpenIdProvider.MapEndpoints(app, store);
         app.MapGet("/push/{token}", async (HttpContext context, string token) => await PluginSipelia.PushStreamAsync(context, store, token));
         app.Map("/{**path}", async context => await ServeAsync(context, store, router, streams));
         return app;

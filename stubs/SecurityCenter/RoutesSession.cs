@@ -75,7 +75,7 @@ public static class RoutesSession
     private static readonly byte[] TokenKey = System.Text.Encoding.UTF8.GetBytes("Security Center stand-in web tokens");
 
     /// <summary>A token whose value carries what it grants, signed: "payload.signature".</summary>
-    private static TokenInfo Signed(Guid userId, DateTime validUntil, string applicationType, string cookie, HashSet<Guid> privileges)
+    internal static TokenInfo Signed(Guid userId, DateTime validUntil, string applicationType, string cookie, HashSet<Guid> privileges)
     {
         var payload = new JObject { ["U"] = userId, ["V"] = validUntil.Ticks, ["A"] = applicationType, ["C"] = cookie, ["P"] = privileges == null ? null : new JArray(privileges.Select(p => p.ToString())) };
         var bytes = System.Text.Encoding.UTF8.GetBytes(payload.ToString(Newtonsoft.Json.Formatting.None));

@@ -22,6 +22,7 @@ public sealed class Store
     public List<JObject> Activity { get; } = new();
     public Dictionary<Guid, JObject> Plugins { get; } = new();
     public JArray MobileFeatures { get; private set; } = new();
+    public JArray IdentityProviders { get; private set; } = new();
     public Dictionary<string, TokenInfo> Tokens { get; } = new();
     public Dictionary<Guid, JArray> Notifications { get; } = new();
     public Dictionary<Guid, JArray> PushRegistrations { get; } = new();
@@ -72,6 +73,7 @@ public sealed class Store
             store.Plugins[Guid.Parse(p.Key)] = (JObject)p.Value;
         }
         store.MobileFeatures = (JArray)root["MobileFeatures"] ?? new JArray();
+        store.IdentityProviders = (JArray)root["IdentityProviders"] ?? new JArray();
         foreach (var n in (JObject)root["Notifications"] ?? new JObject())
         {
             store.Notifications[Guid.Parse(n.Key)] = (JArray)n.Value;

@@ -63,14 +63,16 @@ public sealed class AppStartTests
         Assert.Contains("UseNewClient: off", transcript);
     }
 
-    private static (int Code, string Transcript) Start(string input, params string[] arguments)
+    private static (int Code, string Transcript) Start(string input, params string[] arguments) => Start(new StringReader(input), arguments);
+
+    internal static (int Code, string Transcript) Start(TextReader input, params string[] arguments)
     {
         var data = Path.Combine(Path.GetTempPath(), "lantedor-start-" + Guid.NewGuid().ToString("N"));
         var output = new StringWriter();
         var (consoleIn, consoleOut) = (Console.In, Console.Out);
         var synchronizationContext = SynchronizationContext.Current;
         InstanceResolver.SetContainer(null);
-        Console.SetIn(new StringReader(input));
+        Console.SetIn(input);
         Console.SetOut(TextWriter.Synchronized(output));
         try
         {

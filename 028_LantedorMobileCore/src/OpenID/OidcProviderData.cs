@@ -8,10 +8,10 @@ namespace Lantedor.Mobile.Core.OpenID
         /// <summary>
         /// Initializes the provider data.
         /// </summary>
-        public OidcProviderData(string displayName, string authority, string id)
+        public OidcProviderData(string authority, string displayName, string id)
         {
-            DisplayName = displayName;
             Authority = authority;
+            DisplayName = displayName;
             Id = id;
         }
 

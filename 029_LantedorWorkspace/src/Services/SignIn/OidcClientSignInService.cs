@@ -29,7 +29,7 @@ public sealed class OidcClientSignInService : IOidcClientSignInService
         {
             var id = (string)item["Id"];
             var info = await GetAsync(openIdDiscovery, $"v2/DirectoryAuth?Provider={Uri.EscapeDataString(id ?? string.Empty)}", cancellationToken).ConfigureAwait(false);
-            providers.Add(new OidcProviderData((string)item["DisplayName"], (string)info?["Authority"], id));
+            providers.Add(new OidcProviderData((string)info?["Authority"], (string)item["DisplayName"], id));
         }
 
         return providers;
