@@ -20,8 +20,10 @@ namespace Lantedor.Tests.SignIn;
 
 /// <summary>
 /// Session jobs of a signed-in user: the profile picture, and the connecting popup shown when the
-/// server drops.
+/// server drops. They run apart from the app-run tests, whose running app would take the
+/// navigation onto its own dispatcher.
 /// </summary>
+[Collection(Lantedor.Tests.Start.AppStartCollection.Name)]
 public sealed class SessionJobsTests(StandInServer server) : IClassFixture<StandInServer>
 {
     /// <summary>
