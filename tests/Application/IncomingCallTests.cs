@@ -7,8 +7,20 @@ using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Core.Services.WebRtc;
 using Lantedor.Mobile.Core.Timers;
 using Lantedor.Mobile.Core.WebRtc;
+using Lantedor.Mobile.Client;
+using Lantedor.Mobile.Sipelia.Data;
+using Lantedor.Mobile.Sipelia.Data.API;
+using Lantedor.Mobile.Sipelia.Data.Domain;
+using Lantedor.Mobile.Sipelia.Helpers;
+using Lantedor.Mobile.Sipelia.Services.API;
+using Lantedor.Tests.Controls;
+using Lantedor.Tests.Server;
+using Lantedor.Tests.Sipelia;
+using Lantedor.Tests.Start;
 using Lantedor.Workspace.Calls;
 using Lantedor.Workspace.Events;
+using Lantedor.Workspace.SecurityCenterClient;
+using Lantedor.Workspace.Services.SignIn;
 using Lantedor.Workspace.Services;
 using Microsoft.Extensions.Logging.Abstractions;
 
@@ -65,5 +77,55 @@ public sealed class IncomingCallTests
         Assert.Equal("Front desk", page.MainText);
         results.Publish(new PushNotificationCallResult(callId, false), false);
         Assert.Equal("Error", page.MainText);
+    }
+}
+
+/// <summary>
+/// Job 14 as a new user meets it: a call the guard places to the signed-in administrator is pushed
+/// to the administrator's phone; declined on its call screen, it ends on the guard's side as rejected.
+/// </summary>
+[Collection(AppStartCollection.Name)]
+public sealed class DeclinedCallTests(StandInServer server) : IClassFixture<StandInServer>
+{
+    [Fact]
+    public async Task A_pushed_call_declined_on_the_phone_is_rejected_to_the_caller()
+    {
+        var serialization = new SerializationService();
+        var guard = new WorkspaceSecurityCenterClient(null, new UserTokenPrivilegesHelper(), null, NullLogger<WorkspaceSecurityCenterClient>.Instance);
+        await guard.LogonAsync(new MobileBasicLogonInfo(server.Address, "guard", "Guard123"), CancellationToken.None);
+        var (_, roleId) = await ModuleHelper.FindSipeliaMobilePluginRoleInstanceId(guard);
+        var role = new IntercomServerTests.RoleQueries(guard, new SipeliaConnectionDetails(roleId, Guid.NewGuid()));
+        using var stream = IntercomServerTests.Listen(guard, role);
+        using var signals = new CallSseListener(stream, serialization, NullLogger<CallSseListener>.Instance);
+        var (ringing, rejected) = (new List<string>(), new List<string>());
+        signals.RingingReceived += (_, payload) => { lock (ringing) ringing.Add(payload.BridgeId); };
+        signals.RejectReceived += (_, payload) => { lock (rejected) rejected.Add(payload.BridgeId); };
+        bool Seen(List<string> bridges, string bridge) { lock (bridges) return bridges.Contains(bridge); }
+        var caller = new CallSignalingApiService(role, serialization, NullLogger<CallSignalingApiService>.Instance);
+        var call = Task.Run(async () =>
+        {
+            // Until the administrator's phone has registered for pushes, a call is rejected at once.
+            for (var i = 0; i < 120; i++)
+            {
+                var placed = await caller.SendOfferAsync(new OfferPayload("2001", new Offer(SignalingMessageType.offer, "v=0\r\no=- 1 1 IN IP4 127.0.0.1\r\ns=-\r\nt=0 0\r\nm=audio 9 UDP/TLS/RTP/SAVPF 111\r\na=sendrecv\r\n")));
+                await SettingsAndDiagnosticsTests.WaitUntil(() => Seen(ringing, placed.Id) || Seen(rejected, placed.Id));
+                if (Seen(ringing, placed.Id))
+                {
+                    return placed.Id;
+                }
+
+                await Task.Delay(250);
+            }
+
+            return null;
+        });
+
+        // The declined call is listed in the administrator's recents once the app has answered it.
+        AppStartTests.Start(string.Join("\n", [
+            .. DrawerWidgetTests.SignInAsAdministrator(server.Address), "wait 20 Favorites", "wait 60 Decline", "tap Decline",
+            "menu", "tap Call", "back", "wait 10 Recents", "tap Recents", "wait 10 Guard post", "quit", ""]), "--server", server.Address);
+
+        var bridge = await call;
+        await SettingsAndDiagnosticsTests.WaitUntil(() => Seen(rejected, bridge));
     }
 }

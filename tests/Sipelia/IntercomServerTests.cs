@@ -154,7 +154,7 @@ public sealed class IntercomServerTests(GeneralSession session) : IClassFixture<
         await caller.SendHangupAsync(new HangupPayload(bridge.Id));
     }
 
-    private static SipeliaServerSentEventListener Listen(WorkspaceSecurityCenterClient client, RoleQueries role) =>
+    internal static SipeliaServerSentEventListener Listen(WorkspaceSecurityCenterClient client, RoleQueries role) =>
         new(new ServerSentEventReceiver(NullLogger<ServerSentEventReceiver>.Instance), new Connection(client), new Connection(client),
             new ConnectionWatchdogFactory(), NullLogger<SipeliaServerSentEventListener>.Instance, role.Details);
 

@@ -63,7 +63,7 @@ public sealed class AppStartTests
         Assert.Contains("UseNewClient: off", transcript);
     }
 
-    private static (int Code, string Transcript) Start(string input, params string[] arguments) => Start(new StringReader(input), arguments);
+    internal static (int Code, string Transcript) Start(string input, params string[] arguments) => Start(new StringReader(input), arguments);
 
     internal static (int Code, string Transcript) Start(TextReader input, params string[] arguments)
     {

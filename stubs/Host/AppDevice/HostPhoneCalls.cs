@@ -27,6 +27,12 @@ public sealed class HostNativeCallService : INativeCallService
     /// </summary>
     public event Action<Guid, NativeCallAction> CallActionReceived { add { } remove { } }
 
+    /// <summary>
+    /// Set when the user declined a pushed call on the call screen: the app's next request for an
+    /// incoming call is answered with the decline, without ringing again.
+    /// </summary>
+    public bool Declined { get; set; }
+
     public Task<CallRequestResponse<OutgoingCallResponseCode>> RequestOutgoingCallAsync(Guid callId, WebRtcCallDetails callDetails)
     {
         _currentCall = callId;
@@ -38,7 +44,8 @@ public sealed class HostNativeCallService : INativeCallService
     {
         _currentCall = callId;
         var incoming = _incoming = new TaskCompletionSource<CallRequestResponse<IncomingCallResponseCode>>(TaskCreationOptions.RunContinuationsAsynchronously);
-        var answered = HostCallScreen.RingAsync(_output, callDetails);
+        var answered = Declined ? Task.FromResult(false) : HostCallScreen.RingAsync(_output, callDetails);
+        Declined = false;
         var response = await Task.WhenAny(answered, incoming.Task) == answered
             ? (await answered ? IncomingCallResponseCode.Approved : IncomingCallResponseCode.RejectedByUser).EmptyResponse()
             : await incoming.Task;

@@ -20,7 +20,8 @@ namespace Lantedor.Host.AppDevice;
 /// The phone's push token, kept in its storage, and the channel pushes arrive on: the Security
 /// Center stand-in relays the pushes sent to the token on GET /push/{token} as server-sent events,
 /// each a push's data ({title, body, payloadType, payload, ...}). A pushed call rings on the
-/// phone's call screen; answered, it is handed to the app as the launch of a call.
+/// phone's call screen; answered, it is handed to the app as the launch of a call, declined, as a
+/// call the app rejects.
 /// </summary>
 public sealed class HostPushChannel
 {
@@ -126,7 +127,8 @@ public sealed class HostPushChannel
 
     /// <summary>
     /// As the telecom's incoming connection and the push call initiator adapter: the call rings with
-    /// the caller's name; answered, the app gets the call's id, bridge, caller and offer.
+    /// the caller's name; answered, the app gets the call's id, bridge, caller and offer; declined,
+    /// the app gets the call to reject.
     /// </summary>
     private async Task RingAsync(JObject payload)
     {
@@ -137,6 +139,14 @@ public sealed class HostPushChannel
         if (!await HostCallScreen.RingAsync(_output, details))
         {
             _output.WriteLine("[call] declined");
+            // The app takes the declined call as the call notification it gets while signed in,
+            // and the phone answers the app's request for that call RejectedByUser, as the Android
+            // head maps a decline, so the app's own code rejects the call to the caller.
+            ((HostNativeCallService)InstanceResolver.Resolve<INativeCallService>()).Declined = true;
+            var call = serialization.SerializeObject(new { BridgeId = (string)payload["CallId"], Caller = caller, Offer = new { Sdp = (string)payload["Offer"]?["Sdp"] } }, SerializationFormat.NativeJson);
+            var notification = new OfflineNotification(Guid.NewGuid(), Guid.Empty, "Incoming call", details.ContactName, Guid.Empty, CustomNotificationTypes.SipeliaVoIP.ToString(), call, DateTime.UtcNow, 0);
+            var result = new NotificationResult { Action = NotificationAction.InAppAction, Payload = call };
+            ConsoleDispatcher.Main.Dispatch(() => InstanceResolver.Resolve<OfflineNotificationReceivedEvent>().Publish(new OfflineNotificationReceivedEventArgs(notification, result)));
             return;
         }
 
