@@ -29,6 +29,7 @@ public static class AppStart
         var containerRegistry = InstanceResolver.ContainerRegistry;
         HostDeviceServices.Register(containerRegistry, Console.Out);
         HostGeolocationProvider.Location = options.Location;
+        HostCloudConfigService.File = options.ConfigFile;
         HostAppDeviceServices.Register(containerRegistry, options.DataDirectory, Console.Out);
         HostCallServices.Register(containerRegistry, options, Console.Out);
 

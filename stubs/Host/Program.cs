@@ -8,7 +8,7 @@ namespace Lantedor.Host;
 public sealed class HostOptions
 {
     public const string Usage =
-        "usage: Lantedor.Host [--server <address>] [--data <folder>] [--fresh] [--location <lat>,<lon>] [--horizon] [--set <name>=<value>]...\n" +
+        "usage: Lantedor.Host [--server <address>] [--data <folder>] [--fresh] [--location <lat>,<lon>] [--horizon] [--config <file.json>] [--set <name>=<value>]...\n" +
         "  --server   the Security Center address (else the LANTEDOR_SERVER setting); handed to the app as its\n" +
         "             managed directory setting: the sign-in page lists only the saved systems at that address\n" +
         "             and hides the demo system (a new system's address is still typed)\n" +
@@ -17,6 +17,7 @@ public sealed class HostOptions
         "  --set      another managed setting handed to the app\n" +
         "  --location the phone's position, <latitude>,<longitude> in degrees (else the phone has no location)\n" +
         "  --horizon  run as the Horizon (cloud) build: the HORIZON symbol is set, as in the developer settings\n" +
+        "  --config   the remote configuration's keys and values, a JSON object (else no key has a value)\n" +
         "Commands are read from the terminal or from piped lines; 'help' lists them.";
 
     public string Server { get; set; }
@@ -34,6 +35,11 @@ public sealed class HostOptions
     /// Gets or sets whether the app runs as its Horizon (cloud) build.
     /// </summary>
     public bool Horizon { get; set; }
+
+    /// <summary>
+    /// Gets or sets the file of the remote configuration's keys, or null when none is given.
+    /// </summary>
+    public string ConfigFile { get; set; }
 
     /// <summary>
     /// The managed settings (Android's application restrictions) handed to the app at start.
@@ -90,6 +96,9 @@ public sealed class HostOptions
                         break;
                     case "--horizon":
                         options.Horizon = true;
+                        break;
+                    case "--config":
+                        options.ConfigFile = Next();
                         break;
                     case "--set":
                         var pair = Next();

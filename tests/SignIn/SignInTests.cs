@@ -206,3 +206,29 @@ public sealed class SignInTests(StandInServer server) : IClassFixture<StandInSer
         Assert.Equal(expected, Assert.IsType<ModifyServerState>(state).ServerStatus);
     }
 }
+
+/// <summary>
+/// Job 4 as a new user meets it: the demo system the remote configuration names (here the
+/// stand-in's administrator) is offered on the landing page and signs in to the favorites.
+/// </summary>
+[Collection(Lantedor.Tests.Start.AppStartCollection.Name)]
+public sealed class DemoSystemTests(StandInServer server) : IClassFixture<StandInServer>
+{
+    [Fact]
+    public void The_demo_system_signs_in_with_the_remote_configuration()
+    {
+        var config = Path.Combine(Path.GetTempPath(), "lantedor-config-" + Guid.NewGuid().ToString("N") + ".json");
+        File.WriteAllText(config, $$"""{ "ConnectToDemoSystemConfig": { "Directory": "{{server.Address}}", "Username": "admin", "Password": "pass" } }""");
+        try
+        {
+            var (_, transcript) = Lantedor.Tests.Start.AppStartTests.Start("wait 10 Demo system\ntap Demo system\nwait 20 Favorites\nquit\n", "--config", config);
+
+            Assert.DoesNotContain("Demo system unavailable", transcript);
+            Assert.Contains("[screen] FavoritesPage", transcript);
+        }
+        finally
+        {
+            File.Delete(config);
+        }
+    }
+}
