@@ -20,8 +20,8 @@ namespace Lantedor.Tests.SignIn;
 
 /// <summary>
 /// Session jobs of a signed-in user: the profile picture, and the connecting popup shown when the
-/// server drops. They run apart from the app-run tests, whose running app would take the
-/// navigation onto its own dispatcher.
+/// server drops. They run apart from the app-run tests; the popup test's navigation runs without
+/// the application an app-run test leaves, which would take it onto that app's stopped dispatcher.
 /// </summary>
 [Collection(Lantedor.Tests.Start.AppStartCollection.Name)]
 public sealed class SessionJobsTests(StandInServer server) : IClassFixture<StandInServer>
@@ -234,15 +234,24 @@ public sealed class SessionJobsTests(StandInServer server) : IClassFixture<Stand
         var navigation = new Lantedor.Mobile.Core.Services.Navigation.NavigationService(container, container.NavigationRegistry);
         var root = new NavigationPage(new SessionPage());
         navigation.InitWithRootNavigation(root);
-        await navigation.NavigateAsync("session");
-        var popup = navigation.NavigateAsyncWithResult<bool>("popup", new ConnectingPopupParameters(), true);
-        Assert.Single(root.Navigation.ModalStack);
+        var application = Microsoft.Maui.Controls.Application.Current;
+        Microsoft.Maui.Controls.Application.Current = null;
+        try
+        {
+            await navigation.NavigateAsync("session");
+            var popup = navigation.NavigateAsyncWithResult<bool>("popup", new ConnectingPopupParameters(), true);
+            Assert.Single(root.Navigation.ModalStack);
 
-        await navigation.NavigateAsync("startup", null, false, true, Lantedor.Mobile.Core.Services.NavigationType.Forward);
+            await navigation.NavigateAsync("startup", null, false, true, Lantedor.Mobile.Core.Services.NavigationType.Forward);
 
-        Assert.False((await popup.WaitAsync(TimeSpan.FromSeconds(5))).Result);
-        Assert.Empty(root.Navigation.ModalStack);
-        Assert.IsType<StartupPage>(Assert.Single(root.Navigation.NavigationStack));
+            Assert.False((await popup.WaitAsync(TimeSpan.FromSeconds(5))).Result);
+            Assert.Empty(root.Navigation.ModalStack);
+            Assert.IsType<StartupPage>(Assert.Single(root.Navigation.NavigationStack));
+        }
+        finally
+        {
+            Microsoft.Maui.Controls.Application.Current = application;
+        }
     }
 
     public sealed class StartupPage : ContentPage;
