@@ -30,14 +30,18 @@ public sealed class DrawerWidgetTests(StandInServer server) : IClassFixture<Stan
     }
 
     /// <summary>
+    /// The commands that add the stand-in at <paramref name="address"/> as a new system, up to its
+    /// sign-in options.
+    /// </summary>
+    internal static string[] AddSystem(string address) =>
+        ["tap Connect new system", "wait 5 Directory", $"type 1 {address}", "wait 5 Continue", "tap Continue"];
+
+    /// <summary>
     /// The commands that add the stand-in at <paramref name="address"/> as a new system and sign in
     /// to it as the administrator.
     /// </summary>
     internal static string[] SignInAsAdministrator(string address) =>
-    [
-        "tap Connect new system", "wait 5 Directory", $"type 1 {address}", "wait 5 Continue", "tap Continue", "wait 5 Signin",
-        "type 1 admin", "type 2 pass", "tap Signin",
-    ];
+        [.. AddSystem(address), "wait 5 Signin", "type 1 admin", "type 2 pass", "tap Signin"];
 
     internal static string RunApp(params string[] commands)
     {

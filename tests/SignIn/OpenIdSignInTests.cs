@@ -17,10 +17,10 @@ public sealed class OpenIdSignInTests(StandInServer server) : IClassFixture<Stan
     [Fact]
     public void A_system_added_through_its_provider_is_signed_in_to_as_the_user_the_provider_signed_in()
     {
-        var (_, transcript) = AppStartTests.Start(new Typing(
-            "tap Connect new system", "wait 5 Directory", $"type 1 {server.Address}", "wait 5 Continue", "tap Continue", "wait 10 Stand-in sign-in",
+        var (_, transcript) = AppStartTests.Start(new Typing([
+            .. Lantedor.Tests.Controls.DrawerWidgetTests.AddSystem(server.Address), "wait 10 Stand-in sign-in",
             "tap Stand-in sign-in", "wait 10 Browser", "type username=guard&password=wrong", "tap OK", "wait 10 Back]",
-            "tap Stand-in sign-in", "wait 10 Browser", "type username=guard&password=Guard123", "tap OK", "wait 30 Favorites", "menu", "quit"));
+            "tap Stand-in sign-in", "wait 10 Browser", "type username=guard&password=Guard123", "tap OK", "wait 30 Favorites", "menu", "quit"]));
 
         var refused = transcript.IndexOf("Sign-in refused: the user name or password is incorrect.", StringComparison.Ordinal);
         var retried = transcript.IndexOf("> type username=guard&password=Guard123", StringComparison.Ordinal);
