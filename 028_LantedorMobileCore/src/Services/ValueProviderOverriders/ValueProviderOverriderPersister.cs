@@ -28,7 +28,7 @@ namespace Lantedor.Mobile.Core.Services.ValueProviderOverriders
                 var type = Type.GetType(stored.Type);
                 if (type is not null)
                 {
-                    _inner.OverrideValueFor(type, stored.Key, stored.Value?.ToObject(Type.GetType(stored.ValueType ?? stored.Type)));
+                    _inner.OverrideValueFor(type, stored.Key, stored.Value?.ToObject(stored.ValueType is null ? type : Type.GetType(stored.ValueType)));
                 }
             }
         }
