@@ -12,7 +12,7 @@ using Microsoft.Extensions.Logging.Abstractions;
 namespace Lantedor.Tests.Application;
 
 /// <summary>
-/// Job 13 against the stand-in: a message sent to the signed-in user lands in the user's inbox,
+/// The inbox against the stand-in: a message sent to the signed-in user lands in the user's inbox,
 /// unread; reading it and deleting it are kept by the server.
 /// </summary>
 public sealed class InboxTests(GeneralSession session) : IClassFixture<GeneralSession>
@@ -55,7 +55,7 @@ public sealed class InboxTests(GeneralSession session) : IClassFixture<GeneralSe
 }
 
 /// <summary>
-/// Job 13 while the app runs: a message and an alarm for the signed-in user come on the client's
+/// The inbox while the app runs: a message and an alarm for the signed-in user come on the client's
 /// event channel and are filed in the inbox, each once, without a refresh.
 /// </summary>
 public sealed class LiveInboxTests(GeneralSession session) : IClassFixture<GeneralSession>
@@ -80,7 +80,7 @@ public sealed class LiveInboxTests(GeneralSession session) : IClassFixture<Gener
 }
 
 /// <summary>
-/// Job 13 as a new user reaches it: the messages waiting in the user's mailbox, the seeded welcome
+/// The inbox as a new user reaches it: the messages waiting in the user's mailbox, the seeded welcome
 /// among them, are listed on the inbox page that the side menu opens.
 /// </summary>
 [Collection(Lantedor.Tests.Start.AppStartCollection.Name)]

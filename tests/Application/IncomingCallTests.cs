@@ -81,7 +81,7 @@ public sealed class IncomingCallTests
 }
 
 /// <summary>
-/// Job 14 as a new user meets it: a call the guard places to the signed-in administrator is pushed
+/// An incoming call as a new user meets it: a call the guard places to the signed-in administrator is pushed
 /// to the administrator's phone; declined on its call screen, it ends on the guard's side as rejected.
 /// </summary>
 [Collection(AppStartCollection.Name)]

@@ -18,7 +18,7 @@ using Microsoft.Extensions.Logging.Abstractions;
 namespace Lantedor.Tests.Application;
 
 /// <summary>
-/// Job 15: the user turns on sharing the phone's location; the phone's positions reach the
+/// Sharing the location: the user turns on sharing the phone's location; the phone's positions reach the
 /// signed-in phone's application entity on Security Center.
 /// </summary>
 public sealed class ShareLocationTests(StandInServer server) : IClassFixture<StandInServer>, IDisposable

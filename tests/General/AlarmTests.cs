@@ -43,7 +43,7 @@ internal static class AlarmPages
 }
 
 /// <summary>
-/// Job 25 against the stand-in: the list shows the active instances, one picked in multi-select is
+/// The alarm list against the stand-in: the list shows the active instances, one picked in multi-select is
 /// acknowledged alone, acknowledging all empties the active list while the full list keeps them.
 /// </summary>
 public sealed class AlarmListTests(GeneralSession session) : IClassFixture<GeneralSession>
@@ -75,7 +75,7 @@ public sealed class AlarmListTests(GeneralSession session) : IClassFixture<Gener
 }
 
 /// <summary>
-/// Job 26 against the stand-in: an alarm triggered from its widget opens in the alarm list as a
+/// An alarm instance against the stand-in: an alarm triggered from its widget opens in the alarm list as a
 /// notification opens it, and its instance widget puts it under investigation, then acknowledges it.
 /// </summary>
 public sealed class AlarmInstanceTests(GeneralSession session) : IClassFixture<GeneralSession>

@@ -6,7 +6,7 @@ using Microsoft.Extensions.Logging.Abstractions;
 namespace Lantedor.Tests.General;
 
 /// <summary>
-/// Job 27 against the stand-in: the macro widget runs its macro, whose steps lock the doors.
+/// Macros against the stand-in: the macro widget runs its macro, whose steps lock the doors.
 /// </summary>
 public sealed class MacroTests(GeneralSession session) : IClassFixture<GeneralSession>
 {

@@ -8,7 +8,7 @@ using Microsoft.Extensions.Logging.Abstractions;
 namespace Lantedor.Tests.General;
 
 /// <summary>
-/// Job 28 against the stand-in: the user widget of a mobile application sends a message to the
+/// Messages against the stand-in: the user widget of a mobile application sends a message to the
 /// user signed in on it.
 /// </summary>
 public sealed class MessageTests(GeneralSession session) : IClassFixture<GeneralSession>
@@ -34,7 +34,7 @@ public sealed class MessageTests(GeneralSession session) : IClassFixture<General
 }
 
 /// <summary>
-/// Job 30 against the stand-in: the side menu's hot actions list the user's own, and the one picked
+/// Hot actions against the stand-in: the side menu's hot actions list the user's own, and the one picked
 /// runs on the server.
 /// </summary>
 public sealed class HotActionTests(GeneralSession session) : IClassFixture<GeneralSession>

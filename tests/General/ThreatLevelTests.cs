@@ -5,7 +5,7 @@ using Microsoft.Extensions.Logging.Abstractions;
 namespace Lantedor.Tests.General;
 
 /// <summary>
-/// Job 29 against the stand-in: a threat level set on the system, shown on the threat levels page and reset from it.
+/// Threat levels against the stand-in: a threat level set on the system, shown on the threat levels page and reset from it.
 /// </summary>
 public sealed class ThreatLevelTests(GeneralSession session) : IClassFixture<GeneralSession>
 {

@@ -5,7 +5,7 @@ using Lantedor.Workspace.Components.Widgets;
 namespace Lantedor.Tests.General;
 
 /// <summary>
-/// Job 27 against the stand-in: a web page picked in the area view, read there without its
+/// The web widget against the stand-in: a web page picked in the area view, read there without its
 /// address, gets its web widget in the drawer, whose cache reads the address.
 /// </summary>
 public sealed class WebWidgetTests(GeneralSession session) : IClassFixture<GeneralSession>

@@ -59,7 +59,7 @@ public sealed class AreaFavouritesTests(StandInServer server) : IClassFixture<St
 }
 
 /// <summary>
-/// Jobs 19 and 37 as a new user reaches them: with area favourites turned on in the developer
+/// Area favourites as a new user reaches them: with area favourites turned on in the developer
 /// settings before signing in, the home favourites page shows the user's favourite area as a tile
 /// with its arming state, and a tap opens it in the drawer.
 /// </summary>

@@ -13,7 +13,7 @@ using Lantedor.Workspace.Services.SignIn.Options.Methods;
 namespace Lantedor.Tests.SignIn;
 
 /// <summary>
-/// Job 10: with the Horizon environment active, the startup page opens the portal's organisation
+/// The Horizon sign-in: with the Horizon environment active, the startup page opens the portal's organisation
 /// picker; the organisation picked is signed in to through its directory's first OpenID provider.
 /// </summary>
 public sealed class HorizonSignInTests

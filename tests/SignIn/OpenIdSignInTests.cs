@@ -6,7 +6,7 @@ using Microsoft.Maui.Controls;
 namespace Lantedor.Tests.SignIn;
 
 /// <summary>
-/// Jobs 2 and 10 through the Security Center stand-in's identity provider, the app started as the
+/// Adding a system and the Horizon sign-in through the Security Center stand-in's identity provider, the app started as the
 /// phone stand-in starts it: the provider the directory lists signs the user in, in the browser
 /// (adding a system) or in the web view (the Horizon build's organisation pick); it refuses a
 /// wrong password, which leaves the app signed out.

@@ -208,7 +208,7 @@ public sealed class SignInTests(StandInServer server) : IClassFixture<StandInSer
 }
 
 /// <summary>
-/// Job 4 as a new user meets it: the demo system the remote configuration names (here the
+/// Signing in to the demo system as a new user meets it: the demo system the remote configuration names (here the
 /// stand-in's administrator) is offered on the landing page and signs in to the favorites.
 /// </summary>
 [Collection(Lantedor.Tests.Start.AppStartCollection.Name)]
