@@ -146,16 +146,16 @@ namespace Lantedor.SecurityCenterMobile.Android.Handlers
 
                 foreach (IMapObjectView view in views)
                 {
-                    var item = false;
+                    var isClusterable = false;
                     if (clusteringEnabled)
                     {
                         if (view.MapObject is IClusterableMapObject clusterableMapObject)
                         {
-                            item = clusterableMapObject.IsClusterable;
+                            isClusterable = clusterableMapObject.IsClusterable;
                         }
                     }
 
-                    if (item)
+                    if (isClusterable)
                     {
                         clusterableViews.Add(view);
                     }
