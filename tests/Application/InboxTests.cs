@@ -23,7 +23,7 @@ public sealed class InboxTests(GeneralSession session) : IClassFixture<GeneralSe
     public async Task A_message_sent_to_the_user_is_listed_in_the_inbox_then_read_and_deleted()
     {
         var workspace = DispatchProxy.Create<IWorkspace, SessionJobsTests.Phone>();
-        ((SessionJobsTests.Phone)(object)workspace).Answer = new ComponentCollection { new SendMessageEnvelopeBuilder() };
+        ((SessionJobsTests.Phone)workspace).Answer = new ComponentCollection { new SendMessageEnvelopeBuilder() };
         var builder = new EnvelopeBuilderService(session.Client, workspace, session, null, session.Commands, NullLogger<EnvelopeBuilderService>.Instance);
         var mailbox = new MailboxService(session.Client, session, workspace, builder, session.Client.PushNotificationManager,
             DispatchProxy.Create<IBadgeService, SessionJobsTests.Phone>(), NullLogger<MailboxService>.Instance);
@@ -64,7 +64,7 @@ public sealed class LiveInboxTests(GeneralSession session) : IClassFixture<Gener
     public async Task A_message_and_an_alarm_for_the_user_reach_the_inbox_without_a_refresh()
     {
         var workspace = DispatchProxy.Create<IWorkspace, SessionJobsTests.Phone>();
-        ((SessionJobsTests.Phone)(object)workspace).Answer = new ComponentCollection { new SendMessageEnvelopeBuilder(), new AlarmTriggeredEnvelopeBuilder() };
+        ((SessionJobsTests.Phone)workspace).Answer = new ComponentCollection { new SendMessageEnvelopeBuilder(), new AlarmTriggeredEnvelopeBuilder() };
         var builder = new EnvelopeBuilderService(session.Client, workspace, session, null, session.Commands, NullLogger<EnvelopeBuilderService>.Instance);
         var mailbox = new MailboxService(session.Client, session, workspace, builder, session.Client.PushNotificationManager,
             DispatchProxy.Create<IBadgeService, SessionJobsTests.Phone>(), NullLogger<MailboxService>.Instance);

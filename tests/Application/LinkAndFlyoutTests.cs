@@ -61,7 +61,7 @@ public sealed class LinkAndFlyoutTests
         await links.HandleLinkAsync("com.lantedor.platformmobile://mobile/camera/0d3c6a51-0000-0000-0000-000000000001");
         Assert.Empty(handler.Handled);
 
-        ((Fake)(object)client).IsLoggedOn = true;
+        ((Fake)client).IsLoggedOn = true;
         await links.ProcessSavedLinkAsync();
         await links.ProcessSavedLinkAsync();
         Assert.Equal(["camera/0d3c6a51-0000-0000-0000-000000000001"], handler.Handled);
@@ -98,7 +98,7 @@ public sealed class LinkAndFlyoutTests
         var alarms = DispatchProxy.Create<IAlarmService, Alarms>();
         InstanceResolver.ContainerRegistry.RegisterInstance(typeof(IAlarmService), alarms);
         var workspace = DispatchProxy.Create<IWorkspace, Fake>();
-        var pages = ((Fake)(object)workspace).Pages;
+        var pages = ((Fake)workspace).Pages;
         var menu = new FlyoutContentViewModel(workspace, null, new FlyoutItemFactory(), NullLogger<FlyoutContentViewModel>.Instance, null,
             new ApplicationBootstrapService(), new FlyoutNavigationRequestEvent(), new CommandBuilder());
 
@@ -112,7 +112,7 @@ public sealed class LinkAndFlyoutTests
         Assert.Equal(2, alerts.ChildItems.Count);
         Assert.DoesNotContain(menu.FlyoutRoot.ChildItems, item => item.Id == AlarmReportPageDescriptor.Id);
 
-        ((Alarms)(object)alarms).Set(3);
+        ((Alarms)alarms).Set(3);
         Assert.Equal(3, alerts.ChildItems.Single(item => item.Id == AlarmReportPageDescriptor.Id).ItemCount);
 
         pages.RemoveAt(3);

@@ -100,7 +100,7 @@ public sealed class SettingsAndDiagnosticsTests : IDisposable
         Assert.Equal(4, page.MaxCamerasPerPage);
 
         page.AllowTrustedRootCertificatesOnly = !page.AllowTrustedRootCertificatesOnly;
-        Assert.Equal(page.AllowTrustedRootCertificatesOnly, ((Client)(object)client).AcceptOnlyDnsNameServer);
+        Assert.Equal(page.AllowTrustedRootCertificatesOnly, ((Client)client).AcceptOnlyDnsNameServer);
 
         page.ClearSavedSettingsCommand.Execute();
         Assert.Equal(15, page.LoginHistoryCount);

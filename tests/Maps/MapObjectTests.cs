@@ -63,7 +63,7 @@ public class MapObjectTests
     public async Task Fetches_the_entity_once_and_the_view_takes_its_name()
     {
         var proxy = DispatchProxy.Create<IMapService, PrefetchingMapService>();
-        var service = (PrefetchingMapService)(object)proxy;
+        var service = (PrefetchingMapService)proxy;
         var entityId = Guid.NewGuid();
         var user = new UserEntity();
         user.Name = "Lobby camera";

@@ -22,7 +22,7 @@ public class IncidentEventsReceiverTests
     public void The_stream_opens_on_logon_and_closes_on_logoff_or_relogon()
     {
         var client = DispatchProxy.Create<IWorkspaceSecurityCenterClient, StreamingClient>();
-        var fake = (StreamingClient)(object)client;
+        var fake = (StreamingClient)client;
         _ = new IncidentEventsReceiver(client, NullLogger<IncidentEventsReceiver>.Instance);
 
         fake.Raise(LogonState.LoggedOn);
@@ -45,7 +45,7 @@ public class IncidentEventsReceiverTests
     public async Task Each_streamed_event_is_raised_as_an_incident_event()
     {
         var client = DispatchProxy.Create<IWorkspaceSecurityCenterClient, StreamingClient>();
-        var fake = (StreamingClient)(object)client;
+        var fake = (StreamingClient)client;
         var receiver = new IncidentEventsReceiver(client, NullLogger<IncidentEventsReceiver>.Instance);
         var received = new List<IncidentEvent>();
         receiver.IncidentEventReceived += (_, incidentEvent) => received.Add(incidentEvent);
@@ -95,7 +95,7 @@ public class IncidentEventsReceiverTests
                     if (_rest == null)
                     {
                         _rest = DispatchProxy.Create<IRestConnection, StreamingConnection>();
-                        ((StreamingConnection)(object)_rest).Streams = Streams;
+                        ((StreamingConnection)_rest).Streams = Streams;
                     }
                     return _rest;
             }

@@ -36,7 +36,7 @@ public sealed class HorizonSignInTests
     {
         var reducer = new StartupPageStateReducer();
         var browser = DispatchProxy.Create<IHorizonOidcBrowser, Portal>();
-        var portal = (Portal)(object)browser;
+        var portal = (Portal)browser;
         portal.Picked = new OrganizationData("https://org.example:4590", "Our site");
         var selection = new SelectOrganizationSideEffect(browser, DispatchProxy.Create<ICloudConfigService, SessionJobsTests.Phone>(),
             DispatchProxy.Create<IHorizonEndpointPersistentSettings, SessionJobsTests.Phone>());

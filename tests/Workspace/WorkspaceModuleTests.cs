@@ -119,7 +119,7 @@ public sealed class WorkspaceModuleTests
     {
         var container = new DryIocContainerExtension();
         var client = DispatchProxy.Create<IWorkspaceSecurityCenterClient, FakeClient>();
-        var fake = (FakeClient)(object)client;
+        var fake = (FakeClient)client;
         fake.License = License(videoLicensed);
         container.RegisterInstance(typeof(IWorkspaceSecurityCenterClient), client);
         container.RegisterInstance(typeof(IRoleFeatureService), DispatchProxy.Create<IRoleFeatureService, NullService>());

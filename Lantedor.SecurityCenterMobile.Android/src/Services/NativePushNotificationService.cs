@@ -52,8 +52,7 @@ namespace Lantedor.SecurityCenterMobile.Android.Services
         public async Task<string> GetCurrentPushHandleTokenAsync()
         {
             // A null token yields an empty string, so callers never get null from this method.
-            string pushToken = (await FirebaseMessaging.Instance.GetToken())?.ToString() ?? string.Empty;
-            return pushToken;
+            return (await FirebaseMessaging.Instance.GetToken())?.ToString() ?? string.Empty;
         }
 
         #endregion

@@ -64,8 +64,7 @@ public sealed class IsoBinaryReader : BinaryReader
     /// <returns>A 32-bit unsigned integer read from this stream.</returns>
     public override uint ReadUInt32()
     {
-        // The cast keeps the result unsigned in case the Switch overload returns a signed type.
-        return (uint)Endian.Switch(base.ReadUInt32());
+        return Endian.Switch(base.ReadUInt32());
     }
 
     /// <summary>

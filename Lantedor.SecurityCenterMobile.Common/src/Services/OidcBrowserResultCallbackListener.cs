@@ -66,8 +66,7 @@ internal sealed class OidcBrowserResultCallbackListener : IOidcBrowserResultCall
 
         try
         {
-            var result = await oidcBrowserResultTaskCompletionSource.Task;
-            return result;
+            return await oidcBrowserResultTaskCompletionSource.Task;
         }
         finally
         {

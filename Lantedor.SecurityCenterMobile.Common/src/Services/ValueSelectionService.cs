@@ -102,8 +102,7 @@ internal sealed class ValueSelectionService : IValueSelectionService
                 ValueSelection.Id,
                 valueSelectionParameters);
 
-            ISet<IValueSelection> result = resultTask.Result;
-            return result;
+            return resultTask.Result;
         }
         catch (Exception e)
         {
@@ -243,8 +242,7 @@ internal sealed class ValueSelectionService : IValueSelectionService
             var selectedValues = valueSelection.Where(value => value.IsSelected).ToHashSet();
             // The payload is cast unchecked, so an item whose payload is not a T throws
             // InvalidCastException. Duplicate payloads collapse in the set.
-            var results = selectedValues.Select(selectedValue => (T)selectedValue.Payload).ToHashSet();
-            return results;
+            return selectedValues.Select(selectedValue => (T)selectedValue.Payload).ToHashSet();
         }
     }
 }
