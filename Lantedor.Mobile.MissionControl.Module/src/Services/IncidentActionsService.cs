@@ -134,7 +134,7 @@ public sealed class IncidentActionsService : IIncidentActionsService
   /// queries, the incident is fetched again so states it disables are dropped. The cached set
   /// itself is never modified; a new set is returned.
   /// </summary>
-  private async Task<ISet<State>> GetAvailaledStates(Guid incidentId)
+  private async Task<ISet<State>> GetAvailableStates(Guid incidentId)
   {
     if (_states == null)
       _states = await _incidentStateService.GetStatesAsync();
@@ -281,7 +281,7 @@ public sealed class IncidentActionsService : IIncidentActionsService
 
   private async Task OnChangeStateExecutedAsync(IncidentItem incident)
   {
-    var availableStates = await GetAvailaledStates(incident.Id);
+    var availableStates = await GetAvailableStates(incident.Id);
 
     // The current state comes from the unfiltered cache, so it is found even when the server
     // disables it.

@@ -55,7 +55,7 @@ public partial class IncidentTypeListPage : ContentPage
         var categoryTemplate = new DataTemplate(this.LoadDataTemplate);
         this.Resources.Add("CategoryTemplate", categoryTemplate);
 
-        var typeTemplate = new DataTemplate(() => new ge { parentValues = new object[] { this } }.LoadDataTemplate());
+        var typeTemplate = new DataTemplate(() => new TypeTemplateLoader { parentValues = new object[] { this } }.LoadDataTemplate());
         this.Resources.Add("TypeTemplate", typeTemplate);
 
         var rootGrid = new Grid();

@@ -10,7 +10,7 @@ namespace Lantedor.Mobile.MissionControl.Pages.Views
 {
     public partial class IncidentTypeListPage : ContentPage
     {
-        private sealed partial class ge
+        private sealed partial class TypeTemplateLoader
         {
             internal object[] parentValues;
 
@@ -19,7 +19,7 @@ namespace Lantedor.Mobile.MissionControl.Pages.Views
             /// </summary>
             internal object LoadDataTemplate()
             {
-                var c16 = new HorizontalStackLayout
+                var row = new HorizontalStackLayout
                 {
                     StyleClass = new List<string>
                     {
@@ -29,18 +29,18 @@ namespace Lantedor.Mobile.MissionControl.Pages.Views
                 };
                 // Each cell gets its own name scope so names inside one item never clash with
                 // another.
-                NameScope.SetNameScope(c16, new NameScope());
-                c16.SetValue(TapGesture.AnimatedProperty, false);
+                NameScope.SetNameScope(row, new NameScope());
+                row.SetValue(TapGesture.AnimatedProperty, false);
                 // The item's binding context is the incident type, so the command is looked up on
                 // the nearest ancestor whose binding context is the list page view model; OneTime
                 // binds it once per cell.
-                c16.SetBinding(TapGesture.CommandProperty, new Binding(
+                row.SetBinding(TapGesture.CommandProperty, new Binding(
                     "ChooseIncidentTypeCommand",
                     BindingMode.OneTime,
                     source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(IncidentTypeListPageViewModel))));
                 // Binds the whole incident type item as the parameter, so tapping hands that type
                 // to the choose command.
-                c16.SetBinding(TapGesture.CommandParameterProperty, new Binding(".", BindingMode.OneTime));
+                row.SetBinding(TapGesture.CommandParameterProperty, new Binding(".", BindingMode.OneTime));
 
                 var image = new Image
                 {
@@ -53,18 +53,18 @@ namespace Lantedor.Mobile.MissionControl.Pages.Views
                     converter: (IValueConverter)FindResource("IconToImageConverter")));
                 image.VerticalOptions = LayoutOptions.Center;
                 image.WidthRequest = 24.0;
-                c16.Children.Add(image);
+                row.Children.Add(image);
 
-                var c17 = new ExtendedLabel
+                var name = new ExtendedLabel
                 {
                     Margin = new Thickness(0.0, 0.0, 10.0, 0.0)
                 };
-                c17.SetBinding(Label.TextProperty, new Binding("Name"));
-                c17.SetDynamicResource(Label.TextColorProperty, "ForegroundColor");
-                c17.VerticalOptions = LayoutOptions.Center;
-                c16.Children.Add(c17);
+                name.SetBinding(Label.TextProperty, new Binding("Name"));
+                name.SetDynamicResource(Label.TextColorProperty, "ForegroundColor");
+                name.VerticalOptions = LayoutOptions.Center;
+                row.Children.Add(name);
 
-                return c16;
+                return row;
             }
 
             private object FindResource(string key)
