@@ -7,7 +7,7 @@ namespace Lantedor.Mobile.Video.BroadcastEvents;
 public class VideoClientKillRequestPayload
 {
     public IVideoClient VideoClient { get; set; } = default!;
-    public bool KillImmediatly { get; set; }
+    public bool KillImmediately { get; set; }
 }
 
 public class VideoClientKillRequestEvent : Core.Events.BroadcastEvent<VideoClientKillRequestPayload>

@@ -316,9 +316,9 @@ internal sealed class VideoClientService : IVideoClientService, IDisposable
 
     private async void OnVideoClientKillRequest(VideoClientKillRequestPayload killRequestPayload)
     {
-        // KillImmediatly skips the keep-alive window. Otherwise the client goes through the queued
+        // KillImmediately skips the keep-alive window. Otherwise the client goes through the queued
         // path.
-        if (killRequestPayload.KillImmediatly)
+        if (killRequestPayload.KillImmediately)
         {
             await ReleaseClientAsync(killRequestPayload.VideoClient);
         }

@@ -106,11 +106,11 @@ internal class VideoWatermarkService : IVideoWatermarkService
         watermarkCanvas.DrawText(text, snapshot.Width / 2f, (snapshot.Height / 2f + metrics.Descent), SKTextAlign.Center, watermarkFont, watermark);
         snapshotCanvas.DrawBitmap(watermarkData, 0, 0);
         snapshotCanvas.Flush();
-        var image1 = SKImage.FromBitmap(snapshot);
+        var snapshotImage = SKImage.FromBitmap(snapshot);
         // Encode with no arguments uses SkiaSharp's default format, which may differ from the
         // input's format.
-        var snapshotWithWatermark = image1.Encode().ToArray();
-        image1.Dispose();
+        var snapshotWithWatermark = snapshotImage.Encode().ToArray();
+        snapshotImage.Dispose();
         snapshotCanvas.Dispose();
         watermarkCanvas.Dispose();
         watermarkData.Dispose();

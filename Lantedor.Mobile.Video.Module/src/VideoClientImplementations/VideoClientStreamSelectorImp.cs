@@ -538,7 +538,7 @@ internal class VideoClientStreamSelectorImp : VideoClientImpBase, IVideoClientSt
 
         EventAggregator.GetEvent<VideoClientKillRequestEvent>().Publish(
             new VideoClientKillRequestPayload()
-                { VideoClient = VideoClient, KillImmediatly = releaseImmediately }, false);
+                { VideoClient = VideoClient, KillImmediately = releaseImmediately }, false);
     }
 
     private void RequestVideoClientBuild(bool forceMJPEG = false, [CallerMemberName] string? callerName = null)

@@ -237,14 +237,14 @@ namespace Lantedor.Mobile.Video.Pages.ViewModels
             if (_videoFeed is null || SelectedCamera is null) return;
             try
             {
-                var p = new AddBookmarkParameters
+                var bookmarkParameters = new AddBookmarkParameters
                 {
                     Cameras = new List<ICameraEntity> { SelectedCamera },
                     CurrentTime = _videoFeed?.Time,
                     StartRecording = _videoFeed!.IsLive
                 };
                 await NavigationService.NavigateAsync("{3F21D564-1676-40C6-904E-02AB5BE422AD}",
-                    p,
+                    bookmarkParameters,
                     animated: true);
             }
             catch (Exception e)
