@@ -3,7 +3,7 @@ using Lantedor.Mobile.Sipelia.Data.Notifications;
 
 namespace Lantedor.Mobile.Sipelia.Extensions;
 
-public static class IncomingCallReqquestExtensions
+public static class IncomingCallRequestExtensions
 {     
     /// <summary>
     /// Incoming calls always start as audio; a missing caller gives a null name and the default

@@ -30,14 +30,14 @@ internal sealed class ContextualTilePluginMapObjectProvider : IContextualTilePlu
         // set, since the cast to Guid below would throw on null.
         var allTilePluginMapObjects = allMapObjects.Where(mapObject => mapObject.GetEntityTypeName() == "TilePlugins").ToList();
 
-        var allTilePlugingGuids = allTilePluginMapObjects.Select(mapObject => (Guid)mapObject.Link);
+        var allTilePluginGuids = allTilePluginMapObjects.Select(mapObject => (Guid)mapObject.Link);
 
         // An empty ID list returns early, which avoids a server request for no entities.
-        if (token.IsCancellationRequested || !allTilePlugingGuids.Any())
+        if (token.IsCancellationRequested || !allTilePluginGuids.Any())
         {
             return new List<IMapObject>();
         }
-        var tilePlugins = await _scClient.GetEntitiesAsync<ITilePluginEntity>(allTilePlugingGuids);
+        var tilePlugins = await _scClient.GetEntitiesAsync<ITilePluginEntity>(allTilePluginGuids);
 
         var retrievedIntercomEntities =
             tilePlugins.Where(tp => tp.ContextId == contextId);

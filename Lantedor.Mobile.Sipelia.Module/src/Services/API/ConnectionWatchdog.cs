@@ -22,7 +22,7 @@ public class ConnectionWatchdog : IConnectionWatchdog, IDisposable
     /// Delay in milliseconds before the next attempt, indexed by the number of consecutive
     /// failures. The first failure uses 500 and from the fourth on it stays at 4000.
     /// </summary>
-    private int[] ExponantialBackoffMS = { 0, 500, 1000, 2000, 4000 };
+    private int[] ExponentialBackoffMS = { 0, 500, 1000, 2000, 4000 };
 
     public ConnectionWatchdog(Func<CancellationTokenSource, Task<ServerSentEventReceiverResult>> start)
     {
@@ -122,9 +122,9 @@ public class ConnectionWatchdog : IConnectionWatchdog, IDisposable
     private int GetTimeout(int index)
     {
         int adjustedIndex = index;
-        if (index >= ExponantialBackoffMS.Length)
-            adjustedIndex = ExponantialBackoffMS.Length - 1;
+        if (index >= ExponentialBackoffMS.Length)
+            adjustedIndex = ExponentialBackoffMS.Length - 1;
 
-        return ExponantialBackoffMS[adjustedIndex];
+        return ExponentialBackoffMS[adjustedIndex];
     }
 }

@@ -67,13 +67,13 @@ namespace Lantedor.Mobile.Sipelia.Services.AddressBook
                     // The container is asked twice, and each tab expects its own view model
                     // because the two tabs set OnlyShowFavorites differently.
                     var contactViewModel = Container.InstanceResolver.Resolve<ContactListControlViewModel>();
-                    var favororiteViewModel = Container.InstanceResolver.Resolve<ContactListControlViewModel>();
+                    var favoriteViewModel = Container.InstanceResolver.Resolve<ContactListControlViewModel>();
 
                     contactViewModel.OnlyShowFavorites = false;
-                    favororiteViewModel.OnlyShowFavorites = true;
+                    favoriteViewModel.OnlyShowFavorites = true;
 
                     items.Add(new AddressBookPageTabbedItemModel(ResourcesProvider.GetString("STE_LABEL_CONTACTS"), Icons.Person, contactViewModel, () => new ContactListControl()));
-                    items.Add(new AddressBookPageTabbedItemModel(ResourcesProvider.GetString("STE_LABEL_FAVORITES"), Icons.FavoriteFull, favororiteViewModel, () => new ContactListControl()));
+                    items.Add(new AddressBookPageTabbedItemModel(ResourcesProvider.GetString("STE_LABEL_FAVORITES"), Icons.FavoriteFull, favoriteViewModel, () => new ContactListControl()));
                 }
 
                 // Recents needs either the keypad or the contacts privilege.

@@ -23,7 +23,7 @@ namespace Lantedor.Mobile.Sipelia.Services.AddressBook
         /// <summary>
         /// The interval is 120,000 ms, so attached entities are refreshed every 2 minutes.
         /// </summary>
-        private const int TIMER_INTEVAL_IN_MS = 120_000;
+        private const int TIMER_INTERVAL_IN_MS = 120_000;
         private readonly ILogger _logger;
         private readonly IAddressBookService _addressBookService;
         private readonly ITimer _updateTimer;
@@ -51,7 +51,7 @@ namespace Lantedor.Mobile.Sipelia.Services.AddressBook
             _attachedEntityApiService = attachedEntitiesApiService;
 
             _updateTimer = updateTimer;
-            _updateTimer.Interval = TimeSpan.FromMilliseconds(TIMER_INTEVAL_IN_MS);
+            _updateTimer.Interval = TimeSpan.FromMilliseconds(TIMER_INTERVAL_IN_MS);
             _updateTimer.OnIntervalElapsed += OnTimerElapsed;
 
             // The timer runs for the whole life of the service, whether or not anyone subscribes.

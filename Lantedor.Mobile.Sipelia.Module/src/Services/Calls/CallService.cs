@@ -587,7 +587,7 @@ internal class CallService: ICallService, IAsyncDisposable
             return;
         }
 
-        Task t = nativeCallAction switch
+        Task actionTask = nativeCallAction switch
         {
             NativeCallAction.Hold => HoldAsync(callId),
             NativeCallAction.Unhold => UnholdAsync(callId),
@@ -595,7 +595,7 @@ internal class CallService: ICallService, IAsyncDisposable
             _ => Task.Run(() => _logger.LogDebug("Received an unsupported Native call action: {NativeCallAction}", nativeCallAction))
         };
 
-        t.OnException(ex => _logger.LogError(ex, "An exception occured while handling a native call action: {NativeCallAction}", nativeCallAction))
+        actionTask.OnException(ex => _logger.LogError(ex, "An exception occured while handling a native call action: {NativeCallAction}", nativeCallAction))
          .FireAndForget();
     }
 
