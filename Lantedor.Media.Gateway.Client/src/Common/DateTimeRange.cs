@@ -14,10 +14,10 @@ namespace Lantedor.Media.Gateway.Client.Common
         /// <summary>
         /// A <see cref="Comparison{T}"/> to <see cref="IDateTimeRange"/> instance.
         /// </summary>
-        public static Comparison<IDateTimeRange> DateTimeRangeComparison = delegate (IDateTimeRange p1, IDateTimeRange p2)
+        public static Comparison<IDateTimeRange> DateTimeRangeComparison = delegate (IDateTimeRange first, IDateTimeRange second)
         {
             // Orders by end time, unlike CompareTo, which orders by start time.
-            return p1.EndTime.CompareTo(p2.EndTime);
+            return first.EndTime.CompareTo(second.EndTime);
         };
 
         /// <summary>

@@ -185,12 +185,12 @@ namespace Lantedor.Media.Gateway.Client.Common
             /// <summary>
             /// Initializes a new instance of the BufferingProgress class with the specified progress percentage.
             /// </summary>
-            /// <param name="progressPrecentage">The progress percentage.</param>
-            public BufferingProgress(int progressPrecentage)
+            /// <param name="progressPercentage">The progress percentage.</param>
+            public BufferingProgress(int progressPercentage)
             {
                 // The value is stored without any range check, so values outside 0 to 100 pass
                 // through unchanged.
-                Value = progressPrecentage;
+                Value = progressPercentage;
             }
         }
 

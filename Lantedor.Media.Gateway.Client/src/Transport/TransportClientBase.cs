@@ -164,18 +164,18 @@ namespace Lantedor.Media.Gateway.Client.Transport
 				}
 				throw;
 			}
-			catch (AggregateException ex2)
+			catch (AggregateException aggregateException)
 			{
 				// Unwraps exceptions from blocking waits; an HTTP-level WebException inside is
 				// treated as a response like above.
-				Exception innerException = ex2.InnerException;
-				if (!(innerException is WebException ex3))
+				Exception innerException = aggregateException.InnerException;
+				if (!(innerException is WebException webException))
 				{
 					throw;
 				}
-				if (ex3.Response != null && ex3.Response is HttpWebResponse)
+				if (webException.Response != null && webException.Response is HttpWebResponse)
 				{
-					return new TransportClientResponse(ex3.Response);
+					return new TransportClientResponse(webException.Response);
 				}
 				// Rethrowing the inner exception loses the aggregate wrapper and resets its stack
 				// trace.
