@@ -329,7 +329,7 @@ public sealed class CameraEventsReportPageViewModel : PageViewModelBase
             TooManyResults = items.Count > maxReportResultsCount;
             if (token.IsCancellationRequested)
                 return;
-            // Filter in the view model the number of item (from the most recent), see TFS #191095 for details
+            // Filter in the view model the number of item (from the most recent)
             var orderedItems = items.Take(maxReportResultsCount).OrderByDescending(item => item.Timestamp).ToList();
             _results.ReplaceRange(orderedItems);
             if (token.IsCancellationRequested)
