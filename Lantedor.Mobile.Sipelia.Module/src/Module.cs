@@ -295,8 +295,6 @@ public sealed class Module : WorkspaceModuleBase
     /// </summary>
     private SipeliaConnectionDetails RegisterSipeliaIdentifiers(IContainerProvider b)
     {
-        var identifiers = new SipeliaConnectionDetails(_sipeliaApiPluginId, _uniqueClientId);
-
-        return identifiers;
+        return new SipeliaConnectionDetails(_sipeliaApiPluginId, _uniqueClientId);
     }
 }

@@ -60,8 +60,7 @@ namespace Lantedor.Media.Gateway.Client.Helpers
                 // The eight bytes are the raw tick count, always read as UTC; a value outside the
                 // DateTime tick range throws from the constructor.
                 var ticks = BitConverter.ToInt64(_streamBuffer, 0);
-                DateTime dt = new DateTime(ticks, DateTimeKind.Utc);
-                return dt;
+                return new DateTime(ticks, DateTimeKind.Utc);
             }
             return null;
         }

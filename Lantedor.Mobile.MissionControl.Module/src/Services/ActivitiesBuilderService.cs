@@ -343,8 +343,7 @@ namespace Lantedor.Mobile.MissionControl.Services
             List<string> disabledStates = states.Where(state => disabledStateEvent.DisabledStates.Contains(state.Id)).Select(state => state.Name).ToList();
             // No matching states yield an empty string rather than null.
             string? stateNames = disabledStates.Count == 0 ? string.Empty : string.Join(",", disabledStates);
-            var activityItem = new ActivityItem(ActivityType.DisabledStatesChanged, incidentEvent.ProcessTimeUtc, instigatorName, stateNames, padding, isSingleItem, false);
-            return activityItem;
+            return new ActivityItem(ActivityType.DisabledStatesChanged, incidentEvent.ProcessTimeUtc, instigatorName, stateNames, padding, isSingleItem, false);
         }
 
         private async Task<ActivityItem> HandleProcedureStepAnsweredEventAsync(IncidentEvent incidentEvent, string instigatorName, Thickness padding, bool isSingleItem)

@@ -17,8 +17,7 @@ public static class VideoQualityExtensions
     {
         // Converts between the two enums through the Convert helper. Keep the member sets of both
         // enums aligned.
-        VideoStreamUsage streamUsage = usage.Convert<VideoStreamUsage>();
-        return streamUsage;
+        return usage.Convert<VideoStreamUsage>();
     }
 
     /// <summary>
@@ -28,8 +27,7 @@ public static class VideoQualityExtensions
     /// <returns></returns>
     public static StreamUsage ToMediaStreamUsage(this VideoStreamUsage usage)
     {
-        StreamUsage mediaStreamUsage = usage.Convert<StreamUsage>();
-        return mediaStreamUsage;
+        return usage.Convert<StreamUsage>();
     }
 
     /// <summary>

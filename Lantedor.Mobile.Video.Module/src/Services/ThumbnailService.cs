@@ -27,8 +27,7 @@ public sealed class ThumbnailService : IThumbnailService
         {
             cacheId = thumbId;
         }
-        var value = await TryLoadFromDiskAsync(cacheId, timestamp);
-        return value;
+        return await TryLoadFromDiskAsync(cacheId, timestamp);
     }
 
     public void Init()

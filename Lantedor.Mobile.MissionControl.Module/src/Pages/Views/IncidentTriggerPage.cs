@@ -34,7 +34,7 @@ public partial class IncidentTriggerPage : ContentPage
         const double locationOptionsHeight = 40d;
         var leaveRoomForSpinnerMargin = new Thickness(6d, 0d, locationOptionsHeight, 0d);
 
-        SetValue(ViewModelHelper.AutowireViewModelProperty, (bool?)true);
+        SetValue(ViewModelHelper.AutowireViewModelProperty, true);
         StyleClass = new List<string> { "ThreatLevelPageHeader" };
         NavigationPage.SetHasBackButton(this, false);
         NavigationPage.SetHasNavigationBar(this, false);
@@ -147,7 +147,7 @@ public partial class IncidentTriggerPage : ContentPage
         {
             FontFamily = "GenFont",
         };
-        chooseIcon.Glyph = (string)((IMarkupExtension)new IconExtension { Source = (Icons)9 })
+        chooseIcon.Glyph = (string)((IMarkupExtension)new IconExtension { Source = Icons.ArrowRight })
             .ProvideValue(new ValueTargetProvider(chooseIcon, FontImageSource.GlyphProperty));
         chooseIcon.Size = 16d;
         chooseIcon.SetDynamicResource(FontImageSource.ColorProperty, "ForegroundColorSecondary");

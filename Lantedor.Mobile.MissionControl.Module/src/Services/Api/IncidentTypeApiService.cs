@@ -38,7 +38,6 @@ internal sealed class IncidentTypeApiService : IIncidentTypeApiService
         var url = $"{V2Endpoint}/{incidentTypeId}";
         // Sent silently, so a failure is logged but shows no toast. The caller just receives null.
         var response = await _query.SendRequestAsync("GET", url, isSilent: true);
-        var incidentType = response?.Body != null ? _query.DeserializeObject<IncidentType>(response.Body) : null;
-        return incidentType;
+        return response?.Body != null ? _query.DeserializeObject<IncidentType>(response.Body) : null;
     }
 }

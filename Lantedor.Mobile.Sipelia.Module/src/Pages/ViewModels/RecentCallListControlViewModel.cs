@@ -230,7 +230,6 @@ public sealed class RecentCallListControlViewModel : ViewModelBase, IContactSele
         bool nameContainsSearchText = _searchText == string.Empty || callHistoryInfo.OtherParty.Name.Contains(SearchText, StringComparison.InvariantCultureIgnoreCase);
         // The extension is compared as text, so a search of "12" matches extension 3120.
         bool extensionContainsSearchText = callHistoryInfo.OtherParty.Extension.ToString().Contains(SearchText, StringComparison.InvariantCultureIgnoreCase);
-        bool displayCallHistoryInfo = nameContainsSearchText || extensionContainsSearchText;
-        return displayCallHistoryInfo;
+        return nameContainsSearchText || extensionContainsSearchText;
     }
 }

@@ -43,8 +43,7 @@ internal sealed class DeviceSanitizer : IDeviceSanitizer
         }
 
         // Every non-null device is kept, even when none of its entities convert.
-        var domainDevice = new Domain.Device(apiDevice.Id, ConvertAttachedEntities(apiDevice.AttachedEntities));
-        return domainDevice;
+        return new Domain.Device(apiDevice.Id, ConvertAttachedEntities(apiDevice.AttachedEntities));
     }
 
     /// <summary>

@@ -538,8 +538,6 @@ internal class SignalingService : ISignalingService, IAsyncDisposable
             return Task.FromResult(true);   // continue processing the queue
         };
 
-        var queue = new ProcessingQueue<Func<Task>>(processingDelegate, errorDelegate);
-
-        return queue;
+        return new ProcessingQueue<Func<Task>>(processingDelegate, errorDelegate);
     }
 }

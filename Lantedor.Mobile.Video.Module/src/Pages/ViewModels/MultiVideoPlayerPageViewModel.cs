@@ -500,8 +500,7 @@ public class MultiVideoPlayerPageViewModel : BaseVideoPlayerPageViewModel
             if (PrivilegeHelper.TryGetPrivilegesGuids(entity.EntityType, out var guids))
                 lstGuids.AddRange(guids);
 
-        var result = await PrivilegeHelper.GetEntitiesPrivileges(entities.ToList<object>(), lstGuids.Distinct().ToList());
-        return result;
+        return await PrivilegeHelper.GetEntitiesPrivileges(entities.ToList<object>(), lstGuids.Distinct().ToList());
     }
 
     private void SubscribeCameraTile(CameraTileViewModel cameraTile)
