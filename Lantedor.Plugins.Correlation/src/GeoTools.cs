@@ -78,11 +78,11 @@ namespace Lantedor.Plugins.Correlation
         /// </summary>
         public static Point GeographicToLogical(double latitude, double longitude)
         {
-            var num = Math.Sin(latitude * 0.01745329251994329576923690768522);
-            var num2 = GeoTools.ScaleX;
-            var num3 = GeoTools.ScaleY;
-            var x = longitude * 0.01745329251994329576923690768522 * num2 + GeoTools.OffsetX;
-            var y = 0.5 * Math.Log((1.0 + num) / (1.0 - num)) * num3 + GeoTools.OffsetY;
+            var sinLatitude = Math.Sin(latitude * 0.01745329251994329576923690768522);
+            var scaleX = GeoTools.ScaleX;
+            var scaleY = GeoTools.ScaleY;
+            var x = longitude * 0.01745329251994329576923690768522 * scaleX + GeoTools.OffsetX;
+            var y = 0.5 * Math.Log((1.0 + sinLatitude) / (1.0 - sinLatitude)) * scaleY + GeoTools.OffsetY;
             var point = new Point(x, y, null, null);
             // Only overflow past 1.0 (far south) is clamped. Y below 0 is left as is.
             if (point.Y.GetValueOrDefault() > 1.0 && point.Y.HasValue)

@@ -422,15 +422,15 @@ namespace Lantedor.Plugins.Correlation.Searching
         }
 
         public override int GetHashCode() {
-            var hargh = SearchValueFieldName?.GetHashCode() ?? 0;
-            var hargh2 = SearchValueDisplayName?.GetHashCode() ?? 0;
-            var hargh3 = IsDisplayed.GetHashCode();
+            var fieldNameHash = SearchValueFieldName?.GetHashCode() ?? 0;
+            var displayNameHash = SearchValueDisplayName?.GetHashCode() ?? 0;
+            var isDisplayedHash = IsDisplayed.GetHashCode();
 
-            var result = hargh;
+            var result = fieldNameHash;
 
             result = (result * 397) ^ (int)ExtendedAttributeSearchValueType;
-            result = (result * 397) ^ hargh2;
-            result = (result * 397) ^ hargh3;
+            result = (result * 397) ^ displayNameHash;
+            result = (result * 397) ^ isDisplayedHash;
             // List hash is by reference, so two terms that are equal by value can still hash
             // differently.
             result = (result * 397) ^ (SupportedSearchComparisons?.GetHashCode() ?? 0);
