@@ -41,7 +41,7 @@ namespace Lantedor.Plugins.Correlation.DatumVisualization
         private static readonly Dictionary<string, TImageOutput> ImagesCache = new Dictionary<string, TImageOutput>();
 
         private readonly List<DatasourceRegistration> _registrations;
-        private readonly Dictionary<System.Guid, DatumDescriptor> _overridenDescriptors = new Dictionary<Guid, DatumDescriptor>();
+        private readonly Dictionary<System.Guid, DatumDescriptor> _overriddenDescriptors = new Dictionary<Guid, DatumDescriptor>();
         private readonly Dictionary<DatumTypeKey, DatumTemplate<TImageOutput>> _descriptorCache;
         private readonly Dictionary<DatumTypeKey, DatumIcon> _iconCache;
         private readonly IRegistrationService _registrationService;
@@ -141,12 +141,12 @@ namespace Lantedor.Plugins.Correlation.DatumVisualization
                             // An override registered through OverrideDescriptor wins over the
                             // registration's own JSON descriptor, matched by correlated datum type
                             // only, whatever the source role.
-                            lock (_overridenDescriptors)
+                            lock (_overriddenDescriptors)
                             {
                                 // A registration with no override and a blank Descriptor leaves
                                 // descriptor null, so the Where below filters it out and
                                 // GetTemplate later falls back to the default template.
-                                if (!_overridenDescriptors.TryGetValue(key.CorrelatedDatumType, out descriptor) && !string.IsNullOrWhiteSpace(reg.Descriptor))
+                                if (!_overriddenDescriptors.TryGetValue(key.CorrelatedDatumType, out descriptor) && !string.IsNullOrWhiteSpace(reg.Descriptor))
                                 {
                                     descriptor = Newtonsoft.Json.JsonConvert.DeserializeObject<DatumDescriptor>(reg.Descriptor);
                                 }
@@ -829,14 +829,14 @@ namespace Lantedor.Plugins.Correlation.DatumVisualization
         public bool OverrideDescriptor(Guid correlatedDatumType, DatumDescriptor descriptor)
         {
             var result = false;
-            lock (_overridenDescriptors)
+            lock (_overriddenDescriptors)
             {
                 // The first override for a type wins; a later call for the same type returns false
                 // and does not replace it. Overrides only take effect on the next
                 // LoadRegistrations.
-                if (!_overridenDescriptors.ContainsKey(correlatedDatumType))
+                if (!_overriddenDescriptors.ContainsKey(correlatedDatumType))
                 {
-                    _overridenDescriptors.Add(correlatedDatumType, descriptor);
+                    _overriddenDescriptors.Add(correlatedDatumType, descriptor);
                     result = true;
                 }
             }
@@ -977,12 +977,12 @@ namespace Lantedor.Plugins.Correlation.DatumVisualization
                                 innerType != ExtendedAttributeSearchValueType.HyperlinkWebPage &&
                                 innerType != ExtendedAttributeSearchValueType.HyperlinkLocalFile &&
                                 !string.IsNullOrEmpty(display) &&
-                                datum.AdditionalParameters.TryGetValue(display, out var raw2))
+                                datum.AdditionalParameters.TryGetValue(display, out var rawValue))
                             {
                                 fields.Add(new DatumTextField
                                 {
                                     Display = display,
-                                    Text = raw2
+                                    Text = rawValue
                                 });
                             }
                         }
