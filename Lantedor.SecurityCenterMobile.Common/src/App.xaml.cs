@@ -121,7 +121,7 @@ public partial class App : ApplicationBase, IDiagnosticHost
             ContainerProvider.Resolve<IAnalyticsService>().SetIsEnabled(true);
         }
 
-        FieldObject.FieldMissingOccured += OnFieldMissingOccured;
+        FieldObject.FieldMissingOccurred += OnFieldMissingOccured;
 
         // Needs the client built in CreateWorkspace; connect and disconnect handling only starts
         // from here.

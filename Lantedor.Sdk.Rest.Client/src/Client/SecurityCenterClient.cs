@@ -1343,14 +1343,14 @@ namespace Lantedor.Sdk.Rest.Client.Client
             StringBuilder sb = new StringBuilder();
             ((EntityQuery)query).BuildQuery(ref sb);
 
-            var query2 = sb.ToString();
+            var queryString = sb.ToString();
 
             PendingQueries pending;
 
             Task<IRestResponse> ret;
             if (_querying)
             {
-                pending = new PendingQueries(query2);
+                pending = new PendingQueries(queryString);
                 _concurrentQueue.Enqueue(pending);
 
                 Task.Delay(500).ContinueWith((x) =>
@@ -1363,7 +1363,7 @@ namespace Lantedor.Sdk.Rest.Client.Client
             {
                 _querying = true;
 
-                ret = _rest.ExecuteRequestAsync(query2, RestConnection.HttpMethod.GET, null, token).ContinueWith((x) =>
+                ret = _rest.ExecuteRequestAsync(queryString, RestConnection.HttpMethod.GET, null, token).ContinueWith((x) =>
                 {
                     _querying = false;
                     ClearPendingQueries().ConfigureAwait(false);
@@ -1715,10 +1715,10 @@ namespace Lantedor.Sdk.Rest.Client.Client
                     }
                     else
                     {
-                        var c2 = (certificate as System.Security.Cryptography.X509Certificates.X509Certificate2) ??
+                        var x509Certificate = (certificate as System.Security.Cryptography.X509Certificates.X509Certificate2) ??
                                   new System.Security.Cryptography.X509Certificates.X509Certificate2(certificate);
 
-                        ret = OnRestConnectionCertificateValidationRequested(serverUrl, new CertificateValidationData(c2, chain, sslPolicyErrors));
+                        ret = OnRestConnectionCertificateValidationRequested(serverUrl, new CertificateValidationData(x509Certificate, chain, sslPolicyErrors));
                     }
                 }
             }

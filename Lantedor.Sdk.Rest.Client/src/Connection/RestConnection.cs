@@ -1248,14 +1248,14 @@ namespace Lantedor.Sdk.Rest.Client.Connection
         }
 
         /* Event Handlers */
-        private void Streamer_ConsoleCommandRequestReceived(Guid arg1, string arg2, string arg3, string arg4, string arg5, string arg6)
+        private void Streamer_ConsoleCommandRequestReceived(Guid id, string group, string method, string param1, string param2, string param3)
         {
-            ConsoleCommandRequestReceived?.Invoke(arg1, arg2, arg3, arg4, arg5, arg6);
+            ConsoleCommandRequestReceived?.Invoke(id, group, method, param1, param2, param3);
         }
 
-        private void Streamer_RequestReceived(Guid arg1, JObject arg2, Guid arg3, Guid arg4)
+        private void Streamer_RequestReceived(Guid id, JObject request, Guid user, Guid application)
         {
-            RequestReceived?.Invoke(arg1, arg2, arg3, arg4);
+            RequestReceived?.Invoke(id, request, user, application);
         }
 
         private void Streamer_QueryReceived(JObject obj)
@@ -1268,19 +1268,19 @@ namespace Lantedor.Sdk.Rest.Client.Connection
             EventReceived?.Invoke(obj);
         }
 
-        private void Streamer_EntityAdded(Guid arg1, string arg2)
+        private void Streamer_EntityAdded(Guid id, string entityType)
         {
-            EntityAdded?.Invoke(arg1, arg2);
+            EntityAdded?.Invoke(id, entityType);
         }
 
-        private void Streamer_EntityRemoved(Guid arg1, string arg2)
+        private void Streamer_EntityRemoved(Guid id, string entityType)
         {
-            EntityRemoved?.Invoke(arg1, arg2);
+            EntityRemoved?.Invoke(id, entityType);
         }
 
-        private void Streamer_EntityInvalidated(Guid arg1, string arg2, uint arg3)
+        private void Streamer_EntityInvalidated(Guid id, string entityType, uint flags)
         {
-            EntityInvalidated?.Invoke(arg1, arg2, arg3);
+            EntityInvalidated?.Invoke(id, entityType, flags);
         }
 
         private void Streamer_StreamerStateChanged(StreamerBase.ConnectionState state)

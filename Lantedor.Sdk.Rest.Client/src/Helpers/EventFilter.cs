@@ -354,7 +354,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
         {
             var json = new JObject();
 
-            var entitiyKeyArr = new JArray();
+            var entityKeyArr = new JArray();
 
             json.Add("ExpandInfo", ExpandInfo);
 
@@ -364,34 +364,34 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                 entity.Add("Key", entityKey.ToString());
                 // Each entity is written with Value "All"; FromJObject reads only the Key back.
                 entity.Add("Value", "All");
-                entitiyKeyArr.Add(entity);
+                entityKeyArr.Add(entity);
             }
 
-            json.Add("Entities", entitiyKeyArr);
+            json.Add("Entities", entityKeyArr);
 
-            entitiyKeyArr = new JArray();
+            entityKeyArr = new JArray();
             foreach (var eventType in EventTypes)
             {
-                entitiyKeyArr.Add(eventType);
+                entityKeyArr.Add(eventType);
             }
 
-            json.Add("EventTypes", entitiyKeyArr);
+            json.Add("EventTypes", entityKeyArr);
 
-            entitiyKeyArr = new JArray();
+            entityKeyArr = new JArray();
             foreach (var type in CustomEventTypeIds)
             {
-                entitiyKeyArr.Add(type);
+                entityKeyArr.Add(type);
             }
 
-            json.Add("CustomEventTypeIds", entitiyKeyArr);
+            json.Add("CustomEventTypeIds", entityKeyArr);
 
-            entitiyKeyArr = new JArray();
+            entityKeyArr = new JArray();
             foreach (var type in EntityTypes)
             {
-                entitiyKeyArr.Add(type);
+                entityKeyArr.Add(type);
             }
 
-            json.Add("EntityTypes", entitiyKeyArr);
+            json.Add("EntityTypes", entityKeyArr);
 
             return json;
         }

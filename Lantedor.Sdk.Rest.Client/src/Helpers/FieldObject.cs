@@ -842,7 +842,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
             FieldMissingException ex = new FieldMissingException(message);
             // The static event is raised before throwing, so every instance reports to the same
             // handlers, which cannot stop the throw.
-            FieldMissingOccured?.Invoke(this, ex);
+            FieldMissingOccurred?.Invoke(this, ex);
 
             throw ex;
         }
@@ -853,7 +853,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
         /// <summary>
         /// Event raised when a field is missing.
         /// </summary>
-        public static event EventHandler<FieldMissingException> FieldMissingOccured;
+        public static event EventHandler<FieldMissingException> FieldMissingOccurred;
 
         #endregion Public Events
 

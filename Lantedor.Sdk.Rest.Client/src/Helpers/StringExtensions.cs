@@ -21,9 +21,9 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
         {
             // Groups by index, so 7 items with groupSize 3 give sizes 3, 3, 1; a groupSize of 0
             // throws division by zero.
-            var results = instance.Select((item1, index) => new { index, item1 })
+            var results = instance.Select((item, index) => new { index, item })
                                     .GroupBy(x => x.index / groupSize)
-                                    .Select(x => x.Select(v => v.item1).ToList()).ToList();
+                                    .Select(x => x.Select(v => v.item).ToList()).ToList();
 
             return results;
         }

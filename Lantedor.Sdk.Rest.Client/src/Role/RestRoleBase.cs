@@ -529,7 +529,7 @@ namespace Lantedor.Sdk.Rest.Client.Role
                         // own entity.
                         await RoleClient.RenewTokenAsync().ConfigureAwait(false);
 
-                        await RetreiveApplicationIdAsync().ConfigureAwait(false);
+                        await RetrieveApplicationIdAsync().ConfigureAwait(false);
                         var filter = new EventFilter();
                         filter.Entities.Add(RoleInstanceId);
                         await RoleClient.Rest.SetStreamerFilterAsync(filter).ConfigureAwait(false);
@@ -967,7 +967,7 @@ namespace Lantedor.Sdk.Rest.Client.Role
             }
         }
 
-        private async Task RetreiveApplicationIdAsync()
+        private async Task RetrieveApplicationIdAsync()
         {
             var role = RoleClient.CreateLocalEntity<IPluginRoleEntity>(RoleInstanceId);
             var agentMap = await role.GetRoleAgentApplicationsAsync().ConfigureAwait(false);

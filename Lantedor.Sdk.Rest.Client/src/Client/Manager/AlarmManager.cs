@@ -82,23 +82,23 @@ namespace Lantedor.Sdk.Rest.Client.Client.Manager
         {
             if (Client.RestVersion >= new Version(2, 2))
             {
-                Func<IRestResponse, Task<IRestResponse>> responseFunc1 = response =>
+                Func<IRestResponse, Task<IRestResponse>> responseFunc = response =>
                 {
                     return Task.FromResult(response);
                 };
 
-                FieldObject body1 = new FieldObject();
+                FieldObject transactionBody = new FieldObject();
 
-                body1.SetField("InstanceId", instanceId);
+                transactionBody.SetField("InstanceId", instanceId);
                 // Sent as an array field; an empty list gives an empty array, and a null list
                 // throws before any request is sent.
-                body1.SetFieldArray("Recipients", recipients);
+                transactionBody.SetFieldArray("Recipients", recipients);
 
                 return ExecuteRequestTransactionAsync(
                     "forwardalarm",
                     "POST",
-                    body1.ToJson(),
-                    responseFunc1,
+                    transactionBody.ToJson(),
+                    responseFunc,
                     token);
             }
 
@@ -147,14 +147,14 @@ namespace Lantedor.Sdk.Rest.Client.Client.Manager
 
             // Legacy body carries only a lowercase "context" key; a null context is written as a
             // JSON null.
-            JObject body1 = new JObject();
+            JObject legacyBody = new JObject();
 
-            body1.Add("context", context);
+            legacyBody.Add("context", context);
 
             return Client.Rest.ExecuteRequestAsync(
                 $"v2/reports/alarms/{instanceId}/editcontext",
                 "POST",
-                body1.ToString());
+                legacyBody.ToString());
         }
 
         public Task<IRestResponse> NackAlarmAsync(Guid alarmId, Int32 instanceId, CancellationToken? token = null)

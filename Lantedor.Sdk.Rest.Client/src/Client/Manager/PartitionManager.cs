@@ -55,8 +55,8 @@ namespace Lantedor.Sdk.Rest.Client.Client.Manager
                         var list = new List<IEntity>();
                         // Each array element is cast to JObject below. A non-object element, such
                         // as a bare string, would make the cast throw an InvalidCastException.
-                        var response2 = response.GetArray();
-                        foreach (var item in response2)
+                        var items = response.GetArray();
+                        foreach (var item in items)
                         {
                             // A fresh Entity is built per element, so the returned list never
                             // shares instances between items. An empty array gives an empty list,

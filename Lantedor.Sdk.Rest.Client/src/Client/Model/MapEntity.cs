@@ -1070,12 +1070,12 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 			{
 				// BottomRight and TopLeft each get their own Coordinate. Sharing one instance
 				// would tie the two corners to the same JSON object.
-				var coordinate = new Coordinate();
-				coordinate.InitializeAllFields();
-				SetFieldObject("BottomRight", coordinate);
-				var coordinate1 = new Coordinate();
-				coordinate1.InitializeAllFields();
-				SetFieldObject("TopLeft", coordinate1);
+				var bottomRight = new Coordinate();
+				bottomRight.InitializeAllFields();
+				SetFieldObject("BottomRight", bottomRight);
+				var topLeft = new Coordinate();
+				topLeft.InitializeAllFields();
+				SetFieldObject("TopLeft", topLeft);
 			}
 		}
 
