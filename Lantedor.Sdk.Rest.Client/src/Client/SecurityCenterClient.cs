@@ -937,7 +937,7 @@ namespace Lantedor.Sdk.Rest.Client.Client
             var obj = new JObject();
             obj.Add("Id", id);
             entity.Load(this, obj);
-            return (T)(entity);
+            return entity;
         }
 
         #region Entity Monitor

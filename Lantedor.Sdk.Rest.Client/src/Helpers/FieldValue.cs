@@ -167,7 +167,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                 {
                     var obj = new TValueImpl();
                     obj.LoadFields(pair.Value.ToJson(false));
-                    collection.Add(pair.Key, (TValue)pair.Value);
+                    collection.Add(pair.Key, pair.Value);
                 }
                 collection.DetectChanges();
                 _object = collection;

@@ -297,7 +297,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                         br.Write(intValue);
                     }
                     else
-                        br.Write((int)0);
+                        br.Write(0);
                     break;
                 case "string":
                     if (hasField)
@@ -312,7 +312,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                         br.Write(stringValue);
                     }
                     else
-                        br.Write((string)"");
+                        br.Write("");
                     break;
                 case "Guid":
                     if (hasField)
@@ -365,7 +365,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                         br.Write(jsonValue);
                     }
                     else
-                        br.Write((string)"");
+                        br.Write("");
                     break;
                 default:
                     throw new Exception("Unknown type!");

@@ -178,7 +178,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                         br.Write(intValue);
                     }
                     else
-                        br.Write((int)0);
+                        br.Write(0);
                     break;
                 case "string":
                     if (hasField)
@@ -188,7 +188,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                         {
                             // A null or empty string is written as a count of 0 with no characters
                             // after it.
-                            br.Write((int)0);
+                            br.Write(0);
                             break;
                         }
 
@@ -199,7 +199,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                         }
                     }
                     else
-                        br.Write((int)0);
+                        br.Write(0);
                     break;
                 case "Guid":
                 {

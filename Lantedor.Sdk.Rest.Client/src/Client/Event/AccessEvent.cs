@@ -21,11 +21,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
                 // The string passed to Field must match the string used here and in
                 // InitializeAllFields, or the property reads a different field from the one that
                 // was initialized.
-                return this.GetField<Guid>((string)"Cardholder".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                return this.GetField<Guid>("Cardholder".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"Cardholder".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "Cardholder".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
             }
         }
 
@@ -34,11 +34,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>((string)"CardholderDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                return this.GetField<string>("CardholderDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"CardholderDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "CardholderDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
             }
         }
 
@@ -47,11 +47,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>((string)"CardholderType".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                return this.GetField<string>("CardholderType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"CardholderType".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "CardholderType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
             }
         }
 
@@ -62,11 +62,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
             {
                 // Unlike the scalar properties, this key is not trimmed, so it must already match
                 // "Credentials" exactly.
-                return this.GetFieldArray<Guid>("Credentials", (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                return this.GetFieldArray<Guid>("Credentials", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
             }
             set
             {
-                this.SetFieldArray<Guid>(value, "Credentials", (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                this.SetFieldArray<Guid>(value, "Credentials", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
             }
         }
 
@@ -75,11 +75,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>((string)"DoorSideGuid".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                return this.GetField<Guid>("DoorSideGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"DoorSideGuid".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSideGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
             }
         }
 
@@ -89,11 +89,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>((string)"DoorSideGuidDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                return this.GetField<string>("DoorSideGuidDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"DoorSideGuidDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSideGuidDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
             }
         }
 
@@ -103,11 +103,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>((string)"DoorSideGuidType".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                return this.GetField<string>("DoorSideGuidType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"DoorSideGuidType".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSideGuidType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
             }
         }
 
@@ -121,15 +121,15 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
             base.InitializeAllFields();
             // Guid.Empty is the default for "no cardholder". Code reading the field should test
             // for it rather than for null.
-            this.SetField((string)"Cardholder", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
-            this.SetField((string)"CardholderDesc", (Newtonsoft.Json.Linq.JToken)"");
-            this.SetField((string)"CardholderType", (Newtonsoft.Json.Linq.JToken)"");
+            this.SetField("Cardholder", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField("CardholderDesc", (Newtonsoft.Json.Linq.JToken)"");
+            this.SetField("CardholderType", (Newtonsoft.Json.Linq.JToken)"");
             // Defaults to an empty list rather than null, so the array field exists as soon as the
             // event is initialized.
-            this.SetFieldArray<Guid>((string)"Credentials", (IList<Guid>)new List<Guid>());
-            this.SetField((string)"DoorSideGuid", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
-            this.SetField((string)"DoorSideGuidDesc", (Newtonsoft.Json.Linq.JToken)"");
-            this.SetField((string)"DoorSideGuidType", (Newtonsoft.Json.Linq.JToken)"");
+            this.SetFieldArray<Guid>("Credentials", new List<Guid>());
+            this.SetField("DoorSideGuid", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField("DoorSideGuidDesc", (Newtonsoft.Json.Linq.JToken)"");
+            this.SetField("DoorSideGuidType", (Newtonsoft.Json.Linq.JToken)"");
         }
     }
 }

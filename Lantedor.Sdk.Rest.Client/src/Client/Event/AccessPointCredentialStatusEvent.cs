@@ -15,11 +15,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>((string)"CredentialGuid".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                return this.GetField<Guid>("CredentialGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"CredentialGuid".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "CredentialGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
             }
 
         }
@@ -31,11 +31,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
             {
                 // The Desc and Type string fields sit alongside the Guid field they belong to, and
                 // all of them start as empty strings.
-                return this.GetField<string>((string)"CredentialGuidDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                return this.GetField<string>("CredentialGuidDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"CredentialGuidDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "CredentialGuidDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
             }
         }
 
@@ -44,11 +44,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>((string)"DoorSideGuid".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                return this.GetField<Guid>("DoorSideGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"DoorSideGuid".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSideGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
             }
         }
 
@@ -58,11 +58,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>((string)"DoorSideGuidDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                return this.GetField<string>("DoorSideGuidDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"DoorSideGuidDesc".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSideGuidDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
             }
         }
 
@@ -71,11 +71,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>((string)"DoorSideGuidType".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                return this.GetField<string>("DoorSideGuidType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"DoorSideGuidType".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSideGuidType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
             }
         }
 
@@ -87,11 +87,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         public override void InitializeAllFields()
         {
             base.InitializeAllFields();
-            this.SetField((string)"CredentialGuid", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
-            this.SetField((string)"CredentialGuidDesc", (Newtonsoft.Json.Linq.JToken)"");
-            this.SetField((string)"DoorSideGuid", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
-            this.SetField((string)"DoorSideGuidDesc", (Newtonsoft.Json.Linq.JToken)"");
-            this.SetField((string)"DoorSideGuidType", (Newtonsoft.Json.Linq.JToken)"");
+            this.SetField("CredentialGuid", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField("CredentialGuidDesc", (Newtonsoft.Json.Linq.JToken)"");
+            this.SetField("DoorSideGuid", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField("DoorSideGuidDesc", (Newtonsoft.Json.Linq.JToken)"");
+            this.SetField("DoorSideGuidType", (Newtonsoft.Json.Linq.JToken)"");
         }
     }
 }

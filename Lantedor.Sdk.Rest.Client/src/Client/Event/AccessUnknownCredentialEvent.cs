@@ -15,11 +15,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<uint>((string)"BitLength".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                return this.GetField<uint>("BitLength".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"BitLength".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "BitLength".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
             }
 
         }
@@ -29,11 +29,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>((string)"CardFormat".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                return this.GetField<Guid>("CardFormat".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"CardFormat".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "CardFormat".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
             }
 
         }
@@ -43,11 +43,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>((string)"CredentialType".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                return this.GetField<string>("CredentialType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"CredentialType".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "CredentialType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
             }
         }
 
@@ -56,11 +56,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>((string)"UniqueID".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                return this.GetField<string>("UniqueID".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"UniqueID".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "UniqueID".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
             }
         }
 
@@ -72,12 +72,12 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         public override void InitializeAllFields()
         {
             base.InitializeAllFields();
-            this.SetField((string)"BitLength", (Newtonsoft.Json.Linq.JToken)null);
+            this.SetField("BitLength", null);
             // CardFormat defaults to Guid.Empty, and the two string fields default to empty
             // strings.
-            this.SetField((string)"CardFormat", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
-            this.SetField((string)"CredentialType", (Newtonsoft.Json.Linq.JToken)"");
-            this.SetField((string)"UniqueID", (Newtonsoft.Json.Linq.JToken)"");
+            this.SetField("CardFormat", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField("CredentialType", (Newtonsoft.Json.Linq.JToken)"");
+            this.SetField("UniqueID", (Newtonsoft.Json.Linq.JToken)"");
         }
     }
 }

@@ -100,11 +100,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
             /// </summary>
             public override void InitializeAllFields()
             {
-                this.SetFieldArray(@"AttachedEntities", (IList<Guid>)new List<Guid>());
+                this.SetFieldArray(@"AttachedEntities", new List<Guid>());
                 SetField(@"Context", (JToken)"");
-                this.SetFieldArray(@"ForwardedRecipients", (IList<Guid>)new List<Guid>());
+                this.SetFieldArray(@"ForwardedRecipients", new List<Guid>());
                 SetField(@"Priority", (JToken)0);
-                this.SetFieldArray(@"Urls", (IList<String>)new List<String>());
+                this.SetFieldArray(@"Urls", new List<String>());
             }
         }
     }

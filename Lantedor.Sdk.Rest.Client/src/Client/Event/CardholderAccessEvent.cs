@@ -16,11 +16,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>((string)"AccessPoint".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                return this.GetField<Guid>("AccessPoint".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"AccessPoint".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "AccessPoint".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
             }
         }
 
@@ -31,11 +31,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
             {
                 // The same "Credentials" key as in AccessEvent, but trimmed here. It is
                 // initialized with an empty list.
-                return this.GetFieldArray<Guid>((string)"Credentials".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                return this.GetFieldArray<Guid>("Credentials".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
             }
             set
             {
-                this.SetFieldArray<Guid>(value, (string)"Credentials".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                this.SetFieldArray<Guid>(value, "Credentials".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
             }
         }
 
@@ -44,11 +44,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>((string)"DoorSide".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                return this.GetField<Guid>("DoorSide".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"DoorSide".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSide".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
             }
         }
 
@@ -57,11 +57,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<bool>((string)"LicensePlateExactMatch".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                return this.GetField<bool>("LicensePlateExactMatch".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"LicensePlateExactMatch".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "LicensePlateExactMatch".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
             }
         }
 
@@ -70,11 +70,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<bool>((string)"UnderDuress".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                return this.GetField<bool>("UnderDuress".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"UnderDuress".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "UnderDuress".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
             }
         }
 
@@ -83,11 +83,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>((string)"WrongPin".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                return this.GetField<string>("WrongPin".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"WrongPin".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "WrongPin".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
 
             }
 
@@ -100,12 +100,12 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         public override void InitializeAllFields()
         {
             base.InitializeAllFields();
-            this.SetField((string)"AccessPoint", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
-            this.SetFieldArray<Guid>((string)"Credentials", (IList<Guid>)new List<Guid>());
-            this.SetField((string)"DoorSide", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
-            this.SetField((string)"LicensePlateExactMatch", (Newtonsoft.Json.Linq.JToken)false);
-            this.SetField((string)"UnderDuress", (Newtonsoft.Json.Linq.JToken)false);
-            this.SetField((string)"WrongPin", (Newtonsoft.Json.Linq.JToken)"");
+            this.SetField("AccessPoint", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetFieldArray<Guid>("Credentials", new List<Guid>());
+            this.SetField("DoorSide", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField("LicensePlateExactMatch", (Newtonsoft.Json.Linq.JToken)false);
+            this.SetField("UnderDuress", (Newtonsoft.Json.Linq.JToken)false);
+            this.SetField("WrongPin", (Newtonsoft.Json.Linq.JToken)"");
         }
     }
 }

@@ -16,11 +16,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<double>((string)"BiometricScore".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessGrantConfirmationRequestedEvent.cs");
+                return this.GetField<double>("BiometricScore".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessGrantConfirmationRequestedEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"BiometricScore".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessGrantConfirmationRequestedEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "BiometricScore".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessGrantConfirmationRequestedEvent.cs");
             }
         }
 
@@ -31,7 +31,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         public override void InitializeAllFields()
         {
             base.InitializeAllFields();
-            this.SetField((string)"BiometricScore", (Newtonsoft.Json.Linq.JToken)0.0);
+            this.SetField("BiometricScore", (Newtonsoft.Json.Linq.JToken)0.0);
         }
     }
 }

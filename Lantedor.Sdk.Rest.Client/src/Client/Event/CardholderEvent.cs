@@ -14,11 +14,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>((string)"Cardholder".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderEvent.cs");
+                return this.GetField<Guid>("Cardholder".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"Cardholder".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "Cardholder".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderEvent.cs");
             }
         }
 
@@ -28,7 +28,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         public override void InitializeAllFields()
         {
             base.InitializeAllFields();
-            this.SetField((string)"Cardholder", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField("Cardholder", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
         }
     }
 }

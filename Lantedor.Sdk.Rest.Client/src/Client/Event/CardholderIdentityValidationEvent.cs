@@ -15,11 +15,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>((string)"AccessPoint".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                return this.GetField<Guid>("AccessPoint".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"AccessPoint".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "AccessPoint".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
             }
         }
 
@@ -32,11 +32,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>((string)"Area".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                return this.GetField<Guid>("Area".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"Area".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "Area".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
             }
         }
 
@@ -45,11 +45,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>((string)"Door".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                return this.GetField<Guid>("Door".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"Door".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "Door".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
             }
         }
 
@@ -58,11 +58,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>((string)"DoorSide".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                return this.GetField<Guid>("DoorSide".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"DoorSide".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSide".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
             }
         }
 
@@ -71,11 +71,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>((string)"Unit".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                return this.GetField<Guid>("Unit".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, (string)"Unit".Trim(), (string)"/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                this.SetField((Newtonsoft.Json.Linq.JToken)value, "Unit".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
             }
         }
 
@@ -86,11 +86,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         public override void InitializeAllFields()
         {
             base.InitializeAllFields();
-            this.SetField((string)"AccessPoint", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
-            this.SetField((string)"Area", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
-            this.SetField((string)"Door", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
-            this.SetField((string)"DoorSide", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
-            this.SetField((string)"Unit", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField("AccessPoint", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField("Area", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField("Door", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField("DoorSide", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
+            this.SetField("Unit", (Newtonsoft.Json.Linq.JToken)Guid.Empty);
         }
     }
 }

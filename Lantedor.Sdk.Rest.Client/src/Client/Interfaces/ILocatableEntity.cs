@@ -20,7 +20,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
         /// </summary>
         /// <value>The latitude.</value>
         [Field("Latitude")]
-        [FieldValidFlags((uint)FieldChangesFlags.Location)]
+        [FieldValidFlags(FieldChangesFlags.Location)]
         double Latitude { get; set; }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
         /// </summary>
         /// <value>The longitude.</value>
         [Field("Longitude")]
-        [FieldValidFlags((uint)FieldChangesFlags.Location)]
+        [FieldValidFlags(FieldChangesFlags.Location)]
         double Longitude { get; set; }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
         /// </summary>
         /// <value>The code.</value>
         [Field("Code")]
-        [FieldValidFlags((uint)FieldChangesFlags.Code)]
+        [FieldValidFlags(FieldChangesFlags.Code)]
         string Code { get; set; }
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
         /// </summary>
         /// <value>The execution integrity.</value>
         [Field("ExecutionIntegrity")]
-        [FieldValidFlags((uint)FieldChangesFlags.Code)]
+        [FieldValidFlags(FieldChangesFlags.Code)]
         string ExecutionIntegrity { get; set; }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
         /// </summary>
         /// <value>The language.</value>
         [Field("Language")]
-        [FieldValidFlags((uint)FieldChangesFlags.Code)]
+        [FieldValidFlags(FieldChangesFlags.Code)]
         string Language { get; }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
         /// </summary>
         /// <value>The loading strategy.</value>
         [Field("LoadingStrategy")]
-        [FieldValidFlags((uint)FieldChangesFlags.Code)]
+        [FieldValidFlags(FieldChangesFlags.Code)]
         string LoadingStrategy { get; set; }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
         /// </summary>
         /// <value><c>true</c> if must be single instance; otherwise, <c>false</c>.</value>
         [Field("MustBeSingleInstance")]
-        [FieldValidFlags((uint)FieldChangesFlags.Code)]
+        [FieldValidFlags(FieldChangesFlags.Code)]
         bool MustBeSingleInstance { get; set; }
 
         /// <summary>

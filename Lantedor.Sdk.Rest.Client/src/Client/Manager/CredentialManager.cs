@@ -38,7 +38,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Manager
 
             // The entry is cast to IFieldObject to serialize it, so any IManualEntry passed here
             // must also implement IFieldObject or the cast throws before any request is sent.
-            return ExecuteRequestTransactionAsync(uri, "POST", (Newtonsoft.Json.Linq.JContainer)((IFieldObject)value).ToJson(false), handler, token);
+            return ExecuteRequestTransactionAsync(uri, "POST", value.ToJson(false), handler, token);
         }
 
         public Task<IDecodedCredential> DecodeUnknownCredentialAsync(string xmlData, CancellationToken? token = null)
@@ -63,7 +63,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Manager
             FieldObject fieldObject = new FieldObject();
             fieldObject.SetField("XmlData", xmlData);
 
-            return ExecuteRequestTransactionAsync(uri, "POST", (Newtonsoft.Json.Linq.JContainer)fieldObject.ToJson(false), handler, token);
+            return ExecuteRequestTransactionAsync(uri, "POST", fieldObject.ToJson(false), handler, token);
         }
 
         public Task<IUndecodedWeigandInfo> GetUndecodedWiegandUniqueWorkflowAsync(Guid format, long facility, long cardNumber, CancellationToken? token = null)
@@ -91,7 +91,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Manager
             fieldObject.SetField("Facility", facility);
             fieldObject.SetField("CardNumber", cardNumber);
 
-            return ExecuteRequestTransactionAsync(uri, "POST", (Newtonsoft.Json.Linq.JContainer)fieldObject.ToJson(false), handler, token);
+            return ExecuteRequestTransactionAsync(uri, "POST", fieldObject.ToJson(false), handler, token);
         }
 
         /// <summary>

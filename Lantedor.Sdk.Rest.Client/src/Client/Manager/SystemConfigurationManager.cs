@@ -28,14 +28,14 @@ public class SystemConfigurationManager : EntityManager, ISystemConfigurationMan
         // The cast to IFieldObject assumes every ISendActionBase implementation is also a field
         // object; any other implementation fails with InvalidCastException before a request is
         // sent.
-        return ExecuteRequestTransactionAsync("sendaction", "POST", ((IFieldObject)value).ToJson(), async response => await Task.FromResult(response), token);
+        return ExecuteRequestTransactionAsync("sendaction", "POST", value.ToJson(), async response => await Task.FromResult(response), token);
     }
 
     /// <inheritdoc />
     public Task<IRestResponse> DisplayEntityAsync(IDisplayEntity value, CancellationToken? token = null)
     {
         // The same cast rule applies: an IDisplayEntity that is not an IFieldObject throws here.
-        return ExecuteRequestTransactionAsync("displayentity", "POST", ((IFieldObject)value).ToJson(), async response => await Task.FromResult(response), token);
+        return ExecuteRequestTransactionAsync("displayentity", "POST", value.ToJson(), async response => await Task.FromResult(response), token);
     }
 
     /// <inheritdoc />
@@ -46,7 +46,7 @@ public class SystemConfigurationManager : EntityManager, ISystemConfigurationMan
         return ExecuteRequestTransactionAsync(
             "incident",
             "POST",
-            ((IFieldObject)value).ToJson(),
+            value.ToJson(),
             async response =>
             {
                 // Only 201 Created and 200 OK are read as success; any other status yields
@@ -74,7 +74,7 @@ public class SystemConfigurationManager : EntityManager, ISystemConfigurationMan
     {
         // Update goes to the same "incident" route as creation, told apart only by the PUT verb;
         // the incident to change is taken from the serialized body, not from the path.
-        return ExecuteRequestTransactionAsync("incident", "PUT", ((IFieldObject)value).ToJson(), async response => await Task.FromResult(response), token);
+        return ExecuteRequestTransactionAsync("incident", "PUT", value.ToJson(), async response => await Task.FromResult(response), token);
     }
 
     /// <inheritdoc />

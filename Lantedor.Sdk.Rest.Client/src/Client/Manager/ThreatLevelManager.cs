@@ -27,7 +27,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Manager
         /// Get the collection of active threat levels.
         /// </summary>
         /// <returns>The collection of active threat levels</returns>
-        [FieldValidFlags((uint)ValidFlags.ActiveThreatLevels)]
+        [FieldValidFlags(ValidFlags.ActiveThreatLevels)]
         public Task<ObservableCollection<IActiveThreatLevel>> GetActiveThreatLevelsAsync()
         {
             // The relation is read from the "activethreatlevels" field and keyed by "Id"; each

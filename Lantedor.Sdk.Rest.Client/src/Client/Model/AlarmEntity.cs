@@ -383,7 +383,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // ForceAck sends no body, so a null JContainer is passed. The cast picks the overload
             // that takes a JContainer.
-            return await ExecuteRequestTransactionAsync("ForceAck", "POST", (JContainer?)null, (response) =>
+            return await ExecuteRequestTransactionAsync("ForceAck", "POST", null, (response) =>
             {
                 // No specific response handling needed
                 return Task.FromResult(response);
@@ -426,7 +426,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // A null value is replaced by a fresh TriggerInfo, so the request body is always a
             // JSON object, never null. The argument false is passed to ToJson unchanged.
-            return await ExecuteRequestTransactionAsync("Trigger", "POST", (JContainer)((IFieldObject)(value ?? new TriggerInfo())).ToJson(false), (response) =>
+            return await ExecuteRequestTransactionAsync("Trigger", "POST", (value ?? new TriggerInfo()).ToJson(false), (response) =>
             {
                 // Both 201 and 200 are read as success and parsed for the new alarm instance Id.
                 // Any other status, including the 202 named in the summary, falls through and

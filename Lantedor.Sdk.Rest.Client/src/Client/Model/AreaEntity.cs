@@ -422,7 +422,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 
 			// The map is sent as the JSON body of a POST to this area's "CreateMap" transaction.
 			// The callback above turns the response into the returned Guid.
-			return ExecuteRequestTransactionAsync("CreateMap", "POST", (JContainer)((IFieldObject)value).ToJson(false), createMapResponse, token);
+			return ExecuteRequestTransactionAsync("CreateMap", "POST", value.ToJson(false), createMapResponse, token);
 		}
 
 		/// <summary>
@@ -485,7 +485,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 					// Each area on the current level is fetched again through the client so its
 					// own member relation can be queried. This costs one entity request plus one
 					// member request per area visited.
-					var area = await ((IEntityGetter)Client).GetEntityAsync<IAreaEntity>(id);
+					var area = await Client.GetEntityAsync<IAreaEntity>(id);
 					var filter = new QueryFilter();
 					filter.EntityTypes.AddRange(types);
 					// always add area to track sub-area

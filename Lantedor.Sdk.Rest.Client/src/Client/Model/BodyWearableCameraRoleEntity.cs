@@ -126,7 +126,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                 SetFieldArray("ServerIPAddresses", new List<string>());
                 // Starts as JSON null rather than 0, so an unset port can be told apart from port
                 // 0 until a value is assigned.
-                SetField("ServerPort", (JToken)null);
+                SetField("ServerPort", null);
             }
 
             [Field("CertificateThumbprints")]

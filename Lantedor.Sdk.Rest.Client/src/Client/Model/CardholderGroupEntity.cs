@@ -73,7 +73,7 @@ using System.Collections.ObjectModel;
         /// <summary>
         /// Gets the list of Card Holder Groups (Subgroups) this CardholderGroup contains using GUID.
         /// </summary>
-        [FieldValidFlags((uint)EntityFlags.FullSubItems)]
+        [FieldValidFlags(EntityFlags.FullSubItems)]
         public Task<ObservableCollection<IEntity>> GetCardholdergroupsAsync(IQueryFilter query = null)
         {
             return this.GetGuidRelationAsync("Cardholdergroups", "Id", false, query);

@@ -22,20 +22,20 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// Fields marked HKSupportRW are valid only under that flag; CredentialType uses PakRW, and
         /// the unmarked fields carry no flag.
         /// </summary>
-        [FieldValidFlags((uint)EntityFlags.HKSupportRW)]
+        [FieldValidFlags(EntityFlags.HKSupportRW)]
         [Field("AccessStatus")]
         public string AccessStatus { get { return GetField("AccessStatus"); } set { SetField(value, "AccessStatus"); }
         }
 
-        [FieldValidFlags((uint)EntityFlags.HKSupportRW)]
+        [FieldValidFlags(EntityFlags.HKSupportRW)]
         [Field("ActivationDate")]
         public DateTime ActivationDate { get { return GetField<DateTime>("ActivationDate"); } set { SetField(value, "ActivationDate"); } }
 
-        [FieldValidFlags((uint)EntityFlags.HKSupportRW)]
+        [FieldValidFlags(EntityFlags.HKSupportRW)]
         [Field("BadgeTemplate")]
         public Guid BadgeTemplate { get { return GetField<Guid>("BadgeTemplate"); } set { SetField(value, "BadgeTemplate"); } }
 
-        [FieldValidFlags((uint)EntityFlags.HKSupportRW)]
+        [FieldValidFlags(EntityFlags.HKSupportRW)]
         [Field("Cardholder")]
         public Guid Cardholder { get { return GetField<Guid>("Cardholder"); } set { SetField(value, "Cardholder"); } }
 
@@ -50,11 +50,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// Has a getter only; the value is read from the JSON and cannot be set through this
         /// property.
         /// </summary>
-        [FieldValidFlags((uint)EntityFlags.HKSupportRW)]
+        [FieldValidFlags(EntityFlags.HKSupportRW)]
         [Field("CredentialCode")]
         public string CredentialCode { get { return GetField("CredentialCode"); } }
 
-        [FieldValidFlags((uint)EntityFlags.PakRW)]
+        [FieldValidFlags(EntityFlags.PakRW)]
         [Field("CredentialType")]
         public string CredentialType { get { return GetField("CredentialType"); } set { SetField(value, "CredentialType"); } }
 
@@ -62,15 +62,15 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// ExpirationDate, ExpirationDuration and ExpirationMode are separate fields; setting one
         /// does not update the others.
         /// </summary>
-        [FieldValidFlags((uint)EntityFlags.HKSupportRW)]
+        [FieldValidFlags(EntityFlags.HKSupportRW)]
         [Field("ExpirationDate")]
         public DateTime ExpirationDate { get { return GetField<DateTime>("ExpirationDate"); } set { SetField(value, "ExpirationDate"); } }
 
-        [FieldValidFlags((uint)EntityFlags.HKSupportRW)]
+        [FieldValidFlags(EntityFlags.HKSupportRW)]
         [Field("ExpirationDuration")]
         public int ExpirationDuration { get { return GetField<int>("ExpirationDuration"); } set { SetField(value, "ExpirationDuration"); } }
 
-        [FieldValidFlags((uint)EntityFlags.HKSupportRW)]
+        [FieldValidFlags(EntityFlags.HKSupportRW)]
         [Field("ExpirationMode")]
         public string ExpirationMode { get { return GetField("ExpirationMode"); } set { SetField(value, "ExpirationMode"); } }
 
@@ -84,14 +84,14 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [Field("Format")]
         public Guid Format { get { return GetField<Guid>("Format"); } set { SetField(value, "Format"); } }
 
-        [FieldValidFlags((uint)EntityFlags.HKSupportRW)]
+        [FieldValidFlags(EntityFlags.HKSupportRW)]
         [Field("FormatFriendlyName")]
         public string FormatFriendlyName { get { return GetField("FormatFriendlyName"); } }
 
         [Field("KeyPad")]
         public string KeyPad { get { return GetField("KeyPad"); } set { SetField(value, "KeyPad"); } }
 
-        [FieldValidFlags((uint)EntityFlags.HKSupportRW)]
+        [FieldValidFlags(EntityFlags.HKSupportRW)]
         [Field("UniqueId")]
         public string UniqueId { get { return GetField("UniqueId"); } set { SetField(value, "UniqueId"); } }
 

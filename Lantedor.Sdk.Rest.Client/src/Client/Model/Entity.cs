@@ -247,7 +247,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                 SetField(nameof(IFileCacheItem.FileGuid), (JToken)Guid.Empty);
                 // FileLength starts as a JSON null, not 0; GetField<long> has to turn that null
                 // into a value when it is read.
-                SetField(nameof(IFileCacheItem.FileLength), (JToken)null);
+                SetField(nameof(IFileCacheItem.FileLength), null);
                 SetField(nameof(IFileCacheItem.LastAccessTimeUtc), (JToken)DateTime.MinValue);
                 SetField(nameof(IFileCacheItem.Extension), (JToken)"");
             }

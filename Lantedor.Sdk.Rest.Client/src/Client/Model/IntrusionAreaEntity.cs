@@ -159,7 +159,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // Acknowledging sends no body, so the null JContainer is deliberate, and the response
             // is handed back unchanged through Task.FromResult.
-            return ExecuteRequestTransactionAsync("AcknowledgeIntrusionAlarm", "POST", (JContainer)null, response => Task.FromResult(response), token);
+            return ExecuteRequestTransactionAsync("AcknowledgeIntrusionAlarm", "POST", null, response => Task.FromResult(response), token);
         }
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // The ArmData is serialized with ToJson(false) and cast to JContainer; a null value
             // throws here before any request is made.
-            return ExecuteRequestTransactionAsync("ArmZone", "POST", (JContainer)value.ToJson(false), response => Task.FromResult(response), token);
+            return ExecuteRequestTransactionAsync("ArmZone", "POST", value.ToJson(false), response => Task.FromResult(response), token);
         }
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // Cancelling a postponed arm takes no parameters, so the request body is null, as for
             // the other alarm actions.
-            return ExecuteRequestTransactionAsync("CancelPostponeArming", "POST", (JContainer)null, response => Task.FromResult(response), token);
+            return ExecuteRequestTransactionAsync("CancelPostponeArming", "POST", null, response => Task.FromResult(response), token);
         }
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // Disarming posts an empty body; the area's current state is neither read nor checked
             // before the request is sent.
-            return ExecuteRequestTransactionAsync("DisarmZone", "POST", (JContainer)null, response => Task.FromResult(response), token);
+            return ExecuteRequestTransactionAsync("DisarmZone", "POST", null, response => Task.FromResult(response), token);
         }
 
         /// <summary>
@@ -259,7 +259,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // Silencing the alarm is a bodiless POST, like acknowledging it; the two are separate
             // actions on the server.
-            return ExecuteRequestTransactionAsync("SilenceIntrusionAlarm", "POST", (JContainer)null, response => Task.FromResult(response), token);
+            return ExecuteRequestTransactionAsync("SilenceIntrusionAlarm", "POST", null, response => Task.FromResult(response), token);
         }
 
         /// <summary>
@@ -270,7 +270,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // Triggering the alarm also sends no body; the area itself is the only target of the
             // action.
-            return ExecuteRequestTransactionAsync("TriggerIntrusionAlarm", "POST", (JContainer)null, response => Task.FromResult(response), token);
+            return ExecuteRequestTransactionAsync("TriggerIntrusionAlarm", "POST", null, response => Task.FromResult(response), token);
         }
 
         /// <summary>
@@ -336,7 +336,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                 SetField("Type", (JToken)"");
                 // CustomDelay is reset to a null token rather than zero, so the default is kept
                 // apart from an explicit zero delay.
-                SetField("CustomDelay", (JToken)null);
+                SetField("CustomDelay", null);
             }
 
             /// <summary>

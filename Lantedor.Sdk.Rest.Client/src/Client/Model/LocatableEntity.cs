@@ -25,7 +25,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 		/// </summary>
 		/// <value>The latitude.</value>
 		[Field("Latitude")]
-		[FieldValidFlags((uint)FieldChangesFlags.Location)]
+		[FieldValidFlags(FieldChangesFlags.Location)]
 		public double Latitude
 		{
 			// Latitude and Longitude both carry the Location change flag, so the two are tagged
@@ -40,7 +40,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 		/// </summary>
 		/// <value>The longitude.</value>
 		[Field("Longitude")]
-		[FieldValidFlags((uint)FieldChangesFlags.Location)]
+		[FieldValidFlags(FieldChangesFlags.Location)]
 		public double Longitude
 		{
 			get { return GetField<double>(); }

@@ -17,7 +17,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 		/// </summary>
 		/// <value>The code.</value>
 		[Field("Code")]
-		[FieldValidFlags((uint)FieldChangesFlags.Code)]
+		[FieldValidFlags(FieldChangesFlags.Code)]
 		public string Code
 		{
 			// Code, ExecutionIntegrity, Language, LoadingStrategy and MustBeSingleInstance all
@@ -31,7 +31,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 		/// </summary>
 		/// <value>The execution integrity.</value>
 		[Field("ExecutionIntegrity")]
-		[FieldValidFlags((uint)FieldChangesFlags.Code)]
+		[FieldValidFlags(FieldChangesFlags.Code)]
 		public string ExecutionIntegrity
 		{
 			get { return GetField(); }
@@ -43,7 +43,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 		/// </summary>
 		/// <value>The language.</value>
 		[Field("Language")]
-		[FieldValidFlags((uint)FieldChangesFlags.Code)]
+		[FieldValidFlags(FieldChangesFlags.Code)]
 		public string Language
 		{
 			// Has no setter, so the language can be read but not changed through this class.
@@ -55,7 +55,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 		/// </summary>
 		/// <value>The loading strategy.</value>
 		[Field("LoadingStrategy")]
-		[FieldValidFlags((uint)FieldChangesFlags.Code)]
+		[FieldValidFlags(FieldChangesFlags.Code)]
 		public string LoadingStrategy
 		{
 			get { return GetField(); }
@@ -68,7 +68,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 		/// </summary>
 		/// <value><c>true</c> if must be single instance; otherwise, <c>false</c>.</value>
 		[Field("MustBeSingleInstance")]
-		[FieldValidFlags((uint)FieldChangesFlags.Code)]
+		[FieldValidFlags(FieldChangesFlags.Code)]
 		public bool MustBeSingleInstance
 		{
 			get { return GetField<bool>(); }

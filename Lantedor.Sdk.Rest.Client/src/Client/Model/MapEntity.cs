@@ -400,7 +400,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 				SetField("Url", (JToken)"");
 				// RefreshRate starts as JSON null rather than TimeSpan.Zero, so an unset rate can
 				// be told apart from a zero rate.
-				SetField("RefreshRate", (JToken?)null);
+				SetField("RefreshRate", null);
 				SetField("IsLayerRefreshing", false);
 				// DateTime.MinValue stands in for "never refreshed".
 				SetField("LastRefreshTime", DateTime.MinValue);
@@ -553,7 +553,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 				SetField("IsInDesignMode", false);
 				SetField("RefreshRate", (JToken)"");
 				// RefreshRateTs starts as JSON null, like RefreshRate in CustomRefreshableLayer.
-				SetField("RefreshRateTs", (JToken?)null);
+				SetField("RefreshRateTs", null);
 				SetField("IsRefreshingLayer", false);
 				SetField("Url", (JToken)"");
 				SetField("ZIndex", 0);

@@ -38,7 +38,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             body.SetField("OutputBehaviorId", outputBehaviorId);
             // The cast to JContainer assumes ToJson(false) yields an object or an array. The raw
             // response is returned unchanged, and OutputState is not refreshed.
-            return ExecuteRequestTransactionAsync("TriggerOutput", "POST", responseHandler: response => Task.FromResult(response), body:(JContainer)body.ToJson(false), token:token);
+            return ExecuteRequestTransactionAsync("TriggerOutput", "POST", responseHandler: response => Task.FromResult(response), body: body.ToJson(false), token:token);
         }
         #endregion
 

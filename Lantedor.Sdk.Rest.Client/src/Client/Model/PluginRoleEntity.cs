@@ -35,7 +35,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // The explicit cast to JContainer needs the serialized script to be a JSON object or
             // array; any other JToken makes the cast throw before a request is sent.
-            return ExecuteRequestTransactionAsync<IRestResponse>("DatabaseScripts", "POST", (JContainer)((IFieldObject)value).ToJson(false), response => Task.FromResult(response), token);
+            return ExecuteRequestTransactionAsync<IRestResponse>("DatabaseScripts", "POST", value.ToJson(false), response => Task.FromResult(response), token);
         }
 
         public override Task<ObservableCollection<IDiagnostic>> GetDiagnosticsAsync()
@@ -85,7 +85,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             body.SetField("SlotId", slotId);
             // Both ids are sent in the body as given; null or empty ids are not checked here and
             // are passed on to the server.
-            return ExecuteRequestTransactionAsync<IRestResponse>("FreeSlot", "POST", (JContainer)body.ToJson(false), response => Task.FromResult(response), token);
+            return ExecuteRequestTransactionAsync<IRestResponse>("FreeSlot", "POST", body.ToJson(false), response => Task.FromResult(response), token);
         }
 
         public Task<IRestResponse> ModifyLicenseItemAsync(string item, int count, string tag, CancellationToken? token = null)
@@ -96,7 +96,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             body.SetField("Tag", tag);
             // Count is sent as a signed int, so the sign and size of a change are left for the
             // server to interpret; nothing here rejects zero or negative values.
-            return ExecuteRequestTransactionAsync<IRestResponse>("LicenseItem", "POST", (JContainer)body.ToJson(false), response => Task.FromResult(response), token);
+            return ExecuteRequestTransactionAsync<IRestResponse>("LicenseItem", "POST", body.ToJson(false), response => Task.FromResult(response), token);
         }
 
 
@@ -153,7 +153,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             body.SetField("SlotId", slotId);
             // MaxCountAllowed goes in the same body as the slot ids, so the server can check the
             // per-client limit during the same request that reserves the slot.
-            return ExecuteRequestTransactionAsync<IRestResponse>("ReserveSlot", "POST", (JContainer)body.ToJson(false), response => Task.FromResult(response), token);
+            return ExecuteRequestTransactionAsync<IRestResponse>("ReserveSlot", "POST", body.ToJson(false), response => Task.FromResult(response), token);
         }
 
         /// <summary>
@@ -192,7 +192,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             body.SetField("Port", port);
             // Port is sent as a plain int and is not range-checked here, so a value outside 0 to
             // 65535 is only rejected by the server, if at all.
-            return ExecuteRequestTransactionAsync<IRestResponse>("StartOpenIdServer", "POST", (JContainer)body.ToJson(false), response => Task.FromResult(response), token);
+            return ExecuteRequestTransactionAsync<IRestResponse>("StartOpenIdServer", "POST", body.ToJson(false), response => Task.FromResult(response), token);
         }
 
         /// <summary>

@@ -503,19 +503,19 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             {
                 // The casts make the stored value's type explicit, so the field holds a bool
                 // rather than an untyped literal.
-                SetField("IsEnabled", (bool)false);
+                SetField("IsEnabled", false);
                 // Opacity and size start at 0. A consumer reading an initialized object without
                 // server data sees zero, not "unset".
-                SetField("Opacity", (int)0);
-                SetField("Size", (int)0);
-                SetField("IncludeUsername", (bool)false);
-                SetField("IncludeCameraName", (bool)false);
-                SetField("IncludeWorkstation", (bool)false);
+                SetField("Opacity", 0);
+                SetField("Size", 0);
+                SetField("IncludeUsername", false);
+                SetField("IncludeCameraName", false);
+                SetField("IncludeWorkstation", false);
                 // The string fields start empty rather than null, so code reading them after
                 // initialization need not null-check.
-                SetField("OverlayType", (string)"");
-                SetField("MosaicOrientation", (string)"");
-                SetField("OverlayPosition", (string)"");
+                SetField("OverlayType", "");
+                SetField("MosaicOrientation", "");
+                SetField("OverlayPosition", "");
             }
 
         }
@@ -553,7 +553,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                 // Guid.Empty marks an unassigned task. Distinct real tasks always have non-empty
                 // identifiers.
                 SetField("Task", Guid.Empty);
-                SetField("Priority", (int)0);
+                SetField("Priority", 0);
             }
 
         }
@@ -631,15 +631,15 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                 // Guid.Empty stands for a privilege not yet identified. Send it only after Id has
                 // been set.
                 SetField("Id", Guid.Empty);
-                SetField("State", (string)"");
-                SetField("Description", (string)"");
+                SetField("State", "");
+                SetField("Description", "");
                 // Each instance gets its own new list, so adding a parent to one Privilege never
                 // affects another.
-                SetFieldArray("Parents", (IList<Guid>)new List<Guid>());
+                SetFieldArray("Parents", new List<Guid>());
                 // Both propagation flags default to false. Changing a privilege's state does not
                 // touch children or parents unless they are set.
-                SetField("SetChildren", (bool)false);
-                SetField("SetParentsIfNecessary", (bool)false);
+                SetField("SetChildren", false);
+                SetField("SetParentsIfNecessary", false);
             }
 
         }

@@ -226,7 +226,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// This field is only included when the request carries the IncludeLoadBalancing flag, so
         /// it may be absent on roles loaded without it.
         /// </summary>
-        [FieldValidFlags((uint)FieldValidFlag.IncludeLoadBalancing)]
+        [FieldValidFlags(FieldValidFlag.IncludeLoadBalancing)]
         [Field("Server")]
         public Guid Server
         {
@@ -238,7 +238,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// SpecificXml is only included under the IncludeSpecificXmlUpdate flag; without that flag
         /// it is not part of the exchange.
         /// </summary>
-        [FieldValidFlags((uint)FieldValidFlag.IncludeSpecificXmlUpdate)]
+        [FieldValidFlags(FieldValidFlag.IncludeSpecificXmlUpdate)]
         [Field("SpecificXml")]
         public string SpecificXml
         {
@@ -254,7 +254,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// <summary>
         /// Server relationships are only included under the IncludeServerRoleRelationships flag.
         /// </summary>
-        [FieldValidFlags((uint)FieldValidFlag.IncludeServerRoleRelationships)]
+        [FieldValidFlags(FieldValidFlag.IncludeServerRoleRelationships)]
         public async Task<ObservableCollection<IRoleServer>> GetRoleServersAsync()
         {
             // Each child is read as a RoleServer object keyed by "Id".
@@ -393,7 +393,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // This cast only holds when ToJson returns a JSON object or array, and an
             // implementation that does not derive from FieldObject's JSON form will fail here.
             var response = await ExecuteRequestTransactionAsync<IRestResponse>($"CreateDatabase", "POST",
-                (JContainer)((IFieldObject)value).ToJson(false), response =>
+                value.ToJson(false), response =>
                 {
                     // The response is passed through unchanged; there is no mapping or checking of
                     // the result on this path.
@@ -424,7 +424,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                 body.SetField("EnableCompression", enableCompression);
             }
 
-            var response = await ExecuteRequestTransactionAsync<IRestResponse>($"CreateDatabaseBackup", "POST", (JContainer)body.ToJson(false), response =>
+            var response = await ExecuteRequestTransactionAsync<IRestResponse>($"CreateDatabaseBackup", "POST", body.ToJson(false), response =>
             {
                 return Task.FromResult(response);
             }, token);
@@ -493,7 +493,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 
             // Only the file name goes in the body; whether the file exists is left to the server
             // to check.
-            var response = await ExecuteRequestTransactionAsync<IRestResponse>($"RestoreDatabaseBackup", "POST", (JContainer)body.ToJson(false), response =>
+            var response = await ExecuteRequestTransactionAsync<IRestResponse>($"RestoreDatabaseBackup", "POST", body.ToJson(false), response =>
             {
                 return Task.FromResult(response);
             }, token);
@@ -554,7 +554,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             // SetDatabase sends the connection details, password included, in the request body as
             // serialized by ToJson.
             var response = await ExecuteRequestTransactionAsync<IRestResponse>($"SetDatabase", "POST",
-                (JContainer)((IFieldObject)value).ToJson(false), response =>
+                value.ToJson(false), response =>
                 {
                     return Task.FromResult(response);
                 }, token);

@@ -37,7 +37,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [Field("AllowGroupAsEscort")] 
         public Boolean AllowGroupAsEscort 
         {
-            get { return (bool)GetField<Boolean>(); }
+            get { return GetField<Boolean>(); }
             set { SetField(value); }
         }
 
@@ -48,7 +48,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [Field("EnhancedPtzOnAllNewUnit")] 
         public Boolean EnhancedPtzOnAllNewUnit 
         {
-            get { return (bool)GetField<Boolean>(); }
+            get { return GetField<Boolean>(); }
             set { SetField(value); }
         }
 
@@ -59,7 +59,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [Field("IsFirstRun")] 
         public Boolean IsFirstRun 
         {
-            get { return (bool)GetField<Boolean>(); }
+            get { return GetField<Boolean>(); }
             set { SetField(value); }
         }
 
@@ -71,7 +71,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [Field("MaxImageFileSizeInKB")] 
         public int MaxImageFileSizeInKB 
         {
-            get { return (int)GetField<int>(); }
+            get { return GetField<int>(); }
             set { SetField(value); }
         }
 
@@ -83,7 +83,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [Field("MaximumVisitorsSingleEscort")] 
         public int MaximumVisitorsSingleEscort 
         {
-            get { return (int)GetField<int>(); }
+            get { return GetField<int>(); }
             set { SetField(value); }
         }
 
@@ -95,7 +95,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [Field("PasswordExpiryNotificationPeriod")] 
         public int PasswordExpiryNotificationPeriod 
         {
-            get { return (int)GetField<int>(); }
+            get { return GetField<int>(); }
             set { SetField(value); }
         }
 
@@ -107,7 +107,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [Field("PasswordMinCharacter")] 
         public int PasswordMinCharacter 
         {
-            get { return (int)GetField<int>(); }
+            get { return GetField<int>(); }
             set { SetField(value); }
         }
 
@@ -119,7 +119,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [Field("PasswordMinLowerCharacter")] 
         public int PasswordMinLowerCharacter 
         {
-            get { return (int)GetField<int>(); }
+            get { return GetField<int>(); }
             set { SetField(value); }
         }
 
@@ -131,7 +131,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [Field("PasswordMinNumericalCharacter")] 
         public int PasswordMinNumericalCharacter 
         {
-            get { return (int)GetField<int>(); }
+            get { return GetField<int>(); }
             set { SetField(value); }
         }
 
@@ -143,7 +143,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [Field("PasswordMinSpecialCharacter")] 
         public int PasswordMinSpecialCharacter 
         {
-            get { return (int)GetField<int>(); }
+            get { return GetField<int>(); }
             set { SetField(value); }
         }
 
@@ -155,7 +155,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [Field("PasswordMinUpperCharacter")] 
         public int PasswordMinUpperCharacter 
         {
-            get { return (int)GetField<int>(); }
+            get { return GetField<int>(); }
             set { SetField(value); }
         }
 
@@ -181,7 +181,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         [Field("SecurityLevel")] 
         public int SecurityLevel 
         {
-            get { return (int)GetField<int>(); }
+            get { return GetField<int>(); }
             set { SetField(value); }
         }
 
@@ -195,7 +195,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // This property carries a different valid-flags value from the password and escort
             // settings, so it is loaded under different conditions.
-            get { return (Guid)GetField<Guid>(); }
+            get { return GetField<Guid>(); }
             set { SetField(value); }
         }
 
@@ -208,7 +208,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public int TotalActiveThreatLevelCount 
         {
             // There is no setter, so the threat level count cannot be changed through this entity.
-            get { return (int)GetField<int>(); }
+            get { return GetField<int>(); }
         }
 
         #endregion
@@ -786,7 +786,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Value")] 
             public String Value 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -797,7 +797,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("KeepCurrentFormat")] 
             public Boolean KeepCurrentFormat 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -836,7 +836,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("TemplateId")] 
             public int TemplateId 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -847,7 +847,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("ActivityType")] 
             public Guid ActivityType 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -858,7 +858,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Initiator")] 
             public Guid Initiator 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -869,7 +869,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("ImpactedEntity")] 
             public Guid ImpactedEntity 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -880,7 +880,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("MachineName")] 
             public String MachineName 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -891,7 +891,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("AppType")] 
             public String AppType 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -913,7 +913,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("AppVersion")] 
             public String AppVersion 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -960,7 +960,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("InfiniteIncidentRetention")] 
             public Boolean InfiniteIncidentRetention 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -971,7 +971,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("IncidentRetention")] 
             public int IncidentRetention 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -982,7 +982,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("InfiniteAuditTrailRetention")] 
             public Boolean InfiniteAuditTrailRetention 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -993,7 +993,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("AuditTrailRetention")] 
             public int AuditTrailRetention 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -1004,7 +1004,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("InfiniteArchivedAlarmRetention")] 
             public Boolean InfiniteArchivedAlarmRetention 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1015,7 +1015,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("ArchivedAlarmRetention")] 
             public int ArchivedAlarmRetention 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -1026,7 +1026,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("EnableAudiTrailLogging")] 
             public Boolean EnableAudiTrailLogging 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1037,7 +1037,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("AlertClientRetention")] 
             public Boolean AlertClientRetention 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1081,7 +1081,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Name")] 
             public String Name 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1092,7 +1092,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("ServerUrl")] 
             public String ServerUrl 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1103,7 +1103,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Username")] 
             public String Username 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1114,7 +1114,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("UniqueId")] 
             public Guid UniqueId 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -1125,7 +1125,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Password")] 
             public String Password 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1136,7 +1136,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("UseAuthentication")] 
             public Boolean UseAuthentication 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1174,7 +1174,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Name")] 
             public String Name 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1185,7 +1185,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Type")] 
             public Guid Type 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -1196,7 +1196,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("LicenseKey")] 
             public String LicenseKey 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1207,7 +1207,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("SupportLicense")] 
             public Boolean SupportLicense 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1218,7 +1218,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("InvertCoordinates")] 
             public Boolean InvertCoordinates 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1229,7 +1229,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("IsCustom")] 
             public Boolean IsCustom 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1240,7 +1240,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("IsDefault")] 
             public Boolean IsDefault 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1251,7 +1251,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("MaxZoom")] 
             public int MaxZoom 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -1262,7 +1262,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Projection")] 
             public String Projection 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1273,7 +1273,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("ProviderId")] 
             public Guid ProviderId 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -1284,7 +1284,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("UrlAddress")] 
             public String UrlAddress 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1295,7 +1295,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("UrlFormat")] 
             public String UrlFormat 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1306,7 +1306,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("UseAuthentication")] 
             public Boolean UseAuthentication 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1317,7 +1317,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Username")] 
             public String Username 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1328,7 +1328,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Password")] 
             public String Password 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1350,7 +1350,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("MappingType")] 
             public String MappingType 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1400,7 +1400,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Id")] 
             public String Id 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1411,7 +1411,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Description")] 
             public String Description 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1422,7 +1422,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Type")] 
             public String Type 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1433,7 +1433,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Value")] 
             public String Value 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1444,7 +1444,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Current")] 
             public int Current 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -1455,7 +1455,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Max")] 
             public int Max 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -1466,7 +1466,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Active")] 
             public Boolean Active 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1504,7 +1504,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Color")] 
             public String Color 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1515,7 +1515,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("EventType")] 
             public String EventType 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1526,7 +1526,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("EventSubType")] 
             public int EventSubType 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -1560,7 +1560,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Id")] 
             public int Id 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -1571,7 +1571,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("IsEnabled")] 
             public Boolean IsEnabled 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1582,7 +1582,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("ActionPayload")] 
             public String ActionPayload 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1593,7 +1593,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("ActionType")] 
             public String ActionType 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1604,7 +1604,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("EventType")] 
             public String EventType 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1615,7 +1615,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("CustomEventId")] 
             public int CustomEventId 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -1626,7 +1626,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("SourceEntity")] 
             public Guid SourceEntity 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -1664,7 +1664,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("DynamicEncryptionEnabled")] 
             public Boolean DynamicEncryptionEnabled 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1675,7 +1675,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("KeyRotationEnabled")] 
             public Boolean KeyRotationEnabled 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1686,7 +1686,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("KeyRotationPeriod")] 
             public int KeyRotationPeriod 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -1697,7 +1697,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("DynamicEncryptionMode")] 
             public String DynamicEncryptionMode 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1732,7 +1732,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("EntityType")] 
             public String EntityType 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1743,7 +1743,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Name")] 
             public String Name 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1754,7 +1754,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("DefaultValue")] 
             public String DefaultValue 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1765,7 +1765,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("GroupName")] 
             public String GroupName 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1776,7 +1776,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("GroupPriority")] 
             public int GroupPriority 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -1787,7 +1787,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Id")] 
             public Guid Id 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -1798,7 +1798,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Mandatory")] 
             public Boolean Mandatory 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1809,7 +1809,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Unique")] 
             public Boolean Unique 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1820,7 +1820,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("ShowInReports")] 
             public Boolean ShowInReports 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1831,7 +1831,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("ValueType")] 
             public String ValueType 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1842,7 +1842,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Owner")] 
             public Guid Owner 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -1853,7 +1853,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("IsReadOnly")] 
             public Boolean IsReadOnly 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -1864,7 +1864,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("CustomDataTypes")] 
             public int CustomDataTypes 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -1908,7 +1908,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Id")] 
             public int Id 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -1919,7 +1919,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Name")] 
             public String Name 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1930,7 +1930,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Role")] 
             public Guid Role 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -1941,7 +1941,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("RoleSubType")] 
             public Guid RoleSubType 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -1952,7 +1952,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("SupportedEntityType")] 
             public String SupportedEntityType 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -1990,7 +1990,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             {
                 // A missing Id reads back as null rather than 0, because the getter requests a
                 // nullable int.
-                get { return (int?)GetField<Nullable<int>>(); }
+                get { return GetField<Nullable<int>>(); }
                 set { SetField(value); }
             }
 
@@ -2001,7 +2001,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Name")] 
             public String Name 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2012,7 +2012,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Description")] 
             public String Description 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2023,7 +2023,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("DataType")] 
             public String DataType 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2072,7 +2072,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Id")] 
             public Guid Id 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -2083,7 +2083,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Name")] 
             public String Name 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2094,7 +2094,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Version")] 
             public String Version 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2105,7 +2105,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Hash")] 
             public String Hash 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2116,7 +2116,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("HashType")] 
             public String HashType 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2127,7 +2127,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("IsMandatory")] 
             public Boolean IsMandatory 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -2139,7 +2139,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             public Nullable<DateTime> InstallBefore 
             {
                 // InstallBefore is nullable, so a package with no deadline can read back as null.
-                get { return (DateTime?)GetField<Nullable<DateTime>>(); }
+                get { return GetField<Nullable<DateTime>>(); }
                 set { SetField(value); }
             }
 
@@ -2150,7 +2150,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("IsAdminRequired")] 
             public Boolean IsAdminRequired 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -2161,7 +2161,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("DownloadUrl")] 
             public String DownloadUrl 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2172,7 +2172,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("ReleaseNotesUrl")] 
             public String ReleaseNotesUrl 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2183,7 +2183,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("ReleaseDate")] 
             public DateTime ReleaseDate 
             {
-                get { return (DateTime)GetField<DateTime>(); }
+                get { return GetField<DateTime>(); }
                 set { SetField(value); }
             }
 
@@ -2195,7 +2195,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             public UInt64 Size 
             {
                 // Size is unsigned 64-bit, so it cannot hold negative values.
-                get { return (ulong)GetField<UInt64>(); }
+                get { return GetField<UInt64>(); }
                 set { SetField(value); }
             }
 
@@ -2219,7 +2219,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("AdditionalData")] 
             public String AdditionalData 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2264,7 +2264,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Priority")] 
             public int Priority 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -2275,7 +2275,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Mask")] 
             public String Mask 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2286,7 +2286,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("ParityPosition")] 
             public int ParityPosition 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -2297,7 +2297,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("ParityType")] 
             public String ParityType 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2332,7 +2332,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Order")] 
             public int Order 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -2343,7 +2343,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Fixed")] 
             public Boolean Fixed 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -2354,7 +2354,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Name")] 
             public String Name 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2365,7 +2365,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Representation")] 
             public String Representation 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2376,7 +2376,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Value")] 
             public String Value 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2387,7 +2387,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("MinRange")] 
             public String MinRange 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2398,7 +2398,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("MaxRange")] 
             public String MaxRange 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2409,7 +2409,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("AcceptsRange")] 
             public Boolean AcceptsRange 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -2466,7 +2466,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("IsDefault")] 
             public Boolean IsDefault 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -2477,7 +2477,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Id")] 
             public Guid Id 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -2488,7 +2488,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Name")] 
             public String Name 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2499,7 +2499,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("FormatLength")] 
             public int FormatLength 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -2510,7 +2510,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("FormatType")] 
             public String FormatType 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2521,7 +2521,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("CodeFormatString")] 
             public String CodeFormatString 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2532,7 +2532,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Description")] 
             public String Description 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2543,7 +2543,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Version")] 
             public String Version 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2608,7 +2608,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Name")] 
             public String Name 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2619,7 +2619,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Value")] 
             public String Value 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2652,7 +2652,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Id")] 
             public Guid Id 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -2663,7 +2663,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Enabled")] 
             public Boolean Enabled 
             {
-                get { return (bool)GetField<Boolean>(); }
+                get { return GetField<Boolean>(); }
                 set { SetField(value); }
             }
 
@@ -2674,7 +2674,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("DescriptionId")] 
             public int DescriptionId 
             {
-                get { return (int)GetField<int>(); }
+                get { return GetField<int>(); }
                 set { SetField(value); }
             }
 
@@ -2685,7 +2685,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("Description")] 
             public String Description 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2720,7 +2720,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("AuthenticationRoleId")] 
             public Guid AuthenticationRoleId 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -2742,7 +2742,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("MobileServerRoleId")] 
             public Guid MobileServerRoleId 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 
@@ -2753,7 +2753,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("SaasWebAppUrl")] 
             public String SaasWebAppUrl 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2764,7 +2764,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("SystemId")] 
             public String SystemId 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2775,7 +2775,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("SystemName")] 
             public String SystemName 
             {
-                get { return (string)GetField(); }
+                get { return GetField(); }
                 set { SetField(value); }
             }
 
@@ -2786,7 +2786,7 @@ return await GetGuidRelationAsync("RootPartitions", "Id", true, query);
             [Field("WebServerRoleId")] 
             public Guid WebServerRoleId 
             {
-                get { return (Guid)GetField<Guid>(); }
+                get { return GetField<Guid>(); }
                 set { SetField(value); }
             }
 

@@ -75,7 +75,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             fields.SetField("Recursive", recursive);
             // The response handler passes the response through unchanged; any failure status
             // reaches the caller inside the returned response.
-            return ExecuteRequestTransactionAsync("Activate", "POST", (JContainer)fields.ToJson(false), (Func<IRestResponse, Task<IRestResponse>>)(response => Task.FromResult(response)), token);
+            return ExecuteRequestTransactionAsync("Activate", "POST", fields.ToJson(false), response => Task.FromResult(response), token);
         }
         /// <summary>
         /// Deactivates any Threat Level on an entity ID
@@ -87,7 +87,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             fields.SetField("Recursive", recursive);
             // Uses the same body shape as activation and differs only in the "Deactivate" action
             // name, so changes to the body keys apply to both methods.
-            return ExecuteRequestTransactionAsync("Deactivate", "POST", (JContainer)fields.ToJson(false), (Func<IRestResponse, Task<IRestResponse>>)(response => Task.FromResult(response)), token);
+            return ExecuteRequestTransactionAsync("Deactivate", "POST", fields.ToJson(false), response => Task.FromResult(response), token);
         }
 
         #endregion

@@ -138,7 +138,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 
             // ToJson(false) is cast to JContainer because the transaction call takes a JSON
             // container as its body.
-            return await ExecuteRequestTransactionAsync("MoveUnit", "POST", (JContainer)body.ToJson(false), function, token);
+            return await ExecuteRequestTransactionAsync("MoveUnit", "POST", body.ToJson(false), function, token);
         }
 
         public async Task<IRestResponse> RebootAsync( CancellationToken? token = null )
@@ -151,7 +151,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
   
              // Reboot takes no arguments, so the request goes out with a null body; the cast picks
              // the JContainer overload for that null.
-             return await ExecuteRequestTransactionAsync("Reboot", "POST", (JContainer)null, function, token );
+             return await ExecuteRequestTransactionAsync("Reboot", "POST", null, function, token );
   
         }
 

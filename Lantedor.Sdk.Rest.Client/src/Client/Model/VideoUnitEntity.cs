@@ -246,12 +246,12 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// Identify.
         /// </summary>
         public Task<IRestResponse> IdentifyAsync(CancellationToken? token = null) =>
-            ExecuteRequestTransactionAsync<IRestResponse>("Identify", "POST", (JContainer)null, response => Task.FromResult(response), token);
+            ExecuteRequestTransactionAsync<IRestResponse>("Identify", "POST", null, response => Task.FromResult(response), token);
         /// <summary>
         /// Ping.
         /// </summary>
         public Task<IPingResult> PingAsync(CancellationToken? token = null) =>
-            ExecuteRequestTransactionAsync<IPingResult>("Ping", "POST", (JContainer)null,
+            ExecuteRequestTransactionAsync<IPingResult>("Ping", "POST", null,
                 response =>
                 {
                     // Both 201 Created and 200 OK count as success. Any other status, including an
@@ -279,7 +279,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// Reconnect.
         /// </summary>
         public Task<IRestResponse> ReconnectAsync(CancellationToken? token = null) =>
-            ExecuteRequestTransactionAsync<IRestResponse>("Reconnect", "POST", (JContainer)null, response => Task.FromResult(response), token);
+            ExecuteRequestTransactionAsync<IRestResponse>("Reconnect", "POST", null, response => Task.FromResult(response), token);
         /// <summary>
         /// SpecificConfig
         /// </summary>

@@ -88,7 +88,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public Task<IRestResponse> ArmZoneAsync(CancellationToken? token = null)
         {
             Func<IRestResponse, Task<IRestResponse>> onSuccess = (response) => Task.FromResult(response);
-            return ExecuteRequestTransactionAsync("ArmZone", "POST", (JContainer)null, onSuccess, token);
+            return ExecuteRequestTransactionAsync("ArmZone", "POST", null, onSuccess, token);
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public Task<IRestResponse> DisarmZoneAsync(CancellationToken? token = null)
         {
             Func<IRestResponse, Task<IRestResponse>> onSuccess = (response) => Task.FromResult(response);
-            return ExecuteRequestTransactionAsync("DisarmZone", "POST", (JContainer)null, onSuccess, token);
+            return ExecuteRequestTransactionAsync("DisarmZone", "POST", null, onSuccess, token);
         }
 
         [FieldValidFlags(524288u)]

@@ -16,7 +16,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         /// </summary>
         public static Task<bool> WaitForInvalidateAsync(ISecurityCenterClient client, Guid entityMonitored, int timeout, bool setFilter = true)
         {
-            return WaitForInvalidateAsync(client, entityMonitored, timeout, (Task)null, (Func<Task<bool>>)null, setFilter);
+            return WaitForInvalidateAsync(client, entityMonitored, timeout, null, null, setFilter);
         }
 
         /// <summary>
@@ -24,7 +24,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         /// </summary>
         public static Task<bool> WaitForInvalidateAsync(ISecurityCenterClient client, Guid entityMonitored, int timeout, Task executeBeforeWait, bool setFilter = true)
         {
-            return WaitForInvalidateAsync(client, entityMonitored, timeout, executeBeforeWait, (Func<Task<bool>>)null, setFilter);
+            return WaitForInvalidateAsync(client, entityMonitored, timeout, executeBeforeWait, null, setFilter);
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         /// </summary>
         public static Task<bool> WaitForInvalidateAsync(ISecurityCenterClient client, Guid entityMonitored, int timeout, Func<Task<bool>> conditionTest, bool setFilter = true)
         {
-            return WaitForInvalidateAsync(client, entityMonitored, timeout, (Task)null, conditionTest, setFilter);
+            return WaitForInvalidateAsync(client, entityMonitored, timeout, null, conditionTest, setFilter);
         }
 
         /// <summary>
@@ -183,7 +183,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         {
             // -1 as customEventId is only used when eventType is "CustomEvent", which this
             // overload does not single out.
-            return WaitForEventAsync(client, entityMonitored, eventType, -1, timeout, (Task)null);
+            return WaitForEventAsync(client, entityMonitored, eventType, -1, timeout, null);
         }
 
         /// <summary>
@@ -258,7 +258,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         /// </summary>
         public static Task<bool> WaitForLogonStateChangeEventAsync(ISecurityCenterClient client, LogonState logonStateTarget, int timeout)
         {
-            return WaitForLogonStateChangeEventAsync(client, logonStateTarget, timeout, (Task)null);
+            return WaitForLogonStateChangeEventAsync(client, logonStateTarget, timeout, null);
         }
 
         /// <summary>

@@ -1249,7 +1249,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
                     await _lock.WaitAsync().ConfigureAwait(false);
                     if (IsDisposed == true)
                         //so the current filter will get overriden by the removal
-                        await (tempClient as IStreamEventSource).RemoveFromSignalRFilterAsync(filterId).ConfigureAwait(false);
+                        await tempClient.RemoveFromSignalRFilterAsync(filterId).ConfigureAwait(false);
                     else
                     {
                         // Filter ids are kept so that ResetAsync can remove them all from the

@@ -356,7 +356,7 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
             }
 
             var restParameters = new List<T>();
-            foreach (var oneData in (JContainer)data)
+            foreach (var oneData in data)
             {
                 var obj = BuildParam<T>(oneData);
 
