@@ -211,8 +211,7 @@ namespace Lantedor.Plugins.Correlation
             // Min(1, ...) keeps rounding error from pushing the Asin argument above 1, which would
             // produce NaN.
             var c = 2 * Math.Asin(Math.Min(1, Math.Sqrt(a)));
-            var d = R * c;
-            return d;
+            return R * c;
         }
 
         private enum DistanceType

@@ -278,8 +278,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection
         /// <returns>An instance of IRestTransaction that implement the Composite pattern.</returns>
         public virtual IRestTransaction CreateTransaction()
         {
-            var transaction = new RestTransaction(this);
-            return transaction;
+            return new RestTransaction(this);
         }
 
         /// <summary>

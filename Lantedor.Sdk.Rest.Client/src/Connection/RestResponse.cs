@@ -96,8 +96,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection
 
         public JArray GetArray()
         {
-            var retVal = JArray.Parse(Body);
-            return retVal;
+            return JArray.Parse(Body);
         }
 
         public T Get<T>()
@@ -207,8 +206,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection
             var status = (HttpStatusCode)obj.SelectIntToken("StatusCode");
             var cancelled = (bool)obj.SelectBoolToken("Cancelled");
             var body = obj.SelectStringToken("Body");
-            var response = new RestResponse(status, cancelled, body);
-            return response;
+            return new RestResponse(status, cancelled, body);
         }
 
         public override string ToString()

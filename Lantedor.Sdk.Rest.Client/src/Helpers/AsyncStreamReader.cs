@@ -56,8 +56,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
             {
                 // The eight bytes are raw DateTime ticks, always marked as UTC.
                 var ticks = BitConverter.ToInt64(_streamBuffer, 0);
-                var dt = new DateTime(ticks, DateTimeKind.Utc);
-                return dt;
+                return new DateTime(ticks, DateTimeKind.Utc);
             }
             return null;
         }

@@ -79,18 +79,14 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
             var left = (Guid)x;
             var right = (Guid)y;
 
-            var result = Equals(left, right);
-
-            return result;
+            return Equals(left, right);
         }
 
         int System.Collections.IEqualityComparer.GetHashCode(object obj)
         {
             var guid = (Guid)obj;
 
-            var result = GetHashCode(guid);
-
-            return result;
+            return GetHashCode(guid);
         }
     }
 }

@@ -1019,8 +1019,7 @@ namespace Lantedor.Sdk.Rest.Client.Role
 
         public async Task<IServerEntity> GetCurrentServerAsync()
         {
-            var server = await _cacheTask.GetEntityAsync<IServerEntity>(ServerId, true).ConfigureAwait(false);
-            return server;
+            return await _cacheTask.GetEntityAsync<IServerEntity>(ServerId, true).ConfigureAwait(false);
         }
 
         public async Task<U> GetCurrentRoleConfigAsync()

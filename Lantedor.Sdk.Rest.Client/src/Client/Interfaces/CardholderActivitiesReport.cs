@@ -28,8 +28,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
 
         public async Task<IAccessControlReportResult> QueryAsync(ISecurityCenterClient client, CancellationToken? token = null)
         {
-            var result = await client.QueryAsync<AccessControlReportResult>(this, token);
-            return result;
+            return await client.QueryAsync<AccessControlReportResult>(this, token);
         }
         /// <summary>
         /// Base filters first, then this report's entity lists; empty lists are passed to

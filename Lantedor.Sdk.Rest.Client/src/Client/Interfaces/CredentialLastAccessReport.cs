@@ -30,8 +30,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
         /// </summary>
         public async Task<ICustomReportResult> QueryAsync(ISecurityCenterClient client, CancellationToken? token = null)
         {
-            var result = await client.QueryAsync<CustomReportResult>(this, token);
-            return result;
+            return await client.QueryAsync<CustomReportResult>(this, token);
         }
         /// <summary>
         /// Appends the same five entity filters after the inherited ones.

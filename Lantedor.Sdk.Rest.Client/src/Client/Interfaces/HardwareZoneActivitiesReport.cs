@@ -30,8 +30,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
         /// </summary>
         public async Task<IAccessControlReportResult> QueryAsync(ISecurityCenterClient client, CancellationToken? token = null)
         {
-            var result = await client.QueryAsync<AccessControlReportResult>(this, token);
-            return result;
+            return await client.QueryAsync<AccessControlReportResult>(this, token);
         }
 
         /// <summary>

@@ -28,8 +28,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
         /// </summary>
         public async Task<IZoneActivitiesReportResult> QueryAsync(ISecurityCenterClient client, CancellationToken? token = null)
         {
-            var result = await client.QueryAsync<ZoneActivitiesReportResult>(this, token);
-            return result;
+            return await client.QueryAsync<ZoneActivitiesReportResult>(this, token);
         }
 
         internal override void BuildQuery(ref StringBuilder query)

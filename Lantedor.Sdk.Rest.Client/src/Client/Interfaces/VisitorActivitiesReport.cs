@@ -26,8 +26,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
 
         public async Task<IVisitorActivitiesReportResult> QueryAsync(ISecurityCenterClient client, CancellationToken? token = null)
         {
-            var result = await client.QueryAsync<VisitorActivitiesReportResult>(this, token);
-            return result;
+            return await client.QueryAsync<VisitorActivitiesReportResult>(this, token);
         }
 
         /// <summary>

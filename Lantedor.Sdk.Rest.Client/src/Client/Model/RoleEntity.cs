@@ -515,9 +515,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             await UpdateDataRelation2Async<SecureData, ISecureData>($"SecureData/{id}", "DELETE");
             // This status is made on the client and carries no server data; a failed delete has to
             // surface as an exception to be seen at all.
-            var result = new RestResponse(System.Net.HttpStatusCode.OK);
-
-            return result;
+            return new RestResponse(System.Net.HttpStatusCode.OK);
 
         }
 

@@ -411,8 +411,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         {
             // The relation is read by its name, "Picture", which must match the name used by
             // AddPictureAsync and DeletePictureAsync.
-            IVisitorImage value = await GetDataRelationAsync<VisitorImage, IVisitorImage>("Picture", false);
-            return value;
+            return await GetDataRelationAsync<VisitorImage, IVisitorImage>("Picture", false);
         }
 
         /// <summary>

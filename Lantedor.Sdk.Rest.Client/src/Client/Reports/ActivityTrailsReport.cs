@@ -40,8 +40,7 @@ public class ActivityTrailsReport : BaseReport, IActivityTrailsReport
     {
         // The result type given here must match the ActivityTrailReportResult parser, or the rows
         // will not be read into ActivityTrail records.
-        var result = await client.QueryAsync<ActivityTrailReportResult>(this, token);
-        return result;
+        return await client.QueryAsync<ActivityTrailReportResult>(this, token);
     }
 
     internal override void BuildQuery(ref System.Text.StringBuilder query)

@@ -61,8 +61,7 @@ public class AlarmReport : BaseReport, IAlarmReport
         CancellationToken? token = default)
     {
         // The result type given here must match the AlarmReportResult parser.
-        var result = await client.QueryAsync<AlarmReportResult>(this, token);
-        return result;
+        return await client.QueryAsync<AlarmReportResult>(this, token);
     }
 
     internal override void BuildQuery(ref System.Text.StringBuilder query)

@@ -40,8 +40,7 @@ public class AreaActivitiesReport : AccessControlReport, IAreaActivitiesReport
         CancellationToken? token = default)
     {
         // The result is parsed as the shared AccessControlReportResult.
-        var result = await client.QueryAsync<AccessControlReportResult>(this, token);
-        return result;
+        return await client.QueryAsync<AccessControlReportResult>(this, token);
     }
 
     internal override void BuildQuery(ref System.Text.StringBuilder query)

@@ -36,9 +36,7 @@ public class AuditTrailsReport : BaseReport, IAuditTrailsReport
 
     public async Task<IAuditTrailReportResult> QueryAsync(ISecurityCenterClient client, CancellationToken? token = null)
     {
-        var result = await client.QueryAsync<AuditTrailReportResult>(this, token);
-
-        return result;
+        return await client.QueryAsync<AuditTrailReportResult>(this, token);
     }
 
     internal override void BuildQuery(ref StringBuilder query)

@@ -17,8 +17,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
         {
             // Bookmark results are parsed as CameraEventReportResult, sharing the camera event row
             // layout.
-            var result = await client.QueryAsync<CameraEventReportResult>(this, token);
-            return result;
+            return await client.QueryAsync<CameraEventReportResult>(this, token);
         }
 
         internal override void BuildQuery(ref StringBuilder query)

@@ -80,8 +80,7 @@ public class CorrelationAggregateReport : CorrelationQueryBaseReport, ICorrelati
 
     public async Task<ICorrelatedDatumReportResult> QueryAsync(ISecurityCenterClient client, CancellationToken? token = null)
     {
-        var result = await client.QueryAsync<CorrelatedDatumReportResult>(this, token);
-        return result;
+        return await client.QueryAsync<CorrelatedDatumReportResult>(this, token);
     }
 
     /// <summary>

@@ -29,8 +29,7 @@ public class CorrelationDatumsByIdReport : CorrelationQueryBaseReport, ICorrelat
 
     public async Task<ICorrelatedDatumReportResult> QueryAsync(ISecurityCenterClient client, CancellationToken? token = null)
     {
-        var result = await client.QueryAsync<CorrelatedDatumReportResult>(this, token);
-        return result;
+        return await client.QueryAsync<CorrelatedDatumReportResult>(this, token);
     }
 
     internal override void BuildQuery(ref StringBuilder query)

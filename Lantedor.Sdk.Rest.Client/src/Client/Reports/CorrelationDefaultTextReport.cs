@@ -34,8 +34,7 @@ public class CorrelationDefaultTextReport : CorrelationDataSourceDefaultTextRepo
 
     public async Task<ICorrelatedDatumReportResult> QueryAsync(ISecurityCenterClient client, CancellationToken? token = null)
     {
-        var result = await client.QueryAsync<CorrelatedDatumReportResult>(this, token);
-        return result;
+        return await client.QueryAsync<CorrelatedDatumReportResult>(this, token);
     }
 
     internal override void BuildQuery(ref StringBuilder query)

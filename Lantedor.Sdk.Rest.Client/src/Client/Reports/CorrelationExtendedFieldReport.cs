@@ -62,8 +62,7 @@ public class CorrelationExtendedFieldReport : CorrelationQueryBaseReport, ICorre
 
     public async Task<ICorrelationExtendedFieldReportResult> QueryAsync(ISecurityCenterClient client, CancellationToken? token = null)
     {
-        var result = await client.QueryAsync<CorrelationExtendedFieldReportResult>(this, token);
-        return result;
+        return await client.QueryAsync<CorrelationExtendedFieldReportResult>(this, token);
     }
 
     internal override void BuildQuery(ref StringBuilder query)

@@ -18,9 +18,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
             CancellationToken? token = null)
 
         {
-            var queryResult = await client.QueryAsync<CorrelationListDataSourceReportResult>(this, token);
-
-            return queryResult;
+            return await client.QueryAsync<CorrelationListDataSourceReportResult>(this, token);
         }
 
 

@@ -31,9 +31,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
             CancellationToken? token = null)
 
         {
-            var queryResult = await client.QueryAsync<CorrelatedDatumReportResult>(this, token);
-
-            return queryResult;
+            return await client.QueryAsync<CorrelatedDatumReportResult>(this, token);
         }
 
         /// <summary>

@@ -34,9 +34,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
             CancellationToken? token = null)
 
         {
-            var queryResult = await client.QueryAsync<CustomReportResult>(this, token);
-
-            return queryResult;
+            return await client.QueryAsync<CustomReportResult>(this, token);
         }
 
         /// <summary>

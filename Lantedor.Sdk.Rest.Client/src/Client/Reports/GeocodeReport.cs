@@ -26,9 +26,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
             CancellationToken? token = null)
 
         {
-            var queryResult = await client.QueryAsync<GeocodeReportResult>(this, token);
-
-            return queryResult;
+            return await client.QueryAsync<GeocodeReportResult>(this, token);
         }
 
         /// <summary>

@@ -37,9 +37,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
             CancellationToken? token = null)
 
         {
-            var queryResult = await client.QueryAsync<HealthReportResult>(this, token);
-
-            return queryResult;
+            return await client.QueryAsync<HealthReportResult>(this, token);
         }
 
         /// <summary>

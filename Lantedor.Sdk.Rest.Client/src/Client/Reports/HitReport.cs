@@ -46,8 +46,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
         /// </summary>
         public new async Task<Interfaces.ILprHitReportResult> QueryAsync(Interfaces.ISecurityCenterClient client, CancellationToken? token = null)
         {
-            var result = await client.QueryAsync<LprHitReportResult>(this, token);
-            return result;
+            return await client.QueryAsync<LprHitReportResult>(this, token);
         }
 
         internal override void BuildQuery(ref StringBuilder query)

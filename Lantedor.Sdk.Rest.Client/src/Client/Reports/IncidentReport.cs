@@ -61,8 +61,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
         /// </summary>
         public new async Task<Interfaces.IIncidentReportResult> QueryAsync(Interfaces.ISecurityCenterClient client, CancellationToken? token = null)
         {
-            var result = await client.QueryAsync<IncidentReportResult>(this, token);
-            return result;
+            return await client.QueryAsync<IncidentReportResult>(this, token);
         }
 
         internal override void BuildQuery(ref StringBuilder query)

@@ -24,8 +24,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
         /// </summary>
         public new async Task<Interfaces.IIntrusionDetectionReportResult> QueryAsync(Interfaces.ISecurityCenterClient client, CancellationToken? token = null)
         {
-            var result = await client.QueryAsync<IntrusionDetectionReportResult>(this, token);
-            return result;
+            return await client.QueryAsync<IntrusionDetectionReportResult>(this, token);
         }
 
         internal override void BuildQuery(ref StringBuilder query)

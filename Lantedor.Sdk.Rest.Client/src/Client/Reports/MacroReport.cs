@@ -14,8 +14,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
 
         public async Task<IMacroReportResult> QueryAsync(ISecurityCenterClient client, CancellationToken? token = null)
         {
-            var result = await client.QueryAsync<MacroReportResult>(this, token);
-            return result;
+            return await client.QueryAsync<MacroReportResult>(this, token);
         }
 
         internal override void BuildQuery(ref StringBuilder query)

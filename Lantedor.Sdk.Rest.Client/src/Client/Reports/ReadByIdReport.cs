@@ -67,9 +67,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
             // This uses the same LprReadReportResult type as ReadReport, so a lookup by ID is
             // parsed into the same Read records as a filtered search. The token is passed through
             // as given and may be null.
-            var result = await client.QueryAsync<LprReadReportResult>(this, token);
-
-            return result;
+            return await client.QueryAsync<LprReadReportResult>(this, token);
         }
 
         /// <summary>

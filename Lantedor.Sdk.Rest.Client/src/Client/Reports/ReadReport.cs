@@ -123,9 +123,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
         {
             // The result type is LprReadReportResult even when IsHit asks for hits, so hits found
             // here come back as Read records, not as LprHitReportResult.Hit records.
-            var result = await client.QueryAsync<LprReadReportResult>(this, token);
-
-            return result;
+            return await client.QueryAsync<LprReadReportResult>(this, token);
         }
 
         /// <summary>

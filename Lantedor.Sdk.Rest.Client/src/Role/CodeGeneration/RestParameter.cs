@@ -874,8 +874,7 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
         {
             try
             {
-                var targetInstance = BuildParam<T>(DataSource);
-                return targetInstance;
+                return BuildParam<T>(DataSource);
             }
             catch (Exception)
             {
@@ -894,8 +893,7 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
             {
                 try
                 {
-                    var targetInstance = BuildParam(targetType, DataSource);
-                    return targetInstance;
+                    return BuildParam(targetType, DataSource);
                 }
                 catch (Exception)
                 {

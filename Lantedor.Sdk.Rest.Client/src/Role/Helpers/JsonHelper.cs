@@ -182,9 +182,7 @@ namespace Lantedor.Sdk.Rest.Client.Role.Helpers
             }
 
             // Parse token accoridng type
-            T? value = EnumerationHelper.ParseEnum<T>(token.ToString());
-
-            return value;
+            return EnumerationHelper.ParseEnum<T>(token.ToString());
         }
 
         public static bool ExtractEnumToken<T>(JToken obj, string token, bool optional, Action<T> setter)
