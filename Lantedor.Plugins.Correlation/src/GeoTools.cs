@@ -8,13 +8,13 @@ namespace Lantedor.Plugins.Correlation
     {
         public const double EarthCircumferenceInMeters = 40075017;
         public const double EarthRadiusInMeters = 6378100;
-        public const double HalfPi = 0.15915494309189533577;
+        public const double InverseTwoPi = 0.15915494309189533577;
         public const double RadiansToDegrees = 57.2957795130823;
         public const int MaxLatitudeValue = 85;
         public const int MaxLongitudeValue = 180;
-        private const double ScaleY = -GeoTools.HalfPi;
+        private const double ScaleY = -GeoTools.InverseTwoPi;
         private const double OffsetY = 0.5;
-        private const double ScaleX = GeoTools.HalfPi;
+        private const double ScaleX = GeoTools.InverseTwoPi;
         private const double OffsetX = 0.5;
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace Lantedor.Plugins.Correlation
 
         /// <summary>
         /// Mercator projection to a unit square. Longitude -180..180 maps to X 0..1, and 180 gives
-        /// pi/180 * 180 * HalfPi + 0.5 = 1.0. Latitude 0 gives Y 0.5. Because ScaleY is negative, Y
+        /// pi/180 * 180 * InverseTwoPi + 0.5 = 1.0. Latitude 0 gives Y 0.5. Because ScaleY is negative, Y
         /// grows toward the south.
         /// </summary>
         public static Point GeographicToLogical(double latitude, double longitude)
@@ -183,7 +183,7 @@ namespace Lantedor.Plugins.Correlation
             var yNormal = (logicalPoint.Y - OffsetY) / ScaleY;
             var latitude = Math.Atan(Math.Sinh(yNormal.GetValueOrDefault())) * RadiansToDegrees;
             var xNormal = logicalPoint.X - OffsetX;
-            var longitude = xNormal.GetValueOrDefault() * RadiansToDegrees / HalfPi;
+            var longitude = xNormal.GetValueOrDefault() * RadiansToDegrees / InverseTwoPi;
             return new Coordinate(latitude, longitude);
         }
 
