@@ -21,11 +21,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
                 // The string passed to Field must match the string used here and in
                 // InitializeAllFields, or the property reads a different field from the one that
                 // was initialized.
-                return this.GetField<Guid>("Cardholder".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                return this.GetField<Guid>("Cardholder");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "Cardholder".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                this.SetField(value, "Cardholder");
             }
         }
 
@@ -34,11 +34,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>("CardholderDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                return this.GetField<string>("CardholderDesc");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "CardholderDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                this.SetField(value, "CardholderDesc");
             }
         }
 
@@ -47,11 +47,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>("CardholderType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                return this.GetField<string>("CardholderType");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "CardholderType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                this.SetField(value, "CardholderType");
             }
         }
 
@@ -62,11 +62,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
             {
                 // Unlike the scalar properties, this key is not trimmed, so it must already match
                 // "Credentials" exactly.
-                return this.GetFieldArray<Guid>("Credentials", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                return this.GetFieldArray<Guid>("Credentials");
             }
             set
             {
-                this.SetFieldArray<Guid>(value, "Credentials", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                this.SetFieldArray<Guid>(value, "Credentials");
             }
         }
 
@@ -75,11 +75,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>("DoorSideGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                return this.GetField<Guid>("DoorSideGuid");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSideGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                this.SetField(value, "DoorSideGuid");
             }
         }
 
@@ -89,11 +89,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>("DoorSideGuidDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                return this.GetField<string>("DoorSideGuidDesc");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSideGuidDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                this.SetField(value, "DoorSideGuidDesc");
             }
         }
 
@@ -103,11 +103,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>("DoorSideGuidType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                return this.GetField<string>("DoorSideGuidType");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSideGuidType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessEvent.cs");
+                this.SetField(value, "DoorSideGuidType");
             }
         }
 

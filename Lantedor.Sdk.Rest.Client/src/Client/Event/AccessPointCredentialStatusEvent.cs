@@ -15,11 +15,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>("CredentialGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                return this.GetField<Guid>("CredentialGuid");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "CredentialGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                this.SetField(value, "CredentialGuid");
             }
 
         }
@@ -31,11 +31,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
             {
                 // The Desc and Type string fields sit alongside the Guid field they belong to, and
                 // all of them start as empty strings.
-                return this.GetField<string>("CredentialGuidDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                return this.GetField<string>("CredentialGuidDesc");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "CredentialGuidDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                this.SetField(value, "CredentialGuidDesc");
             }
         }
 
@@ -44,11 +44,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>("DoorSideGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                return this.GetField<Guid>("DoorSideGuid");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSideGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                this.SetField(value, "DoorSideGuid");
             }
         }
 
@@ -58,11 +58,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>("DoorSideGuidDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                return this.GetField<string>("DoorSideGuidDesc");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSideGuidDesc".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                this.SetField(value, "DoorSideGuidDesc");
             }
         }
 
@@ -71,11 +71,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>("DoorSideGuidType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                return this.GetField<string>("DoorSideGuidType");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSideGuidType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessPointCredentialStatusEvent.cs");
+                this.SetField(value, "DoorSideGuidType");
             }
         }
 

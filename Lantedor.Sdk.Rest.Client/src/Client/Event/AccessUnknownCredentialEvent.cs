@@ -15,11 +15,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<uint>("BitLength".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                return this.GetField<uint>("BitLength");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "BitLength".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                this.SetField(value, "BitLength");
             }
 
         }
@@ -29,11 +29,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>("CardFormat".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                return this.GetField<Guid>("CardFormat");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "CardFormat".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                this.SetField(value, "CardFormat");
             }
 
         }
@@ -43,11 +43,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>("CredentialType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                return this.GetField<string>("CredentialType");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "CredentialType".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                this.SetField(value, "CredentialType");
             }
         }
 
@@ -56,11 +56,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>("UniqueID".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                return this.GetField<string>("UniqueID");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "UniqueID".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/AccessUnknownCredentialEvent.cs");
+                this.SetField(value, "UniqueID");
             }
         }
 

@@ -16,11 +16,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>("AccessPoint".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                return this.GetField<Guid>("AccessPoint");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "AccessPoint".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                this.SetField(value, "AccessPoint");
             }
         }
 
@@ -31,11 +31,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
             {
                 // The same "Credentials" key as in AccessEvent, but trimmed here. It is
                 // initialized with an empty list.
-                return this.GetFieldArray<Guid>("Credentials".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                return this.GetFieldArray<Guid>("Credentials");
             }
             set
             {
-                this.SetFieldArray<Guid>(value, "Credentials".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                this.SetFieldArray<Guid>(value, "Credentials");
             }
         }
 
@@ -44,11 +44,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>("DoorSide".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                return this.GetField<Guid>("DoorSide");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSide".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                this.SetField(value, "DoorSide");
             }
         }
 
@@ -57,11 +57,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<bool>("LicensePlateExactMatch".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                return this.GetField<bool>("LicensePlateExactMatch");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "LicensePlateExactMatch".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                this.SetField(value, "LicensePlateExactMatch");
             }
         }
 
@@ -70,11 +70,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<bool>("UnderDuress".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                return this.GetField<bool>("UnderDuress");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "UnderDuress".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                this.SetField(value, "UnderDuress");
             }
         }
 
@@ -83,11 +83,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<string>("WrongPin".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                return this.GetField<string>("WrongPin");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "WrongPin".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessEvent.cs");
+                this.SetField(value, "WrongPin");
 
             }
 

@@ -16,11 +16,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<double>("BiometricScore".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessGrantConfirmationRequestedEvent.cs");
+                return this.GetField<double>("BiometricScore");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "BiometricScore".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAccessGrantConfirmationRequestedEvent.cs");
+                this.SetField(value, "BiometricScore");
             }
         }
 

@@ -16,11 +16,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>("AreaDirectionGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAntipassbackEvent.cs");
+                return this.GetField<Guid>("AreaDirectionGuid");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "AreaDirectionGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAntipassbackEvent.cs");
+                this.SetField(value, "AreaDirectionGuid");
             }
         }
 
@@ -29,11 +29,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>("DoorSideGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAntipassbackEvent.cs");
+                return this.GetField<Guid>("DoorSideGuid");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSideGuid".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderAntipassbackEvent.cs");
+                this.SetField(value, "DoorSideGuid");
             }
         }
 

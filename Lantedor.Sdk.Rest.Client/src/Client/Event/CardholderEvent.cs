@@ -14,11 +14,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>("Cardholder".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderEvent.cs");
+                return this.GetField<Guid>("Cardholder");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "Cardholder".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderEvent.cs");
+                this.SetField(value, "Cardholder");
             }
         }
 

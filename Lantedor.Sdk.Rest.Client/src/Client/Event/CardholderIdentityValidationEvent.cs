@@ -15,11 +15,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>("AccessPoint".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                return this.GetField<Guid>("AccessPoint");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "AccessPoint".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                this.SetField(value, "AccessPoint");
             }
         }
 
@@ -32,11 +32,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>("Area".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                return this.GetField<Guid>("Area");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "Area".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                this.SetField(value, "Area");
             }
         }
 
@@ -45,11 +45,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>("Door".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                return this.GetField<Guid>("Door");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "Door".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                this.SetField(value, "Door");
             }
         }
 
@@ -58,11 +58,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>("DoorSide".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                return this.GetField<Guid>("DoorSide");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "DoorSide".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                this.SetField(value, "DoorSide");
             }
         }
 
@@ -71,11 +71,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             get
             {
-                return this.GetField<Guid>("Unit".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                return this.GetField<Guid>("Unit");
             }
             set
             {
-                this.SetField((Newtonsoft.Json.Linq.JToken)value, "Unit".Trim(), "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Event/AccessControl/CardholderIdentityValidationEvent.cs");
+                this.SetField(value, "Unit");
             }
         }
 

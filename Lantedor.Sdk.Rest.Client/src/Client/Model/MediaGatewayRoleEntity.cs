@@ -24,11 +24,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             {
                 // The second argument is a fixed source path string passed with every call. Keep
                 // it identical across the getter and setter of each property.
-                return GetField<int>("HttpPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                return GetField<int>("HttpPort");
             }
             set
             {
-                SetField(value, "HttpPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                SetField(value, "HttpPort");
             }
         }
 
@@ -37,11 +37,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         { 
             get
             {
-                return GetField<int>("HttpsPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                return GetField<int>("HttpsPort");
             }
             set
             {
-                SetField(value, "HttpsPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                SetField(value, "HttpsPort");
             }
         }
 
@@ -54,11 +54,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         { 
             get
             {
-                return GetField<int>("ListenPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                return GetField<int>("ListenPort");
             }
             set
             {
-                SetField(value, "ListenPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                SetField(value, "ListenPort");
             }
         }
 
@@ -71,11 +71,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         { 
             get
             {
-                return GetField<bool>("RtspEnabled", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                return GetField<bool>("RtspEnabled");
             }
             set
             {
-                SetField(value, "RtspEnabled", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                SetField(value, "RtspEnabled");
             }
         }
 
@@ -84,11 +84,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         { 
             get
             {
-                return GetField<bool>("SecureServer", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                return GetField<bool>("SecureServer");
             }
             set
             {
-                SetField(value, "SecureServer", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                SetField(value, "SecureServer");
             }
         }
 
@@ -101,11 +101,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         { 
             get
             {
-                return GetField<bool>("UseDefaultPorts", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                return GetField<bool>("UseDefaultPorts");
             }
             set
             {
-                SetField(value, "UseDefaultPorts", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                SetField(value, "UseDefaultPorts");
             }
         }
 
@@ -114,11 +114,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         { 
             get
             {
-                return GetField<bool>("UseRtsps", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                return GetField<bool>("UseRtsps");
             }
             set
             {
-                SetField(value, "UseRtsps", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                SetField(value, "UseRtsps");
             }
         }
 
@@ -131,11 +131,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         { 
             get
             {
-                return GetField("WebApplicationPath", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                return GetField("WebApplicationPath");
             }
             set
             {
-                SetField(value, "WebApplicationPath", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaGatewayRole.cs");
+                SetField(value, "WebApplicationPath");
             }
         }
 

@@ -20,11 +20,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         { 
             get
             {
-                return GetField<int>("RtspPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                return GetField<int>("RtspPort");
             }
             set
             {
-                SetField(value, "RtspPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                SetField(value, "RtspPort");
             }
         }
 
@@ -37,11 +37,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         { 
             get
             {
-                return GetField("StartMulticastAddress", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                return GetField("StartMulticastAddress");
             }
             set
             {
-                SetField(value, "StartMulticastAddress", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                SetField(value, "StartMulticastAddress");
             }
         }
 
@@ -53,11 +53,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         { 
             get
             {
-                return GetField<int>("StartMulticastPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                return GetField<int>("StartMulticastPort");
             }
             set
             {
-                SetField(value, "StartMulticastPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                SetField(value, "StartMulticastPort");
             }
         }
 
@@ -66,11 +66,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         { 
             get
             {
-                return GetField<bool>("UseSecureCommunication", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                return GetField<bool>("UseSecureCommunication");
             }
             set
             {
-                SetField(value, "UseSecureCommunication", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                SetField(value, "UseSecureCommunication");
             }
         }
 
@@ -86,11 +86,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField("NetworkCardMac", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField("NetworkCardMac");
                 }
                 set
                 {
-                    SetField(value, "NetworkCardMac", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "NetworkCardMac");
                 }
             }
 
@@ -103,11 +103,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<bool?>("ExportTricklingEnabled", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<bool?>("ExportTricklingEnabled");
                 }
                 set
                 {
-                    SetField(value, "ExportTricklingEnabled", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "ExportTricklingEnabled");
                 }
             }
 
@@ -116,11 +116,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<bool?>("LiveEnabled", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<bool?>("LiveEnabled");
                 }
                 set
                 {
-                    SetField(value, "LiveEnabled", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "LiveEnabled");
                 }
             }
 
@@ -129,11 +129,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<bool?>("PlaybackEnabled", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<bool?>("PlaybackEnabled");
                 }
                 set
                 {
-                    SetField(value, "PlaybackEnabled", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "PlaybackEnabled");
                 }
             }
 
@@ -145,11 +145,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<int?>("Priority", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<int?>("Priority");
                 }
                 set
                 {
-                    SetField(value, "Priority", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "Priority");
                 }
             }
 
@@ -158,11 +158,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<int?>("NetworkCardRtpPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<int?>("NetworkCardRtpPort");
                 }
                 set
                 {
-                    SetField(value, "NetworkCardRtpPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "NetworkCardRtpPort");
                 }
             }
 
@@ -171,11 +171,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<int?>("NetworkCardRtspPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<int?>("NetworkCardRtspPort");
                 }
                 set
                 {
-                    SetField(value, "NetworkCardRtspPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "NetworkCardRtspPort");
                 }
             }
 
@@ -187,11 +187,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField("PublicAddresses", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField("PublicAddresses");
                 }
                 set
                 {
-                    SetField(value, "PublicAddresses", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "PublicAddresses");
                 }
             }
 
@@ -200,11 +200,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField("NetworkCardIPAddress", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField("NetworkCardIPAddress");
                 }
                 set
                 {
-                    SetField(value, "NetworkCardIPAddress", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "NetworkCardIPAddress");
                 }
             }
 
@@ -239,11 +239,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<int>("LowerBound", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<int>("LowerBound");
                 }
                 set
                 {
-                    SetField(value, "LowerBound", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "LowerBound");
                 }
             }
 
@@ -252,11 +252,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<int>("UpperBound", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<int>("UpperBound");
                 }
                 set
                 {
-                    SetField(value, "UpperBound", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "UpperBound");
                 }
             }
 
@@ -286,11 +286,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<System.Guid>("ServerId", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<System.Guid>("ServerId");
                 }
                 set
                 {
-                    SetField(value, "ServerId", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "ServerId");
                 }
             }
 
@@ -303,11 +303,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetFieldObject<UdpPortRange, IUdpPortRange>("UdpPortRangeValue", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetFieldObject<UdpPortRange, IUdpPortRange>("UdpPortRangeValue");
                 }
                 set
                 {
-                    SetFieldObject(value, "UdpPortRangeValue", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetFieldObject(value, "UdpPortRangeValue");
                 }
             }
 
@@ -320,11 +320,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<int?>("RtpPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<int?>("RtpPort");
                 }
                 set
                 {
-                    SetField(value, "RtpPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "RtpPort");
                 }
             }
 
@@ -333,11 +333,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<int?>("RtspPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<int?>("RtspPort");
                 }
                 set
                 {
-                    SetField(value, "RtspPort", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "RtspPort");
                 }
             }
 
@@ -350,11 +350,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<int?>("MaximumLiveStreams", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<int?>("MaximumLiveStreams");
                 }
                 set
                 {
-                    SetField(value, "MaximumLiveStreams", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "MaximumLiveStreams");
                 }
             }
 
@@ -363,11 +363,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<int?>("MaximumPlaybackStreams", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<int?>("MaximumPlaybackStreams");
                 }
                 set
                 {
-                    SetField(value, "MaximumPlaybackStreams", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "MaximumPlaybackStreams");
                 }
             }
 
@@ -380,11 +380,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<double?>("LiveBandwidthHardLimit", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<double?>("LiveBandwidthHardLimit");
                 }
                 set
                 {
-                    SetField(value, "LiveBandwidthHardLimit", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "LiveBandwidthHardLimit");
                 }
             }
 
@@ -393,11 +393,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<double?>("LiveBandwidthSoftLimit", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<double?>("LiveBandwidthSoftLimit");
                 }
                 set
                 {
-                    SetField(value, "LiveBandwidthSoftLimit", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "LiveBandwidthSoftLimit");
                 }
             }
 
@@ -406,11 +406,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<double?>("PlaybackBandwidthHardLimit", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<double?>("PlaybackBandwidthHardLimit");
                 }
                 set
                 {
-                    SetField(value, "PlaybackBandwidthHardLimit", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "PlaybackBandwidthHardLimit");
                 }
             }
 
@@ -419,11 +419,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<double?>("PlaybackBandwidthSoftLimit", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<double?>("PlaybackBandwidthSoftLimit");
                 }
                 set
                 {
-                    SetField(value, "PlaybackBandwidthSoftLimit", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "PlaybackBandwidthSoftLimit");
                 }
             }
 
@@ -437,11 +437,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetFieldObjectArray<Strategy, IStrategy>("Strategy", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetFieldObjectArray<Strategy, IStrategy>("Strategy");
                 }
                 set
                 {
-                    SetFieldArray(value, "Strategy", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetFieldArray(value, "Strategy");
                 }
             }
 
@@ -454,11 +454,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
             { 
                 get
                 {
-                    return GetField<bool?>("IsAdvanceRedirectionStrategy", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    return GetField<bool?>("IsAdvanceRedirectionStrategy");
                 }
                 set
                 {
-                    SetField(value, "IsAdvanceRedirectionStrategy", "/Users/runner/work/1/s/Role/Dependencies/Lantedor.Sdk.Rest.Client/Client/Model/Roles/MediaRouterRole.cs");
+                    SetField(value, "IsAdvanceRedirectionStrategy");
                 }
             }
 
