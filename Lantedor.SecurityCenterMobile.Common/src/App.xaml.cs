@@ -121,7 +121,7 @@ public partial class App : ApplicationBase, IDiagnosticHost
             ContainerProvider.Resolve<IAnalyticsService>().SetIsEnabled(true);
         }
 
-        FieldObject.FieldMissingOccurred += OnFieldMissingOccured;
+        FieldObject.FieldMissingOccurred += OnFieldMissingOccurred;
 
         // Needs the client built in CreateWorkspace; connect and disconnect handling only starts
         // from here.
@@ -269,7 +269,7 @@ public partial class App : ApplicationBase, IDiagnosticHost
         }
     }
 
-    private void OnFieldMissingOccured(object sender, FieldMissingException e)
+    private void OnFieldMissingOccurred(object sender, FieldMissingException e)
     {
         this.DiagnosticTracer!.Trace("Some data not downloaded and was used", e);
     }
