@@ -3,7 +3,7 @@ using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Core.Navigation;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
-using Lantedor.Mobile.General.Commmon;
+using Lantedor.Mobile.General.Common;
 using Lantedor.Mobile.Interfaces;
 
 namespace Lantedor.Mobile.General.Pages.ViewModels;

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
-using Lantedor.Mobile.General.Commmon;
+using Lantedor.Mobile.General.Common;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Windows.Controls.Widgets.ViewModels;

@@ -1,4 +1,4 @@
-namespace Lantedor.Mobile.General.Commmon
+namespace Lantedor.Mobile.General.Common
 {
     /// <summary>
     /// Utility class to test URLs.
