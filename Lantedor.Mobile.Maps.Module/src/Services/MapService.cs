@@ -353,7 +353,7 @@ public sealed class MapService : IMapService, IDisposable, IMapControlOwner
         // changes to the control's collection later do not affect this query.
         var source = (providerId == null
                           ? MapControl?.MapObjects
-                          : MapControl?.MapObjects.Where(item => item is IProvidedMapObject { ProviderId: var providerId1 } && providerId1 == providerId))
+                          : MapControl?.MapObjects.Where(item => item is IProvidedMapObject { ProviderId: var objectProviderId } && objectProviderId == providerId))
                      ?.ToList();
 
         // With no map control the result is an empty sequence, not null.

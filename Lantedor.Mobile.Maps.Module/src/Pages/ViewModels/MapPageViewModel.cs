@@ -1988,9 +1988,9 @@ namespace Lantedor.Mobile.Maps.Pages.ViewModels
                 // input objects.
                 if (selectedItem != null && enumerable.Any(item => item.GuidValue == selectedItem.GuidValue) && !filteredRangeMapObjects.Any(item => item.GuidValue == selectedItem.GuidValue))
                 {
-                    var temp = filteredRangeMapObjects.ToList();
-                    temp.Add(selectedItem);
-                    return temp;
+                    var mapObjectsWithSelection = filteredRangeMapObjects.ToList();
+                    mapObjectsWithSelection.Add(selectedItem);
+                    return mapObjectsWithSelection;
                 }
                 return filteredRangeMapObjects;
             }

@@ -177,17 +177,17 @@ namespace Lantedor.Mobile.Maps.Pages.Views
 
                 // Long details drop to a fixed 8.0 rather than a named size, unlike the title
                 // trigger above.
-                var trigger2 = new DataTrigger(typeof(ExtendedLabel))
+                var longDetailsTrigger = new DataTrigger(typeof(ExtendedLabel))
                 {
                     Binding = new Binding("Details", mode: BindingMode.OneWay, converter: Application.Current!.Resources["StringLengthGreaterThanConverter"] as IValueConverter, converterParameter: "30"),
                     Value = "True"
                 };
-                trigger2.Setters.Add(new Setter
+                longDetailsTrigger.Setters.Add(new Setter
                 {
                     Property = Label.FontSizeProperty,
                     Value = 8.0,
                 });
-                detailsLabel.Triggers.Add(trigger2);
+                detailsLabel.Triggers.Add(longDetailsTrigger);
 
                 grid.Children.Add(detailsLabel);
 
