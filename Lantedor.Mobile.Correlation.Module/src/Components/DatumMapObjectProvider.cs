@@ -174,10 +174,10 @@ internal sealed class DatumMapObjectProvider : MapObjectProviderBase
                     // A zero or negative timeout means datums of that kind never expire here.
                     if (triggeringEventTimeout > TimeSpan.Zero)
                     {
-                        foreach (var kvp2 in _mapObjectsDic)                        
+                        foreach (var mapObjectEntry in _mapObjectsDic)                        
                         {
-                            var key = kvp2.Key;
-                            var mapObject = kvp2.Value;
+                            var key = mapObjectEntry.Key;
+                            var mapObject = mapObjectEntry.Value;
 
                             if (key.SourceRole == datumKey.SourceRole &&
                                 key.DataType == datumKey.CorrelatedDatumType)
