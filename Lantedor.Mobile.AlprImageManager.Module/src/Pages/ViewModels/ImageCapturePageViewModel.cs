@@ -601,10 +601,10 @@ namespace Lantedor.Mobile.AlprImageManager.Pages.ViewModels
 
                 // The captured image is preferred over the one in the converted data, so the
                 // drawer shows the photo actually taken on this device.
-                var image2 = image ?? LatestParkingInfoModel.Image;
-                if (image2 is not null)
+                var shownImage = image ?? LatestParkingInfoModel.Image;
+                if (shownImage is not null)
                 {
-                    LatestParkingInfoModel.ReplaceImage(image2);
+                    LatestParkingInfoModel.ReplaceImage(shownImage);
                 }
 
                 // The result model carries this page's commands so its drawer buttons act on this
