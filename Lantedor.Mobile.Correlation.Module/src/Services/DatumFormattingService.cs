@@ -581,8 +581,7 @@ namespace Lantedor.Mobile.Correlation.Services
                     DateFormatHandling = DateFormatHandling.IsoDateFormat,
                     Culture = CultureInfo.InvariantCulture
                 };
-                var data = JsonConvert.SerializeObject(value, Formatting.None, serializeSettings);
-                return data;
+                return JsonConvert.SerializeObject(value, Formatting.None, serializeSettings);
             }
         }
     }

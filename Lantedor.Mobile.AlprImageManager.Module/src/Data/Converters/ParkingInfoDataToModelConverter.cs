@@ -45,9 +45,7 @@ public sealed class
         try
         {
             var readInfoModel = _readInfoDataToModelConverter.FromData(data.ReadInfo);
-            var model = new ParkingInfoModel(readInfoModel, data.PermitInfo, data.HotlistsMatches);
-
-            return model;
+            return new ParkingInfoModel(readInfoModel, data.PermitInfo, data.HotlistsMatches);
         }
         catch (Exception e)
         {
@@ -65,9 +63,7 @@ public sealed class
             // A model converted back gets its read info rebuilt by the read converter. Selection
             // state, the image and commands are not carried over to the data.
             var readInfo = _readInfoDataToModelConverter.ToData(model.ReadInfo);
-            var data = new ParkingInfo(readInfo, model.PermitInfo, model.HotlistsMatches);
-
-            return data;
+            return new ParkingInfo(readInfo, model.PermitInfo, model.HotlistsMatches);
         }
         catch (Exception e)
         {

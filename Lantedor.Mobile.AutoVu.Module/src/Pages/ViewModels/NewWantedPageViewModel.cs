@@ -295,9 +295,7 @@ public sealed class NewWantedPageViewModel : PageViewModelBase
 
     private bool OnCommandAddCanExecute()
     {
-        var canExecute = SelectedRule is not null && IsValid;
-
-        return canExecute;
+        return SelectedRule is not null && IsValid;
     }
 
     /// <summary>

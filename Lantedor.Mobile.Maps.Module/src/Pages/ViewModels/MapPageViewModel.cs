@@ -2003,8 +2003,7 @@ namespace Lantedor.Mobile.Maps.Pages.ViewModels
         private IEnumerable<IMapObject> FilterMapObjects(IEnumerable<IMapObject> mapObjectsToFilter)
         {
             var mapObjectFromFilters = FilterMapObjectsFromMapPageFilters(mapObjectsToFilter).ToList();
-            var mapObjectsInValidDistance = FilterMapObjectsInRange(mapObjectFromFilters);
-            return mapObjectsInValidDistance;
+            return FilterMapObjectsInRange(mapObjectFromFilters);
         }
         #endregion
 

@@ -64,15 +64,15 @@ public partial class MapPage : ContentPage
 
         ((IDynamicResourceHandler)extendedGrid).SetDynamicResource(VisualElement.BackgroundColorProperty, "NavigationBackgroundColor");
         extendedGrid.SetValue(VisualElement.HeightRequestProperty, 60.0);
-        ((DefinitionCollection<ColumnDefinition>)((BindableObject)extendedGrid).GetValue(Grid.ColumnDefinitionsProperty)).Add(new ColumnDefinition
+        ((DefinitionCollection<ColumnDefinition>)extendedGrid.GetValue(Grid.ColumnDefinitionsProperty)).Add(new ColumnDefinition
         {
             Width = GridLength.Auto
         });
-        ((DefinitionCollection<ColumnDefinition>)((BindableObject)extendedGrid).GetValue(Grid.ColumnDefinitionsProperty)).Add(new ColumnDefinition
+        ((DefinitionCollection<ColumnDefinition>)extendedGrid.GetValue(Grid.ColumnDefinitionsProperty)).Add(new ColumnDefinition
         {
             Width = GridLength.Star
         });
-        ((DefinitionCollection<ColumnDefinition>)((BindableObject)extendedGrid).GetValue(Grid.ColumnDefinitionsProperty)).Add(new ColumnDefinition
+        ((DefinitionCollection<ColumnDefinition>)extendedGrid.GetValue(Grid.ColumnDefinitionsProperty)).Add(new ColumnDefinition
         {
             Width = GridLength.Auto
         });
@@ -87,8 +87,7 @@ public partial class MapPage : ContentPage
         backButton.SetValue(VisualElement.RotationYProperty, 180.0);
         IconExtension backIconExtension = new IconExtension();
         backIconExtension.Source = global::Lantedor.Client.Enums.Icons.g01_Navigate_Back;
-        var text = ((IMarkupExtension)backIconExtension).ProvideValue(null!);
-        backButton.Text = (string)text;
+        backButton.Text = (string)((IMarkupExtension)backIconExtension).ProvideValue(null!);
         ((IDynamicResourceHandler)backButton).SetDynamicResource(Button.TextColorProperty, "Accent");
         backButton.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
         On backButtonMarginAndroid = new On();
@@ -145,8 +144,7 @@ public partial class MapPage : ContentPage
         chevronIcon.SetValue(FontImageSource.FontFamilyProperty, "GenFont");
         IconExtension chevronIconExtension = new IconExtension();
         chevronIconExtension.Source = global::Lantedor.Client.Enums.Icons.g03_Chevron_Right;
-        var glyph = ((IMarkupExtension)chevronIconExtension).ProvideValue(null!);
-        chevronIcon.Glyph = (string)glyph;
+        chevronIcon.Glyph = (string)((IMarkupExtension)chevronIconExtension).ProvideValue(null!);
         chevronIcon.SetValue(FontImageSource.SizeProperty, 16.0);
         ((IDynamicResourceHandler)chevronIcon).SetDynamicResource(FontImageSource.ColorProperty, "ForegroundColor");
         chevronImage.SetValue(Image.SourceProperty, chevronIcon);
@@ -163,8 +161,7 @@ public partial class MapPage : ContentPage
         doneLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("LocationPickerMode", BindingMode.OneWay));
         ResourceExtension doneTextExtension = new ResourceExtension();
         doneTextExtension.Source = "STR_DONE";
-        var result15 = ((IMarkupExtension<BindingBase>)doneTextExtension).ProvideValue(null!);
-        doneLabel.SetBinding(Label.TextProperty, result15);
+        doneLabel.SetBinding(Label.TextProperty, ((IMarkupExtension<BindingBase>)doneTextExtension).ProvideValue(null!));
         ((IDynamicResourceHandler)doneLabel).SetDynamicResource(Label.TextColorProperty, "Accent");
         doneLabel.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
         extendedGrid.Children.Add(doneLabel);
@@ -181,12 +178,11 @@ public partial class MapPage : ContentPage
         IconExtension filterIconExtension = new IconExtension();
         filterIconExtension.ToXamlUnicode = true;
         filterIconExtension.Source = global::Lantedor.Client.Enums.Icons.b38_Filter;
-        var glyph2 = ((IMarkupExtension)filterIconExtension).ProvideValue(null!);
-        filterIcon.Glyph = (string)glyph2;
+        filterIcon.Glyph = (string)((IMarkupExtension)filterIconExtension).ProvideValue(null!);
         filterIcon.SetValue(FontImageSource.SizeProperty, 20.0);
         ((IDynamicResourceHandler)filterIcon).SetDynamicResource(FontImageSource.ColorProperty, "Accent");
         filterItem.SetValue(MenuItem.IconImageSourceProperty, filterIcon);
-        ((Page)view).ToolbarItems.Add(filterItem);
+        view.ToolbarItems.Add(filterItem);
 
         ExtendedToolbarItem searchItem = new ExtendedToolbarItem();
         searchItem.SetBinding(MenuItem.CommandProperty, new Binding("SearchCommand", BindingMode.OneTime));
@@ -198,12 +194,11 @@ public partial class MapPage : ContentPage
         IconExtension searchIconExtension = new IconExtension();
         searchIconExtension.ToXamlUnicode = true;
         searchIconExtension.Source = global::Lantedor.Client.Enums.Icons.b28_Search;
-        var glyph3 = ((IMarkupExtension)searchIconExtension).ProvideValue(null!);
-        searchIcon.Glyph = (string)glyph3;
+        searchIcon.Glyph = (string)((IMarkupExtension)searchIconExtension).ProvideValue(null!);
         searchIcon.SetValue(FontImageSource.SizeProperty, 20.0);
         ((IDynamicResourceHandler)searchIcon).SetDynamicResource(FontImageSource.ColorProperty, "Accent");
         searchItem.SetValue(MenuItem.IconImageSourceProperty, searchIcon);
-        ((Page)view).ToolbarItems.Add(searchItem);
+        view.ToolbarItems.Add(searchItem);
 
         ViewModelBinding viewModelBinding = new ViewModelBinding();
         viewModelBinding.PropertyName = "Drawer";
@@ -255,8 +250,7 @@ public partial class MapPage : ContentPage
         extendedImage.SetValue(VisualElement.HeightRequestProperty, 30.0);
         ResourceExtension crosshairExtension = new ResourceExtension();
         crosshairExtension.Source = "crosshair.png";
-        var result39 = ((IMarkupExtension<BindingBase>)crosshairExtension).ProvideValue(null!);
-        extendedImage.SetBinding(Image.SourceProperty, result39);
+        extendedImage.SetBinding(Image.SourceProperty, ((IMarkupExtension<BindingBase>)crosshairExtension).ProvideValue(null!));
         extendedImage.SetValue(VisualElement.InputTransparentProperty, true);
         extendedImage.SetValue(VisualElement.WidthRequestProperty, 30.0);
         MultiBinding crosshairVisibleBinding = new MultiBinding();

@@ -108,9 +108,7 @@ public sealed class UserDrawerContext : DrawerContextBase
     /// </summary>
     public override IEntitiesPrivileges GetMainEntitiesPrivileges(IList<object> items)
     {
-        var result = new EntitiesPrivileges { RequireNoPrivileges = true };
-
-        return result;
+        return new EntitiesPrivileges { RequireNoPrivileges = true };
     }
 
     public override IEntitiesPrivileges GetSecondaryEntitiesPrivileges(IList<object> secondaryEntities)
