@@ -1979,9 +1979,9 @@ namespace Lantedor.Mobile.Maps.Pages.ViewModels
             {
                 // The query area is the view area scaled by ViewAreaBufferRatioToRenderMapObjects.
                 // Objects just off-screen are kept, so a small pan does not immediately drop them.
-                var viewAreaX3 = GeoMath.Multiply(viewArea, ViewAreaBufferRatioToRenderMapObjects);
+                var bufferedViewArea = GeoMath.Multiply(viewArea, ViewAreaBufferRatioToRenderMapObjects);
                 // At most _viewEntityMaxCount objects are returned for the enlarged area.
-                var filteredRangeMapObjects = _mapService.FilterMapObjectsInBounds(enumerable, viewAreaX3, _viewEntityMaxCount);
+                var filteredRangeMapObjects = _mapService.FilterMapObjectsInBounds(enumerable, bufferedViewArea, _viewEntityMaxCount);
                 var selectedItem = _mapService.SelectedLocatableObject;
                 // The selected object is added back if the count limit or bounds cut it out, so an
                 // open selection never loses its marker. It is added only if it was among the
