@@ -85,9 +85,9 @@ namespace Lantedor.Mobile.Correlation.Common
                 {
                    // If the JSON is the literal null, Cast throws, the catch keeps the empty list,
                    // and SupportedSearchParameters is never null from this constructor.
-                   var e = JsonConvert.DeserializeObject<IList<CorrelationSupportedSearchParameter>>(result.SupportedSearchParameters)
+                   var searchParameters = JsonConvert.DeserializeObject<IList<CorrelationSupportedSearchParameter>>(result.SupportedSearchParameters)
                         .Cast<ICorrelationSupportedSearchParameter>();
-                    SupportedSearchParameters = e.ToList();
+                    SupportedSearchParameters = searchParameters.ToList();
                 }
                 catch
                 {
@@ -151,14 +151,14 @@ namespace Lantedor.Mobile.Correlation.Common
 
             Descriptor = DatumDescriptor.FromPlugin(registration.Descriptor);
 
-            var ssp = new List<ICorrelationSupportedSearchParameter>();
-            foreach (SupportedExtendedAttributeSearchTerm t in registration.SupportedSearchTerms)
+            var searchParameters = new List<ICorrelationSupportedSearchParameter>();
+            foreach (SupportedExtendedAttributeSearchTerm searchTerm in registration.SupportedSearchTerms)
             {
-                var s = new CorrelationSupportedSearchParameter(t);
-                ssp.Add(s);
+                var searchParameter = new CorrelationSupportedSearchParameter(searchTerm);
+                searchParameters.Add(searchParameter);
             }
 
-            SupportedSearchParameters = ssp;
+            SupportedSearchParameters = searchParameters;
 
             StateModel = DatumStateModel.FromPlugin(registration.StateManagement);
         }
@@ -329,19 +329,19 @@ namespace Lantedor.Mobile.Correlation.Common
             registration.Descriptor = (Descriptor as DatumDescriptor)?.ToPlugin();
             registration.StateManagement = (StateModel as DatumStateModel)?.ToPlugin();
 
-            var sssst = new List<SupportedExtendedAttributeSearchTerm>();
+            var searchTerms = new List<SupportedExtendedAttributeSearchTerm>();
             foreach (ICorrelationSupportedSearchParameter parameter in SupportedSearchParameters)
             {
                 // Parameters that are not CorrelationSupportedSearchParameter, or that convert to
                 // null, are left out of the plugin record.
-                var p = (parameter as CorrelationSupportedSearchParameter)?.ToPlugin();
-                if (p != null)
+                var searchTerm = (parameter as CorrelationSupportedSearchParameter)?.ToPlugin();
+                if (searchTerm != null)
                 {
-                    sssst.Add(p);
+                    searchTerms.Add(searchTerm);
                 }
             }
 
-            registration.SupportedSearchTerms = sssst;
+            registration.SupportedSearchTerms = searchTerms;
             return registration;
         }
     }
