@@ -26,7 +26,7 @@ public class MapGeolocationBehavior : BehaviorBase<Microsoft.Maui.Controls.Maps.
     /// <summary>
     /// At 3, a change from 90 to 92 degrees is ignored but 90 to 93 moves the camera.
     /// </summary>
-    private const double HeadingChangedThreasholdInDegress = 3; //Do not change heading unless heading is different by this number (prevent constant tracking in the pc when travelling on highway)
+    private const double HeadingChangedThresholdInDegrees = 3; //Do not change heading unless heading is different by this number (prevent constant tracking in the pc when travelling on highway)
     /// <summary>
     /// Speeds at or above 4 m/s count as moving; the heading then comes from the position rather
     /// than the compass.
@@ -278,7 +278,7 @@ public class MapGeolocationBehavior : BehaviorBase<Microsoft.Maui.Controls.Maps.
     private bool ShouldChangeHeading(double heading)
     {
         // Do not change heading unless the heading is greater than the threashold (due to noisy sensor headings)
-        return Math.Abs(_lastMapCameraHeading - heading) >= HeadingChangedThreasholdInDegress ||
+        return Math.Abs(_lastMapCameraHeading - heading) >= HeadingChangedThresholdInDegrees ||
                _lastMapCameraHeading == 0;
     }
 

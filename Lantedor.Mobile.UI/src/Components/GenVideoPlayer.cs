@@ -136,11 +136,11 @@ public class GenVideoPlayer : View, IVideoRenderer, IDestructible
 	{
 		if (VideoRenderer != null)
 		{
-			byte[]? imgbytes = null;
+			byte[]? imageBytes = null;
 
 			try
 			{
-				imgbytes = VideoRenderer?.GetImageByteArray();
+				imageBytes = VideoRenderer?.GetImageByteArray();
 			}
 			catch (Exception e)
 			{
@@ -148,7 +148,7 @@ public class GenVideoPlayer : View, IVideoRenderer, IDestructible
 			}
 
 			// Subscribers always receive a callback; a null payload means no image could be taken.
-			SnapshotReceived?.Invoke(this, imgbytes);
+			SnapshotReceived?.Invoke(this, imageBytes);
 		}
 		else
 		{

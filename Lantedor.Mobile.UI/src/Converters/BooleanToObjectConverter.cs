@@ -16,9 +16,9 @@ namespace Lantedor.Mobile.UI.Converters
         {
             var boolValue = false;
 
-            if (value is bool boolValue1)
+            if (value is bool valueAsBool)
             {
-                boolValue = boolValue1;
+                boolValue = valueAsBool;
             }
             else
             {

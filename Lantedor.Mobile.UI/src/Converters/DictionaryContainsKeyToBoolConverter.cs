@@ -12,11 +12,11 @@ namespace Lantedor.Mobile.UI.Converters
     {
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value is IDictionary dico)
+            if (value is IDictionary dictionary)
             {
                 // A null parameter is always false; IDictionary.Contains would throw on a null
                 // key.
-                return parameter != null && dico.Contains(parameter);
+                return parameter != null && dictionary.Contains(parameter);
             }
 
             return false;

@@ -33,10 +33,10 @@ namespace Lantedor.Mobile.UI.Converters
                 // field has no attribute and never equals a name, so it is never returned.
                 foreach (var field in targetType.GetFields())
                 {
-                    if (Attribute.GetCustomAttribute(field, typeof(System.ComponentModel.DescriptionAttribute)) is System.ComponentModel.DescriptionAttribute descriptionAttribuut)
+                    if (Attribute.GetCustomAttribute(field, typeof(System.ComponentModel.DescriptionAttribute)) is System.ComponentModel.DescriptionAttribute descriptionAttribute)
                     {
                         // A non-string value throws InvalidCastException.
-                        if (descriptionAttribuut.Description == (string)value) return field.GetValue(null);
+                        if (descriptionAttribute.Description == (string)value) return field.GetValue(null);
                     }
 
                     else

@@ -28,10 +28,10 @@ namespace Lantedor.Mobile.UI.Converters
 
             // Both inputs must parse as unsigned integers. Negative or fractional input gives
             // MinimumValue, e.g. 3 × (4 + 0.5) = 13.5.
-            if ((uint.TryParse(count?.ToString(), out uint value1)) &&
-                (uint.TryParse(parameter?.ToString(), out uint value2)))
+            if ((uint.TryParse(count?.ToString(), out uint parsedCount)) &&
+                (uint.TryParse(parameter?.ToString(), out uint multiplier)))
             {
-                double result = (double)value1 * (value2 + AddToValueToMultiply);
+                double result = (double)parsedCount * (multiplier + AddToValueToMultiply);
 
                 result = Math.Max(MinimumValue, result);
                 result = Math.Min(MaximumValue, result);

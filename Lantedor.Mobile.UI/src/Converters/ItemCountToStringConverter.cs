@@ -42,18 +42,18 @@ namespace Lantedor.Mobile.UI.Converters
             int max = 99;
             string returnedValue = string.Empty;
 
-            if (parameter is int par1)
-                max = par1;
+            if (parameter is int maxParameter)
+                max = maxParameter;
 
-            if (value is int count1)
+            if (value is int count)
             {
-                if (count1 == 0 && ShowNoneWhenZero)
+                if (count == 0 && ShowNoneWhenZero)
                 {
                     return ResourcesProvider.GetString("STR_NONE", false);
                 }
 
                 // Counts over the cap show as, for example, "99+" for 150.
-                returnedValue = (count1 > max ? $"{max}+" : count1.ToString());
+                returnedValue = (count > max ? $"{max}+" : count.ToString());
             }
             
             // Non-int values produce an empty string that is still put through FormatString.

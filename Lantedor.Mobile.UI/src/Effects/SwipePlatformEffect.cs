@@ -20,8 +20,8 @@ namespace Lantedor.Mobile.UI.Effects
         /// <summary>
         /// Thresholds are raw touch coordinates in pixels and are not scaled by density.
         /// </summary>
-        private const int minimumHoriztonalDistanceForHoriztonalSwipe = 215;
-        private const int maximumVerticalDistanceForHortizonalSwipe = 275;
+        private const int minimumHorizontalDistanceForHorizontalSwipe = 215;
+        private const int maximumVerticalDistanceForHorizontalSwipe = 275;
 
         private Point _origin;
 
@@ -95,7 +95,7 @@ namespace Lantedor.Mobile.UI.Effects
         {
             // A swipe needs more than 215 px of horizontal travel and less than 275 px of vertical
             // travel. Anything else is ignored.
-            if (Math.Abs(_swipeStart.X - _swipeEnd.X) > minimumHoriztonalDistanceForHoriztonalSwipe && Math.Abs(_swipeStart.Y - _swipeEnd.Y) < maximumVerticalDistanceForHortizonalSwipe)
+            if (Math.Abs(_swipeStart.X - _swipeEnd.X) > minimumHorizontalDistanceForHorizontalSwipe && Math.Abs(_swipeStart.Y - _swipeEnd.Y) < maximumVerticalDistanceForHorizontalSwipe)
             {
                 if (_swipeStart.X > _swipeEnd.X)
                 {

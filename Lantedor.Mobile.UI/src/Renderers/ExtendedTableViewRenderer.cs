@@ -138,32 +138,32 @@ sealed class ExtendedTableViewRenderer : TableViewRenderer
                     // child's first TextView. Any other shape leaves the text color unchanged.
                     TextView? textView =
                         (view as LinearLayout)?.GetChildAt(0) is LinearLayout header
-                        && header.GetChildAt(1) is LinearLayout header1
-                        && header1.GetChildAt(0) is TextView tv
+                        && header.GetChildAt(1) is LinearLayout headerTextLayout
+                        && headerTextLayout.GetChildAt(0) is TextView tv
                         ? tv
                         : null;
-                    View? seperator = layout.GetChildAt(1);
+                    View? separator = layout.GetChildAt(1);
 
                     if (textView != null)
                     {
                         textView.SetTextColor(_tableView.HeaderTextColor.ToPlatform());
                     }
 
-                    if (seperator == null)
+                    if (separator == null)
                         return view;
 
                     // Specify a custom color
-                    seperator.SetBackgroundColor(Colors.Transparent.ToPlatform());
+                    separator.SetBackgroundColor(Colors.Transparent.ToPlatform());
                 }
             }
             else if (
-                view is LinearLayout layout2
+                view is LinearLayout cellLayout
                 && cell is ExtendedViewCell extendedViewCell
             )
             {
                 // For ExtendedViewCell the second child is taken as the separator, colored only
                 // when ShowSeparator is set.
-                layout2
+                cellLayout
                     .GetChildAt(1)
                     ?.SetBackgroundColor(
                         (

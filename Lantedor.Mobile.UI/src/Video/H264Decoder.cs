@@ -194,7 +194,7 @@ internal sealed class H264Decoder
         /// </summary>
         public override async void OnInputBufferAvailable(MediaCodec codec, int index)
         {
-            bool isTryCatched = false;
+            bool bufferLookupFailed = false;
             Java.Nio.ByteBuffer inputBuffer = Java.Nio.ByteBuffer.Allocate(0);
             try
             {
@@ -202,12 +202,12 @@ internal sealed class H264Decoder
             }
             catch
             {
-                isTryCatched = true;
+                bufferLookupFailed = true;
                 inputBuffer?.Dispose();
             }
             // A disposed callback or a failed buffer lookup returns the index without queuing
             // anything.
-            if (_disposed | isTryCatched) return;
+            if (_disposed | bufferLookupFailed) return;
 
             await _frameLock.WaitAsync();
             bool dataAvailable = _h264Frames.TryDequeue(out var receivedFrame);

@@ -110,19 +110,19 @@ internal readonly struct PixelAspectRatio : IEquatable<PixelAspectRatio>
     /// <summary>
     /// Euclid's algorithm on positive inputs; for example, 16 and 12 give 4.
     /// </summary>
-    private static int GetGreatestCommonDenom(int int1, int int2)
+    private static int GetGreatestCommonDenom(int first, int second)
     {
-        var val1 = Math.Max(int1, int2);
-        var val2 = Math.Min(int1, int2);
+        var dividend = Math.Max(first, second);
+        var divisor = Math.Min(first, second);
 
-        while (val2 != 0)
+        while (divisor != 0)
         {
-            var remainder = val1 % val2;
+            var remainder = dividend % divisor;
             if (remainder == 0)
-                return val2;
+                return divisor;
             
-            val1 = val2;
-            val2 = remainder;
+            dividend = divisor;
+            divisor = remainder;
         }
 
         // Reached only if the smaller argument is 0, which the constructor excludes.
