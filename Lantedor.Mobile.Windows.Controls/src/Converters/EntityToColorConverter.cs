@@ -10,17 +10,17 @@ namespace Lantedor.Mobile.Windows.Controls.Converters
 {
     public sealed class EntityToColorConverter : OneWayValueConverter
     {
-        private readonly Color s_errorColor;
-        private readonly Color s_warningColor;
-        private readonly Color s_defaultColor;
-        private readonly Color s_maintenanceColor;
+        private readonly Color _errorColor;
+        private readonly Color _warningColor;
+        private readonly Color _defaultColor;
+        private readonly Color _maintenanceColor;
 
         public EntityToColorConverter()
         {
-            s_errorColor = ThemeService.GetColor("ErrorColor");
-            s_warningColor = ThemeService.GetColor("WarningColor");
-            s_defaultColor = ThemeService.GetColor("ForegroundColor");
-            s_maintenanceColor = ThemeService.GetColor("MaintenanceColor");
+            _errorColor = ThemeService.GetColor("ErrorColor");
+            _warningColor = ThemeService.GetColor("WarningColor");
+            _defaultColor = ThemeService.GetColor("ForegroundColor");
+            _maintenanceColor = ThemeService.GetColor("MaintenanceColor");
         }
 
         /// <summary>
@@ -37,18 +37,18 @@ namespace Lantedor.Mobile.Windows.Controls.Converters
             if (entity is not null)
             {
                 // Maintenance takes precedence over the running state.
-                if (entity.Maintenance) return s_maintenanceColor;
+                if (entity.Maintenance) return _maintenanceColor;
 
                 // Only NotRunning and Warning states are coloured; any other state uses the
                 // default colour.
                 switch (entity.RunningState)
                 {
-                    case "NotRunning": return s_errorColor;
-                    case "Warning": return s_warningColor;
+                    case "NotRunning": return _errorColor;
+                    case "Warning": return _warningColor;
                 }
             }
 
-            return s_defaultColor;
+            return _defaultColor;
         }
     }
 }

@@ -320,8 +320,8 @@ namespace Lantedor.Mobile.Windows.Controls.Extended
                 if (results != null)
                 {
                     var views = new List<IMapObjectView>();
-                    var objs = _datumFormattingService.BuildMapObjectViews(results);
-                    foreach (var result in objs)
+                    var builtViews = _datumFormattingService.BuildMapObjectViews(results);
+                    foreach (var result in builtViews)
                     {
                         // Only results that are map views are kept; other results are dropped.
                         if (result is IMapObjectView view)

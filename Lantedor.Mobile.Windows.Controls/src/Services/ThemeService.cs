@@ -59,7 +59,7 @@ namespace Lantedor.Mobile.Windows.Controls.Services
         /// <summary>
         /// User overriden header color.
         /// </summary>
-        private static Color s_overridenBackgroundColor;
+        private static Color s_overriddenBackgroundColor;
 
         private readonly IGeneralPersistentSettings _generalPersistentSettings;
         private readonly IThreadService _threadService;
@@ -106,8 +106,8 @@ namespace Lantedor.Mobile.Windows.Controls.Services
         {
             // The override is stored so that a later theme switch can reapply it over the theme's
             // navigation background.
-            s_overridenBackgroundColor = color;
-            Microsoft.Maui.Controls.Application.Current.Resources[NavigationBackgroundColor] = s_overridenBackgroundColor;
+            s_overriddenBackgroundColor = color;
+            Microsoft.Maui.Controls.Application.Current.Resources[NavigationBackgroundColor] = s_overriddenBackgroundColor;
             // Navigation text takes the light theme's colour on a light background and the dark
             // theme's colour otherwise, keeping it readable on whatever colour was chosen.
             var isColorLight = IsColorLight(color);
@@ -119,10 +119,10 @@ namespace Lantedor.Mobile.Windows.Controls.Services
         {
             // Without force nothing happens unless an override exists, so the theme's navigation
             // colours are not rewritten needlessly.
-            if (!force && s_overridenBackgroundColor == null)
+            if (!force && s_overriddenBackgroundColor == null)
                 return;
 
-            s_overridenBackgroundColor = null;
+            s_overriddenBackgroundColor = null;
             // Theme.Light selects the light dictionary; every other value falls back to the dark
             // one.
             var resources = CurrentTheme == Theme.Light ? new ThemeLight() as Microsoft.Maui.Controls.ResourceDictionary : new ThemeDark();
@@ -174,9 +174,9 @@ namespace Lantedor.Mobile.Windows.Controls.Services
             // is reapplied afterwards, on the main thread, to keep it in effect.
             _threadService.InvokeOnMainThread(() =>
             {
-                if (s_overridenBackgroundColor is not null)
+                if (s_overriddenBackgroundColor is not null)
                 {
-                    OverrideMainColor(s_overridenBackgroundColor);
+                    OverrideMainColor(s_overriddenBackgroundColor);
                 }
             });
         }

@@ -175,7 +175,7 @@ public class TimeFormatService : ITimeFormatService
             dateTime = dateTime?.ToLocalTime();
 
         // SC setting to allow the mobile time format
-        var isMobileVersion = _scClient.AdvancedSettings.TryGetValue("DisplayTimeFormatFromMobileOS", out bool sipitEnabled);
+        var isMobileVersion = _scClient.AdvancedSettings.TryGetValue("DisplayTimeFormatFromMobileOS", out bool displayTimeFormatFromMobileOS);
         
         if (isMobileVersion)
         {

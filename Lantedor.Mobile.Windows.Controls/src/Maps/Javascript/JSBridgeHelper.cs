@@ -24,9 +24,9 @@ namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript
         {
             // Lower-casing lets "True" and "TRUE" parse like "true". A null argument throws before
             // parsing is tried.
-            if (bool.TryParse(b.ToLower(), out var l_bool))
+            if (bool.TryParse(b.ToLower(), out var parsed))
             {
-                return l_bool;
+                return parsed;
             }
             else
             {
