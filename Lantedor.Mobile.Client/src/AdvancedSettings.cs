@@ -100,9 +100,9 @@ namespace Lantedor.Mobile.Client
                 var typeofValue = typeof(T);
                 if (typeofValue == typeof(bool))
                 {
-                    if (Boolean.TryParse(sValue, out bool result1))
+                    if (Boolean.TryParse(sValue, out bool parsedValue))
                     {
-                        value = (T)(object)result1;
+                        value = (T)(object)parsedValue;
                         result = true;
                     }
                     else
@@ -123,9 +123,9 @@ namespace Lantedor.Mobile.Client
                 }
                 else if (typeofValue == typeof(int))
                 {
-                    if (Int32.TryParse(sValue, out int result1))
+                    if (Int32.TryParse(sValue, out int parsedValue))
                     {
-                        value = (T)(object)result1;
+                        value = (T)(object)parsedValue;
                         result = true;
                     }
                 }
@@ -133,26 +133,26 @@ namespace Lantedor.Mobile.Client
                 {
                     // Float and double parsing use the current culture, so "1,5" may read as 1.5
                     // on one device and fail or read as 15 on another.
-                    if (Single.TryParse(sValue, out float result1))
+                    if (Single.TryParse(sValue, out float parsedValue))
                     {
-                        value = (T)(object)result1;
+                        value = (T)(object)parsedValue;
                         result = true;
                     }
                 }
                 else if (typeofValue == typeof(double))
                 {
-                    if (double.TryParse(sValue, out double result1))
+                    if (double.TryParse(sValue, out double parsedValue))
                     {
-                        value = (T)(object)result1;
+                        value = (T)(object)parsedValue;
                         result = true;
                     }
                 }
                 else if (typeofValue == typeof(TimeSpan))
                 {
                     // TimeSpan uses the invariant culture, so "00:05:00" is always five minutes.
-                    if (TimeSpan.TryParse(sValue, CultureInfo.InvariantCulture, out TimeSpan result1))
+                    if (TimeSpan.TryParse(sValue, CultureInfo.InvariantCulture, out TimeSpan parsedValue))
                     {
-                        value = (T)(object)result1;
+                        value = (T)(object)parsedValue;
                         result = true;
                     }
                 }
