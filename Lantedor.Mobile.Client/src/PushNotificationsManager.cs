@@ -145,8 +145,7 @@ namespace Lantedor.Mobile.Client
 
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var notifications = JsonConvert.DeserializeObject<List<Notification>>(response.Body);
-                return notifications;
+                return JsonConvert.DeserializeObject<List<Notification>>(response.Body);
             }
             else
             {

@@ -67,9 +67,7 @@ namespace Lantedor.Mobile.Client.Helper
             }
 
             // Divides by the full window size, not by the number of samples seen so far.
-            var retValue = average / _size;
-
-            return retValue;
+            return average / _size;
         }
 
         public async Task<double> CalcAsync(double probeValue)

@@ -7,10 +7,8 @@ public class GeoBoundsSize
 {
     public GeoBoundsSize(double height, double width)
     {
-        var height1 = height;
-        var width1  = width;
-        Height = height1;
-        Width  = width1;
+        Height = height;
+        Width  = width;
     }
 
     public double Height { get; }

@@ -23,12 +23,9 @@ public class IncidentLocation
     [JsonConstructor]
     public IncidentLocation(Guid? entityId, double? latitude, double? longitude)
     {
-        var entityId1  = entityId;
-        var latitude1  = latitude;
-        var longitude1 = longitude;
-        EntityId  = entityId1;
-        Latitude  = latitude1;
-        Longitude = longitude1;
+        EntityId  = entityId;
+        Latitude  = latitude;
+        Longitude = longitude;
     }
 
     public IncidentLocation(Guid? entityId)

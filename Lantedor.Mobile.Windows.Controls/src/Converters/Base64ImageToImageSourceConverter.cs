@@ -26,9 +26,7 @@ namespace Lantedor.Mobile.Windows.Controls.Converters
         private MemoryStream GetImageStream(string imageData)
         {
             var bytes = System.Convert.FromBase64String(imageData);
-            var stream = new MemoryStream(bytes);
-
-            return stream;
+            return new MemoryStream(bytes);
         }
     }
 }

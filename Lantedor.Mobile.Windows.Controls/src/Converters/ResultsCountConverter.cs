@@ -75,10 +75,9 @@ namespace Lantedor.Mobile.Windows.Controls.Converters
         {
             // Zero and negative counts both show the no-results text; exactly 1 uses the singular
             // suffix, as in "1 result" against "3 results".
-            string results = count > 0
+            return count > 0
                 ? $"{count} {(count == 1 ? _suffixResultText : _suffixResultsText)}"
                 : _noResultsText;
-            return results;
         }
     }
 }

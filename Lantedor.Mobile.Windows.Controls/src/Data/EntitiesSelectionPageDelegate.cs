@@ -87,8 +87,7 @@ public class EntitiesSelectionPageDelegate : ElementSelectionPageDelegateBase
             // Multi-selection needs the exact runtime type of the entity in the filter. Subclasses
             // of a listed type do not match.
             var isSelectable = _multiSelectionTypeFilter != null && _multiSelectionTypeFilter.Contains(entity.GetType());
-            var view = new EntitySelectionView(entity, isSelected, isSelectable);
-            return view;
+            return new EntitySelectionView(entity, isSelected, isSelectable);
         }
 
         // Any element that is not an IEntity yields a null view.

@@ -78,7 +78,7 @@ namespace Lantedor.Mobile.Client.Model.Notifications
         /// </summary>
         public static IDictionary<String, Object> GetVoIPCustomProperties(Notification notification)
         {
-            var voIPProperties = new Dictionary<String, Object>()
+            return new Dictionary<String, Object>()
             {
                 { DirectoryKey, notification.DirectoryId },
                 { IsInMailboxKey, notification.IsInMailbox },
@@ -88,8 +88,6 @@ namespace Lantedor.Mobile.Client.Model.Notifications
                 { UniqueIdKey, notification.UniqueId },
                 { VersionKey, notification.Version }
             };
-
-            return voIPProperties;
         }
 
         /// <summary>
@@ -200,8 +198,7 @@ namespace Lantedor.Mobile.Client.Model.Notifications
         private static string ToBytesString(string stringToConvert)
         {
             byte[] bytes = System.Text.Encoding.ASCII.GetBytes(stringToConvert);
-            string base64 = Convert.ToBase64String(bytes);
-            return base64;
+            return Convert.ToBase64String(bytes);
         }
 
         #endregion

@@ -89,9 +89,7 @@ namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript
                 scriptToAddAfter = $".then(() => {{ {scriptAfter} }})";
             }
 
-            var js = JsPrefix + content + scriptToAddAfter;
-
-            return js;
+            return JsPrefix + content + scriptToAddAfter;
         }
     }
 }

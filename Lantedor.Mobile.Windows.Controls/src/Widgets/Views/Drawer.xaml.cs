@@ -322,8 +322,7 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
         var widgetViewModels = DrawerViewModel.DrawerContext?.WidgetViewModels;
         if (widgetViewModels?.Count > 1)
             return null;
-        var singleWidgetViewModel = widgetViewModels?.FirstOrDefault();
-        return singleWidgetViewModel;
+        return widgetViewModels?.FirstOrDefault();
     }
 
     private Task CloseDrawerAsync(bool fromUser = false)
@@ -495,9 +494,7 @@ public partial class Drawer : ExtendedContentView, IDrawer, IDestructible
     /// </summary>
     public Task RefreshDrawerPositionAsync()
     {
-        var refreshPosition = SlideAsync(CurrentState, false);
-
-        return refreshPosition;
+        return SlideAsync(CurrentState, false);
     }
 
     protected override void OnPropertyChanged(string? propertyName = null)

@@ -150,7 +150,6 @@ namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript.MapProviders.Image
                 // Expression text evaluated on the JavaScript side; the JSON arrays are inserted
                 // verbatim, so camel-case names must match what that function reads.
                 leafletMapOptions.GeoReferencedImageCRS = $"GWM.createGeoReferencedImageCRS({sourcePointsJson}, {targetCoordinatesJson})";
-                var g = geoReferencedOptions.TargetCoordinates.Select(coordinate => new GeoCoordinate(coordinate.Latitude, coordinate.Longitude));
 
                 leafletMapOptions.MaxBounds = GetBufferedWorldBounds(_backgroundBoundsBufferMultiplier);
             }
