@@ -31,7 +31,7 @@ namespace Lantedor.Mobile.UI.Converters
             if ((uint.TryParse(count?.ToString(), out uint parsedCount)) &&
                 (uint.TryParse(parameter?.ToString(), out uint multiplier)))
             {
-                double result = (double)parsedCount * (multiplier + AddToValueToMultiply);
+                double result = parsedCount * (multiplier + AddToValueToMultiply);
 
                 result = Math.Max(MinimumValue, result);
                 result = Math.Min(MaximumValue, result);

@@ -88,7 +88,7 @@ namespace Lantedor.Mobile.Windows.Controls.Data
         /// <summary>
         /// Gets the mobile phone number
         /// </summary>
-        public string MobilePhoneNumber => ((IFieldObject)VisitorEntity).HasField("MobilePhoneNumber") ? VisitorEntity.MobilePhoneNumber ?? string.Empty : string.Empty;
+        public string MobilePhoneNumber => VisitorEntity.HasField("MobilePhoneNumber") ? VisitorEntity.MobilePhoneNumber ?? string.Empty : string.Empty;
 
         /// <inheritdoc/>
         public override DateTime? ActivationDate => VisitorEntity.ActivationDate;

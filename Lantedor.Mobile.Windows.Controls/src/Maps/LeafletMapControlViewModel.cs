@@ -223,7 +223,7 @@ namespace Lantedor.Mobile.Windows.Controls.Maps
         /// </summary>
         public void ClearSelection()
         {
-            _mapService?.SelectAsync((IMapObject)null);
+            _mapService?.SelectAsync(null);
         }
 
         public override void MoveToRegion(IBounds bounds, bool animated)
@@ -381,7 +381,7 @@ namespace Lantedor.Mobile.Windows.Controls.Maps
 
         public override Task Unselect(IMapObject item)
         {
-            _mapService?.SelectAsync((IMapObject)null);
+            _mapService?.SelectAsync(null);
 
             LeafletMapJSHandler.ClearSelection();
 

@@ -249,7 +249,7 @@ namespace Lantedor.Mobile.Windows.Controls.Widgets
             if (entitiesPrivileges == null)
                 return null;
 
-            using (var transaction = ((ITransactionable)WorkspaceSecurityCenterClient).CreateTransaction())
+            using (var transaction = WorkspaceSecurityCenterClient.CreateTransaction())
             {
                 foreach (var privilegeData in entitiesPrivileges.PrivilegeData)
                 {

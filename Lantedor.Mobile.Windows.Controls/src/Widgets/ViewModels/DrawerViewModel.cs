@@ -216,7 +216,7 @@ namespace Lantedor.Mobile.Windows.Controls.Widgets.ViewModels
         {
             // Created lazily on the first request and disposed in Destroy, after which it is built
             // again if needed.
-            _entityCache ??= _workspaceSecurityCenterClient.BuildEntityMonitor(1000, 10000, (FieldList)null);
+            _entityCache ??= _workspaceSecurityCenterClient.BuildEntityMonitor(1000, 10000, null);
 
             // Same items in any order count as the same request, e.g. [A, B] then [B, A] does
             // nothing and returns false.
@@ -318,7 +318,7 @@ namespace Lantedor.Mobile.Windows.Controls.Widgets.ViewModels
                     string entityType = pair.Key;
                     FieldList fieldList = pair.Value;
 
-                    _entityCache.AddEntityTypeMask(entityType, (IFieldList)fieldList);
+                    _entityCache.AddEntityTypeMask(entityType, fieldList);
                 }
             }
         }
