@@ -133,7 +133,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
 
         private DoorMonitoringAccessEvent? _selectedAccessEvent;
 
-        private bool _isScheduleOverriden;
+        private bool _isScheduleOverridden;
 
         private bool _isInMaintenanceMode;
 
@@ -235,7 +235,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
             get
             {
                 var builder = new StringBuilder();
-                if (IsScheduleOverriden)
+                if (IsScheduleOverridden)
                 {
                     // The overridden text always reads as unlocked, whatever IsLocked holds.
                     builder.AppendFormat(" {0} {1}", ResourcesProvider.GetString(Keys.STR_UNLOCKED), ResourcesProvider.GetString(Keys.STE_LABEL_DOOR_OVERRIDDEN));
@@ -257,10 +257,10 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
         /// <summary>
         /// Gets or sets if the the door is override by schedule.
         /// </summary>
-        public bool IsScheduleOverriden
+        public bool IsScheduleOverridden
         {
-            get => _isScheduleOverriden;
-            set => SetProperty(ref _isScheduleOverriden, value, () => RaisePropertyChanged(nameof(LockStatus)));
+            get => _isScheduleOverridden;
+            set => SetProperty(ref _isScheduleOverridden, value, () => RaisePropertyChanged(nameof(LockStatus)));
         }
 
         /// <summary>
@@ -354,7 +354,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
             _oneMinuteTimer.Elapsed += OnOneMinuteSinceLastAccessEvent;
 
             _deviceOS = deviceInfoService.DeviceOS;
-            _accessEventList = InitalizeAccessList();
+            _accessEventList = InitializeAccessList();
         }
 
         #region WSC_eventhandlersection
@@ -442,7 +442,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
                 DoorName = _door.Name;
                 IsInMaintenanceMode = _door.MaintenanceModeActive;
                 // Overriding the schedule takes precedence over IsLocked in LockStatus.
-                IsScheduleOverriden = await GetIsScheduleOverriden(_door);
+                IsScheduleOverridden = await GetIsScheduleOverridden(_door);
                 IsLocked = _door.IsLocked;
                 IsOpened = _door.DoorOpened;
 
@@ -711,15 +711,15 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
             {
                 _door.LoadFrom(entity);
                 // The override is read again from the refreshed door. ContinueWith assigns
-                // IsScheduleOverriden from task.Result after that read.
-                return GetIsScheduleOverriden(_door).ContinueWith(task =>
+                // IsScheduleOverridden from task.Result after that read.
+                return GetIsScheduleOverridden(_door).ContinueWith(task =>
                 {
-                    IsScheduleOverriden = task.Result;
+                    IsScheduleOverridden = task.Result;
                 });
             });
         }
 
-        private async Task<bool> GetIsScheduleOverriden(IDoorEntity door)
+        private async Task<bool> GetIsScheduleOverridden(IDoorEntity door)
         {
             var autoUnlockOverride = await door.GetAutoUnlockOverrideAsync();
             // No override, or an override that is not unlocking, counts as not overridden.
@@ -1034,7 +1034,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
         /// <summary>
         /// Initialize the list of AccessEvent with placeholder events.
         /// </summary>
-        private ObservableCollection<DoorMonitoringAccessEvent> InitalizeAccessList()
+        private ObservableCollection<DoorMonitoringAccessEvent> InitializeAccessList()
         {
             var placeholderlist = new ObservableCollection<DoorMonitoringAccessEvent>();
             // _numberofPlaceholderEvents (15) is read while the constructor runs, so changing it

@@ -200,19 +200,19 @@ public sealed class DoorWidgetViewModel : WidgetViewModel
 	/// <summary>
 	/// Indicates if the door schedule is overriden
 	/// </summary>
-	public bool IsScheduleOverriden
+	public bool IsScheduleOverridden
 	{
 		get
 		{
-			return _isScheduleOverriden;
+			return _isScheduleOverridden;
 		}
 		set
 		{
-			SetProperty(ref _isScheduleOverriden, value, nameof(IsScheduleOverriden));
+			SetProperty(ref _isScheduleOverridden, value, nameof(IsScheduleOverridden));
 		}
 	}
 
-	private bool _isScheduleOverriden;
+	private bool _isScheduleOverridden;
 
 	/// <summary>
 	/// Text of the lock status of the schedule override
@@ -402,9 +402,9 @@ public sealed class DoorWidgetViewModel : WidgetViewModel
 				return;
 			}
 			// While a schedule override exists, IsLocked comes from the override in
-			// UpdateIsScheduleOverridenAsync, so the entity's raw lock state must not overwrite it
+			// UpdateIsScheduleOverriddenAsync, so the entity's raw lock state must not overwrite it
 			// here.
-			IsLocked = ((!IsScheduleOverriden) ? _door.IsLocked : IsLocked);
+			IsLocked = ((!IsScheduleOverridden) ? _door.IsLocked : IsLocked);
 			IsOpened = _door.DoorOpened;
 			IsInMaintenanceMode = _door.MaintenanceModeActive;
 			// Resets the toggle to the confirmed state so an unconfirmed or failed maintenance
@@ -744,14 +744,14 @@ public sealed class DoorWidgetViewModel : WidgetViewModel
 		// entity so the stale _door is not used.
 		await base.EntityCache.DetectRelationChangeAsync(() => _door.GetAutoUnlockOverrideAsync(), null, async delegate(IEntity newEntity, IEntity oldEntity)
 		{
-			await UpdateIsScheduleOverridenAsync(newEntity as IDoorEntity);
+			await UpdateIsScheduleOverriddenAsync(newEntity as IDoorEntity);
 		});
 		// Runs after the watchers are registered so the state read here is not missed between
 		// reading and watching.
 		RefreshState();
 		// Not awaited so subscribing is not delayed by the override request; errors are logged
 		// inside.
-		UpdateIsScheduleOverridenAsync().FireAndForget();
+		UpdateIsScheduleOverriddenAsync().FireAndForget();
 	}
 
 	/// <summary>
@@ -786,7 +786,7 @@ public sealed class DoorWidgetViewModel : WidgetViewModel
 	/// Update if schedule is overriden
 	/// </summary>
 	/// <param name="door">Use only for <see cref="M:Lantedor.Mobile.AccessControl.Components.Widgets.ViewModels.DoorWidgetViewModel.SubscribeToSecurityCenterClientAsync" /></param>
-	private async Task UpdateIsScheduleOverridenAsync(IDoorEntity? door = null)
+	private async Task UpdateIsScheduleOverriddenAsync(IDoorEntity? door = null)
 	{
 		try
 		{
@@ -802,7 +802,7 @@ public sealed class DoorWidgetViewModel : WidgetViewModel
 				IAutoUnlockOverride overrideSchedule = await door.GetAutoUnlockOverrideAsync();
 				if (overrideSchedule != null)
 				{
-					IsScheduleOverriden = true;
+					IsScheduleOverridden = true;
 					// A pending override does not change the displayed lock yet; for example, an
 					// unlocking override starting in one hour leaves IsLocked at the door's own
 					// value until then.
@@ -815,7 +815,7 @@ public sealed class DoorWidgetViewModel : WidgetViewModel
 				}
 				else
 				{
-					IsScheduleOverriden = false;
+					IsScheduleOverridden = false;
 					IsLocked = door.IsLocked;
 				}
 			}

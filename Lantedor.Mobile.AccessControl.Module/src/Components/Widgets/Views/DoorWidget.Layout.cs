@@ -68,7 +68,7 @@ public partial class DoorWidget : Widget
             FontAttributes = FontAttributes.Bold,
             FontSize = 12,
         };
-        overrideUnlockScheduleLabel.SetBinding(Label.IsVisibleProperty, nameof(DoorWidgetViewModel.IsScheduleOverriden));
+        overrideUnlockScheduleLabel.SetBinding(Label.IsVisibleProperty, nameof(DoorWidgetViewModel.IsScheduleOverridden));
         overrideUnlockScheduleLabel.SetBinding(Label.TextProperty, GetResourceBinding("STE_LABEL_DOOR_OVERRIDDEN"));
         overrideUnlockScheduleLabel.SetBinding(Label.TextColorProperty, nameof(DoorWidgetViewModel.LockStatusColor));
         overrideUnlockScheduleLabel.VerticalOptions = LayoutOptions.Center;
@@ -335,7 +335,7 @@ public partial class DoorWidget : Widget
         };
         this._grid = overrideGrid;
         overrideGrid.SetBinding(IsEnabledProperty, nameof(DoorWidgetViewModel.CanModifyUnlockSchedule));
-        overrideGrid.SetBinding(IsVisibleProperty, nameof(DoorWidgetViewModel.IsScheduleOverriden));
+        overrideGrid.SetBinding(IsVisibleProperty, nameof(DoorWidgetViewModel.IsScheduleOverridden));
         var triggerActionStyle = new DataTrigger(typeof(Grid))
                                  {
                                      Binding = new Binding(nameof(IsEnabled), source: overrideGrid),
