@@ -101,7 +101,7 @@ namespace Lantedor.Mobile.Application.Services
             if (_cloudConfigService.TryGetConfig(CONNECT_TO_DEMO_SYSTEM_CONFIG_KEY, out DemoSystemConfigData? demoSystemConfigData))
             {
                 _demoSystemConfigData = demoSystemConfigData;
-                ExcludeDemoDirectoryFilter = diagnosticRecieved => diagnosticRecieved?.Message?.Contains(_demoSystemConfigData.Directory) == true;
+                ExcludeDemoDirectoryFilter = diagnosticReceived => diagnosticReceived?.Message?.Contains(_demoSystemConfigData.Directory) == true;
                 _diagnosticHost.DiagnosticTracer.AddDisallowedDiagnosticsFilter(ExcludeDemoDirectoryFilter);
                 AllowSavingToHistoryFilter = signInInfo => signInInfo.Directory != _demoSystemConfigData.Directory;
                 _signInHistoryService.SetAllowSavingFilter(AllowSavingToHistoryFilter);

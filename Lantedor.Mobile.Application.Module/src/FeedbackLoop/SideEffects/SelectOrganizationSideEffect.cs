@@ -52,10 +52,10 @@ internal sealed class SelectOrganizationSideEffect
         }
         else
         {
-            if (_cloudConfigService.TryGetConfig(HorizonCloudConfigKey, out HorizonConfigData hortizonConfig))
+            if (_cloudConfigService.TryGetConfig(HorizonCloudConfigKey, out HorizonConfigData horizonConfig))
             {
                 // The configured PortalUrl is used as given, even if it is empty.
-                horizonPortalUrl = hortizonConfig.PortalUrl;
+                horizonPortalUrl = horizonConfig.PortalUrl;
             }
         }
 

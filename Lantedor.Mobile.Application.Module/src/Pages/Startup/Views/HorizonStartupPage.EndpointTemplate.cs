@@ -11,7 +11,7 @@ namespace Lantedor.Mobile.Application.Pages.Startup.Views
 {
     public partial class HorizonStartupPage : ContentPage
     {
-        private sealed partial class fn
+        private sealed partial class EndpointTemplate
         {
             /// <summary>
             /// Builds one portal row as a 2x2 grid: name above address in the left column, arrow

@@ -12,9 +12,9 @@ public partial class HorizonStartupPage : ContentPage
     /// <summary>
     /// Builds one portal row; the page is the first place its resources are looked up.
     /// </summary>
-    private object LoadEndpointTemplate() => new fn { parentValues = new object[] { this } }.LoadDataTemplate();
+    private object LoadEndpointTemplate() => new EndpointTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
 
-    private sealed partial class fn
+    private sealed partial class EndpointTemplate
     {
         /// <summary>
         /// Elements whose resources are searched, in order, before the application's.
