@@ -288,8 +288,7 @@ public sealed class Module : WorkspaceModuleBase
                         instanceResolver.Resolve<Func<string, DevModeSettingsPageViewModel<TDevModeSettingsSource, TDevModeSettingsOverrider>>>();
                     // Each resolution builds a new view model labelled with devModeName, for
                     // example "Feature Flags" for DevModeFeatureFlagSource.
-                    var viewModel = factoryFunc.Invoke(devModeName);
-                    return viewModel;
+                    return factoryFunc.Invoke(devModeName);
                 },
                 IfAlreadyRegistered.AppendNotKeyed);
         });

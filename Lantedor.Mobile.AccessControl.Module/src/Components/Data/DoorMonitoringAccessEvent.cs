@@ -135,8 +135,7 @@ namespace Lantedor.Mobile.AccessControl.Components.Data
         private MemoryStream GetImageStream(string imageData)
         {
             var imageBytes = System.Convert.FromBase64String(imageData);
-            var imageStream = new MemoryStream(imageBytes);
-            return imageStream;
+            return new MemoryStream(imageBytes);
         }
     }
 

@@ -625,7 +625,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
                 var credentialGuid = new Guid(accessEvent.GetField("CredentialGuid"));
                 // This fetches only the Cardholder field of the credential. The Guid is built from
                 // that field as is.
-                var credentialEntity = await ((IEntityGetter)_workspaceSecurityCenterClient).GetEntityAsync<ICredentialEntity>(credentialGuid, new[] { "Cardholder" });
+                var credentialEntity = await _workspaceSecurityCenterClient.GetEntityAsync<ICredentialEntity>(credentialGuid, new[] { "Cardholder" });
 
                 if (credentialEntity is not null)
                 {
@@ -644,8 +644,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
             // Only the fields used to build the list entry are requested.
             string[] cardholderFields = new[] { "Id", "FirstName", "LastName", "HasPicture" };
 
-            var cardholderEntity = await ((IEntityGetter)_workspaceSecurityCenterClient).GetEntityAsync<ICardholderEntity>(cardholderGuid, cardholderFields);
-            return cardholderEntity;
+            return await _workspaceSecurityCenterClient.GetEntityAsync<ICardholderEntity>(cardholderGuid, cardholderFields);
         }
 
         /// <summary>
@@ -657,8 +656,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
             // We still need to check if maybe the cardholderGUID is in fact a visitor GUID to get a better name/picture.
             string[] visitorFields = new[] { "Id", "FirstName", "LastName", "HasPicture" };
 
-            var visitorEntity = await ((IEntityGetter)_workspaceSecurityCenterClient).GetEntityAsync<IVisitorEntity>(cardholderGuid, visitorFields);
-            return visitorEntity;
+            return await _workspaceSecurityCenterClient.GetEntityAsync<IVisitorEntity>(cardholderGuid, visitorFields);
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ public partial class TestNetworkPage : ContentPage
         // Page
         Resources = new ResourceDictionary { { "NotConverter", notConverter } };
         SetBinding(Page.TitleProperty, new Binding("Title"));
-        SetValue(ViewModelHelper.AutowireViewModelProperty, (bool?)true);
+        SetValue(ViewModelHelper.AutowireViewModelProperty, true);
         StyleClass = new List<string> { "ThreatLevelPageHeader" };
         SetBinding(NavigationPage.HasNavigationBarProperty, new Binding("IsModalPage", converter: notConverter));
 
@@ -47,7 +47,7 @@ public partial class TestNetworkPage : ContentPage
         var shareIcon = new FontImageSource
         {
             FontFamily = "GenFont",
-            Glyph = (string)((IMarkupExtension)new IconExtension { ToXamlUnicode = true, Source = (Icons)118 }).ProvideValue(null!),
+            Glyph = (string)((IMarkupExtension)new IconExtension { ToXamlUnicode = true, Source = Icons.Share }).ProvideValue(null!),
             Size = 24,
             Color = shareIconColor,
         };
@@ -119,7 +119,7 @@ public partial class TestNetworkPage : ContentPage
         var directoryIconSource = new FontImageSource
         {
             FontFamily = "GenFont",
-            Glyph = (string)((IMarkupExtension)new IconExtension { Source = (Icons)46 }).ProvideValue(null!),
+            Glyph = (string)((IMarkupExtension)new IconExtension { Source = Icons.Earth }).ProvideValue(null!),
             Size = 24,
         };
         directoryIconSource.SetDynamicResource(FontImageSource.ColorProperty, "ForegroundColor");

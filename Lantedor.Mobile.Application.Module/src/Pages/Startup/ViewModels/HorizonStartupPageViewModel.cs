@@ -177,7 +177,7 @@ namespace Lantedor.Mobile.Application.Pages.Startup.ViewModels
                     // Unsubscribe before disposing so no late state change reaches this view
                     // model. Setting the field to null turns later command publishes into no-ops.
                     _feedbackLoop.StateChanged -= OnStateChanged;
-                    ((System.IDisposable)_feedbackLoop).Dispose();
+                    _feedbackLoop.Dispose();
                     _feedbackLoop = null;
                 }
             }

@@ -234,7 +234,7 @@ namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.ViewModels
         {
             // Unsubscribe before disposing, so no state change reaches a destroyed page.
             _feedbackLoop.StateChanged -= OnStateChanged;
-            ((IDisposable)_feedbackLoop).Dispose();
+            _feedbackLoop.Dispose();
             base.Destroy(destroying);
         }
 

@@ -376,7 +376,7 @@ public partial class SignInLandingPage : ContentPage, IDestructible
             _mainGrid.Children.Add(settingsButton);
         }
 
-        SignInLandingPageCtl.SetValue(ViewModelHelper.AutowireViewModelProperty, (bool?)true);
+        SignInLandingPageCtl.SetValue(ViewModelHelper.AutowireViewModelProperty, true);
         SignInLandingPageCtl.Content = _mainGrid;
     }
 
