@@ -74,7 +74,9 @@ public sealed class LiveInboxTests(GeneralSession session) : IClassFixture<Gener
         var user = (IPrivilegedEntity)await session.Client.GetEntityAsync<IEntity>(Guid.Parse("e5e70000-0000-4000-8000-000000000001"));
         await user.SendMessageAsync("Gate 3 needs a check", null);
         await AlarmPages.TriggerAsync(session, AlarmPages.ForcedDoor);
-        await SettingsAndDiagnosticsTests.WaitUntil(() => mailbox.GetEnvelopes().Count == 2);
+        // The unread count is written once each filing is over; the list is read only then, as it is
+        // filed from the event channel's thread.
+        await SettingsAndDiagnosticsTests.WaitUntil(() => mailbox.UnreadCount == 2);
         Assert.Equal(["Forced door alarm", "Gate 3 needs a check"], mailbox.GetEnvelopes().Select(envelope => envelope.SummaryMessage).Order());
     }
 }
