@@ -276,7 +276,6 @@ internal class VideoClientTimelineEventsSourceImp(
     {
         // Compare with extra:
         // We reuse time range with extra time window call to MGC, if the new time ranged is within a DeltaTime
-        // for more details: SAAS-5017
         if (_adjustedTimelineRange?.IsSimilar(newDateTimeRange, TimeSpan.FromMilliseconds(500)) == true) // [ms]
         {
             return false;
