@@ -56,21 +56,42 @@ public sealed class AlarmListTests(GeneralSession session) : IClassFixture<Gener
         var page = AlarmPages.Page(session, alarms, activeOnly: true);
         await page.InitializeAsync(null);
         Assert.True(page.CanAcknowledgeAlarms);
-        Assert.Equal([warehouse, 1], page.Results.Cast<AlarmItem>().Select(item => item.InstanceId));
-        Assert.Equal("Forced door alarm", page.Results.Cast<AlarmItem>().Last().Instance.AlarmName);
+        var listed = await Listed(page, warehouse, 1);
+        Assert.Equal("Forced door alarm", listed.Last().Instance.AlarmName);
 
         page.ToggleMultiSelectCommand.Execute();
-        await page.SelectCommand.ExecuteAsync(page.Results.Cast<AlarmItem>().First());
+        await page.SelectCommand.ExecuteAsync(listed.First());
         await page.AcknowledgeSelectionAsync();
-        Assert.Equal([1], page.Results.Cast<AlarmItem>().Select(item => item.InstanceId));
+        await Listed(page, 1);
 
         await page.AcknowledgeAllAsync();
-        Assert.Empty(page.Results);
+        await Listed(page);
 
         var all = AlarmPages.Page(session, alarms, activeOnly: false);
         await all.InitializeAsync(null);
-        Assert.Equal([warehouse, 1], all.Results.Cast<AlarmItem>().Select(item => item.InstanceId));
-        Assert.All(all.Results.Cast<AlarmItem>(), item => Assert.Equal("Acknowledged", item.Instance.State));
+        Assert.All(await Listed(all, warehouse, 1), item => Assert.Equal("Acknowledged", item.Instance.State));
+    }
+
+    // The page also reloads its list when the server's alarm events come in, here on the event
+    // channel's thread (the app runs both on its UI thread): the list is read once it holds the
+    // instances asked for.
+    private static async Task<AlarmItem[]> Listed(AlarmReportPageViewModel page, params int[] instanceIds)
+    {
+        AlarmItem[] listed = null;
+        await Lantedor.Tests.Application.SettingsAndDiagnosticsTests.WaitUntil(() =>
+        {
+            try
+            {
+                listed = page.Results.Cast<AlarmItem>().ToArray();
+            }
+            catch (InvalidOperationException)
+            {
+                return false;
+            }
+
+            return listed.Select(item => item.InstanceId).SequenceEqual(instanceIds);
+        });
+        return listed;
     }
 }
 
