@@ -236,7 +236,28 @@ public sealed class SessionJobsTests(StandInServer server) : IClassFixture<Stand
         navigation.InitWithRootNavigation(root);
         var application = Microsoft.Maui.Controls.Application.Current;
         Microsoft.Maui.Controls.Application.Current = null;
+        // The app navigates on its UI thread; a loop on the test's thread stands for it, so the popup
+        // closes between the navigation's steps, as in the app, instead of beside them.
+        var context = SynchronizationContext.Current;
+        var ui = new Lantedor.Host.ConsoleDispatcher();
+        SynchronizationContext.SetSynchronizationContext(new Lantedor.Host.ConsoleSynchronizationContext(ui));
         try
+        {
+            var steps = Steps();
+            while (!steps.IsCompleted)
+            {
+                ui.RunOne(TimeSpan.FromMilliseconds(20));
+            }
+
+            await steps;
+        }
+        finally
+        {
+            SynchronizationContext.SetSynchronizationContext(context);
+            Microsoft.Maui.Controls.Application.Current = application;
+        }
+
+        async Task Steps()
         {
             await navigation.NavigateAsync("session");
             var popup = navigation.NavigateAsyncWithResult<bool>("popup", new ConnectingPopupParameters(), true);
@@ -247,10 +268,6 @@ public sealed class SessionJobsTests(StandInServer server) : IClassFixture<Stand
             Assert.False((await popup.WaitAsync(TimeSpan.FromSeconds(5))).Result);
             Assert.Empty(root.Navigation.ModalStack);
             Assert.IsType<StartupPage>(Assert.Single(root.Navigation.NavigationStack));
-        }
-        finally
-        {
-            Microsoft.Maui.Controls.Application.Current = application;
         }
     }
 
