@@ -228,12 +228,12 @@ internal sealed class MailboxService : Bindable, IMailboxService
     {
         // Works on a local copy and writes it once in finally, so subscribers get one change per
         // batch rather than one per envelope.
-        var unreadCount = UnreadCount;
-
         List<INotificationEnvelope> envelopesToAdd = [];
 
         await _semaphoreSlim.WaitAsync();
 
+        // Read under the lock, so a batch filed at the same time is counted.
+        var unreadCount = UnreadCount;
         try
         {
             foreach (var mailboxEnvelope in envelopes)
