@@ -37,8 +37,13 @@ internal static class AlarmPages
         var widget = new AlarmWidgetViewModel(session.Client, session, null, session.Claims, session, NullLogger<AlarmWidgetViewModel>.Instance, session.Commands);
         await widget.SetManagedItem(await session.Client.GetEntityAsync<IAlarmEntity>(alarm), null);
         Assert.True(widget.CanTrigger);
+        var alarms = Service(session);
+        var triggered = new TaskCompletionSource();
+        alarms.Triggered += (_, _) => triggered.TrySetResult();
         await widget.TriggerCommand.ExecuteAsync();
-        return (await Service(session).QueryAlarmsAsync([alarm], true)).Max(instance => instance.InstanceId);
+        // The trigger's event is in before a page opens, so no reload from it races the page's own steps.
+        await triggered.Task.WaitAsync(TimeSpan.FromSeconds(5));
+        return (await alarms.QueryAlarmsAsync([alarm], true)).Max(instance => instance.InstanceId);
     }
 }
 
