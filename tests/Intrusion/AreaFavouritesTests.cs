@@ -47,11 +47,12 @@ public sealed class AreaFavouritesTests(StandInServer server) : IClassFixture<St
         Assert.Equal(ArmingStateId.MasterArmed, tile.ArmingStateId);
 
         // The tile starts listening in the background and sees no change made before it listens,
-        // so the area is disarmed again until the tile follows.
-        for (var i = 0; i < 40 && tile.ArmingStateId != ArmingStateId.Disarmed; i++)
+        // so the area is disarmed again until the tile follows; each try waits out the client's
+        // one-second quiet time for entity updates, which quicker tries would keep putting off.
+        for (var i = 0; i < 10 && tile.ArmingStateId != ArmingStateId.Disarmed; i++)
         {
             await new IntrusionAreaEntityWrapper((IIntrusionAreaEntity)area).DisarmZoneAsync();
-            await Task.Delay(250);
+            await Task.Delay(1500);
         }
 
         Assert.Equal(ArmingStateId.Disarmed, tile.ArmingStateId);
