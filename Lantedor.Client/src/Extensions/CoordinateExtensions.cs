@@ -44,13 +44,12 @@ public static class CoordinateExtensions
         if (points?.Rank != 2)
             return (null, null);
 
-        // Cast flattens the array in row-major order, so [[a,b],[c,d]] becomes a,b,c,d.
-        var trim = points.Cast<double>().ToList();
+        // Each row of the array holds one position as [longitude, latitude].
+        var rows = Enumerable.Range(0, points.GetLength(0));
 
-        // Zipping with Skip(1) pairs every neighbour, so for a,b,c,d the pairs are (a,b), (b,c)
-        // and (c,d). The first value of each pair is used as latitude.
-        var convertedPoints = trim
-            .Zip(trim.Skip(1), (latitude, longitude) => new GeoCoordinate(latitude, longitude));
+        // Column 1 of each row is used as latitude and column 0 as longitude.
+        var convertedPoints = rows
+            .Select(i => new GeoCoordinate(points[i, 1], points[i, 0]));
 
         return convertedPoints.ToCoordinateBounds();
     }
