@@ -106,12 +106,12 @@ public sealed class GeoBounds : Bounds, IFormattable
     public GeoBounds(GeoCoordinate center, double meters)
         : base(center)
     {
-        // The meter span is halved before it is converted and the degrees are halved again, so
-        // 1000 m at the equator gives about 0.0045 degrees, split into half extents of about
-        // 0.0022.
+        // The meter span is halved before it is converted, the width scaled at the center latitude
+        // and the height without scaling, so 1000 m at the equator gives half extents of about
+        // 0.0045 degrees.
         var decimalDegree = MetersToDecimalDegrees(meters / 2, _center.Latitude);
-        HalfWidth = decimalDegree / 2;
-        HalfHeight = decimalDegree / 2;
+        HalfWidth = decimalDegree;
+        HalfHeight = MetersToDecimalDegrees(meters / 2, 0);
     }
 
     /// <summary>
