@@ -235,10 +235,10 @@ public sealed class GeoCoordinate : IEquatable<GeoCoordinate>
         var diffLongRadians = degreesToRadians * diffLong;
 
         // Spherical law of cosines, which yields the central angle. Rounding can push the value
-        // just past 1 for identical points, and Acos then returns NaN.
+        // just past 1 for identical points, so it is kept within [-1, 1] before Acos.
         var distance = (Math.Sin(lat1) * Math.Sin(lat2)) + (Math.Cos(lat1) * Math.Cos(lat2)) * Math.Cos(diffLongRadians);
 
-        distance = Math.Acos(distance);
+        distance = Math.Acos(Math.Min(1.0D, Math.Max(-1.0D, distance)));
 
         distance = distance * radiansToDegrees;
         // Each degree of arc counts as 60 nautical miles, and 1.1515 turns that into statute
