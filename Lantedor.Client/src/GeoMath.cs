@@ -279,7 +279,7 @@ public static class GeoMath
     {
         var latitudeGap = Math.Abs(firstBounds.Center.Latitude - secondBounds.Center.Latitude);
         var longitudeGap = Math.Abs(firstBounds.Center.Longitude - secondBounds.Center.Longitude);
-        var normalizedLongitudeGap = NormalizeCoordinate(longitudeGap, minLongitude, maxLongitude);
+        var normalizedLongitudeGap = Math.Abs(NormalizeCoordinate(longitudeGap, minLongitude, maxLongitude));
 
         var totalWidth = firstBounds.HalfWidth + secondBounds.HalfWidth;
         var totalHeight = firstBounds.HalfHeight + secondBounds.HalfHeight;
