@@ -95,9 +95,9 @@ public static class GeoTools
     {
         double distance = Distance(coordA, coordB);
 
-        // When the longitudes are more than 180 degrees apart, the haversine result is replaced by
-        // the circumference minus itself.
-        bool witchCompute = Math.Abs(coordB.Longitude - coordA.Longitude) > 180;
+        // The haversine formula already handles the longitude wrap; the result is only replaced by
+        // the circumference minus itself when it exceeds half the circumference.
+        bool witchCompute = distance > EarthCircumferenceInMeters / 2;
 
         if (witchCompute)
         {

@@ -73,6 +73,16 @@ public class GeoToolsTests
     }
 
     [Fact]
+    public void Distance_across_the_antimeridian_is_the_short_way_round()
+    {
+        var west = new GeoCoordinate(0, 179.9);
+        var east = new GeoCoordinate(0, -179.9);
+
+        // 0.2 degrees of longitude at the equator is about 22 km.
+        Assert.InRange(GeoTools.GetDistance(west, east).Value, 22_000, 23_000);
+    }
+
+    [Fact]
     public void Degrees_and_distances_convert_both_ways_at_a_latitude()
     {
         // One degree of longitude is about 111.32 km at the equator and half that at 60 degrees.
@@ -128,6 +138,18 @@ public class GeoBoundsTests
         Assert.True(GeoMath.Intersects(outer, touching));
         Assert.False(GeoMath.Intersects(outer, apart));
         Assert.Throws<ArgumentException>(() => GeoMath.Intersects<IBounds>(outer, new ImageBounds(50, -10, 40, 10)));
+    }
+
+    [Fact]
+    public void Intersection_wraps_across_the_antimeridian()
+    {
+        var westOfLine = new GeoBounds(new GeoCoordinate(0, 175), 2, 2);
+        var eastOfLine = new GeoBounds(new GeoCoordinate(0, -175), 2, 2);
+        var overLine = new GeoBounds(new GeoCoordinate(0, 179), 4, 2);
+        var pastLine = new GeoBounds(new GeoCoordinate(0, -179), 4, 2);
+
+        Assert.False(GeoMath.Intersects(westOfLine, eastOfLine));
+        Assert.True(GeoMath.Intersects(overLine, pastLine));
     }
 
     [Fact]
