@@ -1,6 +1,7 @@
 namespace Lantedor.FeedbackLoop.Collections
 {
     using System;
+    using System.Diagnostics;
     using System.Threading.Tasks;
     using System.Threading.Tasks.Dataflow;
 
@@ -17,7 +18,17 @@ namespace Lantedor.FeedbackLoop.Collections
                 EnsureOrdered = !parallelProcessing,
                 MaxDegreeOfParallelism = parallelProcessing ? DataflowBlockOptions.Unbounded : 1,
             };
-            _actionBlock = new ActionBlock<T>(processingLogic, executionDataflowBlockOptions);
+            _actionBlock = new ActionBlock<T>(async queueItem =>
+            {
+                try
+                {
+                    await processingLogic(queueItem);
+                }
+                catch (Exception exception)
+                {
+                    Trace.TraceError("Processing of a queued item failed: {0}", exception);
+                }
+            }, executionDataflowBlockOptions);
         }
 
         /// <summary>
