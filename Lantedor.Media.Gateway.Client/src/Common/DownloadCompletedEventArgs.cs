@@ -46,8 +46,7 @@ namespace Lantedor.Media.Gateway.Client.Common
         public IReadOnlyList<FrameDetail> FrameDetails => m_frameDetails;
 
         /// <summary>
-        /// Null when built from an exception, so FrameCount, FrameDetails, DateTimeRange and
-        /// AddFrame throw on a failed result.
+        /// Empty when built from an exception, so a failed result reports zero frames.
         /// </summary>
         private readonly List<FrameDetail> m_frameDetails;
 
@@ -59,6 +58,7 @@ namespace Lantedor.Media.Gateway.Client.Common
         {
             // The failure constructor leaves CompressionType at its default.
             Exception = exception;
+            m_frameDetails = new List<FrameDetail>();
         }
 
         /// <summary>
