@@ -190,9 +190,8 @@ namespace Lantedor.Media.Gateway.Client.Common
             // The checks run cheapest first; the first mismatch returns false.
             if (SelectedCommunication != other.SelectedCommunication)
                 return false;
-            // SelectedVideoFormat must be set on this instance, because casting a null nullable
-            // enum throws InvalidOperationException.
-            if (!other.SupportedVideoFormats.Contains((SupportedVideoFormat) SelectedVideoFormat))
+            // An unset SelectedVideoFormat on this instance makes the streams incompatible.
+            if (SelectedVideoFormat == null || !other.SupportedVideoFormats.Contains((SupportedVideoFormat) SelectedVideoFormat))
                 return false;
             if (Camera != other.Camera)
                 return false;
