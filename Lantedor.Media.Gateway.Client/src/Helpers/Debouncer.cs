@@ -49,16 +49,16 @@ namespace Lantedor.Media.Gateway.Client.Helpers
         {
             // A zero count marks the start of a burst, which is when the upper bound starts
             // counting.
-            if (m_triggerCount == 0)
+            if (m_triggerCount == 0 && !m_suspended)
             {
-                m_maxTimer.Change(m_maxTimeout, Timeout.Infinite);
+                m_maxTimer?.Change(m_maxTimeout, Timeout.Infinite);
             }
 
             m_triggerCount++;
 
             if (!m_suspended)
             {
-                m_timer.Change(m_timeout, Timeout.Infinite);
+                m_timer?.Change(m_timeout, Timeout.Infinite);
             }
             else
             {
@@ -101,8 +101,8 @@ namespace Lantedor.Media.Gateway.Client.Helpers
         {
             m_suspended = true;
 
-            m_timer.Change(Timeout.Infinite, Timeout.Infinite);
-            m_maxTimer.Change(Timeout.Infinite, Timeout.Infinite);
+            m_timer?.Change(Timeout.Infinite, Timeout.Infinite);
+            m_maxTimer?.Change(Timeout.Infinite, Timeout.Infinite);
 
             m_triggerCount = 0;
         }
@@ -110,6 +110,7 @@ namespace Lantedor.Media.Gateway.Client.Helpers
         private void Resume()
         {
             m_suspended = false;
+            m_triggerCount = 0;
 
             if (m_triggeredWhileSuspended && !m_discardOnAction)
             {

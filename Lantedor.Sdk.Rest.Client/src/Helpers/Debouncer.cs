@@ -44,7 +44,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
 
         public void Trigger()
         {
-            if (m_triggerCount == 0)
+            if (m_triggerCount == 0 && !m_suspended)
             {
                 // The max timer starts only on the first trigger of a burst, so steady triggers
                 // cannot postpone the run past maxTimeout.
@@ -108,6 +108,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
         private void Resume()
         {
             m_suspended = false;
+            m_triggerCount = 0;
             if (m_triggeredWhileSuspended && !m_discardOnAction)
             {
                 m_triggeredWhileSuspended = false;
