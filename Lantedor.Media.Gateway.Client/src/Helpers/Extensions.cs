@@ -36,9 +36,9 @@ namespace Lantedor.Media.Gateway.Client.Helpers
                     }
                     catch (WebException)
                     {
-                        // Checked before ct, so a caller cancellation also surfaces as a Timeout
-                        // status here, since the linked token is cancelled with it.
-                        if (timeoutToken.IsCancellationRequested)
+                        // Checked before ct, but a caller cancellation is excluded here, since the
+                        // linked token is cancelled with it.
+                        if (timeoutToken.IsCancellationRequested && !ct.IsCancellationRequested)
                         {
                             WebException newResponse = new WebException("Timeout", WebExceptionStatus.Timeout);
                             throw newResponse;
