@@ -440,12 +440,13 @@ public sealed class DoorWidgetViewModel : WidgetViewModel
 				CanOverrideUnlockSchedule = false;
 				CanMaintenanceMode = false;
 			}
-			// Set to true regardless of privileges; OnIsInMaintenanceModeChanged turns it off
-			// while maintenance mode is active.
-			CanModifyUnlockSchedule = true;
+			// Set from the current maintenance state regardless of privileges;
+			// OnIsInMaintenanceModeChanged updates it when that state changes.
+			CanModifyUnlockSchedule = !IsInMaintenanceMode;
 			header = _door.Name;
 			// Subscription runs after the privileges are set, because it calls RefreshState, and
 			// the property callbacks raised there depend on the current state.
+			await UnsubscribeFromSecurityCenterClientAsync();
 			await SubscribeToSecurityCenterClientAsync();
 		}
 		else
@@ -695,6 +696,7 @@ public sealed class DoorWidgetViewModel : WidgetViewModel
 		if (_eventFilterId != Guid.Empty)
 		{
 			await base.WorkspaceSecurityCenterClient.RemoveFilter(_eventFilterId);
+			_eventFilterId = Guid.Empty;
 		}
 	}
 
