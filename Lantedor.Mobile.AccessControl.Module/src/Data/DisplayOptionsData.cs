@@ -22,9 +22,21 @@ namespace Lantedor.Mobile.AccessControl.Data
         public CardholderAccessStatusFilter CardholderAccessStatusFilter
         {
             get => _cardholderAccessStatusFilter;
-            // Handlers are attached only to the instance copied in the constructor; a filter
-            // assigned here is not watched, and Destroy still detaches from the original.
-            set => SetProperty(ref _cardholderAccessStatusFilter, value);
+            // Handlers move to whichever filter is assigned here, and Destroy detaches from the current one.
+            set
+            {
+                if (_cardholderAccessStatusFilter != null)
+                {
+                    _cardholderAccessStatusFilter.PropertyChanged -= OnCardholderAccessStatusFilterPropertyChanged;
+                }
+
+                SetProperty(ref _cardholderAccessStatusFilter, value);
+
+                if (_cardholderAccessStatusFilter != null)
+                {
+                    _cardholderAccessStatusFilter.PropertyChanged += OnCardholderAccessStatusFilterPropertyChanged;
+                }
+            }
         }
 
         public CardholderSortingOptions CardholderSortingOptions
