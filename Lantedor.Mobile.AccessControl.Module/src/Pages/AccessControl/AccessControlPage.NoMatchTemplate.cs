@@ -1,3 +1,4 @@
+using Lantedor.Mobile.AccessControl.ViewModels.AccessControl;
 using Lantedor.Mobile.Windows.Controls.Controls;
 using Lantedor.Resources;
 using Microsoft.Maui.Controls;
@@ -36,13 +37,13 @@ namespace Lantedor.Mobile.AccessControl.Pages.AccessControl
 
             // The template's binding context is the empty view, so the search text is found by
             // walking up to the nearest ancestor whose binding context is
-            // AccessControlPageViewModel.
+            // AccessControlViewModel.
             emptyView.SetBinding(
                 EmptyCollectionView.SubTitleProperty,
                 new Binding(
                     nameof(AccessControlPageViewModel.SearchText),
                     converter: (IValueConverter)converter,
-                    source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(AccessControlPageViewModel))));
+                    source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(AccessControlViewModel))));
 
             return emptyView;
         }
