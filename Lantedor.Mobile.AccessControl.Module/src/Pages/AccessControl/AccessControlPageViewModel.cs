@@ -770,16 +770,23 @@ public sealed class AccessControlPageViewModel : PageViewModelBase
         }
 
         entityQuery.Guids.AddRange(entitiesAddedArgs.Select(entityAddedArgs => entityAddedArgs.Id));
-        var addedEntities = await _entityGetter.GetEntitiesAsync<IEntity>(entityQuery);
-        var firstCardholder = addedEntities.FirstOrDefault(addedEntity =>
-                                                               CardholderOrVisitorFirstNameComparer.Instance
-                                                                                                   .Compare(addedEntity,
-                                                                                                    lastCardholder
-                                                                                                       .Entity) < 0);
-
-        if (firstCardholder != null)
+        try
         {
-            NeedsRefresh = true;
+            var addedEntities = await _entityGetter.GetEntitiesAsync<IEntity>(entityQuery);
+            var firstCardholder = addedEntities.FirstOrDefault(addedEntity =>
+                                                                   CardholderOrVisitorFirstNameComparer.Instance
+                                                                                                       .Compare(addedEntity,
+                                                                                                        lastCardholder
+                                                                                                           .Entity) < 0);
+
+            if (firstCardholder != null)
+            {
+                NeedsRefresh = true;
+            }
+        }
+        catch (Exception ex)
+        {
+            _logger.LogError(ex, "An error has occurred handling added cardholders");
         }
     }
 
