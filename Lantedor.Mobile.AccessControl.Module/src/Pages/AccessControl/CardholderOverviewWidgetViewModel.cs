@@ -53,6 +53,7 @@ namespace Lantedor.Mobile.AccessControl.Pages.AccessControl;
 public sealed class CardholderOverviewWidgetViewModel : CardholderOverviewWidgetViewModelBase<CardholderItem>
 {
     private readonly CardholderMandatoryAccessRulesGetter _cardholderMandatoryAccessRulesGetter;
+    private readonly IThreadService _threadService;
 
     private readonly DataTemplate _cardholderUsersTemplate = new AccessRuleItemValueSelectionTemplate();
     /// <summary>
@@ -87,7 +88,8 @@ public sealed class CardholderOverviewWidgetViewModel : CardholderOverviewWidget
         ICommandBuilder commandBuilder,
         IPartitionManagerService partitionManagerService,
         CardholderMandatoryAccessRulesGetter cardholderMandatoryAccessRulesGetter,
-        CardholderMandatoryPartitionsGetter cardholderMandatoryPartitionsGetter)
+        CardholderMandatoryPartitionsGetter cardholderMandatoryPartitionsGetter,
+        IThreadService threadService)
         : base(
             scClient,
             pageDialogService,
@@ -108,6 +110,7 @@ public sealed class CardholderOverviewWidgetViewModel : CardholderOverviewWidget
             cardholderMandatoryPartitionsGetter)
     {
         _cardholderMandatoryAccessRulesGetter = cardholderMandatoryAccessRulesGetter;
+        _threadService = threadService;
 
         IsCardholdersAccessRulesFeatureEnabled = featureFlagService.IsFlagEnabled(FeatureFlags.CardholdersAccessRules);
         CanChangePicture = claimsService.HasPrivilege("a7bb370f-431b-4137-9000-b1bf9b1cf09e");
@@ -350,7 +353,8 @@ public sealed class CardholderOverviewWidgetViewModel : CardholderOverviewWidget
                 return;
             }
 
-            await RefreshAccessRulesAsync();
+            // The notification arrives off the main thread; the bound list is refreshed on it.
+            await _threadService.InvokeOnMainThreadAsync(RefreshAccessRulesAsync);
         }
     }
 
@@ -543,7 +547,7 @@ public sealed class CardholderOverviewWidgetViewModel : CardholderOverviewWidget
                         linkedCardholders.Remove(cardholder);
                         break;
                 }
-            });
+            }).Unwrap();
     }
 
     /// <inheritdoc />
