@@ -557,51 +557,58 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
                 return;
             }
 
-            var cardholderGuid = await GetCardholderGuidAsync(accessEvent);
-            // Events that cannot be tied to a person (no usable cardholder or credential field)
-            // are not shown.
-            if (cardholderGuid == null)
+            try
             {
-                return;
-            }
-
-            var accessTime = accessEvent.Timestamp;
-            // If the id matches neither a cardholder nor a visitor, the event is still shown, with
-            // the "unknown" name, no picture and an empty id.
-            var name = ResourcesProvider.GetString(Keys.STR_UNKNOWN);
-            var pictureData = String.Empty;
-            Guid id = Guid.Empty;
-
-            var cardholderEntity = await GetCardholderFromEventAsync(cardholderGuid.Value);
-            if (cardholderEntity is not null)
-            {
-                if (cardholderEntity.HasPicture)
+                var cardholderGuid = await GetCardholderGuidAsync(accessEvent);
+                // Events that cannot be tied to a person (no usable cardholder or credential field)
+                // are not shown.
+                if (cardholderGuid == null)
                 {
-                    ICardholderPicture picture = await cardholderEntity.GetPictureAsync();
-                    pictureData = picture.Data;
+                    return;
                 }
 
-                name = cardholderEntity.FirstName + " " + cardholderEntity.LastName;
-                id = cardholderEntity.Id;
-            }
-            else
-            {
-                // The visitor lookup runs only when the cardholder lookup returns null.
-                var visitorEntity = await GetVisitorFromEventAsync(cardholderGuid.Value);
-                if (visitorEntity is not null)
+                var accessTime = accessEvent.Timestamp;
+                // If the id matches neither a cardholder nor a visitor, the event is still shown, with
+                // the "unknown" name, no picture and an empty id.
+                var name = ResourcesProvider.GetString(Keys.STR_UNKNOWN);
+                var pictureData = String.Empty;
+                Guid id = Guid.Empty;
+
+                var cardholderEntity = await GetCardholderFromEventAsync(cardholderGuid.Value);
+                if (cardholderEntity is not null)
                 {
-                    if (visitorEntity.HasPicture)
+                    if (cardholderEntity.HasPicture)
                     {
-                        IVisitorImage picture = await visitorEntity.GetPictureAsync();
+                        ICardholderPicture picture = await cardholderEntity.GetPictureAsync();
                         pictureData = picture.Data;
                     }
 
-                    name = visitorEntity.FirstName + " " + visitorEntity.LastName;
-                    id = visitorEntity.Id;
+                    name = cardholderEntity.FirstName + " " + cardholderEntity.LastName;
+                    id = cardholderEntity.Id;
                 }
-            }
+                else
+                {
+                    // The visitor lookup runs only when the cardholder lookup returns null.
+                    var visitorEntity = await GetVisitorFromEventAsync(cardholderGuid.Value);
+                    if (visitorEntity is not null)
+                    {
+                        if (visitorEntity.HasPicture)
+                        {
+                            IVisitorImage picture = await visitorEntity.GetPictureAsync();
+                            pictureData = picture.Data;
+                        }
 
-            AddAccessEvent(new DoorMonitoringAccessEvent(name, accessEvent.EventType, pictureData, accessTime, id));
+                        name = visitorEntity.FirstName + " " + visitorEntity.LastName;
+                        id = visitorEntity.Id;
+                    }
+                }
+
+                AddAccessEvent(new DoorMonitoringAccessEvent(name, accessEvent.EventType, pictureData, accessTime, id));
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, "Error while processing door monitoring event of type {eventType}", accessEvent.EventType);
+            }
         }
 
         /// <summary>
