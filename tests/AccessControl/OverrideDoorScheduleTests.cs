@@ -77,6 +77,24 @@ public class OverrideDoorScheduleTests
     }
 
     [Fact]
+    public async Task A_save_the_server_refuses_keeps_the_page_open_and_shows_an_error()
+    {
+        var (door, _) = Recorder.Create<IDoorEntity>();
+        var (client, clientCalls) = Recorder.Create<IWorkspaceSecurityCenterClient>();
+        clientCalls.Answers["get_SecurityCenterVersion"] = _ => new Version(5, 12);
+        clientCalls.Answers["UpdateAsync"] = _ => Task.FromResult<IRestResponse>(new RestResponse(HttpStatusCode.BadRequest));
+        var (navigation, navigationCalls) = Recorder.Create<INavigationService>();
+        var (toasts, toastCalls) = Recorder.Create<IToastMessageService>();
+        var viewModel = new OverrideDoorSchedulePageViewModel(navigation, toasts, client, new ThreadService(), NullLogger.Instance, new CommandBuilder());
+        await viewModel.InitializeAsync(new OverrideDoorScheduleParameters { Door = door });
+
+        viewModel.SaveCommand.Execute();
+
+        Assert.Empty(navigationCalls.CallsTo(nameof(INavigationService.GoBackAsync)));
+        Assert.Single(toastCalls.CallsTo(nameof(IToastMessageService.DisplayLongToast)));
+    }
+
+    [Fact]
     public async Task An_existing_lock_override_is_shown_and_can_be_removed()
     {
         var start = DateTime.UtcNow.AddHours(1);

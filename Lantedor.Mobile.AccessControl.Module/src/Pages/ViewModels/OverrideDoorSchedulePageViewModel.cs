@@ -292,9 +292,15 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
                 var response = await _scClient.UpdateAsync(_door);
 
                 // The page closes only on an OK response. On any other response, or a null one,
-                // the page stays open without a toast. The success log below is still written in
-                // that case.
-                if (response != null && response.StatusCode == HttpStatusCode.OK) await NavigationService.GoBackAsync(null, true);
+                // the page stays open and an error toast is shown.
+                if (response == null || response.StatusCode != HttpStatusCode.OK)
+                {
+                    _logger.LogInformation("Door update not accepted while saving schedule on door {doorName} ({doorId}), status {status}", _door.Name, _door.Id, response?.StatusCode);
+                    _toastService.DisplayLongToast(ResourcesProvider.GetString("STR_ERROR_APPLY_CHANGES"));
+                    return;
+                }
+
+                await NavigationService.GoBackAsync(null, true);
 
                 var state = isUnlocked ? "Unlocked" : "Locked";
                 _logger.LogInformation("Set door unlock override schedule. Door {doorName} ({doorId}) set to {state} from {startTime} to {endTime}", _door.Name, _door.Id, state, startTime, endTime);
@@ -343,6 +349,10 @@ namespace Lantedor.Mobile.AccessControl.Pages.ViewModels
                 if (response != null && response.StatusCode == HttpStatusCode.OK)
                 {
                     await NavigationService.GoBackAsync(null, true);
+                }
+                else
+                {
+                    _toastService.DisplayLongToast(ResourcesProvider.GetString("STR_ERROR_APPLY_CHANGES"));
                 }
             }
             catch (Exception e)
