@@ -80,7 +80,7 @@ internal sealed partial class CardholderChangesDetectionHelper : ICardholderChan
         subscritionsTasks.Clear();
         foreach (var handler in handlers)
         {
-            subscritionsTasks.Add(SubscribeToCardholdersAddedAsync(handler));
+            await SubscribeToCardholdersAddedAsync(handler);
         }
 
         await Task.WhenAll(subscritionsTasks);
