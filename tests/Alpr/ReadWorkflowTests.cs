@@ -1,5 +1,6 @@
 using System.Net;
 using System.Reflection;
+using Lantedor.Mobile.AlprImageManager.Components.Popups.SearchableDropdownPopup;
 using Lantedor.Mobile.AlprImageManager.Data.API;
 using Lantedor.Mobile.AlprImageManager.Data.Converters;
 using Lantedor.Mobile.AlprImageManager.Data.Exceptions;
@@ -91,6 +92,19 @@ public sealed class ReadWorkflowTests
     public void A_history_row_not_yet_given_its_read_gets_no_icon()
     {
         Assert.Null(new Lantedor.Mobile.AlprImageManager.Converters.PlateReadResultModelToResultIconConverter().Convert(null));
+    }
+
+    [Fact]
+    public async Task A_state_picked_from_the_dropdown_stays_the_answer_when_the_popup_is_then_closed()
+    {
+        var popup = new SearchableDropdownPopupPageViewModel(Null<INavigationService>(), new CommandBuilder());
+        var parameters = new SearchableDropdownPopupParameters("State", new List<object> { "QC", "ON" });
+        await popup.InitializeAsync(parameters);
+
+        popup.SelectedItem = "ON";
+        popup.ClosePopupCommand.Execute(null);
+
+        Assert.Equal((true, (object)"ON"), await parameters.TaskCompletion.Task);
     }
 
     [Fact]

@@ -97,14 +97,14 @@ public sealed class SearchableDropdownPopupPageViewModel : PageViewModelBase
     {
         // A TaskCompletionSource takes one result and a second SetResult call throws, so only the
         // first of close, select or search may complete it.
-        _taskCompletionSource?.SetResult((false, null));
+        _taskCompletionSource?.TrySetResult((false, null));
     }
 
     private void ExecuteSelectItem()
     {
         if (SelectedItem != null)
         {
-            _taskCompletionSource?.SetResult((true, SelectedItem));
+            _taskCompletionSource?.TrySetResult((true, SelectedItem));
         }
     }
 
@@ -116,7 +116,7 @@ public sealed class SearchableDropdownPopupPageViewModel : PageViewModelBase
     {
         if (!string.IsNullOrWhiteSpace(SearchFilter) && FilteredItems.Count > 0)
         {
-            _taskCompletionSource?.SetResult((true, FilteredItems.FirstOrDefault()));
+            _taskCompletionSource?.TrySetResult((true, FilteredItems.FirstOrDefault()));
         }
     }
 
