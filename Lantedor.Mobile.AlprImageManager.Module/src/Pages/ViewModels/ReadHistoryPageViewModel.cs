@@ -266,8 +266,8 @@ public sealed class ReadHistoryPageViewModel : PageViewModelBase
     }
 
     /// <summary>
-    /// Loads the read's image, sent as base64, and attaches it to the first drawer item. Rotation
-    /// is fixed at 0.
+    /// Loads the read's image, sent as base64, and attaches it to the first drawer item while that
+    /// item is still this read. Rotation is fixed at 0.
     /// </summary>
     private async Task UpdateImageAsync(string readId)
     {
@@ -277,7 +277,10 @@ public sealed class ReadHistoryPageViewModel : PageViewModelBase
         {
             var byteImage = Convert.FromBase64String(byte64Image);
             var image = new ImageData(byteImage, 0.0f);
-            (DrawerManagedItems![0] as ParkingInfoModel)?.ReplaceImage(image);
+            if (DrawerManagedItems![0] is ParkingInfoModel model && model.ReadInfo.ReadId == readId)
+            {
+                model.ReplaceImage(image);
+            }
         }
     }
 
