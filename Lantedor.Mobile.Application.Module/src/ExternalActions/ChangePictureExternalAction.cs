@@ -57,6 +57,7 @@ namespace Lantedor.Mobile.Application.ExternalActions
             Icon = Icons.Camera;
             DisplayText = resourcesProviderService.GetString("STR_CHANGE_PICTURE");
             IsEnable = true;
+            IsVisible = GetVisibility();
         }
 
         private void OnUserClaimsChanged(object sender, EventArgs e)
