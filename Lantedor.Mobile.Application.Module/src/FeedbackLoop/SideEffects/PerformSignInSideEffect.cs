@@ -52,8 +52,8 @@ public sealed class PerformSignInSideEffect
         SignInResult signInResult;
         try
         {
-            // Blocking Wait holds the calling thread until the running sign-in releases.
-            _signInSemaphore.Wait();
+            // Asynchronous wait yields the calling thread until the running sign-in releases.
+            await _signInSemaphore.WaitAsync();
 
             // Checked only after getting the semaphore, so a request cancelled while waiting does
             // not start a sign-in.
