@@ -141,7 +141,7 @@ public sealed class IncomingCallPageViewModel : PageViewModelBase
     {
         // Results for other calls are ignored by comparing CallId, since the event may carry
         // results that are not for this page.
-        WebRtcCallDetails callDetails = _pushNotificationCallInitiator.GetCallDetails();
+        WebRtcCallDetails callDetails = _pushNotificationCallInitiator?.GetCallDetails();
         if (callDetails is not null && result is not null &&
             callDetails.CallId == result.CallId && !result.Succeeded)
         {
