@@ -119,4 +119,40 @@ public sealed class LinkAndFlyoutTests
         Assert.Contains(menu.FlyoutRoot.ChildItems, item => item.Id == AlarmReportPageDescriptor.Id);
         Assert.DoesNotContain(menu.FlyoutRoot.ChildItems, item => item.Id == PageGroups.Alerts);
     }
+
+    private sealed class AlertsPage(string title) : PageDescriptor(PageContexts.MainMenu)
+    {
+        public override Guid Parent => PageGroups.Alerts;
+        public override Guid UniqueId { get; } = Guid.NewGuid();
+        public override string Title => title;
+        public override int Priority => 3;
+        public override Type PageType => typeof(ContentPage);
+    }
+
+    [Fact]
+    public void A_third_page_of_a_group_joins_it_and_a_group_taken_apart_forms_again()
+    {
+        var workspace = DispatchProxy.Create<IWorkspace, Fake>();
+        var pages = ((Fake)workspace).Pages;
+        var menu = new FlyoutContentViewModel(workspace, null, new FlyoutItemFactory(), NullLogger<FlyoutContentViewModel>.Instance, null,
+            new ApplicationBootstrapService(), new FlyoutNavigationRequestEvent(), new CommandBuilder());
+        var (first, second, third) = (new AlertsPage("First alerts"), new AlertsPage("Second alerts"), new AlertsPage("Third alerts"));
+
+        pages.Add(new PageGroupDescriptor(PageGroups.Alerts, PageContexts.MainMenu, "Alerts", default));
+        pages.Add(first);
+        pages.Add(second);
+        pages.Add(third);
+        var alerts = Assert.Single(menu.FlyoutRoot.ChildItems);
+        Assert.Equal(PageGroups.Alerts, alerts.Id);
+        Assert.Equal(3, alerts.ChildItems.Count);
+
+        pages.Remove(third);
+        pages.Remove(second);
+        Assert.Equal(first.UniqueId, Assert.Single(menu.FlyoutRoot.ChildItems).Id);
+
+        pages.Add(second);
+        alerts = Assert.Single(menu.FlyoutRoot.ChildItems);
+        Assert.Equal(PageGroups.Alerts, alerts.Id);
+        Assert.Equal(2, alerts.ChildItems.Count);
+    }
 }

@@ -170,20 +170,25 @@ namespace Lantedor.Mobile.Application.Pages.Flyout.ViewModels
 				// The given item has a parent, so we want to add it to the parent
 				if (itemToAdd.ParentId != Guid.Empty)
 				{
+					var placedParent = FlyoutRoot.Find(itemToAdd.ParentId);
 					//check if there's another child representing the parent, if so, group them together
-					var childWithTheSameParentId = FlyoutRoot.ChildItems.SingleOrDefault(item =>
+					var childWithTheSameParentId = placedParent != null ? null : FlyoutRoot.ChildItems.SingleOrDefault(item =>
 						item.ParentId == itemToAdd.ParentId);
-					if (childWithTheSameParentId != null)
+					if (placedParent != null)
 					{
-						// The lone sibling is taken out of the root first so it lives only inside
-						// the new group, not in both places.
-						currentNode.Remove(childWithTheSameParentId);
+						currentNode = placedParent;
+					}
+					else if (childWithTheSameParentId != null)
+					{
 						var parent = _groups.FirstOrDefault(item => item.Id == itemToAdd.ParentId);
 						if (parent == null)
 						{
 							_logger.LogWarning("Parent item with ID: {id} couldn't be found. Skipping this item", itemToAdd.ParentId);
 							continue;
 						}
+						// The lone sibling is taken out of the root first so it lives only inside
+						// the new group, not in both places.
+						currentNode.Remove(childWithTheSameParentId);
 						// A group leaves the pending list once it is placed in the tree, so a
 						// later sibling is found through the root, not through this list.
 						_groups.Remove(parent);
@@ -254,6 +259,10 @@ namespace Lantedor.Mobile.Application.Pages.Flyout.ViewModels
 					currentNode.Remove(lastChild);
 					FlyoutRoot.Remove(currentNode);
 					FlyoutRoot.Add(lastChild);
+					if (currentNode.IsGroup && !_groups.Contains(currentNode))
+					{
+						_groups.Add(currentNode);
+					}
 				}
 			}
 		}
