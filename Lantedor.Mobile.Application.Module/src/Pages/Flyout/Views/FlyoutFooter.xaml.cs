@@ -161,7 +161,7 @@ namespace Lantedor.Mobile.Application.Pages.Flyout.Views
 
 			var externalModuleActionsLayout = new ExtendedFlexLayout();
 			externalModuleActionsLayout.SetValue(Grid.RowProperty, 2);
-			externalModuleActionsLayout.SetValue(FlexLayout.DirectionProperty, global::Microsoft.Maui.Layouts.FlexDirection.Column);
+			externalModuleActionsLayout.SetValue(FlexLayout.DirectionProperty, global::Microsoft.Maui.Layouts.FlexDirection.Row);
 			externalModuleActionsLayout.SetBinding(BindableLayout.ItemsSourceProperty, nameof(FlyoutFooterViewModel.ExternalModuleActions));
 			externalModuleActionsLayout.SetValue(BindableLayout.ItemTemplateProperty, new DataTemplate(LoadDataTemplate));
 			mainGrid.Children.Add(externalModuleActionsLayout);
