@@ -40,6 +40,7 @@ public sealed class ConnectingPopupPageViewModel : PageViewModelBase
     private string _reconnectMessage;
     private bool _isLoggedOn;
     private bool _isDialogVisible = false;
+    private bool _isDestroyed;
 
     #endregion
 
@@ -98,9 +99,9 @@ public sealed class ConnectingPopupPageViewModel : PageViewModelBase
             
         if (parameters is not ConnectingPopupParameters pageParameters) return;
             
-        // The timer is created but not started; it only starts on a Resuming state and only with a
-        // positive interval.
-        _autoCancelTimer = new Timer(pageParameters.AutoCancelTimeoutInMs);
+        // The timer is created only for a positive interval and is not started; it only starts on
+        // a Resuming state.
+        _autoCancelTimer = pageParameters.AutoCancelTimeoutInMs > 0 ? new Timer(pageParameters.AutoCancelTimeoutInMs) : null;
         _taskCompletion = pageParameters.TaskCompletion;
         // With a delay the dialog starts hidden and becomes visible in OnNavigatedTo only if still
         // not logged on.
@@ -116,7 +117,7 @@ public sealed class ConnectingPopupPageViewModel : PageViewModelBase
 
         try
         {
-            if (parameters is not ConnectingPopupParameters pageParameters)
+            if (parameters is not ConnectingPopupParameters pageParameters || _isDestroyed)
             {
                 return;
             }
@@ -253,10 +254,11 @@ public sealed class ConnectingPopupPageViewModel : PageViewModelBase
             {
                 return;
             }
+            _isDestroyed = true;
             _logonService.StateChanged -= OnLogonServiceStateChanged;
 
-            // Without a timer, InitializeAsync never got the expected parameters; the cancellation
-            // source is then left undisposed.
+            // Without a timer (no expected parameters or no positive timeout), the cancellation
+            // source is left undisposed.
             if (_autoCancelTimer is not {} timer )
             {
                 return;
