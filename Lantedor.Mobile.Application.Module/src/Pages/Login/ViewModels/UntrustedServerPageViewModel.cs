@@ -74,14 +74,14 @@ namespace Lantedor.Mobile.Application.Pages.Login.ViewModels
 
     private void ExecuteCancelCommand()
     {
-      // SetResult throws if the task was already completed, so tapping Cancel and Proceed both, or
-      // either twice, raises InvalidOperationException.
-      _taskCompletion?.SetResult(false);
+      // TrySetResult ignores the call if the task was already completed, so tapping Cancel and Proceed
+      // both, or either twice, keeps the first result.
+      _taskCompletion?.TrySetResult(false);
     }
 
     private void ExecuteProceedCommand()
     {
-      _taskCompletion?.SetResult(true);
+      _taskCompletion?.TrySetResult(true);
     }
   }
 }
