@@ -82,7 +82,7 @@ internal sealed class ResolveServerStatusesSideEffect
                 var directoryToProcess = groupedPreviousConnections.Dequeue();
 
                 var timeoutCancellationTokenSource = new CancellationTokenSource();
-                timeoutCancellationTokenSource.CancelAfter(timeoutDuration);
+                timeoutCancellationTokenSource.CancelAfter(timeoutDuration == TimeSpan.MaxValue ? Timeout.InfiniteTimeSpan : timeoutDuration);
 
                 var checkServerStatusCancellationToken = CancellationTokenSource.CreateLinkedTokenSource(executionContext.CancellationToken,
                     timeoutCancellationTokenSource.Token);
