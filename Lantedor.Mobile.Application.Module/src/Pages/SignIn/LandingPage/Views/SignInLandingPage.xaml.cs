@@ -62,8 +62,11 @@ namespace Lantedor.Mobile.Application.Pages.SignIn.LandingPage.Views
         {
             // Runs on a timer thread, so the UI work in StartInitialShow is queued onto the main
             // thread.
-            _initialTimer.Dispose();
-            _initialTimer = null;
+            Interlocked.Exchange(ref _initialTimer, null)?.Dispose();
+            if (IsDestroyed)
+            {
+                return;
+            }
             StartInitialShow();
         }
 
