@@ -183,8 +183,9 @@ internal partial class TestNetworkPageViewModel : PageViewModelBase
         // a fresh token that the stop command can cancel.
         _cancellationTokenSource?.Dispose();
         _cancellationTokenSource = new CancellationTokenSource();
+        var runToken = _cancellationTokenSource.Token;
 
-        while (IsBusy)
+        while (IsBusy && !runToken.IsCancellationRequested)
         {
             // Taken before the call, so the recorded delay covers the whole request, including any
             // wait for the 5-second timeout.
@@ -192,7 +193,7 @@ internal partial class TestNetworkPageViewModel : PageViewModelBase
             var timeOut = new CancellationTokenSource(TimeSpan.FromSeconds(5)); //Max wait per request
             // The request ends on whichever comes first: the user stopping the test or the
             // 5-second per-request limit.
-            var cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(_cancellationTokenSource.Token, timeOut.Token);
+            var cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(runToken, timeOut.Token);
             string message;
 
             try
@@ -234,12 +235,18 @@ internal partial class TestNetworkPageViewModel : PageViewModelBase
           
 
             // needed to verify IsBusy again so that the last request doesn't log since test was canceled
-            if (IsBusy)
+            if (IsBusy && !runToken.IsCancellationRequested)
             {
                 NetworkTestLogs.Add(message);
                 // Log and delay are both skipped once IsBusy is false, so the loop exits right
                 // after the last request instead of waiting out the delay.
-                await Task.Delay(TimeSpan.FromMilliseconds(TimeBetweenTests));
+                try
+                {
+                    await Task.Delay(TimeSpan.FromMilliseconds(TimeBetweenTests), runToken);
+                }
+                catch (TaskCanceledException)
+                {
+                }
             }
         }
 
