@@ -57,7 +57,7 @@ namespace Lantedor.Mobile.Application.Pages.Views
             // turns follow mode on and off on the map.
             _mapControl.SetBinding(CustomMap.UserTrackingProperty, ((TestNetworkViewModelBase s) => s.IsFollowingUserLocation).GetPropertyPath());
             _mapControl.SetBinding(CustomMap.LandmarksProperty, ((TestNetworkViewModelBase s) => s.Landmarks).GetPropertyPath());
-            _mapControl.SetBinding(CustomMap.BoundingBoxProperty, ((TestNetworkViewModelBase s) => s.Geofence).GetPropertyPath() + ".." + nameof(GeofenceItemViewModel.BoundingBox));
+            _mapControl.SetBinding(CustomMap.BoundingBoxProperty, ((TestNetworkViewModelBase s) => s.Geofence).GetPropertyPath() + "." + nameof(GeofenceItemViewModel.BoundingBox));
             _switchLocationTracking.SetBinding(Switch.IsToggledProperty, ((TestNetworkViewModelBase s) => s.IsFollowingUserLocation).GetPropertyPath());
 
             _logListView.SetBinding(ListView.ItemsSourceProperty, ((TestNetworkViewModelBase s) => s.LogItems).GetPropertyPath());
