@@ -30,11 +30,10 @@ internal class AdvancedSettingInsightProvider : IInsightProvider
         // the first colon.
         foreach (var kvp in _roleAdvancedSettingsService.GetAllAdvancedSettingsAsString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries))
         {
-            var chunk = kvp.Replace("\r", "").Split(':');
-            // Only the first two colon-separated pieces are used, so a value containing a colon is
-            // cut at it. A line without a colon, or a repeated key, makes Add or the indexer
-            // throw.
-            retVal.Add(chunk[0], chunk[1].Trim());
+            var chunk = kvp.Replace("\r", "").Split(new[] { ':' }, 2);
+            // The line is split at the first colon only, so a value may contain colons. A line
+            // without a colon gets an empty value, and a repeated key keeps its last value.
+            retVal[chunk[0]] = chunk.Length > 1 ? chunk[1].Trim() : string.Empty;
         }
 
         return Task.FromResult(retVal as IReadOnlyDictionary<string, string>);
