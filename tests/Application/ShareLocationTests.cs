@@ -89,4 +89,25 @@ public sealed class ShareLocationTests(StandInServer server) : IClassFixture<Sta
         Assert.Equal(phone.Position.Longitude, application.Longitude);
         await session.Client.SignOutAsync(Lantedor.Mobile.Interfaces.Enums.SignOutMethod.SilentlyDisconnect);
     }
+
+    [Fact]
+    public async Task Sharing_the_user_turned_off_stays_off_when_the_app_resumes()
+    {
+        var phone = new LocatedPhone();
+        var settings = new ApplicationPersistentSettings(new PersistentStorageService(_directory), new SerializationService(), null, null, null);
+        var sharing = new ShareLocationService(phone, phone, DispatchProxy.Create<IPageDialogService, SessionJobsTests.Phone>(),
+            DispatchProxy.Create<IWorkspaceSecurityCenterClient, SessionJobsTests.Phone>(), null, null,
+            DispatchProxy.Create<ICachedMobileApplication, SessionJobsTests.Phone>(), new AppLifeCycleEvent(), settings, null, null, null,
+            DispatchProxy.Create<IRoleAdvancedSettingsService, SessionJobsTests.Phone>(), NullLogger<ShareLocationService>.Instance, new ThreadService());
+        settings.ShareLocationToSecurityCenterEnabled = true;
+        Assert.True(sharing.IsSharingLocation);
+
+        settings.ShareLocationToSecurityCenterEnabled = false;
+        // What the app runs on resuming, or when the phone's location is switched on.
+        await (Task)typeof(ShareLocationService).GetMethod("UpdateLocationSharingRunningStateAsync", BindingFlags.NonPublic | BindingFlags.Instance)!
+            .Invoke(sharing, null)!;
+
+        Assert.False(settings.ShareLocationToSecurityCenterEnabled);
+        Assert.False(sharing.IsSharingLocation);
+    }
 }

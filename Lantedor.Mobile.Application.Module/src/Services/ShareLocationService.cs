@@ -73,6 +73,7 @@ internal sealed partial class ShareLocationService : IShareLocationService, IGeo
     private readonly ILogger _logger;
     private bool _isInitialize;
     private bool _isSharingLocation;
+    private bool _sharingStoppedBySystem;
 
     /// <inheritdoc/>
     public event EventHandler<bool> SharingStarted;
@@ -213,6 +214,7 @@ internal sealed partial class ShareLocationService : IShareLocationService, IGeo
     {
         if (args.PropertyName == nameof(ApplicationPersistentSettings.ShareLocationToSecurityCenterEnabled))
         {
+            _sharingStoppedBySystem = false;
             // Passes true because the user changed the setting, so a denied permission sends them
             // to settings. Errors are logged and the call is not awaited.
             ValidateChangeToShareLocationToSecurityCenterEnabledAsync(true)
@@ -243,6 +245,7 @@ internal sealed partial class ShareLocationService : IShareLocationService, IGeo
                 // Writing false raises PropertyChanged again. That pass takes the else branch
                 // below and stops anything left running.
                 ShareLocationToSecurityCenterEnabled = false;
+                _sharingStoppedBySystem = true;
             }
 
             // This assignment runs even when sharing is already on, so SharingStarted is raised
@@ -336,7 +339,7 @@ internal sealed partial class ShareLocationService : IShareLocationService, IGeo
             && locationPermission == PermissionStatus.Granted;
 
         // Can we share? Are we not sharing? If yes , let's start sharing!
-        if (canShare && !IsSharingLocation)
+        if (canShare && !IsSharingLocation && (ShareLocationToSecurityCenterEnabled || _sharingStoppedBySystem))
         {
             try
             {
@@ -355,6 +358,7 @@ internal sealed partial class ShareLocationService : IShareLocationService, IGeo
         {
             // Turns the setting off, then stops without resetting the position.
             ShareLocationToSecurityCenterEnabled = false;
+            _sharingStoppedBySystem = true;
             InternalStopSharing(false);
         }
     }
