@@ -83,6 +83,17 @@ public sealed class SignInTests(StandInServer server) : IClassFixture<StandInSer
         Assert.Equal(ResourcesProvider.GetString("STR_INSUFFICIENT_PRIVILEGES"), result.ErrorMessage);
     }
 
+    [Fact]
+    public async Task A_user_without_the_mobile_privilege_is_signed_out_of_the_server_again()
+    {
+        var session = new SignInSession();
+
+        var result = await session.Flow.SignInAsync(Credentials("nomobile", "Nomobile1"), null);
+
+        Assert.True(result.Cancelled);
+        Assert.Equal(SignOutMethod.SilentlyDisconnect, session.Client.LastSignOutMethod);
+    }
+
     private sealed class Toasts : IToastMessageService
     {
         public List<string> Shown = [];

@@ -101,12 +101,13 @@ internal sealed class SignInFlowService : ISignInFlowService
 
         if (result.Succeeded)
         {
-            // A successful sign-in without this privilege is reported as cancelled with an
-            // explanatory message, and no started status is published.
+            // A successful sign-in without this privilege is signed out and reported as cancelled
+            // with an explanatory message, and no started status is published.
             if (!_userIdentityClaimsService.HasPrivilege("{99d21656-4500-4044-b715-6737f65796b2}"))
             {
                 // When a user logs into Security Center Mobile with a role that is not authorized to use the extended mode,
                 // return SignInResult as a failure, providing a custom message stating the insufficient privileges.
+                await _restSignInService.SignOutAsync(SignOutMethod.SilentlyDisconnect);
                 return SignInResult.CreateCancelledSignInResult(ResourcesProvider.GetString("STR_INSUFFICIENT_PRIVILEGES"));
             }
             _userSignInStatusUpdateEvent.Publish(UserSignInStatus.Stared);
