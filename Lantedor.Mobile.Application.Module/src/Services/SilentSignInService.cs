@@ -60,7 +60,7 @@ internal sealed class SilentSignInService(
             workspaceSecurityCenterClient.Connected -= WorkspaceSecurityCenterClientOnConnected;
 
             // Connection succeeded
-            connectionSucceededTaskSource.SetResult(true);
+            connectionSucceededTaskSource.TrySetResult(true);
         }
 
         // Already logged on means Connected may never be raised again, so the handler is run
