@@ -187,7 +187,7 @@ internal sealed class UnsupportedOSVersionService : IUnsupportedOSVersionService
         // Any listed version at or above the device version with a date before now plus the
         // warning window counts. For example, a device on 14 with an entry {15, date in 60 days}
         // matches when the window is 90 days, but not when it is 0.
-        return _configsForDevice is not null &&
+        return IsDeviceOsVersionValid && _configsForDevice is not null &&
                _configsForDevice.Exists(configData => configData.MajorVersion >= _deviceOsMajorVersion &&
                                                       configData.EndOfSupportDate < DateTime.Now + TimeSpan.FromDays(nbrDaysWarning));
     }
