@@ -121,9 +121,9 @@ namespace Lantedor.Mobile.AutoVu.Components.MapObjectProviders
 
             lock (_buffer)
             {
-                // Only the reference to the live Values collection is taken inside the lock; the
-                // loop below then enumerates it outside the lock.
-                mapObjects = _buffer.Values;
+                // The values are copied inside the lock; the loop below then enumerates the copy
+                // outside the lock.
+                mapObjects = new List<PatrollerMapObject>(_buffer.Values);
             }
 
             foreach (var mapObject in mapObjects)
@@ -132,8 +132,8 @@ namespace Lantedor.Mobile.AutoVu.Components.MapObjectProviders
 
                 if (entityName is not null)
                 {
-                    // The name is lowercased but context.Text is not, so the match is
-                    // case-insensitive only when the search text is already lowercase.
+                    // Both the name and context.Text (lowercased by MapSearcherContext) are
+                    // lowercase, so the match is case-insensitive.
                     if (entityName.Contains(context.Text))
                     {
                         Distance distance = GeoTools.GetDistance(context.CurrentLocation, new(mapObject.Latitude, mapObject.Longitude));
