@@ -300,7 +300,10 @@ namespace Lantedor.Mobile.AutoVu.Components.Widgets.ViewModels
             {
                 // Only the Color field is requested besides the basics. A failed lookup is logged
                 // at debug level and leaves the rule name empty.
+                var plateData = PlateData;
                 rule = await WorkspaceSecurityCenterClient.GetEntityAsync<IEntity>(ruleId, ["Color"]);
+                if (!ReferenceEquals(plateData, PlateData))
+                    return;
                 RuleName = rule.Name;
             }
             catch (Exception e)
@@ -520,8 +523,14 @@ namespace Lantedor.Mobile.AutoVu.Components.Widgets.ViewModels
 
                 // The server side filter limits which events reach OnEventReceived; the local id
                 // checks there still apply.
+                if (_registeredFilter != Guid.Empty)
+                {
+                    await WorkspaceSecurityCenterClient.RemoveFilter(_registeredFilter);
+                }
+
                 _registeredFilter = await WorkspaceSecurityCenterClient.AddFilter(eventFilter);
 
+                UnsubscribeSecurityCenterClient();
                 SubscribeSecurityCenterClient();
                 Logger.LogDebug("Listening to events from LPR unit {LprUnitName} ({LprUnitId})", _autoVuEntity.Name, _autoVuEntity.Id);
             }
@@ -531,6 +540,7 @@ namespace Lantedor.Mobile.AutoVu.Components.Widgets.ViewModels
                 if (_registeredFilter != Guid.Empty)
                 {
                     await WorkspaceSecurityCenterClient.RemoveFilter(_registeredFilter);
+                    _registeredFilter = Guid.Empty;
                 }
 
                 UnsubscribeSecurityCenterClient();
@@ -645,6 +655,8 @@ namespace Lantedor.Mobile.AutoVu.Components.Widgets.ViewModels
         {
             if (destroying)
             {
+                UnsubscribeSecurityCenterClient();
+
                 // The filter removal is not awaited because disposal is synchronous; errors are
                 // only logged.
                 if (_registeredFilter != Guid.Empty)
