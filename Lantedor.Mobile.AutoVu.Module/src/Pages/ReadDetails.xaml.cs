@@ -209,6 +209,8 @@ namespace Lantedor.Mobile.AutoVu.Pages
 
             Id = hit.HitId;
             SourceId = hit.Read1LprCameraDeviceId;
+            PatrollerId = hit.Read1PatrollerId;
+            Location = new Client.GeoCoordinate(hit.Read1Y, hit.Read1X);
             IsHit = true;
             HitType = hit.HitType;
             Plate = hit.Read1Plate;
