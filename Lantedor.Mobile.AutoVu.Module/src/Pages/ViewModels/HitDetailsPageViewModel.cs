@@ -271,7 +271,7 @@ public sealed class HitDetailsPageViewModel : PageViewModelBase
 
     /// <summary>
     /// async void because it runs as the PlateHit change callback. Exceptions from the awaited
-    /// entity lookups below are not caught here.
+    /// entity lookups below are caught and only traced.
     /// </summary>
     private async void OnPlateHitChanged()
     {
@@ -320,8 +320,15 @@ public sealed class HitDetailsPageViewModel : PageViewModelBase
         {
             if (_plateHit.SourceId != Guid.Empty)
             {
-                var unit = await _client.GetEntityAsync<IEntity>(_plateHit.SourceId);
-                if (unit != null) UnitName = unit.Name;
+                try
+                {
+                    var unit = await _client.GetEntityAsync<IEntity>(_plateHit.SourceId);
+                    if (unit != null) UnitName = unit.Name;
+                }
+                catch (Exception ex)
+                {
+                    Application.Current!.Trace("Unable to retrieve unit's information", ex);
+                }
             }
         }
         else
@@ -333,8 +340,15 @@ public sealed class HitDetailsPageViewModel : PageViewModelBase
         {
             if (_plateHit.PatrollerId != Guid.Empty)
             {
-                var patroller = await _client.GetEntityAsync<IEntity>(_plateHit.PatrollerId);
-                if (patroller != null) PatrollerName = patroller.Name;
+                try
+                {
+                    var patroller = await _client.GetEntityAsync<IEntity>(_plateHit.PatrollerId);
+                    if (patroller != null) PatrollerName = patroller.Name;
+                }
+                catch (Exception ex)
+                {
+                    Application.Current!.Trace("Unable to retrieve patroller's information", ex);
+                }
             }
         }
         else
