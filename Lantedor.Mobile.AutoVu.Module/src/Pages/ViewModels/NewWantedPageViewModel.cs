@@ -136,7 +136,9 @@ public sealed class NewWantedPageViewModel : PageViewModelBase
         AddCommand = commandBuilder
             .ThatObservesProperty<bool>(() => IsValid)
             .Build(OnCommandAddExecute, OnCommandAddCanExecute);
-        SelectRuleCommand = commandBuilder.Build(OnCommandSelectRuleExecute, OnCommandSelectRuleCanExecute);
+        SelectRuleCommand = commandBuilder
+            .ThatObservesProperty<bool>(() => IsQuerying)
+            .Build(OnCommandSelectRuleExecute, OnCommandSelectRuleCanExecute);
         CancelCommand = commandBuilder.Build(OnCommandCancelExecute);
 
         // Started without awaiting, so the page shows before the rules arrive. IsQuerying disables
@@ -389,6 +391,7 @@ public sealed class NewWantedPageViewModel : PageViewModelBase
     {
         // Only the loaded editable hotlists are offered. The current rule, if any, is passed as
         // preselected.
+        if (Rules is null) return;
         var ruleGuids = Rules.Select(item => item.Id).ToList();
 
         var selectedRule = (await NavigationService.NavigateAsyncWithResult<List<object>>(ElementSelection.Id,
