@@ -242,8 +242,15 @@ public sealed class ReadDetailsPageViewModel : PageViewModelBase
         {
             if (_plateRead.SourceId != Guid.Empty)
             {
-                var unit = await _client.GetEntityAsync<Lantedor.Sdk.Rest.Client.Client.Interfaces.IEntity>(_plateRead.SourceId);
-                if (unit != null) UnitName = unit.Name;
+                try
+                {
+                    var unit = await _client.GetEntityAsync<Lantedor.Sdk.Rest.Client.Client.Interfaces.IEntity>(_plateRead.SourceId);
+                    if (unit != null) UnitName = unit.Name;
+                }
+                catch (Exception e)
+                {
+                    _logger.LogError(e, "Unable to retrieve unit name");
+                }
             }
         }
         else
@@ -257,8 +264,15 @@ public sealed class ReadDetailsPageViewModel : PageViewModelBase
         {
             if (_plateRead.PatrollerId != Guid.Empty)
             {
-                var patroller = await _client.GetEntityAsync<Lantedor.Sdk.Rest.Client.Client.Interfaces.IEntity>(_plateRead.PatrollerId);
-                if (patroller != null) PatrollerName = patroller.Name;
+                try
+                {
+                    var patroller = await _client.GetEntityAsync<Lantedor.Sdk.Rest.Client.Client.Interfaces.IEntity>(_plateRead.PatrollerId);
+                    if (patroller != null) PatrollerName = patroller.Name;
+                }
+                catch (Exception e)
+                {
+                    _logger.LogError(e, "Unable to retrieve patroller name");
+                }
             }
         }
         else
