@@ -10,8 +10,7 @@ namespace Lantedor.Mobile.Client
     public class AdvancedSettings
     {
         /// <summary>
-        /// Keys are stored exactly as given, while lookups lower-case the name first, so a key with
-        /// any upper-case letter can never be found by TryGetValue.
+        /// Keys are stored lower-cased, matching the lower-cased name used by TryGetValue.
         /// </summary>
         private readonly Dictionary<string, string> _source;
 
@@ -43,9 +42,8 @@ namespace Lantedor.Mobile.Client
         {
             foreach (var e in advancedSettings)
             {
-                // Add throws on a duplicate key, so the source dictionary's keys must already be
-                // unique under the default ordinal comparer.
-                _source.Add(e.Key, e.Value);
+                // Keys that differ only in case share one entry; the later value is kept.
+                _source[e.Key.ToLowerInvariant()] = e.Value;
             }
         }
 
