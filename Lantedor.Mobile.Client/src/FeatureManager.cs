@@ -320,8 +320,8 @@ namespace Lantedor.Mobile.Client
         private async Task<List<Feature>> GetAvailableFeatureIds()
         {
             var features = new List<Feature>();
-            // Any status other than OK gives an empty list, which LoadFeaturesAsync then loads,
-            // clearing the cache.
+            // Any status other than OK gives null, which LoadFeaturesAsync skips, keeping the
+            // cache.
             var response = await _client.Rest.ExecuteRequestAsync("/MobileFeatures", "GET", "").ConfigureAwait(false);
             if (response.StatusCode == HttpStatusCode.OK)
             {
@@ -331,8 +331,9 @@ namespace Lantedor.Mobile.Client
                     var descriptor = RestParameter.BuildParam<Feature>(id);
                     features.Add(descriptor);
                 }
+                return features;
             }
-            return features;
+            return null;
         }
     }
 }
