@@ -42,7 +42,7 @@ namespace Lantedor.Mobile.Client.Model.Notifications
             var message =
                  "{" + $"\"{PriorityKey}\":\"high\",\"data\" : "
                  + "{" + $"\"{BadgeKey}\":\"{badgeCount}\","
-                 + $"\"{TitleKey}\":\"{notification.Title}\","
+                 + $"\"{TitleKey}\":{JsonConvert.ToString(notification.Title)},"
                  + EscapedBody.Get(notification.Message) + ","
                  + GetNotificationContent(notification)
                  + "}}";
@@ -60,7 +60,7 @@ namespace Lantedor.Mobile.Client.Model.Notifications
             var message =
                  "{\"payload\":{\"aps\" : {\"category\" :" + "\"" + notification.PayloadType + "\"" + ","
                  + "\"alert\" : {"
-                 + $"\"{TitleKey}\":\"{notification.Title}\","
+                 + $"\"{TitleKey}\":{JsonConvert.ToString(notification.Title)},"
                  + EscapedBody.Get(notification.Message)
                  + "},"
                  + "\"Content-available\" : 1,"
