@@ -245,8 +245,9 @@ namespace Lantedor.Mobile.Client.Video
             // have been stopped.
             if (response.StatusCode == HttpStatusCode.NotFound)
             {
+                Guid streamId = this.StreamId;
                 this.WaitTaskCompleted();
-                this.VideoTeardown?.Invoke(this, new TeardownArgs(this.StreamId, "Not Found"));
+                this.VideoTeardown?.Invoke(this, new TeardownArgs(streamId, "Not Found"));
             }
 
             return clientResponse;
@@ -349,14 +350,20 @@ namespace Lantedor.Mobile.Client.Video
                 var writer = await _pushStreamService.StartStreamAsync($"/Mobile/framereadystream/{this.StreamId}");
                 if (writer == null) return;
 
-                // The writer sends one byte, then waits until the read side sets _frameReady. This
-                // means at most one frame-ready signal is outstanding at a time.
-                while (!_disposed && !_cancelTokenPuller.IsCancellationRequested && _mobileClient.IsLoggedOn && _pullStarted)
+                try
                 {
-                    await writer.WriteAsync(frameReadyContent);
-                    await _frameReady.WaitAsync(_cancelTokenPuller.Token).ConfigureAwait(false);
+                    // The writer sends one byte, then waits until the read side sets _frameReady. This
+                    // means at most one frame-ready signal is outstanding at a time.
+                    while (!_disposed && !_cancelTokenPuller.IsCancellationRequested && _mobileClient.IsLoggedOn && _pullStarted)
+                    {
+                        await writer.WriteAsync(frameReadyContent);
+                        await _frameReady.WaitAsync(_cancelTokenPuller.Token).ConfigureAwait(false);
+                    }
                 }
-                await writer.DisposeAsync();
+                finally
+                {
+                    await writer.DisposeAsync();
+                }
             }
             catch (Exception e)
             {

@@ -263,8 +263,9 @@ namespace Lantedor.Mobile.Client.Video
             // teardown is raised.
             if (response.StatusCode == HttpStatusCode.NotFound)
             {
+                Guid streamId = StreamId;
                 WaitTaskCompleted();
-                VideoTeardown?.Invoke(this, new TeardownArgs(StreamId, "Not Found"));
+                VideoTeardown?.Invoke(this, new TeardownArgs(streamId, "Not Found"));
             }
 
             return clientResponse;
