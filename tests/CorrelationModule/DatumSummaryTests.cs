@@ -2,6 +2,7 @@ using Lantedor.Mobile.Correlation.Common;
 using Lantedor.Mobile.Correlation.Services;
 using Lantedor.Plugins.Correlation.DatumVisualization.Contracts;
 using Lantedor.Plugins.Correlation.Models;
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Workspace.Reports;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -70,6 +71,19 @@ public class DatumSummaryTests
         Assert.Equal("Caliber.ToUpper()", description.Value);
         var field = Assert.Single(fields);
         Assert.Equal(("Rounds", "3"), (field.Header, field.Value));
+    }
+
+    [Fact]
+    public void A_source_whose_extended_fields_are_the_json_null_is_still_listed()
+    {
+        var (source, calls) = Recorder.Create<ISourceResult>();
+        calls.Answers["get_DataTypeName"] = _ => "Gunshot";
+        calls.Answers["get_SupportedExtendedFields"] = _ => "null";
+
+        var registration = new DataSourceRegistration(source).ToPlugin();
+
+        Assert.Equal("Gunshot", registration.PluginDatatypeName);
+        Assert.Empty(registration.SupportedExtendedInformationKeys);
     }
 
     [Fact]

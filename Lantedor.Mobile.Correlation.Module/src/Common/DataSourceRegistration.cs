@@ -164,14 +164,13 @@ namespace Lantedor.Mobile.Correlation.Common
         }
 
         /// <summary>
-        /// Base hash is the reference hash, so two registrations that Equals reports equal still
-        /// hash differently; hash-based collections treat each instance as distinct.
+        /// The hash is built from field values only, so registrations with equal fields hash alike.
         /// </summary>
         public override int GetHashCode()
         {
             unchecked
             {
-                var hash = base.GetHashCode();
+                var hash = 0;
                 hash = (hash * 397) ^ DataType.GetHashCode();
                 hash = (hash * 397) ^ SourceRole.GetHashCode();
                 hash = (hash * 397) ^ EqualityComparer<string>.Default.GetHashCode(DataTypeName);
@@ -209,8 +208,7 @@ namespace Lantedor.Mobile.Correlation.Common
 
         /// <summary>
         /// Compares field by field and returns on the first mismatch, cheapest checks first. A null
-        /// Descriptor or StateModel on this side makes the result false, even when the other side
-        /// is null as well.
+        /// Descriptor or StateModel on this side matches only a null on the other side.
         /// </summary>
         public bool Equals(IDataSourceRegistration rule)
         {
@@ -230,9 +228,9 @@ namespace Lantedor.Mobile.Correlation.Common
                 if (result == false) return result;
                 result &= SupportsSpatialSearch == rule.SupportsSpatialSearch;
                 if (result == false) return result;
-                result &= Descriptor?.Equals(rule.Descriptor) ?? false;
+                result &= Descriptor?.Equals(rule.Descriptor) ?? rule.Descriptor == null;
                 if (result == false) return result;
-                result &= StateModel?.Equals(rule.StateModel) ?? false;
+                result &= StateModel?.Equals(rule.StateModel) ?? rule.StateModel == null;
                 if (result == false) return result;
                 result &= GeofenceMapId == rule.GeofenceMapId;
                 if (result == false) return result;
@@ -241,9 +239,9 @@ namespace Lantedor.Mobile.Correlation.Common
                 // depends on that extension.
                 result &= SupportedExtendedFields.CollectionEquals(rule.SupportedExtendedFields, (a, b) => string.Equals(a, b), false);
                 if (result == false) return result;
-                // Parameters are matched with ==, which on interface-typed values is reference
-                // equality, so equal-valued copies made by separate deserialisations do not match.
-                result &= SupportedSearchParameters.CollectionEquals(rule.SupportedSearchParameters, (a, b) => (a == b), false);
+                // Parameters are matched with the values' own Equals, so equal-valued copies made by
+                // separate deserialisations match.
+                result &= SupportedSearchParameters.CollectionEquals(rule.SupportedSearchParameters, (a, b) => object.Equals(a, b), false);
                 return result;
             }
 
@@ -323,8 +321,8 @@ namespace Lantedor.Mobile.Correlation.Common
             registration.SupportsSpatialQueries = SupportsSpatialSearch;
             registration.GeofenceId = GeofenceMapId;
 
-            // Copies the list; a null SupportedExtendedFields throws ArgumentNullException here.
-            registration.SupportedExtendedInformationKeys = new List<string>(SupportedExtendedFields);
+            // Copies the list; a null SupportedExtendedFields gives an empty list.
+            registration.SupportedExtendedInformationKeys = new List<string>(SupportedExtendedFields ?? new List<string>());
             registration.GeofenceId = GeofenceMapId;
             registration.Descriptor = (Descriptor as DatumDescriptor)?.ToPlugin();
             registration.StateManagement = (StateModel as DatumStateModel)?.ToPlugin();
