@@ -268,7 +268,10 @@ internal sealed class DatumMapObjectProvider : MapObjectProviderBase
         {
             // A full resync drops every existing object first. Each removal raises invalidation
             // before the new set is inserted.
-            _mapObjects.Clear();
+            for (int i = _mapObjects.Count - 1; i >= 0; i--)
+            {
+                _mapObjects.RemoveAt(i);
+            }
             _mapObjectsDic.Clear();
 
             if (IsSupported(null!))
