@@ -23,7 +23,7 @@ public sealed class DatumDrawerContext : DrawerContextBase
     {
         if (items == null || !items.Any())
         {
-            return null;
+            return Task.FromResult<IList<object>?>(null);
         }
 
         // Items of any other type are dropped, so the result can be empty even when the input is

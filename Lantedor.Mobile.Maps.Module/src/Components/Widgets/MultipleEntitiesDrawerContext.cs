@@ -32,9 +32,9 @@ namespace Lantedor.Mobile.Maps.Components.Widgets
 
         public override Task<IList<object>> GetMainEntitiesAsync(IList<object> items)
         {
-            // Empty or null input yields a null task, not a completed task with an empty list, so
-            // callers awaiting it must check for null.
-            if (items == null || !items.Any()) return null;
+            // Empty or null input yields a completed task with a null list, so callers must check
+            // the result for null.
+            if (items == null || !items.Any()) return Task.FromResult<IList<object>>(null);
 
             IList<object> result = new List<object>();
 
