@@ -21,7 +21,7 @@ public sealed class IncidentDrawerContext : DrawerContextBase
     {
         if (items == null || !items.Any())
         {
-            return null;
+            return Task.FromResult<IList<object>?>(null);
         }
 
         // Non-incident items are dropped, so a non-empty input can still give an empty list.
