@@ -319,7 +319,10 @@ namespace Lantedor.Mobile.Correlation.Services
             else
             {
                 // If we are using legacy versions of SC, fallback to the legacy queries.
-                result = await QueryLegacyAsync(new Plugins.Correlation.Models.GeoCoordinate(location.Latitude, location.Longitude), radius, timeRange, textSearch, maxResults);
+                var legacyLocation = location != null
+                    ? new Plugins.Correlation.Models.GeoCoordinate(location.Latitude, location.Longitude)
+                    : Plugins.Correlation.Models.GeoCoordinate.Unknown;
+                result = await QueryLegacyAsync(legacyLocation, radius, timeRange, textSearch, maxResults);
             }
             
             return result;
