@@ -34,6 +34,8 @@ public sealed class PostNotification : Permissions.BasePlatformPermission
     {
         // Android 13+ (API 33) requires POST_NOTIFICATIONS runtime permission.
         // On Android 12L (API 32) and below, notifications are granted by default.
+        if (!OperatingSystem.IsAndroidVersionAtLeast(33))
+            return Task.FromResult(PermissionStatus.Granted);
         if (Platform.AppContext.ApplicationInfo?.TargetSdkVersion >= BuildVersionCodes.Tiramisu)
         {
             // Android 13+ (API 33) requires POST_NOTIFICATIONS runtime permission.
