@@ -86,6 +86,7 @@ namespace Lantedor.Mobile.General.Components.Widgets.User.ViewModels
             // Clear the previous user first, so that a non-application item or an unknown user ID
             // leaves no stale recipient that SendCommand could still target.
             _user = null;
+            UserPicture = null;
 
             string header = string.Empty;
 
