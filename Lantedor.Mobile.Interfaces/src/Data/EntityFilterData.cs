@@ -59,9 +59,8 @@ public class EntityFilterData : Bindable, IFilterData<EntityFilterData>, IEquata
                 return false;
             }
 
-            // SequenceEqual is order-sensitive, so sets with the same items in another enumeration
-            // order compare unequal.
-            if (!SelectedEntityTypes.SequenceEqual(otherSelectedEntities))
+            // SetEquals ignores enumeration order, so sets with the same items compare equal.
+            if (!SelectedEntityTypes.SetEquals(otherSelectedEntities))
             {
                 return false;
             }
