@@ -51,7 +51,7 @@ static class ColorAnimationExtensions_SearchBar
 			animation.Add(0, 1, element.BlueAnimation(color.Blue));
 			animation.Add(0, 1, element.AlphaAnimation(color.Alpha));
 			
-			animation.Commit(element, "TextColorTo", rate, length, easing, (_, _) => animationCompletionSource.SetResult(true));
+			animation.Commit(element, "TextColorTo", rate, length, easing, (_, cancelled) => animationCompletionSource.SetResult(!cancelled));
 		}
 		catch (ArgumentException exception)
 		{
