@@ -111,6 +111,23 @@ public sealed class WidgetTests(GeneralSession session) : IClassFixture<GeneralS
         Assert.DoesNotContain(session.Toasts, toast => toast.Contains("Pulse"));
     }
 
+    [Fact]
+    public async Task An_output_the_user_may_trigger_tells_its_view_that_triggering_is_enabled()
+    {
+        var output = await session.Client.GetEntityAsync<IOutputDeviceEntity>(Siren);
+        var drawer = new OutputDrawerContext(null, session.Client, new WidgetViewContext(output, session.Client.BuildEntityMonitor(), null), null, session.Threads);
+        var wrapper = Assert.IsType<IntrusionOutputDeviceEntityWrapper>(Assert.Single(await drawer.GetMainEntitiesAsync([output])));
+        var widget = new OutputWidgetViewModel(session.Client, session, session, null, Notifier(), NullLogger<OutputWidgetViewModel>.Instance, session.Commands);
+        var changed = new List<string>();
+        widget.PropertyChanged += (_, e) => changed.Add(e.PropertyName);
+
+        await widget.SetManagedItem(wrapper, null);
+
+        // The trigger buttons bind IsEnabled to this property, so it must be raised once the privilege resolves.
+        Assert.True(widget.IsTriggerCommandEnabled);
+        Assert.Contains(nameof(OutputWidgetViewModel.IsTriggerCommandEnabled), changed);
+    }
+
     private sealed class MainThread : IDispatcherProvider, IDispatcher
     {
         public bool IsDispatchRequired => false;

@@ -63,7 +63,12 @@ namespace Lantedor.Mobile.IntrusionDetection.Components.Widgets.ViewModel
         public bool HasTriggerPrivilege
         {
             get => _hasTriggerPrivilege;
-            private set => SetProperty(ref _hasTriggerPrivilege, value, nameof(HasTriggerPrivilege));
+            private set
+            {
+                SetProperty(ref _hasTriggerPrivilege, value, nameof(HasTriggerPrivilege));
+                RaisePropertyChanged(nameof(IsTriggerCommandEnabled));
+                TriggerOutputCommand?.RaiseCanExecuteChanged();
+            }
         }
 
         // Bindable mirror of CanExecuteTriggerOutputCommand; keep both conditions in step.
@@ -139,7 +144,8 @@ namespace Lantedor.Mobile.IntrusionDetection.Components.Widgets.ViewModel
         // back to the enum's default value.
         private void OnMeaningfulEntityStateChanged(object sender, MeaningfulEntityStateChangeEventArgs e)
         {
-            if (e.ChangedProperties.Contains("OutputState") && e.Entity is IntrusionOutputDeviceEntityWrapper outputWrapper)
+            if (e.ChangedProperties.Contains("OutputState") && e.Entity is IntrusionOutputDeviceEntityWrapper outputWrapper
+                && _outputWrapper != null && outputWrapper.Id == _outputWrapper.Id)
             {
                 _outputWrapper.OutputState = outputWrapper.OutputState;
                 OutputStateId = Enum.TryParse(_outputWrapper.OutputState, out OutputStateId stateId) ? stateId : default(OutputStateId);
