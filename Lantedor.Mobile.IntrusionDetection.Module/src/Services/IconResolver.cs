@@ -60,10 +60,10 @@ internal sealed class IconResolver : IconResolverBase
         {
             if (mapObject.Link.HasValue)
             {
-                // The downloaded entity is cast with "as", so a non-device entity reaches the icon
-                // lookup as null.
+                // The downloaded entity is cast with "as", so a non-device entity comes back as
+                // null and yields no icon.
                 var deviceEntity = await _intrusionEntityDownloader.GetEntityAsync(mapObject.Link.Value) as IDeviceEntity;
-                return await GetIntrusionDeviceIconAsync(deviceEntity);
+                return deviceEntity == null ? null : await GetIntrusionDeviceIconAsync(deviceEntity);
             }
         }
 
