@@ -46,6 +46,7 @@ internal sealed class IntrusionDetectionMapObjectViewSynchronizer : IIntrusionDe
     public async Task KeepTrackOfAsync(IEnumerable<IMapObject> mapObjects)
     {
         // Errors are logged and swallowed, so callers are never told tracking failed.
+        IMapObject[] newMapObjects = Array.Empty<IMapObject>();
         try
         {
             // Waits inside the try, so the finally releases the semaphore even if the wait itself
@@ -54,7 +55,7 @@ internal sealed class IntrusionDetectionMapObjectViewSynchronizer : IIntrusionDe
 
             // Only untracked map objects are processed, so repeated calls with the same objects do
             // not listen twice.
-            IMapObject[] newMapObjects = mapObjects.Where(mapObject => _entityMapObjectTracker.IsTracked(mapObject) == false).ToArray();
+            newMapObjects = mapObjects.Where(mapObject => _entityMapObjectTracker.IsTracked(mapObject) == false).ToArray();
             newMapObjects.ForEach(_entityMapObjectTracker.Track);
 
             // Map objects without a link are tracked but give no entity to listen to.
@@ -66,6 +67,7 @@ internal sealed class IntrusionDetectionMapObjectViewSynchronizer : IIntrusionDe
         catch (Exception ex)
         {
             _logger.LogError(ex, "An exception was thrown while tracking map objects");
+            newMapObjects.ForEach(_entityMapObjectTracker.UntrackMapObject);
         }
         finally
         {
