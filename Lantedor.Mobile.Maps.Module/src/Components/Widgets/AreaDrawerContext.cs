@@ -45,11 +45,11 @@ public sealed class AreaDrawerContext : DrawerContextBase
         };
     }
 
-    public override Task<IList<object>> GetMainEntitiesAsync(IList<object> items)
+    public override async Task<IList<object>> GetMainEntitiesAsync(IList<object> items)
     {
         // Null or empty input yields a null list rather than an empty one.
         if (items is null || !items.Any())
-            return Task.FromResult<IList<object>>(default);
+            return default;
 
         var entities = new List<object>();
 
@@ -62,13 +62,12 @@ public sealed class AreaDrawerContext : DrawerContextBase
                 var entity = entityMapObject.Entity;
 
                 var entityLinks = polygonMapObject.Links;
-                // This reads .Result on each async lookup, which blocks the calling thread. Links
-                // whose area has an empty Link are dropped. The query is lazy and runs again on
-                // each Any, Count and First.
-                var linkedEntities = entityLinks?
-                .Select(async link => await EntityCache.GetEntityAsync<IAreaEntity>(link, true))
-                .Select(entity => entity.Result)
-                .Where(entity => entity.Link != Guid.Empty);
+                // This awaits all async lookups together. Links
+                // whose area is not found or has an empty Link are dropped. The filter is lazy and
+                // runs again on each Any, Count and First.
+                var linkedEntities = entityLinks is null ? null : (await Task.WhenAll(entityLinks
+                .Select(link => EntityCache.GetEntityAsync<IAreaEntity>(link, true))))
+                .Where(entity => entity is not null && entity.Link != Guid.Empty);
 
                 // The entity itself is added when it is already an area and no linked area carries
                 // a map link.
@@ -97,7 +96,7 @@ public sealed class AreaDrawerContext : DrawerContextBase
                 entities.Add(item);
         }
 
-        return Task.FromResult<IList<object>>(entities);
+        return entities;
     }
     #endregion
 }
