@@ -146,11 +146,10 @@ public sealed class AreaWidgetBuilder : WidgetBuilderBase
     {
         var polygonMapObjectLinks = polygonMapObject.Links;
 
-        // This blocks on each lookup's Result. An area counts only if it resolves and has a
+        // Each lookup is awaited. An area counts only if it resolves and has a
         // non-empty Link.
-        var areaEntities = polygonMapObjectLinks
-        .Select(async link => await GetEntityFromContext<IAreaEntity>(context, link))
-        .Select(entity => entity?.Result)
+        var areaEntities = (await Task.WhenAll(polygonMapObjectLinks
+        .Select(link => GetEntityFromContext<IAreaEntity>(context, link))))
         .Where(entity => entity is not null && entity.Link != Guid.Empty).ToList();
 
         if (areaEntities.Count == 1)
