@@ -119,7 +119,7 @@ namespace Lantedor.Mobile.Maps.Components.Widgets
                 // the number of links.
                 var linkEntity = await context.EntityCache.GetEntityAsync<IAreaEntity>(link, true);
 
-                if (linkEntity.Link != Guid.Empty)
+                if (linkEntity != null && linkEntity.Link != Guid.Empty)
                     validLinksCount++;
             }
 
