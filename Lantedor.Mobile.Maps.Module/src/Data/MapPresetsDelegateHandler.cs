@@ -81,7 +81,14 @@ namespace Lantedor.Mobile.Maps.Data
             IInitializedMapPresetsService? initializedMapPresetsService = _mapPresetService?.ForMap(mapPreset.MapId);
             if (initializedMapPresetsService != null)
             {
-                await initializedMapPresetsService.SetFavoriteAsync(mapPreset);
+                try
+                {
+                    await initializedMapPresetsService.SetFavoriteAsync(mapPreset);
+                }
+                catch (Exception ex)
+                {
+                    System.Diagnostics.Debug.WriteLine(ex);
+                }
             }
         }
 
