@@ -13,12 +13,12 @@ namespace Lantedor.Mobile.Maps.Pages;
 public partial class MapControlButtons : ContentView
 {
     /// <summary>
-    /// The property is registered with GeolocationMode as its type while the CLR accessor reads and
-    /// writes a nullable value. Any value passed through SetValue must satisfy the registered type.
+    /// The property is registered with the nullable GeolocationMode as its type, matching the CLR
+    /// accessor, which reads and writes a nullable value. Any value passed through SetValue must satisfy the registered type.
     /// </summary>
     public static readonly BindableProperty GeolocationModeProperty = BindableProperty.Create(
         nameof(GeolocationMode),
-        typeof(GeolocationMode),
+        typeof(GeolocationMode?),
         typeof(MapControlButtons));
     public GeolocationMode? GeolocationMode
     {
@@ -29,7 +29,7 @@ public partial class MapControlButtons : ContentView
 
     public static readonly BindableProperty GeolocationModeBeforeDisabledProperty = BindableProperty.Create(
         nameof(GeolocationModeBeforeDisabled),
-        typeof(GeolocationMode),
+        typeof(GeolocationMode?),
         typeof(MapControlButtons));
     public GeolocationMode? GeolocationModeBeforeDisabled
     {
