@@ -651,6 +651,17 @@ namespace Lantedor.Mobile.Maps.Pages.ViewModels
             {
                 // The order matters: rebuild the allowed types, push them to the providers, clear
                 // what is shown, then query again with the new filter.
+                if (e.Action == NotifyCollectionChangedAction.Add)
+                {
+                    foreach (var provider in e.NewItems.OfType<IMapObjectProvider>())
+                        provider.Invalidated += OnProviderInvalidated;
+                }
+                else if (e.Action == NotifyCollectionChangedAction.Remove)
+                {
+                    foreach (var provider in e.OldItems.OfType<IMapObjectProvider>())
+                        provider.Invalidated -= OnProviderInvalidated;
+                }
+
                 InitializeEntityFilter(); //Refresh allowed Entity since editable role can now have more entities
                 UpdateAllowedMapObjectToProviders(); //update providers allowed MapEntities
                 ClearMapObjects(); //cleanup all MapObjects
@@ -2099,7 +2110,7 @@ namespace Lantedor.Mobile.Maps.Pages.ViewModels
                 return;
             }
 
-            if (_mapEngine == null)
+            if (_mapEngine == null || _queryMapObjectCancellationTokenSource == null)
                 return;
 
             // The context is updated before the picker check, so picker mode still saves the
