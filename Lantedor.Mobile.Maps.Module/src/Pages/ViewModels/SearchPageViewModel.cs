@@ -277,6 +277,10 @@ public class SearchPageViewModel : PageViewModelBase
         // makes an older search stop before adding stale results.
         _debounceSearch.Cancel();
         _cancellationToken?.Cancel();
+        // The token is created before the location and map id awaits, so a search started
+        // meanwhile cancels this one.
+        var cancellationTokenSource = new CancellationTokenSource();
+        _cancellationToken = cancellationTokenSource;
 
         try
         {
@@ -294,9 +298,6 @@ public class SearchPageViewModel : PageViewModelBase
             var currentLocation = await _deviceLocation.GetGeoCoordinateAsync();
             var mapId = await _mapService.GetMapIdAsync();
             var viewArea = _mapService.GetViewArea();
-            // The token is created after the location and map id awaits, so a search started
-            // meanwhile can still replace it.
-            _cancellationToken = new CancellationTokenSource();
 
             var context = new MapSearcherContext(
                 _searchString,
@@ -307,7 +308,7 @@ public class SearchPageViewModel : PageViewModelBase
                 50,
                 GeoLocationEnabled);
 
-            await SearchWithContextAsync(context, _cancellationToken.Token);
+            await SearchWithContextAsync(context, cancellationTokenSource.Token);
         }
         catch(Exception ex) when(ex is not OperationCanceledException)
         {
