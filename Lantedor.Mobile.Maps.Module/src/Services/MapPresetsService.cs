@@ -71,7 +71,7 @@ namespace Lantedor.Mobile.Maps.Services
             // map gives null and so an empty result.
             List<string>? filteredPresets = favoritePresets.FirstOrDefault(x => x.Key == _securityCenterClient.IdentityClaims.UserId).Value?.FirstOrDefault(x => x.Key == _mapId).Value;
             // Names saved earlier but no longer among the map's presets are dropped here.
-            List<string>? existingPresets = filteredPresets?.Intersect(_mapPresets!.Select(x => x.Name)).ToList();
+            List<string>? existingPresets = filteredPresets?.Intersect(_mapPresets?.Select(x => x.Name) ?? Enumerable.Empty<string>()).ToList();
             // When presets failed to load, _mapPresets stays null and the result is an empty list.
             return existingPresets != null && _mapPresets != null ? _mapPresets.Where(x => existingPresets!.Contains(x.Name)).ToList() : new List<IBounds>();
         }
