@@ -113,23 +113,22 @@ public class IncidentFilterData : Bindable, IEquatable<IncidentFilterData>
             return false;
 
         var otherTypes = otherFilter.Types;
-        // A null set only equals a null set; otherwise the sets must hold the same items in the
-        // same enumeration order.
+        // A null set only equals a null set; otherwise the sets must hold the same items.
         if (Types == null && otherTypes != null || Types != null && otherTypes == null)
             return false;
-        else if (Types != null && !Types.SequenceEqual(otherTypes))
+        else if (Types != null && !Types.SetEquals(otherTypes))
             return false;
 
         var otherLocationIds = otherFilter.LocationIds;
         if (LocationIds == null && otherLocationIds != null || LocationIds != null && otherLocationIds == null)
             return false;
-        else if (LocationIds != null && !LocationIds.SequenceEqual(otherLocationIds))
+        else if (LocationIds != null && !LocationIds.SetEquals(otherLocationIds))
             return false;
 
         var otherOwnerIds = otherFilter.OwnerIds;
         if (OwnerIds == null && otherOwnerIds != null || OwnerIds != null && otherOwnerIds == null)
             return false;
-        else if (OwnerIds != null && !OwnerIds.SequenceEqual(otherOwnerIds))
+        else if (OwnerIds != null && !OwnerIds.SetEquals(otherOwnerIds))
             return false;
 
         var otherStates = otherFilter.States;
@@ -139,7 +138,7 @@ public class IncidentFilterData : Bindable, IEquatable<IncidentFilterData>
         {
             if (States == null || otherStates == null)
                 return false;
-            else if (!States.SequenceEqual(otherStates))
+            else if (!States.SetEquals(otherStates))
                 return false;
         }
 
@@ -150,7 +149,7 @@ public class IncidentFilterData : Bindable, IEquatable<IncidentFilterData>
         {
             if (Priorities == null || otherPriorities == null)
                 return false;
-            else if (!Priorities.SequenceEqual(otherPriorities))
+            else if (!Priorities.SetEquals(otherPriorities))
                 return false;
         }
 
