@@ -21,7 +21,7 @@ namespace Lantedor.Mobile.MissionControl.DataTemplates
         private void OnBindingContextChanged(object? sender, EventArgs e)
         {
             // Any other binding context, including null, leaves the controls as they were.
-            if (sender is not ProcedureStepAnsweredActivityItem item)
+            if ((sender as BindableObject)?.BindingContext is not ProcedureStepAnsweredActivityItem item)
             {
                 return;
             }
@@ -92,7 +92,7 @@ namespace Lantedor.Mobile.MissionControl.DataTemplates
             this.CommentsGrid.Opacity = isCode ? transparentOpacity : opaqueOpacity;
             // The context menu is offered only for code steps with at least one allowed
             // transition.
-            this.ThreeDot.IsVisible = isCode && item.AllowedTransitionCount > 0;
+            this.ThreeDot.IsVisible = !isLocked && isCode && item.AllowedTransitionCount > 0;
         }
 
         public ProcedureStepAnsweredTemplate()
