@@ -1,10 +1,13 @@
 using Lantedor.Client;
 using Lantedor.Mobile.Core.Cache;
+using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.FeatureFlags;
 using Lantedor.Mobile.Interfaces.Data;
+using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.MissionControl.Data;
 using Lantedor.Mobile.MissionControl.Models;
 using Lantedor.Mobile.MissionControl.Models.Commands;
+using Lantedor.Mobile.MissionControl.Pages.ViewModels;
 using Lantedor.Mobile.MissionControl.Services;
 using Lantedor.Mobile.MissionControl.Services.Api;
 using Lantedor.Tests.General;
@@ -114,6 +117,31 @@ public sealed class IncidentWorkTests(GeneralSession session) : IClassFixture<Ge
         Assert.Equal(incident, (await altered.Task.WaitAsync(TimeSpan.FromSeconds(5))).IncidentId);
         // Looked up again on the event, it is no longer the giver's: the list drops it.
         Assert.Null(await api.GetIncident(incident));
+    }
+
+    [Fact]
+    public async Task Loading_all_incidents_moves_on_past_a_page_of_closed_incidents()
+    {
+        var closed = new Incident(Guid.NewGuid(), "Closed", Guid.Empty, "", "1", StateGuids.Closed, Guid.Empty, null,
+            DateTime.UtcNow, Guid.Empty, "", null, null, null, null, null, new List<Guid>(), new List<Guid>(), default);
+        var (service, calls) = Recorder.Create<IMCIncidentApiService>();
+        var offsets = new List<int>();
+        calls.Answers[nameof(IMCIncidentApiService.GetIncidents)] = args =>
+        {
+            var offset = ((IncidentRequestArgs)args[0]).StartOffset;
+            offsets.Add(offset);
+            // The first page holds one closed incident and the server has nothing after it; a list
+            // that keeps asking for the same page is told it is done after a few tries.
+            IList<Incident> page = offset == 0 ? new List<Incident> { closed } : new List<Incident>();
+            return Task.FromResult<(bool, IList<Incident>)>((offset > 0 || offsets.Count > 3, page));
+        };
+        var provider = new IncidentProvider(service, Recorder.Create<IWorkspaceSecurityCenterClient>().Proxy, null,
+            Recorder.Create<IIncidentIconApiService>().Proxy, Recorder.Create<IIncidentPriorityService>().Proxy,
+            Recorder.Create<IIncidentStateService>().Proxy, Recorder.Create<IThreadService>().Proxy, new InMemoryCache(),
+            NullLogger<IncidentProvider>.Instance);
+
+        Assert.Empty(await provider.GetAllAsync());
+        Assert.Equal(new[] { 0, 1 }, offsets);
     }
 
     private sealed class NoFlags : IFeatureFlagService

@@ -59,6 +59,7 @@ internal class IncidentProvider : Bindable, IIncidentProvider, IDisposable
     /// </summary>
     private string[]? _entriesQueryFields;
     private bool _ignoreNewIncidents;
+    private int _nextServerOffset;
     private ISet<State>? _states;
     private IList<Priority>? _priorities;
     private IObservable<IncidentEvent>? _incidentEventObserver;
@@ -193,6 +194,7 @@ internal class IncidentProvider : Bindable, IIncidentProvider, IDisposable
 
         var args = new IncidentRequestArgs {NbIncidentToDownload = n, IncidentFilterData = UserFilter};
         (bool done, IList<Incident> results) = await _incidentService.GetIncidents(args);
+        _nextServerOffset = results?.Count ?? 0;
         await ReplaceIncidentsAsync(results);
 
         AllIncidentsLoaded = done;
@@ -203,10 +205,11 @@ internal class IncidentProvider : Bindable, IIncidentProvider, IDisposable
         if (!_client.IsLoggedOn)
             return;
 
-        // The next page starts at the current item count. Items added or removed by events since
-        // the last fetch shift that offset.
-        var args = new IncidentRequestArgs {NbIncidentToDownload = n, StartOffset = Incidents.Count, IncidentFilterData = UserFilter};
+        // The next page starts after the incidents already received from the server. Incidents
+        // created or closed on the server since the last fetch can still shift that offset.
+        var args = new IncidentRequestArgs {NbIncidentToDownload = n, StartOffset = _nextServerOffset, IncidentFilterData = UserFilter};
         (bool done, IList<Incident> results) = await _incidentService.GetIncidents(args);
+        _nextServerOffset += results?.Count ?? 0;
         await AddIncidentsAsync(results);
 
         AllIncidentsLoaded = done;
@@ -227,14 +230,16 @@ internal class IncidentProvider : Bindable, IIncidentProvider, IDisposable
         };
 
         (bool done, IList<Incident> results) = await _incidentService.GetIncidents(args);
+        _nextServerOffset = results?.Count ?? 0;
         await ReplaceIncidentsAsync(results);
 
         // The loop has no page limit and ends only when the service reports done.
         while (done == false)
         {
-            args.StartOffset = Incidents.Count;
+            args.StartOffset = _nextServerOffset;
 
             (done, results) = await _incidentService.GetIncidents(args);
+            _nextServerOffset += results?.Count ?? 0;
             await AddIncidentsAsync(results);
         }
 
