@@ -237,12 +237,15 @@ namespace Lantedor.Mobile.MissionControl.Pages.ViewModels
                                 this.executionScopeService.EndScope();
                                 // Keeps the latitude, longitude and device-location flag already
                                 // set and only swaps in the resolved area. If resolving failed or
-                                // was cancelled, areaId stays Guid.Empty and that empty id is
-                                // written.
-                                this.Location = new IncidentLocation(areaId, this.Location.Latitude, this.Location.Longitude)
+                                // was cancelled, areaId stays Guid.Empty and the location passed
+                                // in is kept.
+                                if (areaId != Guid.Empty)
                                 {
-                                    IsCurrentDeviceLocation = this.Location.IsCurrentDeviceLocation,
-                                };
+                                    this.Location = new IncidentLocation(areaId, this.Location.Latitude, this.Location.Longitude)
+                                    {
+                                        IsCurrentDeviceLocation = this.Location.IsCurrentDeviceLocation,
+                                    };
+                                }
                                 // Falls back to the generic map label when no area entity was
                                 // found, so the label never stays on the "locating" text.
                                 this.LocationName = area is not null ? area.Name : ResourcesProvider.GetString("STE_LABEL_MAP_SELECTED_LOCATION");
