@@ -323,9 +323,9 @@ public class IncidentTypeListPageViewModel : PageViewModelBase
 
     private void ExecuteChooseIncidentTypeCommand(IncidentTypeItem incidentType)
     {
-        // SetResult throws if the result is already set, for example after a cancel. TrySetResult
-        // in cancel does not throw.
-        _taskCompletion?.SetResult(incidentType);
+        // TrySetResult does nothing if the result is already set, for example after a cancel.
+        // TrySetResult in cancel does not throw.
+        _taskCompletion?.TrySetResult(incidentType);
     }
     
     private void ExecuteCancelCommand()
