@@ -202,6 +202,10 @@ public sealed class LatestActivityPageViewModel : PageViewModelBase
             {
                 RemainingItemsThreshold = -1;
             }
+            else if (offset == 0)
+            {
+                RemainingItemsThreshold = 1;
+            }
             
             // Groups are keyed on the calendar date only, so items at 09:00 and 18:30 on the same
             // day share one header.
