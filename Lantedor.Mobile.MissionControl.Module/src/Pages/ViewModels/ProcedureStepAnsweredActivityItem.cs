@@ -36,7 +36,7 @@ public class ProcedureStepAnsweredActivityItem : ActivityItem
         StepName = stepName;
         NextStepName = nextStepName;
         // A single-item display flattens newlines to spaces so the comment stays on one line; a
-        // null comment throws here in that case.
-        Comment = !isSingleItem ? comment : comment.Replace('\n', ' ');
+        // null comment stays null.
+        Comment = !isSingleItem ? comment : comment?.Replace('\n', ' ');
     }
 }
