@@ -379,7 +379,7 @@ namespace Lantedor.Mobile.MissionControl.Services
                         // Fallback for a step answered under an earlier incident type: each past
                         // type other than the current one is checked for a procedure holding the
                         // step. The loop does not stop at the first match, so lastStep ends as the
-                        // match from the last type checked that has a procedure with steps. Steps
+                        // match from the last type checked whose procedure holds the step. Steps
                         // from every matching procedure are appended, and the next step is looked
                         // up across all of them.
                         foreach (TypeChangedEvent eventOfType in eventsOfType.Where(typeEvent => typeEvent.IncidentTypeId != incident.TypeId))
@@ -390,9 +390,10 @@ namespace Lantedor.Mobile.MissionControl.Services
                                 Procedure? typeProcedure = await _incidentProceduresService.Get(type!.ProcedureId.Value, type.ProcedureRevision.Value);
                                 if (typeProcedure?.Steps is not null && typeProcedure.Steps.Any())
                                 {
-                                    lastStep = typeProcedure.Steps.FirstOrDefault(step => step.Id == procedureStepAnsweredEvent.StepId);
-                                    if (lastStep is not null)
+                                    ProcedureStep? foundStep = typeProcedure.Steps.FirstOrDefault(step => step.Id == procedureStepAnsweredEvent.StepId);
+                                    if (foundStep is not null)
                                     {
+                                        lastStep = foundStep;
                                         steps.AddRange(typeProcedure.Steps);
                                     }
                                 }
