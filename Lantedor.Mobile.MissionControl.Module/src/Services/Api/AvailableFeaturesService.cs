@@ -50,8 +50,8 @@ internal sealed class AvailableFeaturesService : IAvailableFeaturesService
         var features = await GetFeaturesAsync();
 
         // A flag set in either the v2 or the v4 set counts; a missing set counts as not set.
-        if (features.V2Features?.Features.HasFlag(flag) == true ||
-            features.V4Features?.Features.HasFlag(flag) == true)
+        if (features?.V2Features?.Features.HasFlag(flag) == true ||
+            features?.V4Features?.Features.HasFlag(flag) == true)
         {
             return true;
         }
@@ -81,6 +81,11 @@ internal sealed class AvailableFeaturesService : IAvailableFeaturesService
                 {
                     availableV4Features = _query.DeserializeObject<AvailableFeatures>(v4Response.Body);
                 }
+            }
+
+            if (availableV2Features == null)
+            {
+                return null!;
             }
 
             return new MissionControlFeatures {
