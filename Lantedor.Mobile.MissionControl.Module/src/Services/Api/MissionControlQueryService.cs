@@ -155,7 +155,7 @@ internal sealed class MissionControlQueryService(
             await contentStream.CopyToAsync(bodyStream).ConfigureAwait(false);
         }
 
-        var webResponse = (HttpWebResponse) await request.GetResponseAsync();
+        using var webResponse = (HttpWebResponse) await request.GetResponseAsync();
         if (webResponse.IsSuccess())
         {
             return true;
