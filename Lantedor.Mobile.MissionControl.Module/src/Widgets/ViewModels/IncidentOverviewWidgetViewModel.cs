@@ -1110,6 +1110,11 @@ public sealed class IncidentOverviewWidgetViewModel : WidgetViewModel
             if (!await _incidentApiService.DetachDocumentAsync(Incident.Id, mediaItem.DocumentId))
                 _toastMessageService.DisplayShortToast(ResourcesProvider.GetString("STE_LABEL_OPERATION_FAILED"));
         }
+        catch (Exception ex)
+        {
+            Logger.LogError(ex, "Exception thrown while removing a media item from incident");
+            _toastMessageService.DisplayShortToast(ResourcesProvider.GetString("STE_LABEL_OPERATION_FAILED"));
+        }
         finally
         {
             IsBusy = false;
