@@ -75,14 +75,13 @@ public sealed class ContactModel : Bindable
     }
 
     /// <summary>
-    /// Mixing in the base hash can make equal contacts hash differently unless the base hash is
-    /// value based.
+    /// Hashes the fields Equals compares, so equal contacts hash alike.
     /// </summary>
     public override int GetHashCode()
     {
         // Every field hashed here is mutable, so changing a contact while it sits in a hash set or
         // dictionary key loses it.
-        return HashCode.Combine(base.GetHashCode(), Id, Extension, IsFavorite, Name, Status, Type);
+        return HashCode.Combine(Id, Extension, IsFavorite, Name, Status, Type);
     }
 
     /// <summary>
