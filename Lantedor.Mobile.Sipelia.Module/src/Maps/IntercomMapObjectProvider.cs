@@ -97,7 +97,7 @@ internal sealed class IntercomMapObjectProvider :
             () => map.GetMapObjectsAsync(true, null),
             null,
             async (_,_) => {
-                await InvalidateMapObjects(mapId, token);
+                await InvalidateMapObjects(mapId);
             });
     }
     
