@@ -17,6 +17,8 @@ public partial class DualVideoControl : ContentView
     /// </summary>
     protected override void OnBindingContextChanged()
     {
+        base.OnBindingContextChanged();
+
         if (BindingContext is DualVideoControlViewModel viewModel)
         {
             viewModel.LargeVideoRenderer = LargeVideoPlayer;
