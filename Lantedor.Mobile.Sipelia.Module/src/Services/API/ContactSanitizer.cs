@@ -41,10 +41,10 @@ internal class ContactSanitizer : IContactSanitizer
         var domainMobileStatus = apiContact.MobileStatus.ConvertToContactMobileStatus();
         var extension = ExtractExtension(apiContact.Extension);
 
-        // Any contact whose name contains "serviceuser", ignoring case, skips the validity check
-        // and is always returned as a user with a fixed name. A null status here would throw on
-        // Value.
-        if(apiContact.Name.ToLowerInvariant().Contains(SERVICE_USER))
+        // Any contact with a known status whose name contains "serviceuser", ignoring case, skips
+        // the validity check and is always returned as a user with a fixed name. One with an
+        // unknown status falls through and is dropped by the validity check.
+        if(apiContact.Name.ToLowerInvariant().Contains(SERVICE_USER) && domainStatus.HasValue)
         {
             return new Contact(apiContact.Id, 
                                 "STE_PUBLIC_ANNOUNCEMENT",
