@@ -8,8 +8,10 @@ using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Sipelia.Data.Domain;
 using Lantedor.Mobile.Sipelia.Pages.ViewModels;
 using Lantedor.Mobile.Sipelia.Services.AddressBook;
+using Lantedor.Mobile.Sipelia.Services.API;
 using Lantedor.Mobile.Sipelia.Services.API.Interfaces;
 using Lantedor.Mobile.Sipelia.Services.Calls;
+using Lantedor.Workspace.Calls;
 using Microsoft.Extensions.Logging.Abstractions;
 using Contact = Lantedor.Mobile.Sipelia.Data.Domain.Contact;
 
@@ -68,6 +70,33 @@ public class SipeliaTests
         Assert.Equal(new[] { "Guard post" }, favorites.FilteredContacts.Select(contact => contact.Name));
     }
 
+    [Fact]
+    public async Task AFailedContactFetchLeavesTheAddressBookReadableAndARefreshFillsIt()
+    {
+        var api = new Api { Fails = true };
+        var service = new AddressBookService(api, new Claims(Guid.NewGuid(), canCallIntercoms: true));
+
+        Assert.Empty(await service.GetContactsAsync());
+
+        api.Fails = false;
+        api.Contacts = [new Contact(Book.Guard, "Guard post", 1002, ContactType.User, ContactStatus.Available, ContactMobileStatus.NoStatus, false)];
+        await service.RefreshContactsAsync();
+
+        Assert.Equal(new[] { "Guard post" }, (await service.GetContactsAsync()).Select(contact => contact.Name));
+    }
+
+    [Fact]
+    public void AServiceUserWithAnUnknownStatusIsDroppedAndTheOtherContactsAreKept()
+    {
+        var contacts = new ContactSanitizer().Sanitize(
+        [
+            new ExternalContact(Guid.NewGuid(), "Lobby", "2003", ExternalContactType.Intercom, ExternalContactStatus.Available, ExternalContactMobileStatus.NoStatus, true, false, false),
+            new ExternalContact(Guid.NewGuid(), "ServiceUser", "2004", ExternalContactType.User, (ExternalContactStatus)99, ExternalContactMobileStatus.NoStatus, true, false, false),
+        ]);
+
+        Assert.Equal(new[] { "Lobby" }, contacts.Select(contact => contact.Name));
+    }
+
     /// <summary>The address book service over a server answering three contacts and the signed-in user.</summary>
     private sealed class Book
     {
@@ -105,9 +134,11 @@ public class SipeliaTests
     {
         public List<Contact> Contacts { get; set; } = [];
         public List<(Guid, bool)> FavoriteRequests { get; } = [];
+        public bool Fails { get; set; }
 
-        public Task<Result<IEnumerable<Contact>>> GetContactsAsync() =>
-            Task.FromResult(Result<IEnumerable<Contact>>.CreateSuccess(Contacts.Select(contact => (Contact)contact.Clone()).ToList()));
+        public Task<Result<IEnumerable<Contact>>> GetContactsAsync() => Fails
+            ? Task.FromException<Result<IEnumerable<Contact>>>(new InvalidOperationException("The server is unreachable."))
+            : Task.FromResult(Result<IEnumerable<Contact>>.CreateSuccess(Contacts.Select(contact => (Contact)contact.Clone()).ToList()));
 
         public Task<bool> SetIsFavoriteAsync(Guid contactId, bool isFavorite)
         {

@@ -154,7 +154,7 @@ namespace Lantedor.Mobile.Sipelia.Services.AddressBook
         public Task RefreshContactsAsync()
         {
             // Unlike the timer refresh, this path adds no exception handler; errors reach the
-            // caller and every later awaiter of ContactsBeingFetched.
+            // caller.
             ContactsBeingFetched = FetchContactsAsync(false);
             return ContactsBeingFetched;
         }
@@ -232,7 +232,16 @@ namespace Lantedor.Mobile.Sipelia.Services.AddressBook
         private async Task FetchingIsCompletedAsync()
         {
             if (ContactsBeingFetched is not null)
-                await ContactsBeingFetched;
+            {
+                try
+                {
+                    await ContactsBeingFetched;
+                }
+                catch (Exception)
+                {
+                    // A failed fetch leaves the previous contacts in place for readers.
+                }
+            }
         }
 
         private void FireAndForgetRefresh(bool shouldRaiseEvent)
