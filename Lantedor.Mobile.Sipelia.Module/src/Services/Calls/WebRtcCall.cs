@@ -526,7 +526,6 @@ namespace Lantedor.Mobile.Sipelia.Services.Calls
                     break;
                 case CallState.MutuallyHeld:
                     CallState = CallState.RemotelyHeld;
-                    UnholdMedias();
                     break;
                 default:
                     return Task.FromResult(false);
