@@ -95,10 +95,18 @@ internal class WebRtcCallFactory : IWebRtcCallFactory
 
         // Audio is attached first, so it is already on the call when video setup runs and may
         // throw.
-        await call.AddTrackAsync(await _microphoneService.CreateMicrophoneTrackAsync());
-        if (useCameraIMediaTrack)
+        try
         {
-            await AddVideoIfRequired(call);
+            await call.AddTrackAsync(await _microphoneService.CreateMicrophoneTrackAsync());
+            if (useCameraIMediaTrack)
+            {
+                await AddVideoIfRequired(call);
+            }
+        }
+        catch
+        {
+            await call.DisposeAsync();
+            throw;
         }
 
         return call;
