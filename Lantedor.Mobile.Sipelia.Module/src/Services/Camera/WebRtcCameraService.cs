@@ -54,6 +54,7 @@ public class WebRtcCameraService : IWebRtcCameraControllerService
                 // A freshly created track always starts unmuted and not held.
                 IsMuted = false;
                 IsHeld = false;
+                UpdateTrackState();
                 return Result<IMediaStreamTrack>.CreateSuccess(mediaTrack);
             }
         }
@@ -99,9 +100,8 @@ public class WebRtcCameraService : IWebRtcCameraControllerService
         }
 
         IsMuted = shouldMute;
-        // Only mute is applied here, so unmuting re-enables a held track; HoldTrack instead
-        // applies both flags through UpdateTrackState.
-        _webRtcDisposableTrack.MediaStreamTrack.Enabled = !shouldMute;
+        // Both mute and hold flags are applied through UpdateTrackState, as in HoldTrack.
+        UpdateTrackState();
     }
 
     public void HoldTrack(bool shouldHold)
