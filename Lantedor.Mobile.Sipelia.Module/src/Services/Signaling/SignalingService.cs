@@ -244,7 +244,7 @@ internal class SignalingService : ISignalingService, IAsyncDisposable
                 }
                 catch (Exception ex)
                 {
-                    _logger.LogError(ex, $"An error occured while answering to call {_bridgeId.Id} - {message}");
+                    _logger.LogError(ex, $"An error occured while answering to call {_bridgeId?.Id} - {message}");
                     completionSource.SetResult(false);
                 }
             }));
