@@ -66,7 +66,7 @@ public class CollectionViewAutoScrollBehavior : BehaviorBase<CollectionView>
 		// For example, with 10 items, auto-scroll stays active while LastVisibleItemIndex is 8 or
 		// 9. Turning SmartAutoScroll off makes _isActive false on the next scroll, which disables
 		// auto-scroll.
-		_isActive = SmartAutoScroll && args.LastVisibleItemIndex >= (ItemsSource.Count - 2);
+		_isActive = SmartAutoScroll && args.LastVisibleItemIndex >= ((ItemsSource?.Count ?? 0) - 2);
 	}
 
 	private void OnItemsSourceChanged(object oldvalue)
