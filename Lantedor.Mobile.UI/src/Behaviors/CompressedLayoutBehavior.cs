@@ -25,6 +25,7 @@ public class CompressedLayoutBehavior : BehaviorBase<Layout>
     private static readonly List<string> _visibleProperties;
     public static readonly BindableProperty IsCompressedProperty;
     private bool _isSubscribedToLayout;
+    private Layout _subscribedLayout;
 
     static CompressedLayoutBehavior()
     {
@@ -131,7 +132,7 @@ public class CompressedLayoutBehavior : BehaviorBase<Layout>
     private void OnLayoutGestureRecognizersCollectionChanged(object sender,
         NotifyCollectionChangedEventArgs args)
     {
-        var layout = sender as Layout;
+        var layout = _subscribedLayout;
         if (layout != null)
         {
             // Any recognizer, even one left after a removal, keeps the layout expanded;
@@ -162,6 +163,7 @@ public class CompressedLayoutBehavior : BehaviorBase<Layout>
             collection.CollectionChanged += OnLayoutGestureRecognizersCollectionChanged;
 
         // Guards UnsubscribeLayout so detaching without a prior subscription does nothing.
+        _subscribedLayout = layout;
         _isSubscribedToLayout = true;
     }
 
@@ -175,6 +177,7 @@ public class CompressedLayoutBehavior : BehaviorBase<Layout>
         if (collection != null)
             collection.CollectionChanged -= OnLayoutGestureRecognizersCollectionChanged;
 
+        _subscribedLayout = null;
         _isSubscribedToLayout = false;
     }
 }
