@@ -16,7 +16,7 @@ namespace Lantedor.Mobile.UI.Behaviors;
 public class MapGeolocationBehavior : BehaviorBase<Microsoft.Maui.Controls.Maps.Map>, IGeolocationListener
 {
     public static readonly BindableProperty GeolocationModeProperty =
-        BindableProperty.Create(nameof(GeolocationMode), typeof(GeolocationMode), typeof(MapGeolocationBehavior));
+        BindableProperty.Create(nameof(GeolocationMode), typeof(GeolocationMode), typeof(MapGeolocationBehavior), propertyChanged: OnGeolocationModePropertyChanged);
 
     public static readonly BindableProperty MapCameraChangedCommandProperty =
         BindableProperty.Create(nameof(MapCameraChangedCommand), typeof(ICommand), typeof(MapGeolocationBehavior));
@@ -328,6 +328,22 @@ public class MapGeolocationBehavior : BehaviorBase<Microsoft.Maui.Controls.Maps.
         // heading updates until a new position comes in.
         _lastMapCamera = null;
         MapCameraChangedCommand?.Execute(center);
+    }
+
+    private static void OnGeolocationModePropertyChanged(BindableObject bindable, object oldValue, object newValue)
+    {
+        var behavior = (MapGeolocationBehavior)bindable;
+        var mode = (GeolocationMode)newValue;
+        if (behavior._currentTrackingState == mode)
+        {
+            return;
+        }
+
+        behavior.ChangeState(mode);
+        if (mode == GeolocationMode.NoTrackingUser)
+        {
+            behavior.RestoreMapCamera();
+        }
     }
 
     T GetService<T>()
