@@ -135,7 +135,7 @@ public sealed class TextDebouncerBehavior : BehaviorBase<InputView>
         {
             IObservable<InputEventArgs> observableEvents =
                 CreateObservable()
-                    .DistinctUntilChanged(args => args.Text)
+                    .DistinctUntilChanged()
                     .Where(inputEventArgs =>
                     {
                         // With no command bound, every event is dropped, including confirm events.
