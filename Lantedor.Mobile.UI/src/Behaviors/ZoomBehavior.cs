@@ -244,6 +244,8 @@ public class ZoomBehavior : BehaviorBase<View>
                 // mid-zoom.
                 AssociatedObject.AnchorX = AssociatedObject.AnchorY = 0.5;
                 Scale = MinZoom;
+                if (!IsPanAndZoomEnabled)
+                    ApplyPanOrZoomEffect();
             });
     }
 
@@ -295,6 +297,8 @@ public class ZoomBehavior : BehaviorBase<View>
             finished: (value, canceled) =>
             {
                 Scale = AutoZoomScale;
+                if (!IsPanAndZoomEnabled)
+                    ApplyPanOrZoomEffect();
             });
     }
 
