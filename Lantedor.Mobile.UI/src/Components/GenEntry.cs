@@ -113,22 +113,22 @@ public class GenEntry : Entry
 				if (_parentWithTranslationY != null)
 				{
 					parentScrollView = GetParentScrollView(this);
-					if (parentScrollView != null)
-					{
-						// The saved state is restored only when the parent still sits exactly one
-						// shift above its recorded offset (within 0.5); if something else moved it
-						// meanwhile, the saved values are left alone and only the reference is
-						// dropped.
-						bIgnoreResetDataBecauseOfRotation = Math.Abs(_parentWithTranslationY.TranslationY - (_parentTranslationY - DELTA_TRANSLATION_Y)) < 0.5;
-					}
+					// The saved state is restored only when the parent still sits exactly one
+					// shift above its recorded offset (within 0.5); if something else moved it
+					// meanwhile, the saved values are left alone and only the reference is
+					// dropped.
+					bIgnoreResetDataBecauseOfRotation = Math.Abs(_parentWithTranslationY.TranslationY - (_parentTranslationY - DELTA_TRANSLATION_Y)) < 0.5;
 				}
 
 				if (bIgnoreResetDataBecauseOfRotation)
 				{
 					_parentWithTranslationY!.TranslationY = _parentTranslationY;
 					_parentTranslationY = 0;
-					parentScrollView!.VerticalScrollBarVisibility = ScrollBarVisibility.Default;
-					parentScrollView.HeightRequest -= DELTA_TRANSLATION_Y;
+					if (parentScrollView != null)
+					{
+						parentScrollView.VerticalScrollBarVisibility = ScrollBarVisibility.Default;
+						parentScrollView.HeightRequest -= DELTA_TRANSLATION_Y;
+					}
 				}
 				_parentWithTranslationY = null;
 			}
