@@ -31,6 +31,7 @@ public partial class SnackBar : ContentView
     public static readonly BindableProperty IsOpenProperty = BindableProperty.Create(nameof(IsOpen), typeof(bool), typeof(SnackBar), false, BindingMode.TwoWay, propertyChanged: IsOpenChanged);
     public static readonly BindableProperty FontFamilyProperty = BindableProperty.Create(nameof(FontFamily), typeof(string), typeof(SnackBar));
     private static ILogger _logger;
+    private int _openCount;
 
     /// <summary>
     /// Reacts to every IsOpen change, so the host opens or closes the bar just by setting IsOpen.
@@ -144,7 +145,13 @@ public partial class SnackBar : ContentView
     /// </summary>
     public async void Close()
     {
+        var openCount = _openCount;
         await this.TranslateTo(0, 50, AnimationDurationInMS);
+        // An Open() that started while the bar was sliding out takes precedence.
+        if (openCount != _openCount)
+        {
+            return;
+        }
         IsVisible = false;
         // Keeps IsOpen false after a direct call to Close(); when IsOpen was already false,
         // setting it again raises no change callback.
@@ -155,6 +162,7 @@ public partial class SnackBar : ContentView
     {
         // The bar must be visible before it translates back to its resting position, or the
         // slide-in would not be seen.
+        _openCount++;
         IsVisible = true;
         await this.TranslateTo(0, 0, AnimationDurationInMS);
     }
