@@ -15,7 +15,7 @@ namespace Lantedor.Mobile.UI.Components
             BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(TabView), -1, BindingMode.TwoWay, propertyChanged: OnSelectedIndexChanged);
 
         public static readonly BindableProperty TabItemDataTemplateProperty =
-            BindableProperty.Create(nameof(TabItemDataTemplate), typeof(DataTemplate), typeof(TabView));
+            BindableProperty.Create(nameof(TabItemDataTemplate), typeof(DataTemplate), typeof(TabView), propertyChanged: OnTabItemsSourceChanged);
 
         public static readonly BindableProperty OnTabItemSelectedCommandProperty =
             BindableProperty.Create(nameof(OnTabItemSelectedCommand), typeof(IActionCommand<ITabItemSource>), typeof(TabView));
