@@ -73,8 +73,8 @@ public class MapCameraPlatformEffect : PlatformEffect
         MapCameraEffect.SetMapSpan(Element, GetNativeMapSpan());
 
         // Runs on every camera change, not only at the end of an animation started here, and
-        // assumes the command is set.
-        MapCameraEffect.GetOnCameraAnimationMovementDone(Element).Execute(null);
+        // does nothing when no command is set.
+        MapCameraEffect.GetOnCameraAnimationMovementDone(Element)?.Execute(null);
     }
 
     protected override void OnDetached()
