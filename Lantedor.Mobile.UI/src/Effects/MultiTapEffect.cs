@@ -97,8 +97,8 @@ namespace Lantedor.Mobile.UI.Effects
       }
 
       /// <summary>
-      /// Any command property being set adds the effect. Clearing one command removes the effect
-      /// even if other commands are still set.
+      /// Any command property being set adds the effect. The effect is removed only once all
+      /// commands are cleared.
       /// </summary>
       private static void OnCommandChanged(BindableObject bindable, object oldValue, object newValue)
       {
@@ -108,7 +108,9 @@ namespace Lantedor.Mobile.UI.Effects
          ICommand? command = (ICommand?)newValue;
          var removingElements = view.Effects.OfType<MultiTapEffect>().FirstOrDefault();
          if (command != null && removingElements == null) view.Effects.Add(new MultiTapEffect());
-         if (command == null && removingElements != null) view.Effects.Remove(removingElements);
+         if (command == null && removingElements != null
+             && GetSingleTapCommand(view) == null && GetDoubleTapCommand(view) == null && GetLongPressCommand(view) == null)
+            view.Effects.Remove(removingElements);
       }
 
       /// <summary>
