@@ -190,6 +190,7 @@ public sealed class MultiTapPlatformEffect : PlatformEffect
                 else
                 {
                     e.Handled = false;
+                    _numberOfTap = 0;
                 }
 
 
@@ -306,8 +307,8 @@ public sealed class MultiTapPlatformEffect : PlatformEffect
                     var command = MultiTapEffect.GetLongPressCommand(Element);
                     ExecuteCommand(command);
                                         
-                    // The counter is reset only when the press was accepted; a rejected press
-                    // leaves the count for the next down.
+                    // The counter is reset here when the press was accepted; a rejected press
+                    // is cleared on the following up.
                     _numberOfTap = 0;
                 }
                 catch (Exception e)
