@@ -58,6 +58,16 @@ public class PanPlatformEffect : PlatformEffect
         }
     }
 
+    protected override void OnElementPropertyChanged(PropertyChangedEventArgs args)
+    {
+        base.OnElementPropertyChanged(args);
+
+        if (_attached)
+        {
+            _command = PanEffect.GetPanUpdatedCommand(Element);
+        }
+    }
+
     void OnTouch(object sender, Android.Views.View.TouchEventArgs e)
     {
         // The translation is divided by the scale so the origin and later points use the same
