@@ -53,6 +53,13 @@ public class PinchPlatformEffect : PlatformEffect
         }
     }
 
+    protected override void OnElementPropertyChanged(PropertyChangedEventArgs args)
+    {
+        base.OnElementPropertyChanged(args);
+        if (_attached)
+            _command = PinchEffect.GetPinchUpdatedCommand(Element);
+    }
+
     private void OnTouch(object sender, Android.Views.View.TouchEventArgs e)
     {
         switch (e.Event.ActionMasked)
