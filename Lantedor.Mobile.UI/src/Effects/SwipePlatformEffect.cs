@@ -97,6 +97,7 @@ namespace Lantedor.Mobile.UI.Effects
             // travel. Anything else is ignored.
             if (Math.Abs(_swipeStart.X - _swipeEnd.X) > minimumHorizontalDistanceForHorizontalSwipe && Math.Abs(_swipeStart.Y - _swipeEnd.Y) < maximumVerticalDistanceForHorizontalSwipe)
             {
+                _command = SwipeEffect.GetSwipeUpdatedCommand(Element);
                 if (_swipeStart.X > _swipeEnd.X)
                 {
                     // The command runs with no null check, so the element must have a
