@@ -18,6 +18,7 @@ namespace Lantedor.Mobile.UI.Handlers;
 public class ExtendedButtonHandler : ButtonHandler
 {
     private readonly ButtonStyle _disabledTextButtonStyle = new();
+    private ColorStateList? _defaultTextColors;
 
     private static readonly PropertyMapper<ExtendedButton, ExtendedButtonHandler> PropertyMapper = new(Mapper)
     {
@@ -80,6 +81,7 @@ public class ExtendedButtonHandler : ButtonHandler
     protected override void ConnectHandler(MaterialButton platformView)
     {
         base.ConnectHandler(platformView);
+        _defaultTextColors = platformView.TextColors;
 
         if (VirtualView is ExtendedButton button)
         {
@@ -113,10 +115,14 @@ public class ExtendedButtonHandler : ButtonHandler
     {
         if (view.IsEnabled)
         {
-            // A null TextColor leaves the current platform colour as it is rather than resetting
-            // it.
+            // A null TextColor restores the platform's default colour.
             if (view.TextColor is null)
             {
+                if (handler._defaultTextColors is { } defaultColors)
+                {
+                    handler.PlatformView.SetTextColor(defaultColors);
+                }
+
                 return;
             }
 
