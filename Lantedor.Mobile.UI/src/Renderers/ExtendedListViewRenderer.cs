@@ -102,10 +102,9 @@ public class ExtendedListViewRenderer : ListViewRenderer
         {
             if (e.PropertyName == nameof(autoSizeListView.ItemLongPressCommand))
             {
+                Control.ItemLongClick -= ExecuteLongPress;
                 if (autoSizeListView.ItemLongPressCommand != null)
                     Control.ItemLongClick += ExecuteLongPress;
-                else
-                    Control.ItemLongClick -= ExecuteLongPress;
             }
 
             if (e.PropertyName == nameof(autoSizeListView.KeyboardDismissOnScroll))
