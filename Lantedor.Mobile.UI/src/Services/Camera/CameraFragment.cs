@@ -145,8 +145,9 @@ public sealed class CameraFragment : Fragment, TextureView.ISurfaceTextureListen
 
     public void OnSurfaceTextureSizeChanged(SurfaceTexture surface, int width, int height)
     {
-        // Every size change goes through a full OpenCamera call, which re-reads the
-        // characteristics and re-creates the outputs.
+        // Every size change closes the camera and goes through a full OpenCamera call, which
+        // re-reads the characteristics and re-creates the outputs.
+        CloseCamera();
         OpenCamera();
     }
 
@@ -205,6 +206,7 @@ public sealed class CameraFragment : Fragment, TextureView.ISurfaceTextureListen
             catch (CameraAccessException ex)
             {
                 _logger.LogError("Something went wrong while opening the camara through the camera manager, {0}", ex.Message);
+                CameraOpenCloseLock.Release();
                 throw;
             }
             catch (Java.Lang.InterruptedException exception)
@@ -295,10 +297,12 @@ public sealed class CameraFragment : Fragment, TextureView.ISurfaceTextureListen
     {
         try
         {
-            // First() throws when the camera reports no JPEG sizes; that surfaces as a Java
-            // exception in OpenCamera and marks the camera unavailable.
+            // When the camera reports no JPEG sizes, a Java exception is thrown; OpenCamera
+            // catches it and marks the camera unavailable.
             var largestStillCaptureOutput =
-                _cameraOutputSizes.OrderByDescending(size => size.Width * size.Height).First();
+                (_cameraOutputSizes ?? Array.Empty<Android.Util.Size>())
+                    .OrderByDescending(size => size.Width * size.Height).FirstOrDefault()
+                ?? throw new Java.Lang.IllegalStateException("No JPEG output sizes available.");
             ConfigurePreview(_previewOutputSizes);
             ConfigureImageStillCapture(largestStillCaptureOutput);
 
