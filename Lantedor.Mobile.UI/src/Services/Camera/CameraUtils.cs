@@ -41,10 +41,10 @@ namespace Lantedor.Mobile.UI.Services.Camera
                 // Compare current aspect ratio with texture aspect ratio
                 float discrepancy = aspectRatio - aspectRatioCurrent;
 
-                // Only a positive discrepancy up to 0.2 counts as matching. Example: texture
+                // Only a discrepancy from 0 up to 0.2 counts as matching. Example: texture
                 // 1000x1000 gives 1.0; choice 1000x1200 at orientation 0 gives 0.833, a
                 // discrepancy of 0.167, and neither side is smaller, so it goes to the first list.
-                if (discrepancy > 0 && discrepancy <= ASPECT_RATIO_TOLERANCE)
+                if (discrepancy >= 0 && discrepancy <= ASPECT_RATIO_TOLERANCE)
                 {
                     if (currentChoice.Width < textureSize.Width || currentChoice.Height < textureSize.Height)
                     {
@@ -128,9 +128,8 @@ namespace Lantedor.Mobile.UI.Services.Camera
                 matrix.PostScale(scale, scale, centerX, centerY);
 
                 int offset = displayRotation == SurfaceOrientation.Rotation90 ? -1 : 1;
-                // SurfaceOrientation values are 1 and 3 here, so Rotation90 gives -90 degrees and
-                // Rotation270 gives 270.
-                matrix.PostRotate(90 * (int)displayRotation * offset, centerX, centerY);
+                // Rotation90 gives -90 degrees and Rotation270 gives 90.
+                matrix.PostRotate(90 * offset, centerX, centerY);
             }
             else if (displayRotation == SurfaceOrientation.Rotation180)
             {
