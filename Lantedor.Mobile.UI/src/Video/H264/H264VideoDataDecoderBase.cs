@@ -130,14 +130,14 @@ internal abstract class H264VideoDataDecoderBase<TRenderer> : IVideoDecoder wher
                     : h264VideoData.SPSPosition!.Offset - 4;
                         
                 br.BaseStream.Seek(spsPosition, SeekOrigin.Begin);
-                var sps = br.ReadBytes(h264VideoData.SPSPosition.Size);
+                var sps = br.ReadBytes(h264VideoData.SPSPosition.Size + (RemoveFirstBytesFromCodecConfig ? 0 : 4));
 
                 // The PPS position is assumed to be set whenever an SPS is present.
                 int ppsPosition = RemoveFirstBytesFromCodecConfig 
                     ? h264VideoData.PPSPosition!.Offset 
                     : h264VideoData.PPSPosition!.Offset -4;
                 br.BaseStream.Seek(ppsPosition, SeekOrigin.Begin);
-                var pps = br.ReadBytes(h264VideoData.PPSPosition.Size);
+                var pps = br.ReadBytes(h264VideoData.PPSPosition.Size + (RemoveFirstBytesFromCodecConfig ? 0 : 4));
                 _codecConfigInfoGiven = ProcessSPSAndPPSParameters(sps, pps);
                 // Invalid parameters leave the decoder unconfigured, so the following P-frames are
                 // dropped.
