@@ -112,7 +112,7 @@ namespace Lantedor.Mobile.UI.Video.H264
         private bool RbspTrailingBits()
         {
             var hasTrailingBitsSet = false;
-            if (EndOfBufferReached(false))
+            if (!EndOfBufferReached(false))
             {
                 // The stop bit must be 1 and every following bit up to the byte boundary must be
                 // 0.
@@ -146,11 +146,10 @@ namespace Lantedor.Mobile.UI.Video.H264
 
             public bool DataLeft => ByteOffset < Size || SingleBitsAvailableCount != 0;
             /// <summary>
-            /// Bits are counted from the low end of the current dword, so alignment means the count
-            /// is 8, 16, 24 or 32 minus... one bit below a multiple of 8 plus one; e.g. 7 remaining
-            /// bits plus the next one is a full byte.
+            /// Bits are counted from the low end of the current dword and are loaded whole bytes at a
+            /// time, so alignment means the count of remaining bits is a multiple of 8.
             /// </summary>
-            public bool IsByteAligned => ((SingleBitsAvailableCount + 1) % 8) == 0;
+            public bool IsByteAligned => (SingleBitsAvailableCount % 8) == 0;
 
             public StandardBitstream(byte[] data, int offset, int size)
             {
@@ -268,10 +267,18 @@ namespace Lantedor.Mobile.UI.Video.H264
             {
                 // Loads one byte at a time so that up to 32 bits are available; the result is
                 // left-aligned, with the requested bits at the top.
-                while (SingleBitsAvailableCount < numberOfBits && ByteOffset < Size)
+                while (SingleBitsAvailableCount < numberOfBits && SingleBitsAvailableCount <= 24 && ByteOffset < Size)
                 {
                     CurrentDword = (CurrentDword << 8) | ReadByte();
                     SingleBitsAvailableCount += 8;
+                }
+
+                if (SingleBitsAvailableCount < numberOfBits && ByteOffset < Size)
+                {
+                    var bookmark = GetBookmark();
+                    var bits = GetBits(numberOfBits);
+                    GoTo(bookmark);
+                    return bits << (32 - numberOfBits);
                 }
 
                 return CurrentDword << (32 - SingleBitsAvailableCount);
