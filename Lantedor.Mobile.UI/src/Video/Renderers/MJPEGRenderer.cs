@@ -66,8 +66,10 @@ public class MJPEGRenderer : ImageView, IMJPEGVideoRenderer
         byte[]? result = null;
         
         Bitmap? bitmap = null;
+        Bitmap? shownBitmap = null;
         try
         {
+            shownBitmap = (Drawable as BitmapDrawable)?.Bitmap;
             bitmap = GetImageBitmap();
 
             result = bitmap?.ToByteArray();
@@ -78,8 +80,11 @@ public class MJPEGRenderer : ImageView, IMJPEGVideoRenderer
         }
         finally
         {
-            bitmap?.Recycle();
-            bitmap?.Dispose();
+            if (!ReferenceEquals(bitmap, shownBitmap))
+            {
+                bitmap?.Recycle();
+                bitmap?.Dispose();
+            }
         }
 
         return result!;
