@@ -122,7 +122,7 @@ public sealed class CompositeWidgetBuilder : WidgetBuilderBase, IMultipleItemsWi
             }
         }
 
-        return false;
+        return true;
     }
 
     /// <inheritdoc/>
