@@ -74,10 +74,8 @@ namespace Lantedor.Mobile.Video.Controls.ViewModels
 			if (Guid.TryParse(origin, out var originId))
 			{
 				var entity = await workspaceSecurityCenterClient.GetEntityAsync<IEntity>(originId);
-				// When no entity is found, Origin keeps whatever value it held before, which may
-				// be text from an earlier event.
-				if (entity is not null)
-					Origin = entity.Name;
+				// When no entity is found, the origin text is shown as given.
+				Origin = entity is not null ? entity.Name : origin;
 			}
 			else
 			{
