@@ -318,7 +318,9 @@ namespace Lantedor.Mobile.Video.Controls.ViewModels
 			var timelineWidth = timelineRight - timelineLeft;
 
 			var timelineEvents = Model.TimelineEvents?.ToList();
-			// timelineEvents is null when the model has no events, and the loop would then throw.
+			// timelineEvents is null when the model has no events, and nothing is drawn then.
+			if (timelineEvents == null)
+				return;
 			foreach (var recording in timelineEvents)
 			{
 				var x = GetXFromTime(recording.StartTime, timelineWidth);
@@ -494,9 +496,8 @@ namespace Lantedor.Mobile.Video.Controls.ViewModels
 				// pinch, SetSpan leaves the model alone.
 				SetSpan(End - Start);
 			}
-			// A scale of 1 means no change, so nothing happens for it, including a Started event
-			// that reports 1.0.
-			if (DoubleEquals(e.Scale, 1.0)) return;
+			// A running update with a scale of 1 means no change, so nothing happens for it.
+			if (e.Status == GestureStatus.Running && DoubleEquals(e.Scale, 1.0)) return;
 			if (e.Status == GestureStatus.Started)
 			{
 				_isPinching = true;
