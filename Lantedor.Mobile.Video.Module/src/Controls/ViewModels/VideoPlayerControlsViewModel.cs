@@ -216,17 +216,16 @@ public class VideoPlayerControlsViewModel : ViewModelBase<IVideoPlayerControlsMo
         {
             RaisePropertyChanged(nameof(CanUseGoLive));
 
-            // The last of these two checks to run decides visibility, so a CanPlayLive change can
-            // hide controls even when playback is still possible; the setter still applies
-            // CanShowControls on top.
-            AreControlsVisible = CanUseGoLive;
+            // A CanPlayLive change keeps controls visible while playback is still possible; the
+            // setter still applies CanShowControls on top.
+            AreControlsVisible = CanShowControls;
         }
 
         if (propertyName == nameof(IVideoPlayerControlsModel.CanPlayback))
         {
             RaisePropertyChanged(nameof(CanPlayback));
 
-            AreControlsVisible = CanPlayback;
+            AreControlsVisible = CanShowControls;
         }
     }
 
@@ -310,6 +309,8 @@ public class VideoPlayerControlsViewModel : ViewModelBase<IVideoPlayerControlsMo
 
     private async void ExecuteGoToSpecificTimeCommand()
     {
+        try
+        {
         if (CanPlayback)
         {
             var pageParameters = new TimeSelectorParameters
@@ -327,6 +328,11 @@ public class VideoPlayerControlsViewModel : ViewModelBase<IVideoPlayerControlsMo
             {
                 await Model.SeekAsync(newTime.Value);
             }
+        }
+        }
+        catch (Exception exc)
+        {
+            _logger.LogError(exc, "Exception while going to a specific time");
         }
     }
 
