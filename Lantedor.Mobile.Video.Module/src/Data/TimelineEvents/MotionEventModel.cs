@@ -9,10 +9,10 @@ namespace Lantedor.Mobile.Video.Data.TimelineEvents
     public class MotionEventModel : TimelineEventModelBase
     {
         /// <summary>
-        /// Green with an alpha factor of 25500 / Value in integer division, e.g. Value 255 gives
-        /// 100 and Value 100 gives 255. A Value of 0 throws DivideByZeroException.
+        /// Green with an alpha factor of Value / 255, e.g. Value 255 gives fully opaque
+        /// and Value 0 gives fully transparent.
         /// </summary>
-        public override OgcColor Color => OgcColor.FromRgb(0, 255, 0).MultiplyAlpha(25500 / Value);
+        public override OgcColor Color => OgcColor.FromRgb(0, 255, 0).MultiplyAlpha(Value / 255f);
 
         public override int DisplayPriority => 2;
 
