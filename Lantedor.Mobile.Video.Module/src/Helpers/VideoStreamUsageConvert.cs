@@ -14,7 +14,7 @@ public static class VideoStreamUsageConvert
     {
         // The text is trimmed before matching, so a padded value such as " Live " still matches.
         // Matching is case-sensitive: "live" falls to the default.
-        switch (restStreamUsage!.Trim())
+        switch (restStreamUsage?.Trim())
         {
             case "Live":
                 return VideoStreamUsage.Live;
