@@ -1,7 +1,11 @@
 using Lantedor.Media.Gateway.Client.Common;
 using Lantedor.Mobile.Interfaces.Data;
+using Lantedor.Mobile.Video;
 using Lantedor.Mobile.Video.Data;
+using Lantedor.Mobile.Video.Data.TimelineEvents;
 using Lantedor.Mobile.Video.Extensions;
+using Lantedor.Mobile.Video.Helpers;
+using Lantedor.Mobile.Video.Models;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Model;
 
@@ -82,5 +86,28 @@ public class PtzSupportTests
 
         var fixedCamera = Support("FixedCamera", Capabilities("FFFFFF"), RestWithPtz, Presets, FocusAndIris, BasicPtz);
         Assert.False(fixedCamera.CanUsePanTilt || fixedCamera.CanUseZoom || fixedCamera.CanUseFocus || fixedCamera.CanUseIris || fixedCamera.CanUsePresets);
+    }
+
+    [Fact]
+    public async Task Ptz_commands_before_a_control_is_set_are_ignored()
+    {
+        var model = new PtzControlModel();
+
+        await model.HandlePTZCommand(PTZCommand.ZoomIn);
+        await model.GoToPreset(1);
+    }
+
+    [Fact]
+    public void Motion_colour_grows_with_the_motion_level()
+    {
+        Assert.Equal(0f, new MotionEventModel(DateTime.UtcNow, TimeSpan.FromSeconds(1), 0).Color.Alpha);
+        Assert.True(new MotionEventModel(DateTime.UtcNow, TimeSpan.FromSeconds(1), 51).Color.Alpha < 1f);
+        Assert.Equal(1.0, new MotionEventModel(DateTime.UtcNow, TimeSpan.FromSeconds(1), 255).Color.Alpha, 3);
+    }
+
+    [Fact]
+    public void A_missing_stream_usage_is_remote()
+    {
+        Assert.Equal(VideoStreamUsage.Remote, VideoStreamUsageConvert.From(null));
     }
 }

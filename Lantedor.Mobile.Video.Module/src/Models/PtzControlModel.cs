@@ -59,9 +59,8 @@ public class PtzControlModel : ModelBase, IPtzControlModel
     /// </summary>
     public async Task HandlePTZCommand(PTZCommand ptzCommand)
     {
-        // When no control is set, awaiting the null result of the null-conditional throws, and
-        // nothing here catches it.
-        await _ptzControl?.HandlePTZCommand(ptzCommand);
+        // When no control is set, the command is ignored.
+        await (_ptzControl?.HandlePTZCommand(ptzCommand) ?? Task.CompletedTask);
     }
 
     /// <summary>
@@ -69,7 +68,7 @@ public class PtzControlModel : ModelBase, IPtzControlModel
     /// </summary>
     public async Task GoToPreset(int number)
     {
-        await _ptzControl?.GoToPreset(number);
+        await (_ptzControl?.GoToPreset(number) ?? Task.CompletedTask);
     }
 
     /// <inheritdoc/>
