@@ -23,7 +23,7 @@ public class TimelineModel : ModelBase, ITimelineModel
         get => _timelineEvents;
         // The value is copied to a list so later changes to the caller's sequence do not reach the
         // bound view.
-        private set => SetProperty(ref _timelineEvents, value.ToList());
+        private set => SetProperty(ref _timelineEvents, value?.ToList()!);
     }
 
     /// <inheritdoc/>
