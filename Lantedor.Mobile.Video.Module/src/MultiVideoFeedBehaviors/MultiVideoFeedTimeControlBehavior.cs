@@ -86,7 +86,7 @@ public class MultiVideoFeedTimeControlBehavior : MultiVideoFeedBehaviorBase, IVi
         {
             // All feeds must have failed for the grid to report an error; no feeds counts as no
             // error.
-            return CurrentVideoFeeds?.All(videoFeed => videoFeed.HasPlaybackError) ?? false;
+            return (CurrentVideoFeeds?.Any() ?? false) && CurrentVideoFeeds.All(videoFeed => videoFeed.HasPlaybackError);
         }
     }
 
