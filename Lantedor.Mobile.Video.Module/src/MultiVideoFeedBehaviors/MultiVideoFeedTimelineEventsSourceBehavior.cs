@@ -101,6 +101,9 @@ public class MultiVideoFeedTimelineEventsSourceBehavior : MultiVideoFeedBehavior
     {
         // Every feed is asked at once. A failure in any of them is logged, not rethrown, so the
         // caller never sees it.
+        if (CurrentVideoFeeds == null)
+            return;
+
         List<Task> specifyRangeTasks = CurrentVideoFeeds
             .Select(videoFeed => videoFeed.SpecifyTimeRange(startTime, duration))
             .ToList();
