@@ -230,6 +230,7 @@ public sealed class CameraEventsReportPageViewModel : PageViewModelBase
     {
         if (!_workspaceSecurityCenterClient.IsLoggedOn)
         {
+            IsRefreshing = false;
             return;
         }
 
@@ -450,6 +451,11 @@ public sealed class CameraEventsReportPageViewModel : PageViewModelBase
                 IsRefreshing = true;
             }
         }
+        else if (IsRefreshing)
+        {
+            // A refresh cancelled when leaving the page is run again on return.
+            _ = RefreshCommand.ExecuteAsync();
+        }
     }
 
     /// <inheritdoc/>
@@ -573,6 +579,9 @@ public sealed class CameraEventsReportPageViewModel : PageViewModelBase
             // reload the list.
             if (needsRefresh)
             {
+                // A refresh restarted on return to this page used the old filters, so it runs again.
+                if (IsRefreshing)
+                    _ = RefreshCommand.ExecuteAsync();
                 IsRefreshing = true;
             }
         }
