@@ -474,7 +474,7 @@ public sealed class LiveStreamPageViewModel : PageViewModelBase
         var min = supportedFramerate?.MinimumFramerate ?? 1;
         var max = supportedFramerate?.MaximumFramerate ?? _maxFps;
         // The range is treated as a v1 interval (left-close, right-open)
-        SupportedFrameRates = Enumerable.Range(min, Math.Min(_maxFps, max)).ToList();
+        SupportedFrameRates = Enumerable.Range(min, Math.Max(0, Math.Min(_maxFps, max) - min + 1)).ToList();
 
 
         SupportedResolutionsByAspectRatio = FilterResolutionsByAspectRatio(AspectRatio);
