@@ -448,7 +448,7 @@ public class MultiVideoPlayerPageViewModel : BaseVideoPlayerPageViewModel
 
 
             // if the camera list is not the same as the current list, update the list
-            if ((selectedEntities.Any(selected => _entities?.Select(ent => ent.Id).Contains(selected.Id) == false) || selectedEntities.Count < ids.Length) && selectedEntities.Count > 0)
+            if ((selectedEntities.Any(selected => _entities?.Select(ent => ent.Id).Contains(selected.Id) != true) || selectedEntities.Count < ids.Length) && selectedEntities.Count > 0)
             {
                 _entities = selectedEntities;
                 await UpdatePagedTiles(selectedEntities);
@@ -884,6 +884,7 @@ public class MultiVideoPlayerPageViewModel : BaseVideoPlayerPageViewModel
                             camerasToRemove.Remove(camera);
                             page.Remove(cameraTile);
                             UnSubscribeCameraTile(cameraTile);
+                            cameraTile.Destroy();
                             if (camerasToAddTilesQ.Count > 0)
                             {
                                 page.Add(camerasToAddTilesQ.Dequeue());
