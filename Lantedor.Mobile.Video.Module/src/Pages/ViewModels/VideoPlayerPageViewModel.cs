@@ -309,8 +309,8 @@ namespace Lantedor.Mobile.Video.Pages.ViewModels
 
                 // _selectedCameraIndex keeps its previous value (0 on a fresh view model) when
                 // SelectedCameraId was not found or its entity came back null. If every entity was
-                // null the collection is empty and this indexer throws.
-                SelectedCamera = VideoCarouselCameras[_selectedCameraIndex];
+                // null the collection is empty and no camera is selected.
+                SelectedCamera = VideoCarouselCameras.Count > 0 ? VideoCarouselCameras[_selectedCameraIndex] : null;
                 RaisePropertyChanged(nameof(CarouselLabel));
                 RaisePropertyChanged(nameof(CarouselLabelVisible));
                 // Sizes the list for the loaded rows with a cap: 3 cameras give 3 × 45 = 135,
@@ -367,6 +367,7 @@ namespace Lantedor.Mobile.Video.Pages.ViewModels
 
             // Prepare privileges
             _privileges = _initialPrivilegesFromNavigation ?? new EntityPrivilegeData(cameraEntity);
+            var privileges = _privileges;
             _initialPrivilegesFromNavigation = null;
             // The set holds the identifiers asked of the server for each camera. Entries are
             // written with and without braces; new Guid parses both forms, so each one still
@@ -406,7 +407,7 @@ namespace Lantedor.Mobile.Video.Pages.ViewModels
                         {
                             if (granted)
                             {
-                                _privileges.GrantedPrivileges.Add(privilege);
+                                privileges.GrantedPrivileges.Add(privilege);
                             }
 
                             return Task.CompletedTask;
@@ -415,6 +416,11 @@ namespace Lantedor.Mobile.Video.Pages.ViewModels
 
                     await transaction.ExecuteAsync();
                 }
+            }
+
+            if (!ReferenceEquals(privileges, _privileges))
+            {
+                return;
             }
 
             // This runs after the transaction so that IsZoomable reflects the privileges just
@@ -431,6 +437,11 @@ namespace Lantedor.Mobile.Video.Pages.ViewModels
             _cameraPTZSupport.Initialize(cameraEntity, _privileges, WorkspaceSecurityCenterClient.RestVersion);
             _favoriteOption.SetCameraId(cameraEntity.Id);
             var favorites = await _userFavoritesService.GetFavoritesAsync();
+            if (!ReferenceEquals(privileges, _privileges))
+            {
+                return;
+            }
+
             _favoriteOption.IsFavorite = favorites.Contains(cameraEntity.Id);
             // The re-evaluations come last because CanTakeSnapshot, CanAddBookmark and
             // CanTogglePrivacy all read _privileges, which is complete only at this point.
