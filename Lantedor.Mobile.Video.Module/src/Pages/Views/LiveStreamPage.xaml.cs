@@ -36,6 +36,13 @@ public partial class LiveStreamPage : ContentPage, IDestructible
         }
     }
 
+    protected override void OnAppearing()
+    {
+        base.OnAppearing();
+
+        NavigationPage.SetHasNavigationBar(this, false);
+    }
+
     protected override void OnDisappearing()
     {
         base.OnDisappearing();
