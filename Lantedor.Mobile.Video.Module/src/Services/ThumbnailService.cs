@@ -112,6 +112,7 @@ public sealed class ThumbnailService : IThumbnailService
         string filePath = "";
         // Before Cleanup has filled the index nothing is found, even if matching files exist on
         // disk.
+        lock (SyncRoot)
         if (_allCacheFiles.Any())
         {
             var matchingFiles = _allCacheFiles.Where(x => x.CameraOrThumbnailId == entityId).ToList();
@@ -121,7 +122,8 @@ public sealed class ThumbnailService : IThumbnailService
             if (timestamp.HasValue)
             {
                 // An exact timestamp must equal the stored UTC value to the tick.
-                var match = matchingFiles.FirstOrDefault(x => x.Timestamp == timestamp.Value);
+                var utcTimestamp = timestamp.Value.ToUniversalTime();
+                var match = matchingFiles.FirstOrDefault(x => x.Timestamp == utcTimestamp);
                 if (match != null)
                     filePath = match.FilePath;
             }
@@ -196,7 +198,8 @@ public sealed class ThumbnailService : IThumbnailService
                 }
 
                 // The new file is added to the index so it can be retrieved without another scan.
-                _allCacheFiles.Add(new ThubmailCacheFile(cacheId, utcTime, filePath));
+                lock (SyncRoot)
+                    _allCacheFiles.Add(new ThubmailCacheFile(cacheId, utcTime, filePath));
             }
             catch (IOException exception)
             {
