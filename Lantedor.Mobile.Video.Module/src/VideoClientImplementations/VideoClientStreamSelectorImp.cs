@@ -128,6 +128,9 @@ internal class VideoClientStreamSelectorImp : VideoClientImpBase, IVideoClientSt
 
         _shouldLoadVideo = true;
         _playerId.Camera = videoSourceId;
+        _availableH264Streams.Clear();
+        _availableMjpegStreams.Clear();
+        _videoMetadataToStreamUsageMapping.Clear();
     }
 
     public void SetPrivacy(bool isPrivacyProtected)
@@ -153,7 +156,7 @@ internal class VideoClientStreamSelectorImp : VideoClientImpBase, IVideoClientSt
         if (cancellationToken.IsCancellationRequested) return;
 
         // Stream lists are fetched only when both are empty. A camera change made through
-        // SetVideoSource keeps the previous camera's lists unless they were empty.
+        // SetVideoSource clears the previous camera's lists.
         if (_availableH264Streams.Count == 0 && _availableMjpegStreams.Count == 0)
         {
             await GetAvailableCameraStreamUsagesAsync(_cameraEntity, cancellationToken);
@@ -165,9 +168,10 @@ internal class VideoClientStreamSelectorImp : VideoClientImpBase, IVideoClientSt
         // next call retries. RequestVideoClientBuild refuses to build while it is still true.
         _shouldLoadVideo = false;
 
-        // MJPEG support keeps the format valid even when UpdateStreamToUse reports no change. The
-        // result of UpdateStreamToUse is only "usage changed", not "stream found".
-        HasValidStreamFormat = UpdateStreamToUse() || _supportedVideoStreamService.IsFormatSupported(VideoCompression.MJPEG);
+        // A found stream, a federated camera or MJPEG support keeps the format valid even when
+        // UpdateStreamToUse reports no change. Its result is only "usage changed", not "stream found".
+        HasValidStreamFormat = UpdateStreamToUse() || CurrentStreamMetadata != null || _cameraEntity!.IsFederated
+                               || _supportedVideoStreamService.IsFormatSupported(VideoCompression.MJPEG);
 
         if (HasValidStreamFormat)
         {
