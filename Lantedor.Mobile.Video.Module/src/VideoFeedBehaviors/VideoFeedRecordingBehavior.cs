@@ -157,7 +157,7 @@ namespace Lantedor.Mobile.Video.VideoFeedBehaviors
         }
 
         /// <summary>
-        /// Async void event handler; an exception thrown in the camera fetch is not caught here.
+        /// Async void event handler; an exception thrown in the camera fetch is caught and logged here.
         /// </summary>
         private async void OnCameraSet(object? sender, Guid cameraId)
         {
@@ -167,12 +167,23 @@ namespace Lantedor.Mobile.Video.VideoFeedBehaviors
                 // work.
                 using var executionScope = _executionScopeService.BeginScope();
 
-                _camera = await _cache.GetOrCreateAsync(cameraId.GenerateUniqueInt("RunningState", "RecordingState"), async () =>
+                ICameraEntity? camera;
+                try
                 {
-                    return await _workspaceSecurityCenterClient.GetEntityAsync<ICameraEntity>(cameraId, ["RunningState", "RecordingState"]);
-                }, VideoFeed.CacheEntryOptions);
+                    camera = await _cache.GetOrCreateAsync(cameraId.GenerateUniqueInt("RunningState", "RecordingState"), async () =>
+                    {
+                        return await _workspaceSecurityCenterClient.GetEntityAsync<ICameraEntity>(cameraId, ["RunningState", "RecordingState"]);
+                    }, VideoFeed.CacheEntryOptions);
+                }
+                catch (Exception ex)
+                {
+                    _logger.LogError(ex, "An exception occured while trying to get the camera with ID: {cameraId}", cameraId);
+                    return;
+                }
 
                 if (executionScope.HasEnded) return;
+
+                _camera = camera;
 
                 if (_camera == null)
                 {
