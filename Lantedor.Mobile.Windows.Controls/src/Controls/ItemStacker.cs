@@ -100,19 +100,19 @@ public class ItemStacker : ExtendedContentView, IDestructible
 			observableCollection.CollectionChanged -= OnItemsSourceCollectionChanged;
 		}
 
-		// A source that does not raise change events is never drawn here; the old views stay on
-		// screen.
-		if (ItemsSource is not INotifyCollectionChanged observableArray)
+		// A source that does not raise change events is drawn once and not updated afterwards.
+		if (ItemsSource is INotifyCollectionChanged observableArray)
 		{
-			return;
+			observableArray.CollectionChanged += OnItemsSourceCollectionChanged;
 		}
 
-		observableArray.CollectionChanged += OnItemsSourceCollectionChanged;
-
-		// An empty new source leaves the previous views showing until a later change arrives.
-		if (ItemsSource.Count > 0)
+		if (ItemsSource != null)
 		{
 			Recreate();
+		}
+		else
+		{
+			ClearChildren();
 		}
 	}
 
@@ -216,8 +216,13 @@ public class ItemStacker : ExtendedContentView, IDestructible
 		}
 
 		IsDestroyed = true;
-		// Unhooks the size handler only once; the collection subscription is kept.
+		// Unhooks the size and collection handlers only once.
 		_stackLayout.SizeChanged -= OnStackLayoutSizeChanged;
+
+		if (ItemsSource is INotifyCollectionChanged observableCollection)
+		{
+			observableCollection.CollectionChanged -= OnItemsSourceCollectionChanged;
+		}
 	}
 
 	#endregion
