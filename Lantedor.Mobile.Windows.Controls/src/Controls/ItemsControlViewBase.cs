@@ -111,6 +111,14 @@ public abstract class ItemsControlViewBase : ExtendedContentView, IDestructible
 			view.BindingContext = viewModel;
 			view.HorizontalOptions = ItemsHorizontalOptions;
 			view.VerticalOptions = ItemsVerticalOptions;
+			if (ItemTapped is ICommand command)
+			{
+				view.GestureRecognizers.Add(new TapGestureRecognizer
+				{
+					Command = command,
+					CommandParameter = viewModel
+				});
+			}
 			return view;
 		}
 
@@ -127,10 +135,10 @@ public abstract class ItemsControlViewBase : ExtendedContentView, IDestructible
 
 				if (view != null)
 				{
-					// Every view goes in at the same index, so a batch of several new items ends
-					// up in reverse order.
+					// Each view goes in after the previous one, so a batch keeps the source order.
 					layout.Children.Insert(index, view);
 					_itemViews.Insert(index, new(item, view));
+					index++;
 				}
 			}
 
@@ -278,8 +286,8 @@ public abstract class ItemsControlViewBase : ExtendedContentView, IDestructible
 	{
 		if (bindable is not ItemsControlViewBase control)
 			return;
-		// Only existing item views get the tap recognizer; views created later do not, and an
-		// already matching recognizer is not added twice.
+		// Existing item views get the tap recognizer here; views created later get it when
+		// constructed, and an already matching recognizer is not added twice.
 		if (newvalue is ICommand command && control.Items != null)
 		{
 			foreach (View c in control.Items)
