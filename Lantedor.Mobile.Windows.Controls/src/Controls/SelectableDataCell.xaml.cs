@@ -25,7 +25,7 @@ namespace Lantedor.Mobile.Windows.Controls.Controls
         /// The DependencyProperty to use when using bindings to the FontSize.
         /// </summary>
         public static BindableProperty FontSizeProperty = BindableProperty.Create(
-            nameof(FontSizeProperty),
+            nameof(FontSize),
             typeof(double),
             typeof(SelectableDataCell),
             Device.GetNamedSize(NamedSize.Default, typeof(UI.Components.ExtendedLabel)),
