@@ -119,18 +119,23 @@ public sealed class OverlayInformationControlViewModel : ViewModelBase, IOverlay
     {
         if (destroying)
         {
-            // A count of zero means an operation holds the lock; releasing it first avoids
-            // disposing a held semaphore.
-            if (_informationsLock?.CurrentCount == 0)
+            // Waits for any running operation to finish, then nulls the lock under it so later
+            // operations are skipped while pending ones can still release it.
+            var informationsLock = _informationsLock;
+            if (informationsLock is not null)
             {
-                // Unlock the semaphore if it's currently held
-                _informationsLock.Release();
+                informationsLock.Wait();
+                try
+                {
+                    _informationsLock = null;
+                    _informationItemsBackup.Clear();
+                    _informationItemsSource.Clear();
+                }
+                finally
+                {
+                    informationsLock.Release();
+                }
             }
-
-            _informationsLock?.Dispose();
-            _informationsLock = null;
-            _informationItemsBackup.Clear();
-            _informationItemsSource.Clear();
         }
 
         base.Destroy(destroying);
@@ -164,21 +169,25 @@ public sealed class OverlayInformationControlViewModel : ViewModelBase, IOverlay
     private void ExecuteOperationOnInformationSource(Action informationModificationAction)
     {
         // After destroy, every operation becomes a silent no-op.
-        if (_informationsLock is null || this.IsDestroyed)
+        var informationsLock = _informationsLock;
+        if (informationsLock is null || this.IsDestroyed)
         {
             return;
         }
 
         // Wait blocks the calling thread, and the lock is not reentrant, so the action must not
         // call back into a locked operation.
-        _informationsLock.Wait();
+        informationsLock.Wait();
         try
         {
-            informationModificationAction();
+            if (_informationsLock is not null)
+            {
+                informationModificationAction();
+            }
         }
         finally
         {
-            _informationsLock.Release();
+            informationsLock.Release();
         }
     }
 }
