@@ -18,8 +18,8 @@ public sealed class EnumToIconConverter : OneWayValueConverter
         Icons icons;
 
         // Any value's ToString is parsed as an Icons name, and a numeric string also parses as a
-        // member value. A null value throws here.
-        if (Enum.TryParse(value.ToString(), out icons))
+        // member value. A null value does not parse.
+        if (Enum.TryParse(value?.ToString(), out icons))
         {
             return icons.GetIcon();
         }
