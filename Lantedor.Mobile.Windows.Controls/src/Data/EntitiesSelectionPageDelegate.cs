@@ -53,6 +53,7 @@ public class EntitiesSelectionPageDelegate : ElementSelectionPageDelegateBase
             "CameraSubType",
             "ThumbnailId",
             "RunningState",
+            "Maintenance",
             "RecordingState",
             "EncryptionEnabled",
             "IsFederatedDirectory",
