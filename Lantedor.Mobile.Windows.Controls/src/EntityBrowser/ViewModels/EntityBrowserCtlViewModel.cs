@@ -1539,10 +1539,10 @@ namespace Lantedor.Mobile.Windows.Controls.EntityBrowser.ViewModels
 
             sortedMembers = sortedMembers.Take(MaxSearchResultCount).ToList();
 
-            // An empty member list returns null rather than an empty tuple. Items then keep their
-            // previous contents, while EntityCount has already been reset to zero.
+            // An empty member list returns an empty tuple, so Items are cleared and EntityCount
+            // stays at zero.
             if (sortedMembers is not { Count: > 0 })
-                return null;
+                return (entities, 0);
 
             var favoriteIds = (await _userFavoritesService.GetFavoritesAsync()).ToList();
             if (token.IsCancellationRequested) return null;
