@@ -274,10 +274,12 @@ namespace Lantedor.Mobile.Windows.Controls.Extended
         }
 
         /// <summary>
-        /// async void: exceptions here are not observed by the caller.
+        /// async void: exceptions here are not observed by the caller, so they are logged here.
         /// </summary>
         public override async void SetSearchPin(SearchPinInfo pin)
         {
+            try
+            {
             // A pin carrying a map object is shown as a real selectable view; otherwise the
             // listener draws a plain search pin.
             if (pin.MapObject is { } mapObject)
@@ -293,6 +295,11 @@ namespace Lantedor.Mobile.Windows.Controls.Extended
             else
             {
                 _listener?.SetSearchPin(pin);
+            }
+            }
+            catch (Exception ex)
+            {
+                Logger.LogError(ex, "Unable to set the search pin");
             }
         }
 
@@ -407,7 +414,8 @@ namespace Lantedor.Mobile.Windows.Controls.Extended
                 Tilt = 0,
                 ZoomRadiusInMeters = zoomLevel.HasValue
                     ? Convert.ToInt32(ZoomLevelToRadiusInMeters(coordinate.Latitude, zoomLevel.Value))
-                    : Convert.ToInt32(VisibleRegion.Radius.Meters),
+                    // Before the map reports a visible region, a radius of 0 keeps the current zoom.
+                    : Convert.ToInt32(VisibleRegion?.Radius.Meters ?? 0),
                 ApplyEvenIfAnimating = true
             };
         }
@@ -597,12 +605,12 @@ namespace Lantedor.Mobile.Windows.Controls.Extended
         }
 
         /// <summary>
-        /// Ground meters per pixel at a zoom level, shrunk by latitude: at 0 degrees and zoom 10,
-        /// 156543.03392 / 1024 is about 152.9.
+        /// Ground meters spanned by one 256-pixel tile at a zoom level, shrunk by latitude: at 0
+        /// degrees and zoom 10, 156543.03392 * 256 / 1024 is about 39135.8.
         /// </summary>
         private static double ZoomLevelToRadiusInMeters(double latitude, int zoomLevel)
         {
-            var equatorLength = 156_543.03392; // in meters.
+            var equatorLength = 156_543.03392 * 256; // in meters.
             return equatorLength * Math.Cos(latitude * Math.PI / 180) / Math.Pow(2, zoomLevel);
         }
 
