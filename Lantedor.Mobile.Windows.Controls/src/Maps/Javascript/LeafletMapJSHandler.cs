@@ -7,6 +7,7 @@ using Lantedor.Mobile.Windows.Controls.Maps.Javascript.Options;
 using Lantedor.Workspace.Components.Maps;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
+using System.Globalization;
 
 namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript
 {
@@ -248,13 +249,14 @@ namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript
         public void CenterView(int? zoom = null, SetViewOptions options = null)
         {
             // The center is a JavaScript expression evaluated in the page, so it is passed as code
-            // and not as JSON. A null zoom is dropped, which moves options into the zoom position.
+            // and not as JSON. A missing zoom is sent as the literal undefined, so options keep their
+            // third-argument position.
             _jsHandler?.ExecuteJavascript(
                     $"{_genMap}.setView",
                     new List<object>
                     {
                         $"{_genMap}.toGreatMapProjection([0, 0])",
-                        ConvertToJson(zoom),
+                        zoom.HasValue ? ConvertToJson(zoom) : "undefined",
                         ConvertToJson(options)
                     }
                 );
@@ -270,7 +272,7 @@ namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript
         public void SetView(double latitude, double longitude, int? zoom = null, SetViewOptions options = null)
         {
             // A missing zoom is sent as the literal undefined, so options keep their
-            // third-argument position. CenterView does not do this.
+            // third-argument position. CenterView does the same.
             object zoomString = "undefined";
 
             if (zoom.HasValue)
@@ -282,7 +284,7 @@ namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript
                     $"{_genMap}.setView",
                     new List<object>
                     {
-                        $@"[{latitude}, {longitude}]",
+                        FormattableString.Invariant($@"[{latitude}, {longitude}]"),
                         zoomString,
                         ConvertToJson(options)
                     }
@@ -313,12 +315,12 @@ namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript
         /// <param name="options">Options when moving and zooming</param>
         public void PanBy(double x, double y, ZoomPanOptions options = null)
         {
-            // The offset is formatted with the current culture, just like in SetView.
+            // The offset is formatted with the invariant culture, just like in SetView.
             _jsHandler?.ExecuteJavascript(
                     $"{_genMap}.panBy",
                     new List<object>
                     {
-                        $"[{x}, {y}]",
+                        FormattableString.Invariant($"[{x}, {y}]"),
                         ConvertToJson(options)
                     }
                 );
@@ -434,15 +436,15 @@ namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript
             // It will simulate a response through the leaflet map provider
             // This way leaflet will be able to update its geolocation circle accordingly.
             _jsHandler?.ExecuteRawJavascript(
-                          $@"{_genMap}.leafletMap._handleGeolocationResponse({{
+                          FormattableString.Invariant($@"{_genMap}.leafletMap._handleGeolocationResponse({{
                 coords: {{
                     latitude: {location.Latitude},
                     longitude: {location.Longitude},
                     accuracy: {location.Accuracy},
                     timestamp: {location.Timestamp.UtcTicks},
-                    {(location.Course.HasValue ? $"heading: {location.Course}" : "")}
+                    {(location.Course.HasValue ? FormattableString.Invariant($"heading: {location.Course}") : "")}
                 }}
-            }});");
+            }});"));
         }
 
         /// <summary>
@@ -568,8 +570,8 @@ namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript
         /// </summary>
         public void UpdateGeolocationMarkerPosition(double latitude, double longitude, double? heading, bool panToIt = false)
         {
-            // "undefined" stands for an unknown heading. Numbers use the current culture format.
-            _jsHandler?.ExecuteRawJavascript($"{_genMap}.updateGeolocationMarkerPosition({{lat: {latitude}, lng: {longitude}}}, {(heading.HasValue ? heading.ToString() : "undefined")}, {CSBoolToJSBool(panToIt)})");
+            // "undefined" stands for an unknown heading. Numbers use the invariant culture format.
+            _jsHandler?.ExecuteRawJavascript(FormattableString.Invariant($"{_genMap}.updateGeolocationMarkerPosition({{lat: {latitude}, lng: {longitude}}}, {(heading.HasValue ? heading.Value.ToString(CultureInfo.InvariantCulture) : "undefined")}, {CSBoolToJSBool(panToIt)})"));
         }
 
         /// <summary>
@@ -577,7 +579,7 @@ namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript
         /// </summary>
         public void UpdateGeolocationMarkerPosition(GeoCoordinate coord, double? heading, bool panToIt = false)
         {
-            _jsHandler?.ExecuteRawJavascript($"{_genMap}.updateGeolocationMarkerPosition({{lat: {coord.Latitude}, lng: {coord.Longitude}}}, {(heading.HasValue ? heading.ToString() : "undefined")}, {CSBoolToJSBool(panToIt)})");
+            UpdateGeolocationMarkerPosition(coord.Latitude, coord.Longitude, heading, panToIt);
         }
 
         /// <summary>
@@ -626,8 +628,8 @@ namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript
         /// <param name="options">Options</param>
         public void ZoomIn(int? delta = null, ZoomOptions options = null)
         {
-            // A null delta is dropped, so options would move into the delta position.
-            _jsHandler?.ExecuteJavascript($"{_genMap}.zoomIn", new List<object>() { ConvertToJson(delta), ConvertToJson(options) });
+            // A missing delta is sent as the literal undefined, so options keep their position.
+            _jsHandler?.ExecuteJavascript($"{_genMap}.zoomIn", new List<object>() { delta.HasValue ? ConvertToJson(delta) : "undefined", ConvertToJson(options) });
         }
 
         /// <summary>
