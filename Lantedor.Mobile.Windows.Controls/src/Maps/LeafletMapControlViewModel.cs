@@ -425,8 +425,8 @@ namespace Lantedor.Mobile.Windows.Controls.Maps
                 LeafletMapJSHandler.ClearMap();
             }
 
-            // The map counts as not loaded until InitView runs. Until then, UpdateViews buffers
-            // marker data in _mapObjectsToAddOnLoad instead of sending it to Leaflet.
+            // The map counts as not loaded until the buffered markers are flushed. Until then,
+            // UpdateViews buffers marker data in _mapObjectsToAddOnLoad instead of sending it to Leaflet.
             _isMapLoaded = false;
 
             // Without a JS handler nothing can be drawn. The load stops here, and a later
@@ -502,14 +502,18 @@ namespace Lantedor.Mobile.Windows.Controls.Maps
 
                     // Markers that arrived before the map finished loading are pushed in one batch
                     // and then cleared, so they are not sent twice.
-                    if (_mapObjectsToAddOnLoad.Count > 0)
+                    lock (_mapObjectsToAddOnLoad)
                     {
-                        LeafletMapJSHandler.AddOrUpdateMapObjects(_mapObjectsToAddOnLoad);
-                        _mapObjectsToAddOnLoad.Clear();
+                        if (_mapObjectsToAddOnLoad.Count > 0)
+                        {
+                            LeafletMapJSHandler.AddOrUpdateMapObjects(_mapObjectsToAddOnLoad);
+                            _mapObjectsToAddOnLoad.Clear();
+                        }
+                        // After this, UpdateViews sends markers directly.
+                        _isMapLoaded = true;
                     }
 
-                    // This must run last. It sets _isMapLoaded, and after that UpdateViews sends
-                    // markers directly.
+                    // This must run last. It also sets _isMapLoaded.
                     InitView();
                 }
             }
@@ -560,6 +564,8 @@ namespace Lantedor.Mobile.Windows.Controls.Maps
                 var markerDataList = _leafletMapObjectMarkerDataFactoryService.GetMarkerData(views);
                 
                 //The Leaflet map might not be loaded yet when mapEntity arrives or when a load item request comes back
+                lock (_mapObjectsToAddOnLoad)
+                {
                 if (_isMapLoaded && _jsHandler != null)
                 {
                     // Mobile user and mobile app markers are excluded from icon registration.
@@ -570,6 +576,7 @@ namespace Lantedor.Mobile.Windows.Controls.Maps
                 else
                 {
                     _mapObjectsToAddOnLoad.AddRange(markerDataList); //The _mapObjectsToAddOnLoad list will be emptied when map is loaded.
+                }
                 }
                 
                 // Each view is subscribed to Updated only once. _allMapObjectViews prevents
