@@ -95,6 +95,22 @@ public sealed class ValueSelectionPageTests
     }
 
     [Fact]
+    public async Task A_mandatory_multiple_selection_with_nothing_chosen_takes_the_first_value()
+    {
+        var low = Value("Low");
+        var (page, parameters) = await OpenAsync(true, low, Value("High"));
+
+        low.SelectValueCommand.Execute(null);
+        Assert.True(low.IsSelected);
+        Assert.Empty(_toasts.Shown);
+
+        page.DoneCommand.Execute();
+
+        var result = await parameters.TaskCompletion.Task;
+        Assert.Equal(new[] { "Low" }, result.Where(v => v.IsSelected).Select(v => v.Payload));
+    }
+
+    [Fact]
     public async Task Search_filters_the_values_by_name_without_case()
     {
         var (page, _) = await OpenAsync(true, Value("Low"), Value("High"), Value("Highest"));

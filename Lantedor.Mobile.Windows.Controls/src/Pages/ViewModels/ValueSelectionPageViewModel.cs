@@ -295,7 +295,7 @@ public class ValueSelectionPageViewModel : PageViewModelBase
         var selectedValues = _values.Where(val => val.IsSelected);
         // Counts selected values after this toggle; with IsSelected, toggling removes one, so this
         // only passes when at least one selection would remain.
-        if ((selectedValues.Count() + (value.IsSelected ? 0 : 1)) > 1)
+        if ((selectedValues.Count() + (value.IsSelected ? -1 : 1)) > 0)
         {
             return true;
         }
