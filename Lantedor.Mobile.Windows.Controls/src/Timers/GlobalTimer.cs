@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Reflection;
 using System.Threading;
@@ -68,7 +69,7 @@ namespace Lantedor.Mobile.Windows.Controls.Timers
             }
 
             // One failing callback does not stop the others; all failures are collected and
-            // rethrown together after the loop.
+            // reported together after the loop.
             var exceptions = new List<Exception>();
             foreach (var registree in registrees)
             {
@@ -93,7 +94,7 @@ namespace Lantedor.Mobile.Windows.Controls.Timers
 
             if (exceptions.Count > 0)
             {
-                throw new AggregateException("Errors occured while invoking GlobalTimer registree", exceptions);
+                Debug.WriteLine(new AggregateException("Errors occured while invoking GlobalTimer registree", exceptions).ToString());
             }
         }
 
@@ -106,15 +107,16 @@ namespace Lantedor.Mobile.Windows.Controls.Timers
             public Registree(Action callback, int frequency)
             {
                 // Only a weak reference to the target is kept, so registering does not keep the
-                // owner alive; for a static method Target is null and IsAlive is false.
+                // owner alive; for a static method Target is null and no target is needed.
                 _weakTarget = new WeakReference(callback.Target);
+                _isStatic = callback.Target == null;
                 _methodInfo = callback.Method;
                 Frequency = frequency;
             }
 
             public bool IsAlive
             {
-                get { return _weakTarget.IsAlive; }
+                get { return _isStatic || _weakTarget.IsAlive; }
             }
 
             private int Frequency { get; }
@@ -130,7 +132,11 @@ namespace Lantedor.Mobile.Windows.Controls.Timers
                 {
                     _increment = 0;//  reset counter
 
-                    if (_weakTarget.IsAlive)
+                    if (_isStatic)
+                    {
+                        _methodInfo.Invoke(null, null);
+                    }
+                    else if (_weakTarget.IsAlive)
                     {
                         // keep a hard reference just until we have called the method
                         var target = _weakTarget.Target;
@@ -153,7 +159,11 @@ namespace Lantedor.Mobile.Windows.Controls.Timers
             public bool Equals(Action callback)
             {
                 var equals = false;
-                if (_weakTarget.IsAlive)
+                if (_isStatic)
+                {
+                    equals = callback.Target == null && _methodInfo == callback.Method;
+                }
+                else if (_weakTarget.IsAlive)
                 {
                     var target = _weakTarget.Target;
                     if (target != null)
@@ -173,6 +183,7 @@ namespace Lantedor.Mobile.Windows.Controls.Timers
 
             private readonly WeakReference _weakTarget;
             private readonly MethodInfo _methodInfo;
+            private readonly bool _isStatic;
             private volatile int _increment;
         }
 
