@@ -471,7 +471,14 @@ namespace Lantedor.Mobile.Windows.Controls.Widgets.ViewModels
             // list.
             _previousItems.Push(_lastRequestedItems);
 
-            await SetRequestedAsync(e, null, true);
+            try
+            {
+                await SetRequestedAsync(e, null, true);
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, "An error occurred while navigating in the drawer");
+            }
             // A duplicate request returns early but still leaves the pushed entry, so back stays
             // enabled.
             CanNavigateBack = _previousItems.Count > 0;
