@@ -7,14 +7,20 @@ namespace Lantedor.Plugins.Correlation.Contracts
     public class DataColumnSettings
     {
         /// <summary>
-        /// Get-only properties have no setter, so data contract deserialization cannot fill them
+        /// Properties have private setters, so data contract deserialization can fill them
         /// from data.
         /// </summary>
         [DataMember]
-        public string ColumnName { get; }
+        public string ColumnName { get; private set; }
 
-        [DataMember]
-        public Type ColumnType { get; }
+        public Type ColumnType { get; private set; }
+
+        [DataMember(Name = "ColumnType")]
+        private string ColumnTypeName
+        {
+            get { return ColumnType?.AssemblyQualifiedName; }
+            set { ColumnType = value == null ? null : Type.GetType(value); }
+        }
 
         public DataColumnSettings(string name, Type ty)
         {
