@@ -40,11 +40,6 @@ namespace Lantedor.Plugins.Correlation
             var b = new Coordinate(latB, lonB);
             var distanceInKm = GeoTools.Distance(a, b, DistanceType.Kilometers);
             var distanceInMeters = distanceInKm * 1000;
-            var dLon = lonB - lonA;
-            if (Math.Abs(dLon) > 180)
-            {
-                distanceInMeters = GeoTools.EarthCircumferenceInMeters - distanceInMeters;
-            }
 
             return distanceInMeters;
         }
