@@ -14,10 +14,10 @@ public sealed class DataType : IExtensibleDataObject
     public ExtensionDataObject ExtensionData { get; set; }
 
     [DataMember]
-    public Guid DataTypeGuid { get; }
+    public Guid DataTypeGuid { get; private set; }
 
     [DataMember]
-    public string DataTypeName { get; }
+    public string DataTypeName { get; private set; }
 
     #endregion
     #region ctor
