@@ -127,8 +127,8 @@ namespace Lantedor.Plugins.Correlation.Rules.ConditionTypes
             {
                 var hashCode = (ConditionName != null ? ConditionName.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ ConditionId.GetHashCode();
-                // Uses the list's reference hash, so equal trees do not always hash alike.
-                hashCode = (hashCode * 397) ^ ChildConditions.GetHashCode();
+                // Uses only the child count, which equal trees always share.
+                hashCode = (hashCode * 397) ^ (ChildConditions?.Count ?? 0);
                 return hashCode;
             }
         }
@@ -575,13 +575,12 @@ namespace Lantedor.Plugins.Correlation.Rules.ConditionTypes
             {
                 int hashCode = (this.ConditionName != null ? this.ConditionName.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ this.ConditionId.GetHashCode();
-                // FieldName, ValueString and VariableValueFieldName are not null-checked here, so
-                // a null in any of them throws during hashing.
-                hashCode = (hashCode * 397) ^ this.FieldName.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.ValueString.GetHashCode();
+                // A null FieldName, ValueString or VariableValueFieldName hashes as zero.
+                hashCode = (hashCode * 397) ^ (this.FieldName?.GetHashCode() ?? 0);
+                hashCode = (hashCode * 397) ^ (this.ValueString?.GetHashCode() ?? 0);
                 hashCode = (hashCode * 397) ^ this.Comparison.GetHashCode();
                 hashCode = (hashCode * 397) ^ this.ValueType.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.VariableValueFieldName.GetHashCode();
+                hashCode = (hashCode * 397) ^ (this.VariableValueFieldName?.GetHashCode() ?? 0);
                 return hashCode;
             }
         }
@@ -690,7 +689,7 @@ namespace Lantedor.Plugins.Correlation.Rules.ConditionTypes
         {
             return new EntityValueCondition
             {
-                Value = Value,
+                Value = Value?.ToList(),
                 VariableValueFieldName = VariableValueFieldName,
                 Comparison = Comparison,
                 FieldName = FieldName,
