@@ -94,9 +94,9 @@ namespace Lantedor.Plugins.Correlation.Rules
             HitId = loader.GetGuid(0);
             RuleName = loader.GetString(1);
             RuleId = loader.GetGuid(2);
-            // Settings passed in are not used here for reading JSON back.
-            TriggeredDatum = Helpers.ReadJsonNullable<CorrelatedDatum>(loader, 3, null);            
-            CorrelatedEvents = Helpers.ReadJsonNullable<List<CorrelatedDatum>>(loader, 4, null);
+            // Settings passed in are used here for reading JSON back.
+            TriggeredDatum = Helpers.ReadJsonNullable<CorrelatedDatum>(loader, 3, jsonSettings);            
+            CorrelatedEvents = Helpers.ReadJsonNullable<List<CorrelatedDatum>>(loader, 4, jsonSettings);
             HitTimeUtc = loader.GetDateTime(5);
         }
 
