@@ -223,9 +223,8 @@ namespace Lantedor.Plugins.Correlation.Rules
                 hashCode = (hashCode * 397) ^ RuleId.GetHashCode();
                 hashCode = (hashCode * 397) ^ TriggeringType.GetHashCode();
                 hashCode = (hashCode * 397) ^ Enabled.GetHashCode();
-                // TriggeringTerms uses the list's reference hash, so two rules that compare equal
-                // can still hash differently.
-                hashCode = (hashCode * 397) ^ TriggeringTerms.GetHashCode();
+                // Only the term count is mixed in, since Equals compares terms regardless of order.
+                hashCode = (hashCode * 397) ^ (TriggeringTerms?.Count ?? 0);
 
                 if (RootCondition != null)
                 {
@@ -268,15 +267,15 @@ namespace Lantedor.Plugins.Correlation.Rules
         /// </summary>
         public CorrelationRule Clone()
         {
-            // The root condition is not copied; the clone keeps the new empty AndCondition from
-            // the constructor.
+            // The root condition is deep-copied, with new condition IDs; the term elements are shared.
             var result = new CorrelationRule
             {
                 RuleId = Guid.NewGuid(),
                 RuleName = RuleName,
                 Enabled = Enabled,
                 TriggeringType = TriggeringType,
-                TriggeringTerms = TriggeringTerms == null ? null : new List<ValueCondition>(TriggeringTerms)
+                TriggeringTerms = TriggeringTerms == null ? null : new List<ValueCondition>(TriggeringTerms),
+                RootCondition = (AndCondition)RootCondition?.Clone()
             };
             return result;
         }

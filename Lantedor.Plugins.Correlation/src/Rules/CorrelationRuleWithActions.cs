@@ -56,8 +56,7 @@ namespace Lantedor.Plugins.Correlation.Rules
         /// </summary>
         public CorrelationRuleWithActions Clone()
         {
-            // Rule.Clone gives a new RuleId and an empty root condition, so the rule's condition
-            // tree is not carried over.
+            // Rule.Clone gives a new RuleId and a copy of the rule's condition tree.
             var result = new CorrelationRuleWithActions
             {
                 Rule = Rule.Clone(),
