@@ -196,7 +196,7 @@ namespace Lantedor.Plugins.Correlation.Searching
             return new ExtendedAttributeSearchTerm
             {
                 FieldName = fieldName,
-                Value = $"{value}",
+                Value = value.ToString(CultureInfo.InvariantCulture),
                 Comparison = comparison,
                 ValueType = ExtendedAttributeSearchValueType.Double,
                 VariableValueFieldName = null
@@ -493,15 +493,15 @@ namespace Lantedor.Plugins.Correlation.Searching
             switch (Comparison)
             {
                 case ExtendedAttributeSearchComparison.Equal:
-                    // Equal and NotEqual apply only to a single category. A list of two or more
-                    // never matches either one.
-                    if (categories.Count > 1)
+                    // Equal and NotEqual apply only to a single category. An empty list, or one of
+                    // two or more, never matches either one.
+                    if (categories.Count != 1)
                     {
                         return false;
                     }
                     return categories[0].Equals(category, stringComparisonMode);
                 case ExtendedAttributeSearchComparison.NotEqual:
-                    if (categories.Count > 1)
+                    if (categories.Count != 1)
                     {
                         return false;
                     }
