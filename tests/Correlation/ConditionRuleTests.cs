@@ -86,4 +86,16 @@ public class ConditionRuleTests
 
         Assert.Equal(new[] { true, false, false, false, false, false }, loaded.Evaluate(Root, Tests));
     }
+
+    [Fact]
+    public void Search_terms_equal_by_value_are_one_set_entry()
+    {
+        var terms = new HashSet<SupportedExtendedAttributeSearchTerm>
+        {
+            SupportedExtendedAttributeSearchTerm.BuildString("Color", "Colour", true),
+            SupportedExtendedAttributeSearchTerm.BuildString("Color", "Colour", true)
+        };
+
+        Assert.Single(terms);
+    }
 }

@@ -431,9 +431,9 @@ namespace Lantedor.Plugins.Correlation.Searching
             result = (result * 397) ^ (int)ExtendedAttributeSearchValueType;
             result = (result * 397) ^ displayNameHash;
             result = (result * 397) ^ isDisplayedHash;
-            // List hash is by reference, so two terms that are equal by value can still hash
-            // differently.
-            result = (result * 397) ^ (SupportedSearchComparisons?.GetHashCode() ?? 0);
+            // Comparisons are hashed as a set, as Equals compares them, so order and duplicates
+            // do not change the hash.
+            result = (result * 397) ^ (SupportedSearchComparisons?.Distinct().Aggregate(0, (h, c) => h ^ c.GetHashCode()) ?? 0);
 
             return result;
         }
