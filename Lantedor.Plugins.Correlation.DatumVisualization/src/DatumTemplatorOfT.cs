@@ -901,12 +901,13 @@ namespace Lantedor.Plugins.Correlation.DatumVisualization
             group = null;
             (var mapping, var template, DatumIcon datumIcon) = GetTemplate(datum);
             icon = datumIcon;
-            // Substring(0, 1) throws on an empty PluginDatatypeName; GetTemplate has already run,
-            // so the throw leaves this method instead of going to the catch below.
-            firstLetter = mapping?.PluginDatatypeName?.Substring(0, 1);
+            // Substring(0, 1) throws on an empty PluginDatatypeName; it runs inside the try, so
+            // the throw goes to the catch below and the method returns false.
+            firstLetter = null;
             bool result;
             try
             {
+                firstLetter = mapping?.PluginDatatypeName?.Substring(0, 1);
                 // Every failure from here on, whether in the expressions or in field building,
                 // makes the method return false, and the caller skips or rejects the datum.
                 var raw = datum.ToDictionary();

@@ -108,4 +108,29 @@ public class DatumSummaryTests
         Assert.Equal((45.5, -73.6), (datum.Location.Latitude, datum.Location.Longitude));
         Assert.Equal("3", datum.AdditionalParameters["Rounds"]);
     }
+
+    [Fact]
+    public async Task A_source_with_an_empty_type_name_does_not_stop_the_other_datums()
+    {
+        var registration = new DatasourceRegistration
+        {
+            PluginId = Role,
+            PluginDatasourceType = Type,
+            PluginDatatypeName = "",
+            SupportedSearchTerms = [],
+        };
+        var templator = new XamarinDatumTemplator(new OneRegistration(registration), null, new NoTranslation());
+        CorrelatedDatum Datum(Guid type, string id) => new()
+        {
+            SourceRole = Role,
+            CorrelatedDatumType = type,
+            SourceId = id,
+            Location = new GeoCoordinate(45.5, -73.6),
+            AdditionalParameters = new Dictionary<string, string>(),
+        };
+
+        var formatted = await templator.EvaluateAsync([Datum(Type, "1"), Datum(Guid.NewGuid(), "2")]);
+
+        Assert.Equal("2", Assert.Single(formatted).Datum.SourceId);
+    }
 }
