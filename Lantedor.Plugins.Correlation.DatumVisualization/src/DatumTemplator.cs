@@ -58,12 +58,12 @@ namespace Lantedor.Plugins.Correlation.DatumVisualization
                 switch (spec)
                 {
                     case ColorHexFormatSpecification.FullHexWithAlpha:
-                        // With #RRGGBBAA the first pair is passed as alpha. For example
-                        // "#80FF0000" gives A=0x80, R=0xFF, G=0, B=0.
-                        ret = Color.FromArgb(Convert.ToInt32(text.Substring(1, 2), 16),
+                        // With #RRGGBBAA the last pair is passed as alpha. For example
+                        // "#FF000080" gives A=0x80, R=0xFF, G=0, B=0.
+                        ret = Color.FromArgb(Convert.ToInt32(text.Substring(7, 2), 16),
+                            Convert.ToInt32(text.Substring(1, 2), 16),
                             Convert.ToInt32(text.Substring(3, 2), 16),
-                            Convert.ToInt32(text.Substring(5, 2), 16),
-                            Convert.ToInt32(text.Substring(7, 2), 16));
+                            Convert.ToInt32(text.Substring(5, 2), 16));
                         return ret;
                     case ColorHexFormatSpecification.FullHexNoAlpha:
                         ret = Color.FromArgb(Convert.ToInt32(text.Substring(1, 2), 16),
@@ -76,12 +76,12 @@ namespace Lantedor.Plugins.Correlation.DatumVisualization
                         var secondC = $"{text[2]}";
                         var thirdC = $"{text[3]}";
                         var fourthC = $"{text[4]}";
-                        // With #RGBA the first digit is also the alpha: "#8F00" gives A=0x88,
+                        // With #RGBA the last digit is the alpha: "#F008" gives A=0x88,
                         // R=0xFF, G=0, B=0.
-                        ret = Color.FromArgb(Convert.ToInt32(firstC + firstC, 16),
+                        ret = Color.FromArgb(Convert.ToInt32(fourthC + fourthC, 16),
+                            Convert.ToInt32(firstC + firstC, 16),
                             Convert.ToInt32(secondC + secondC, 16),
-                            Convert.ToInt32(thirdC + thirdC, 16),
-                            Convert.ToInt32(fourthC + fourthC, 16));
+                            Convert.ToInt32(thirdC + thirdC, 16));
                         return ret;
                     case ColorHexFormatSpecification.ShortNoAlpha:
                         firstC = $"{text[1]}";

@@ -23,4 +23,11 @@ public class ExpressionLicenceTests
             DatumTemplator.GenerateColor("expression:\"#FF0000\"", datum, DatumTemplator.DefaultBackgroundColor));
         Assert.Equal(System.Drawing.Color.FromArgb(255, 0, 0), DatumTemplator.GenerateColor("#FF0000", datum, DatumTemplator.DefaultBackgroundColor));
     }
+
+    [Fact]
+    public void Hex_colour_reads_its_alpha_last()
+    {
+        Assert.Equal(System.Drawing.Color.FromArgb(0x80, 255, 0, 0), DatumTemplator.GenerateColor("#FF000080", DatumTemplator.DefaultBackgroundColor));
+        Assert.Equal(System.Drawing.Color.FromArgb(0x88, 255, 0, 0), DatumTemplator.GenerateColor("#F008", DatumTemplator.DefaultBackgroundColor));
+    }
 }
