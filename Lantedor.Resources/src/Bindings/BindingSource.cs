@@ -15,7 +15,7 @@ internal sealed class BindingSource : BindableObject
     /// </summary>
     private static readonly BindableProperty CultureProperty
         = BindableProperty.Create(
-            nameof(CultureProperty),
+            nameof(Culture),
             typeof(string),
             typeof(BindingSource), DefaultCulture, BindingMode.TwoWay, null, null, null);
 
