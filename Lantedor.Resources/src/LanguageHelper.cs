@@ -178,7 +178,7 @@ namespace Lantedor.Resources
                 larges.Add($"{timeSpan.Minutes} {(useAbbrev ? "min." : "minute(s)")}");
             }
 
-            if (seconds || (autoDetermineUnits && timeSpan.Seconds > 0))
+            if (seconds || (autoDetermineUnits && (timeSpan.Seconds > 0 || (larges.Count == 0 && timeSpan.Milliseconds > 0))))
             {
                 //if there are no seconds but there are milliseconds, show 1
                 if (timeSpan.Seconds == 0 && timeSpan.Milliseconds > 0)

@@ -31,4 +31,11 @@ public class ResourcesTests
         Assert.Contains("STE_LABEL_NO_SUCH_KEY", error.Message);
         Assert.Equal("Show on map", ResourcesProvider.GetString("STE_LABEL_SHOW_ON_MAP", capitalizeFirstLetter: true));
     }
+
+    [Fact]
+    public void SpanUnderASecondShowsOneSecond()
+    {
+        Assert.Equal("1 sec.", LanguageHelper.FormatTimeSpan(TimeSpan.FromMilliseconds(250)));
+        Assert.Equal("2 min.", LanguageHelper.FormatTimeSpan(TimeSpan.FromMilliseconds(120250)));
+    }
 }
