@@ -20,9 +20,8 @@ namespace Lantedor.Resources
         private string _key;
 
         /// <summary>
-        /// A single BindingSource is shared by every instance; each image binding overwrites its
-        /// ImageSource, so the last assigned image is what all image bindings sharing it can
-        /// observe.
+        /// A single BindingSource is shared by every text binding; each image binding gets its
+        /// own BindingSource holding its image.
         /// </summary>
         private static readonly BindingSource BindingSource;
         private static readonly ResourceConverter ResourceConverter;
@@ -114,12 +113,13 @@ namespace Lantedor.Resources
 
             if (targetProperty.ReturnType == typeof(FileImageSource) || targetProperty.ReturnType == typeof(ImageSource))
             {
-                BindingSource.ImageSource = ResourcesProvider.GetImage(key, UseNativeFiles);
+                BindingSource imageBindingSource = new BindingSource();
+                imageBindingSource.ImageSource = ResourcesProvider.GetImage(key, UseNativeFiles);
 
                 TypedBinding<BindingSource, ImageSource> binding =
                     new TypedBinding<BindingSource, ImageSource>(bindingSource => new(bindingSource?.ImageSource, true), null, Array.Empty<Tuple<Func<BindingSource, object>, string>>());
                 binding.Mode = BindingMode.OneWay;
-                binding.Source = BindingSource;
+                binding.Source = imageBindingSource;
 
                 return binding;
             }
@@ -138,12 +138,13 @@ namespace Lantedor.Resources
                 return null;
             }
 
-            BindingSource.ImageSource = ResourcesProvider.GetImage(key);
+            BindingSource imageBindingSource = new BindingSource();
+            imageBindingSource.ImageSource = ResourcesProvider.GetImage(key);
 
             TypedBinding<BindingSource, ImageSource> binding =
                 new TypedBinding<BindingSource, ImageSource>(bindingSource => new(bindingSource?.ImageSource, true), null, Array.Empty<Tuple<Func<BindingSource, object>, string>>());
             binding.Mode = BindingMode.OneWay;
-            binding.Source = BindingSource;
+            binding.Source = imageBindingSource;
 
             return binding;
         }

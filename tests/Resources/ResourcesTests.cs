@@ -1,6 +1,8 @@
 using System.Globalization;
 using System.Reflection;
 using Lantedor.Resources;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 using StronglyTyped = Lantedor.Resources.Resources.Resources;
 
 namespace Lantedor.Tests.Localization;
@@ -37,5 +39,20 @@ public class ResourcesTests
     {
         Assert.Equal("1 sec.", LanguageHelper.FormatTimeSpan(TimeSpan.FromMilliseconds(250)));
         Assert.Equal("2 min.", LanguageHelper.FormatTimeSpan(TimeSpan.FromMilliseconds(120250)));
+    }
+
+    [Fact]
+    public void EachImageResourceKeepsItsOwnImage()
+    {
+        BindingBase noPlayBinding = ((IMarkupExtension<BindingBase>)new ResourceExtension { Source = "ic_no_play.png" }).ProvideValue(null);
+        BindingBase logoBinding = ((IMarkupExtension<BindingBase>)new ResourceExtension { Source = "logo_horizon.png" }).ProvideValue(null);
+        var noPlay = new Image();
+        var logo = new Image();
+
+        noPlay.SetBinding(Image.SourceProperty, noPlayBinding);
+        logo.SetBinding(Image.SourceProperty, logoBinding);
+
+        Assert.NotNull(noPlay.Source);
+        Assert.NotSame(noPlay.Source, logo.Source);
     }
 }
