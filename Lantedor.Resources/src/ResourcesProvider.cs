@@ -77,16 +77,13 @@ namespace Lantedor.Resources
             // the default images.
             if (assemblyName.Name != null && !assemblyName.Name.ToLowerInvariant().StartsWith("lantedor.resources"))
             {
-                string name = $"{assemblyName.Name}.Resources.{key}".ToLowerInvariant();
-                // ".module" is stripped so resource names from module assemblies match their
-                // embedded names.
-                name = name.Replace(".module", "");
                 string res = $".resources.{key}".ToLowerInvariant();
 
                 string[] resourceNames = callingAssembly.GetManifestResourceNames();
-                if (resourceNames.Any(x => x.ToLowerInvariant().EndsWith(res)))
+                string match = resourceNames.FirstOrDefault(x => x.ToLowerInvariant().EndsWith(res));
+                if (match != null)
                 {
-                    imgIcon = ImageSource.FromResource(name, callingAssembly);
+                    imgIcon = ImageSource.FromResource(match, callingAssembly);
                     return imgIcon;
                 }
             }
