@@ -295,8 +295,11 @@ namespace Lantedor.Sdk.Rest.Client.Client
         /// <inheritdoc />
         public virtual Task SendTraceAsync(string tracerId, string level, string name, string message, Exception ex, bool printStack = true)
         {
-            // The raw message and exception are written to the console here, and then again in
-            // formatted form by TraceLocal through the overload below.
+            if (level != null && _enabledLevel.TryGetValue(level, out bool levelEnabled) && !levelEnabled)
+                return Task.CompletedTask;
+
+            // For an enabled level the raw message and exception are written to the console here,
+            // and then again in formatted form by TraceLocal through the overload below.
             System.Console.WriteLine(message + ":");
             System.Console.WriteLine(ex);
             FormatOutputData(message, ex, printStack, out var resultMessage, out var details);
@@ -318,7 +321,11 @@ namespace Lantedor.Sdk.Rest.Client.Client
         /// <inheritdoc />
         public virtual async Task SendTraceAsync(string tracerId, string level, string name, string message, string details)
         {
-            // The local trace always runs, even when the manager is disabled or not logged on;
+            // A level turned off through EnableTraceLevel is dropped; unknown levels still pass.
+            if (level != null && _enabledLevel.TryGetValue(level, out bool levelEnabled) && !levelEnabled)
+                return;
+
+            // For an enabled level the local trace always runs, even when the manager is disabled or not logged on;
             // only the post to the server depends on Enabled and the logon state.
             TraceLocal(tracerId, level, name, message, details);
 
