@@ -1,13 +1,16 @@
 using System.Reflection;
 using Lantedor.Mobile.AutoVu;
+using Lantedor.Mobile.AutoVu.Common;
 using Lantedor.Mobile.AutoVu.Data;
 using Lantedor.Mobile.AutoVu.Pages;
 using Lantedor.Mobile.AutoVu.Pages.ViewModels;
+using Lantedor.Mobile.Core.Container;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.Interfaces.Services.Role;
 using Lantedor.Sdk.Rest.Client.Client.Enumerations;
+using Lantedor.Sdk.Rest.Client.Client.Event;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Reports;
 using Lantedor.Workspace.Reports;
@@ -97,5 +100,21 @@ public class PlateReportTests
         Assert.Empty(sent.HitRules);
         Assert.Equal(101, sent.MaxResultsCount);
         Assert.Empty(report.ViewModel.Results);
+    }
+
+    [Fact]
+    public void A_live_read_shows_the_place_it_was_taken_at()
+    {
+        InstanceResolver.ContainerRegistry.Register(typeof(Microsoft.Extensions.Logging.ILogger<>), typeof(NullLogger<>));
+        var read = new LprReadEvent();
+        read.InitializeAllFields();
+        var data = read.ToJson();
+        data["Location"] = new Newtonsoft.Json.Linq.JObject { ["Address"] = "1 Main St", ["Altitude"] = 0.0, ["Latitude"] = 45.5, ["Longitude"] = -73.5 };
+        read.LoadFields(data);
+
+        var plate = new PlateRead(read);
+
+        Assert.Equal("1 Main St", plate.Address);
+        Assert.Equal(45.5, plate.Location.Latitude);
     }
 }

@@ -129,7 +129,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         {
             // The value is read back as the nested LprReadEvent.Location type and exposed as
             // ILocation.
-            get => this.GetFieldObject<Location, ILocation>("LocationValue");
+            get => this.GetFieldObject<Location, ILocation>("Location");
             set => this.SetFieldObject(value, "LocationValue");
         }
 
