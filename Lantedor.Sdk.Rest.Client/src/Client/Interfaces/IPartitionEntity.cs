@@ -10,7 +10,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 	/// <summary>
 	/// Partition entity contract. All relation getters except GetUserPrivilegesAsync take an
 	/// optional IQueryFilter that defaults to null. The FieldValidFlags tags differ:
-	/// GetChildPartitionsAsync is tagged Deletion and GetMembersAsync Read, while the others are
+	/// GetMembersAsync is tagged Read, while the others are
 	/// QueryForItems. Compare these tags with existing members before adding or changing one.
 	/// </summary>
 	public interface IPartitionEntity : IEntity
@@ -30,7 +30,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
 		/// Get the child partitions of this partition
 		/// </summary>
 
-		[FieldValidFlags(FieldPermission.Deletion)]
+		[FieldValidFlags(FieldPermission.QueryForItems)]
 		Task<ObservableCollection<IEntity>> GetChildPartitionsAsync(IQueryFilter query = null);
 		/// <summary>
 		/// Get the members of the partition
