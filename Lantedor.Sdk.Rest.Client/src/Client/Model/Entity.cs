@@ -1047,10 +1047,9 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                 return GetGuidRelationAsync("Members", CommonFieldNames.Id, false, query);
             }
 
-            // For entity types outside the list this returns a null Task rather than a completed
-            // empty collection, so awaiting the result directly throws NullReferenceException. The
+            // For entity types outside the list this returns a completed empty collection. The
             // type comparison ignores case, so "doors" matches "Doors".
-            return null;
+            return Task.FromResult(new ObservableCollection<IEntity>());
         }
 
         /// <summary>
