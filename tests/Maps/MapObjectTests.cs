@@ -89,6 +89,18 @@ public class MapObjectTests
     private sealed class TestView(IMapService mapService, EntityMapObject mapObject) : EntityMapObjectViewBase<EntityMapObject>(mapService, mapObject);
 
     [Fact]
+    public void Keeps_the_id_of_a_map_object_loaded_from_the_server_or_set_here()
+    {
+        var id = Guid.NewGuid();
+        var loaded = new SdkMapObject();
+        loaded.LoadFields(new Newtonsoft.Json.Linq.JObject { ["Guid"] = id, ["Type"] = EntityTypeId.Camera });
+        var made = Source(EntityTypeId.Camera);
+        made.GuidValue = id;
+
+        Assert.All(new[] { loaded, made }, source => Assert.Equal(id, new EntityMapObject(Guid.NewGuid(), source, null).GuidValue));
+    }
+
+    [Fact]
     public void Reads_the_outline_and_style_of_shapes_from_their_data()
     {
         var xml = new PolygonMapObject(Guid.NewGuid(),

@@ -675,7 +675,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
 			[Field("Guid")]
 			public Guid GuidValue
             {
-				get => GetField<Guid>("GuidValue");
+				get => GetField<Guid>("Guid");
 				set => SetField(JToken.FromObject(value), "GuidValue");
 			}
 
