@@ -235,9 +235,11 @@ public class RestObject : FieldObject, IRestObject
     /// <param name="relationId">Name of the relation being changed</param>
     public void ResetRelation(string relationId)
     {
-        // Unlike the other accessors, this call does not take the lock on the relations
-        // dictionary.
-        _relations.Remove(relationId);
+        // Like the other accessors, this call takes the lock on the relations dictionary.
+        lock (_relations)
+        {
+            _relations.Remove(relationId);
+        }
     }
 
     /// <summary>
