@@ -99,9 +99,8 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
                     return Task.FromResult(resp.SelectBoolToken("isTimeCover").Value);
                 }
 
-                // Any other status gives false, so a failed request cannot be told apart from a
-                // time that is not covered.
-                return Task.FromResult(false);
+                // Any other status throws; only the status code is kept in the thrown exception.
+                throw new RestResponseException(new RestResponse(response.StatusCode, false, null), null);
             };
 
             var parameters = new FieldObject();
