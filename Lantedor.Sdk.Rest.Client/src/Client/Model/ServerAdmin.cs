@@ -86,10 +86,9 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// <inheritdoc/>
         public async Task<List<string>> GetFilesAsync(string remoteFolder)
         {
-            // The folder is HTML-encoded rather than URL-encoded, so characters like '&', '<' or
-            // '"' become entities, while '#', '?', '+' and spaces go into the query string
-            // unchanged.
-            string folder = HttpUtility.HtmlEncode(remoteFolder);
+            // The folder is URL-encoded so that reserved characters like '&', '#', '?', '+' and
+            // spaces stay inside the query parameter.
+            string folder = HttpUtility.UrlEncode(remoteFolder);
             var response = await ExecuteRequestAsync("lantedorserver_general_files?Parent=" + folder, "GET");
 
             // Throws if the response holds no array; an empty array gives an empty list, not null.
