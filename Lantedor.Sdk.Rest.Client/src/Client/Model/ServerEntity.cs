@@ -166,10 +166,9 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// <inheritdoc/>
         public Task<List<string>> GetDirectoriesAsync(string value)
         {
-            // The value goes into the query string with no encoding, so a path holding '&', '#' or
-            // spaces changes the request. Compare GetFilesAsync on ServerAdmin, which HTML-encodes
-            // it.
-            return ExecuteRequestTransactionAsync<List<string>>("Directories?Parent=" + value, "GET", null, response =>
+            // The value is URL-encoded before it goes into the query string, so a path holding '&',
+            // '#' or spaces stays intact.
+            return ExecuteRequestTransactionAsync<List<string>>("Directories?Parent=" + System.Net.WebUtility.UrlEncode(value), "GET", null, response =>
             {
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
@@ -203,7 +202,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         public Task<List<string>> GetFilesAsync(string value)
         {
             return ExecuteRequestTransactionAsync<List<string>>(
-                $"Files?Parent={value}", "GET", null, response =>
+                $"Files?Parent={System.Net.WebUtility.UrlEncode(value)}", "GET", null, response =>
                 {
                     if (response.StatusCode == System.Net.HttpStatusCode.OK)
                     {
