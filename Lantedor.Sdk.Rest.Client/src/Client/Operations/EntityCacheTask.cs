@@ -522,10 +522,9 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
             try
             {
                 await _lock.WaitAsync().ConfigureAwait(false);
-                // Only ids that are not yet cached are downloaded here. Timers are created only
-                // for the entities returned by that download, so ids that were already cached get
-                // no timer from this call.
-                nonCachedEntities = ids.Except(_cache.Keys).ToList();
+                // Only ids that are not yet cached are downloaded by GetEntitiesAsync. Timers are
+                // created for every entity it returns, cached or downloaded.
+                nonCachedEntities = ids.ToList();
             }
             finally
             {
@@ -1153,14 +1152,26 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
                     // The cached instance is replaced before any handler runs, so the old entity
                     // is kept here and handed to the comparer and the action. Entities the server
                     // did not return stay cached with their old value and get no notification.
-                    if (_cache.TryGetValue(entity.Id, out CachedEntity cachedElement))
+                    IEntity oldEntity;
+                    List<ModificationHandler> handlers;
+                    try
                     {
-                        var oldEntity = cachedElement.Entity;
+                        await _lock.WaitAsync().ConfigureAwait(false);
+                        if (!_cache.TryGetValue(entity.Id, out CachedEntity cachedElement))
+                            continue;
+                        oldEntity = cachedElement.Entity;
                         cachedElement.Entity = entity;
+                        handlers = cachedElement.ModificationHandlers.ToList();
+                    }
+                    finally
+                    {
+                        _lock.Release();
+                    }
 
+                    {
                         var invalidatedFlags = ids[entity.Id];
                         //For each handler 
-                        foreach (var handler in cachedElement.ModificationHandlers)
+                        foreach (var handler in handlers)
                         {
                             //If it's been already added to the list, do nothing
                             if (handler.Action == null || toNotify.ContainsKey(handler.Id))
