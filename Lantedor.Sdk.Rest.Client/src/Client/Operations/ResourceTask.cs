@@ -44,13 +44,16 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         static readonly Dictionary<int, Dictionary<string, string>> ResourceDict = new Dictionary<int, Dictionary<string, string>>();
         public static async Task<string> GetResourceAsync(ISecurityCenterClient client, int resourceId, string defaultIfNotFound, string culture = "", CancellationToken? cancellation = null)
         {
-            // This read takes no lock, while writes below do lock; a null culture skips both the
+            // This read takes the same lock as the writes below; a null culture skips both the
             // cache and the server and returns the default.
-            if (culture != null && ResourceDict.TryGetValue(resourceId, out var entryData))
+            if (culture != null)
             {
-                if (entryData.TryGetValue(culture, out string value))
+                lock (ResourceDict)
                 {
-                    return value;
+                    if (ResourceDict.TryGetValue(resourceId, out var entryData) && entryData.TryGetValue(culture, out string value))
+                    {
+                        return value;
+                    }
                 }
             }
 
