@@ -61,10 +61,14 @@ namespace Lantedor.Sdk.Rest.Client.Client
                 {
                     RestResponse rr = new RestResponse(result);
                     var res = ResponseHandler.Invoke(rr);
-                    if (Callback != null && res != null)
+                    if (res != null)
                     {
-                        var task = Callback.Invoke(await res);
-                        await task.ConfigureAwait(false);
+                        var value = await res;
+                        if (Callback != null)
+                        {
+                            var task = Callback.Invoke(value);
+                            await task.ConfigureAwait(false);
+                        }
                     }
                 }
 
