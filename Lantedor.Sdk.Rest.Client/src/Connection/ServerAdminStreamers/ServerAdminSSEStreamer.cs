@@ -50,10 +50,15 @@ public class ServerAdminSSEStreamer : ServerAdminStreamerBase
     public event EventHandler<UnknownMessageEventArgs>? UnknownMessageReceived = null;
 
     /// <summary>
-    /// Shared read buffer; only one ReadStreamAsync per instance may run at a time or the loops
-    /// would overwrite each other's data.
+    /// Sets the buffer size of each ReadStreamAsync; every read loop uses its own buffer of this
+    /// length so two loops cannot overwrite each other's data.
     /// </summary>
     char[] _buffer = new char[8192];
+
+    /// <summary>
+    /// Response of the stream currently being read; an older reader stops when this changes.
+    /// </summary>
+    HttpResponseMessage? _streamResponse = null;
 
     public ServerAdminSSEStreamer(IRestConnection parent)
     : base(parent)
@@ -62,6 +67,10 @@ public class ServerAdminSSEStreamer : ServerAdminStreamerBase
     public override async Task<IRestResponse> StartStreamerAsync(CancellationToken cancelToken)
     {
         _streamerStarted = true;
+
+        // Detaches any earlier stream so its reader ends without reporting a state.
+        _streamResponse?.Dispose();
+        _streamResponse = null;
 
         if (_startStreamerToken is not null)
         {
@@ -112,6 +121,7 @@ public class ServerAdminSSEStreamer : ServerAdminStreamerBase
 
         // The reader must be running before the logon check, because the server may push events
         // right away and the connection has to stay drained.
+        _streamResponse = webResponse;
         Task.Run(() => ReadStreamAsync(webResponse)).FireAndForget();
 
         try
@@ -199,24 +209,29 @@ public class ServerAdminSSEStreamer : ServerAdminStreamerBase
     {
         try
         {
+            char[] buffer = new char[_buffer.Length];
             using (var stream = await response.Content.ReadAsStreamAsync())
             using (var streamReader = new StreamReader(stream))
             {
                 StringBuilder data = new StringBuilder();
                 char previous = '\0';
 
-                // Runs until the streamer is flagged as stopped or the stream ends.
-                while (_streamerStarted)
+                // Runs until the streamer is flagged as stopped, a newer stream replaces this one
+                // or the stream ends.
+                while (_streamerStarted && _streamResponse == response)
                 {
                     // A read that waits longer than 15 seconds fails, which lands in the catch and
                     // reports Disconnected; the server is expected to send idle messages more
                     // often than that.
-                    int charsRead = await streamReader.ReadAsync(_buffer, 0, _buffer.Length).WithTimeout(15000).ConfigureAwait(false);
+                    int charsRead = await streamReader.ReadAsync(buffer, 0, buffer.Length).WithTimeout(15000).ConfigureAwait(false);
 
                     if (charsRead == 0)
                     {
                         // Connection closed.
-                        await OnStateChangedAsync(ConnectionState.Disconnected);
+                        if (_streamResponse == response)
+                        {
+                            await OnStateChangedAsync(ConnectionState.Disconnected);
+                        }
                         break;
                     }
 
@@ -225,25 +240,28 @@ public class ServerAdminSSEStreamer : ServerAdminStreamerBase
                         // Two consecutive newlines end an event, for example "data:{...}\n\n". The
                         // first newline is kept in the text and the second is dropped. A
                         // "\r\n\r\n" separator would not match.
-                        if (_buffer[i] == '\n' && previous == '\n')
+                        if (buffer[i] == '\n' && previous == '\n')
                         {
                             DispatchEvent(data.ToString());
                             data.Length = 0;
                         }
                         else
                         {
-                            data.Append(_buffer[i]);
+                            data.Append(buffer[i]);
                         }
                         // previous carries over between reads, so a separator split across two
                         // reads is still recognized.
-                        previous = _buffer[i];
+                        previous = buffer[i];
                     }
                 }
             }
         }
         catch (Exception)
         {
-            await OnStateChangedAsync(ConnectionState.Disconnected);
+            if (_streamResponse == response)
+            {
+                await OnStateChangedAsync(ConnectionState.Disconnected);
+            }
         }
     }
 
@@ -258,7 +276,7 @@ public class ServerAdminSSEStreamer : ServerAdminStreamerBase
             // Malformed JSON or a missing required field throws here, and the read loop's catch
             // then ends the stream with Disconnected.
             var jsonEvent = JObject.Parse(data);
-            var msg = jsonEvent.SelectStringToken("MsgType").ToLower();
+            var msg = jsonEvent.SelectStringToken("MsgType").ToLowerInvariant();
             // The payload is assumed to be present. Handlers that call .Value on a missing field
             // throw.
             var payload = jsonEvent.SelectJObjectToken("Payload")!;
