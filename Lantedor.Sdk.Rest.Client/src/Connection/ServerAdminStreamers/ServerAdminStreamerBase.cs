@@ -216,8 +216,9 @@ namespace Lantedor.Sdk.Rest.Client.Connection.ServerAdminStreamers
                 StopStreamerAsync().FireAndForget();
             }
 
-            // Only the restart timer is disposed here; the retry timer is left as is.
+            // Both the restart timer and the retry timer are disposed here.
             _restartStreamer.Dispose();
+            _connectionRetryTimer.Dispose();
         }
 
         /// <summary>
@@ -227,12 +228,12 @@ namespace Lantedor.Sdk.Rest.Client.Connection.ServerAdminStreamers
         {
             if (_streamerStarted)
             {
-                // Unlike Dispose, this waits for the stop to finish before releasing the restart
-                // timer.
+                // Unlike Dispose, this waits for the stop to finish before releasing the timers.
                 await StopStreamerAsync().ConfigureAwait(false);
             }
 
             _restartStreamer.Dispose();
+            _connectionRetryTimer.Dispose();
         }
 
         /// <summary>
@@ -509,7 +510,8 @@ namespace Lantedor.Sdk.Rest.Client.Connection.ServerAdminStreamers
                             if (StreamerStarted && _currentRetryAttempt > 0)
                             {
                                 // Arms a one-shot watchdog: if still not Connected after
-                                // RestTimeout, OnRestartStreamer stops the streamer. Example:
+                                // RestTimeout, OnRestartStreamer stops the streamer and
+                                // schedules a new start. Example:
                                 // RetryCount 3, RetryDelay 5 s gives 30000 ms.
                                 _restartStreamer.Change(RestTimeout, Timeout.Infinite);
                                 // Listeners see Reconnecting rather than Connecting for any
@@ -593,15 +595,25 @@ namespace Lantedor.Sdk.Rest.Client.Connection.ServerAdminStreamers
         /// <summary>
         /// Call to restart the streamer.
         /// </summary>
-        private void OnRestartStreamer(object state)
+        private async void OnRestartStreamer(object state)
         {
             // Fired by the watchdog; if the connection recovered in the meantime nothing is
             // stopped.
             if (StreamerConnectionState != StreamerBase.ConnectionState.Connected)
             {
-                // A full stop clears _streamerStarted, so no further reconnection is scheduled
-                // after this.
-                StopStreamerAsync().FireAndForget();
+                // The streamer is stopped and a new start is scheduled; once retries are used up
+                // a full stop clears _streamerStarted and no further reconnection is scheduled.
+                try
+                {
+                    if (!await ScheduleReconnectionAsync().ConfigureAwait(false))
+                    {
+                        await StopStreamerAsync().ConfigureAwait(false);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex.ToString());
+                }
             }
         }
 
