@@ -1,9 +1,13 @@
+using System.Globalization;
 using System.Net;
 using System.Net.Http;
 using System.Text;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
+using Lantedor.Sdk.Rest.Client.Client.Model;
 using Lantedor.Sdk.Rest.Client.Client.Reports;
 using Lantedor.Sdk.Rest.Client.Connection;
+using Lantedor.Sdk.Rest.Client.Connection.Streamers;
+using Lantedor.Sdk.Rest.Client.Helpers;
 using Lantedor.Sdk.Rest.Client.Queries;
 using Lantedor.Sdk.Rest.Client.Standard.Connection;
 using Newtonsoft.Json.Linq;
@@ -24,6 +28,51 @@ internal sealed class RecordingConnection : RestConnection
     {
         Requests.Add((uri, verb, body));
         return Task.FromResult(Answers.Dequeue());
+    }
+}
+
+/// <summary>
+/// A connection whose event stream hands out the given pieces one read at a time, then ends, and
+/// whose streamer calls all succeed.
+/// </summary>
+internal sealed class StreamingConnection : RestConnection
+{
+    private readonly string[] _pieces;
+
+    public StreamingConnection(params string[] pieces) : base("https://directory.test", "Token t", StreamerType.SSE) => _pieces = pieces;
+
+    public override Task<HttpResponseMessage> ExecuteHttpRequestWithRetryAsync(string uri, string method, object body, Action<HttpRequestMessage> modifyRequest = null, CancellationToken? cancelToken = null, string contentType = null, TimeSpan? timeout = null)
+    {
+        var response = new HttpResponseMessage(HttpStatusCode.OK) { Content = new StreamContent(new PiecesStream(_pieces)) };
+        response.Headers.Add("SessionId", "s1");
+        return Task.FromResult(response);
+    }
+
+    public override Task<IRestResponse> ExecuteRequestAsync(string uri, string verb = "GET", string body = null, CancellationToken? cancelToken = null, string contentType = null)
+    {
+        return Task.FromResult<IRestResponse>(new RestResponse(HttpStatusCode.OK, body: "{\"LoginResult\":200}"));
+    }
+
+    private sealed class PiecesStream(string[] pieces) : Stream
+    {
+        private readonly Queue<byte[]> _pieces = new(pieces.Select(Encoding.UTF8.GetBytes));
+
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            if (!_pieces.TryDequeue(out var piece)) return 0;
+            piece.CopyTo(buffer, offset);
+            return piece.Length;
+        }
+
+        public override bool CanRead => true;
+        public override bool CanSeek => false;
+        public override bool CanWrite => false;
+        public override long Length => throw new NotSupportedException();
+        public override long Position { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
+        public override void Flush() { }
+        public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
+        public override void SetLength(long value) => throw new NotSupportedException();
+        public override void Write(byte[] buffer, int offset, int count) => throw new NotSupportedException();
     }
 }
 
@@ -87,6 +136,18 @@ public class SdkQueryTests
         query.BuildQuery(ref sb);
 
         Assert.Equal($"v2/Entities?Fields=name,id,entitytype&Name=front+door&Guids={id}&EntityTypes=Doors,Areas&Page=2", sb.ToString());
+    }
+
+    [Fact]
+    public void Query_string_with_a_field_list_keeps_the_filters()
+    {
+        var byPriority = new AlarmQuery { PriorityOrder = "Descending" }.BuildQueryString(new FieldList("Name"));
+        var byName = new AlarmQuery { Name = "back door" }.BuildQueryString(new FieldList("Name"));
+
+        Assert.StartsWith("v2/Entities/Alarms?", byPriority);
+        Assert.Contains("PriorityOrder=Descending", byPriority);
+        Assert.Contains("Name=back+door", byName);
+        Assert.EndsWith($"&Fields={new FieldList("Name")}", byName);
     }
 
     [Fact]
@@ -165,6 +226,96 @@ public class SdkTransactionTests
         Assert.Equal(HttpStatusCode.Forbidden, refused.StatusCode);
         Assert.Equal("denied", refused.Body);
         Assert.All(refused.TransactionResult, r => Assert.Null(r.Result));
+    }
+
+    [Fact]
+    public async Task Replacing_a_relation_member_deletes_the_old_one_and_posts_the_new_one()
+    {
+        var oldMember = new Entity();
+        oldMember.LoadFields(new JObject { ["Id"] = Guid.NewGuid() });
+        var newMember = new Entity();
+        newMember.LoadFields(new JObject { ["Id"] = Guid.NewGuid() });
+        var tracker = new RelationGuidTracker(null, new Entity(), "Members", "Id", false, null);
+        var members = await tracker.GetValueAsync();
+        members.Add(oldMember);
+
+        members[0] = newMember;
+
+        Assert.Equal(new[] { "POST", "DELETE", "POST" }, tracker.PendingOperations.Select(o => o.Verb));
+        Assert.Equal($"v2/Entities/Members/{oldMember.Id}", tracker.PendingOperations[1].Uri);
+        Assert.Equal(newMember.Id.ToString(), tracker.PendingOperations[2].Body["Id"].ToString());
+    }
+}
+
+public class SdkStreamerTests
+{
+    private static string Message(string type, Guid id) => "data:" + new JObject { ["MsgType"] = type, ["Payload"] = new JObject { ["Id"] = id, ["EntityType"] = "Doors", ["Validflags"] = 1 } }.ToString(Newtonsoft.Json.Formatting.None);
+
+    /// <summary>Starts the streamer on the given stream pieces and waits until the stream has ended.</summary>
+    private static async Task RunStreamAsync(StreamingConnection connection)
+    {
+        var ended = new TaskCompletionSource();
+        connection.Streamer.StreamerStateChanged += state =>
+        {
+            if (state == StreamerBase.ConnectionState.Disconnected) ended.TrySetResult();
+        };
+        await connection.StartStreamerAsync(CancellationToken.None);
+        await ended.Task.WaitAsync(TimeSpan.FromSeconds(10));
+    }
+
+    [Fact]
+    public async Task Events_whose_blank_line_is_split_between_two_reads_are_each_delivered()
+    {
+        var first = Guid.NewGuid();
+        var second = Guid.NewGuid();
+        using var connection = new StreamingConnection(Message("entityAdded", first) + "\n", "\n" + Message("entityAdded", second) + "\n\n");
+        var added = new List<Guid>();
+        connection.Streamer.EntityAdded += (id, _) => added.Add(id);
+
+        await RunStreamAsync(connection);
+
+        Assert.Equal(new[] { first, second }, added);
+    }
+
+    [Fact]
+    public async Task Message_types_are_recognised_under_a_turkish_culture()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+        try
+        {
+            var id = Guid.NewGuid();
+            using var connection = new StreamingConnection(Message("entityInvalidated", id) + "\n\n");
+            var invalidated = new List<Guid>();
+            connection.Streamer.EntityInvalidated += (entity, _, _) => invalidated.Add(entity);
+
+            await RunStreamAsync(connection);
+
+            Assert.Equal(new[] { id }, invalidated);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
+    public async Task Removing_an_added_filter_goes_back_to_the_filter_that_was_set()
+    {
+        using var connection = new RecordingConnection();
+        var kept = Guid.NewGuid();
+        var set = new EventFilter { ExpandInfo = false };
+        set.Entities.Add(kept);
+        var more = new EventFilter { ExpandInfo = false };
+        more.Entities.Add(Guid.NewGuid());
+
+        await connection.SetStreamerFilterAsync(set);
+        var moreId = await connection.AddToStreamerFilterAsync(more);
+        await connection.RemoveFromStreamerFilterAsync(new[] { moreId });
+
+        Assert.Equal(new[] { kept }, connection.CurrentEventFilter.Entities);
+        Assert.False(connection.CurrentEventFilter.ExpandInfo);
+        Assert.Equal(new[] { kept }, set.Entities);
     }
 }
 

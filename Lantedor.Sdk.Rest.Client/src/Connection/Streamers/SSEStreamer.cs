@@ -37,10 +37,14 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
 
         private string _streamerId = null;
         /// <summary>
-        /// Reused by the single reader task; only one read loop may run per instance or two loops
-        /// would overwrite each other's characters.
+        /// Sets the buffer size of each reader task; every read loop uses its own buffer of this
+        /// length so two loops cannot overwrite each other's characters.
         /// </summary>
         private char[] _buffer = new char[8192];
+        /// <summary>
+        /// Response whose stream the current read loop consumes; older loops end when it changes.
+        /// </summary>
+        private volatile HttpResponseMessage _readResponse;
 
         public override string StreamerConnectionId { get { return _streamerId; } }
 
@@ -58,6 +62,8 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
             // Set before the request so the read loop started later keeps running; it ends when
             // this flag is cleared.
             _streamerStarted = true;
+            // Detaches any earlier read loop so it ends without reporting a state.
+            _readResponse = null;
 
             if (_startStreamerToken != null)
             {
@@ -116,6 +122,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
 
             // The reader must run before logon is verified, since replies may arrive on the stream
             // this task consumes.
+            _readResponse = webResponse;
             Task.Run(() => ReadStreamAsync(webResponse), internalToken).FireAndForget();
 
             try
@@ -218,24 +225,27 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
                 using (var streamReader = new StreamReader(stream))
                 {
                     var data = new StringBuilder();
-                    while (_streamerStarted)
+                    var buffer = new char[_buffer.Length];
+                    var previous = '\0';
+                    while (_streamerStarted && _readResponse == response)
                     {
                         // Each read may wait at most 15 s; the timeout throws into the outer
                         // catch, which reports Disconnected and ends the loop.
-                        var bytesRead = await streamReader.ReadAsync(_buffer, 0, _buffer.Length).WithTimeout(15000).ConfigureAwait(false);
+                        var bytesRead = await streamReader.ReadAsync(buffer, 0, buffer.Length).WithTimeout(15000).ConfigureAwait(false);
                         // Zero characters means the server closed the stream.
                         if (bytesRead == 0)
                         {
-                            await OnStateChangedAsync(ConnectionState.Disconnected);
+                            if (_readResponse == response)
+                                await OnStateChangedAsync(ConnectionState.Disconnected);
                             break;
                         }
 
                         for (int i = 0; i < bytesRead; i++)
                         {
                             // A blank line (two consecutive newlines) ends an SSE event; the check
-                            // looks only within the current buffer, so a pair split across two
-                            // reads is not detected and the newlines stay in the data.
-                            if (i > 0 && _buffer[i] == '\n' && _buffer[i - 1] == '\n')
+                            // compares with the previous character, which carries over between
+                            // reads, so a pair split across two reads is also detected.
+                            if (buffer[i] == '\n' && previous == '\n')
                             {
                                 DispatchEvent(data.ToString());
                                 // The second newline is dropped but the first one stays as the
@@ -244,15 +254,17 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
                             }
                             else
                             {
-                                data.Append(_buffer[i]);
+                                data.Append(buffer[i]);
                             }
+                            previous = buffer[i];
                         }
                     }
                 }
             }
             catch (Exception)
             {
-                await OnStateChangedAsync(ConnectionState.Disconnected);
+                if (_readResponse == response)
+                    await OnStateChangedAsync(ConnectionState.Disconnected);
             }
         }
 
@@ -272,7 +284,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
                 try
                 {
                     parsedContent = JObject.Parse(data);
-                    msgType = parsedContent.SelectStringToken("MsgType").ToLower();
+                    msgType = parsedContent.SelectStringToken("MsgType").ToLowerInvariant();
                     payload = parsedContent.SelectJObjectToken("Payload");
                 }
                 catch (Exception)
