@@ -39,7 +39,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
 
         public IHubProxy HubProxy { get => _entitiesStreamHubProxy; }
 
-        public IClientTransport ClientTransport { get => _clientTransport = null; }
+        public IClientTransport ClientTransport { get => _clientTransport; }
 
         /// <summary>
         /// Constructor.
