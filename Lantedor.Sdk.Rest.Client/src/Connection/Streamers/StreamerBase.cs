@@ -60,7 +60,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
         /// <summary>
         /// Returns a clone of the current event filter.
         /// </summary>
-        public EventFilter CurrentEventFilter => _currentStreamerFilter.Clone();
+        public EventFilter CurrentEventFilter => _currentStreamerFilter?.Clone();
 
         /// <summary>
         /// Returns the connection id.
@@ -210,7 +210,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
                 Guid newId = Guid.NewGuid();
                 // The filter is stored before it is sent. If sending fails, the stored filter
                 // stays as the one ApplyCurrentFilter resends after the next reconnect.
-                _currentStreamerFilter = filter;
+                _currentStreamerFilter = filter?.Clone();
 
                 // In differential mode this filter replaces all earlier requests, so the ids
                 // returned by earlier Add calls no longer match anything.
@@ -553,8 +553,8 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
                 else if (newState == ConnectionState.Connecting)
                 {
                     // Connecting during a retry attempt is reported as Reconnecting. The watchdog
-                    // is armed so that the streamer is stopped if no Connected state follows
-                    // within RestTimeout.
+                    // is armed so that the streamer is stopped and started again if no Connected
+                    // state follows within RestTimeout.
                     if ((StreamerStarted) && (_currentRetryAttempt != 0))
                     {
                         // We are connecting, we need to monitor it and take actions if it takes too long.
@@ -660,13 +660,23 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
         }
         /// <summary>
         /// Watchdog callback. A streamer that has not reached Connected by the time the timer fires
-        /// is stopped.
+        /// is stopped and a new start is scheduled; once retries are used up it is stopped for good.
         /// </summary>
-        private void OnRestartStreamer(object state)
+        private async void OnRestartStreamer(object state)
         {
             if (StreamerConnectionState != ConnectionState.Connected)
             {
-                StopStreamerAsync().FireAndForget();
+                try
+                {
+                    if (!await ScheduleReconnectionAsync().ConfigureAwait(false))
+                    {
+                        await StopStreamerAsync().ConfigureAwait(false);
+                    }
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine(e);
+                }
             }
         }
         
