@@ -72,9 +72,8 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                     toRelease = m_waits.Dequeue();
                     // Cancelled waiters are dropped so the signal goes to the next live one rather
                     // than being lost.
-                    if (!toRelease.Task.IsCanceled)
+                    if (toRelease.TrySetResult(true))
                     {
-                        toRelease.SetResult(true);
                         return;
                     }
                 }
