@@ -55,12 +55,16 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
 
             try
             {
-                // A delay of -1 never ends on its own, so only cancellation completes this task.
-                var cancelTask = Task.Delay(-1, cancellationToken);
+                using (var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken))
+                {
+                    // A delay of -1 never ends on its own, so only cancellation completes this task.
+                    var cancelTask = Task.Delay(-1, cts.Token);
 
-                // Returns on either signal or cancellation without throwing; callers must check
-                // IsSet to tell which.
-                await Task.WhenAny(waitTask, cancelTask);
+                    // Returns on either signal or cancellation without throwing; callers must check
+                    // IsSet to tell which.
+                    await Task.WhenAny(waitTask, cancelTask);
+                    cts.Cancel();
+                }
             }
             catch
             {
