@@ -75,9 +75,15 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
         public static EventFilter Build(IEnumerable<EventFilter> newFitlers)
         {
             var result = new EventFilter();
+            var isFirst = true;
 
             foreach (var filter in newFitlers)
             {
+                if (isFirst)
+                {
+                    result.ExpandInfo = false;
+                    isFirst = false;
+                }
                 result.Merge(filter, true);
             }
 
