@@ -444,7 +444,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                         // create an empty array in the field
                         SetFieldArray(fieldId, new List<T>());
                         // we call back the method to get the list, this time it wont be null and will return a tracked list of values.
-                        return GetFieldArray<T>(fieldId);
+                        return GetFieldObjectArray<TImpl, T>(fieldId);
                     }
                 }
 
@@ -736,7 +736,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
         public virtual JObject ToJson(bool camelCase = false)
         {
             JObject json;
-            if (SerializeJObjectValue != null)
+            if (SerializeJObjectValue != null && !camelCase)
             {
                 json = SerializeJObjectValue;
             }
@@ -763,7 +763,10 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                     }
                 }
 
-                SerializeJObjectValue = json;
+                if (!camelCase)
+                {
+                    SerializeJObjectValue = json;
+                }
             }
 
             return json;
