@@ -33,13 +33,13 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
 
         public static string RemovePort(string address)
         {
-            // Removes a trailing ":digits". Replace removes every copy of that text in the
-            // address, not only the last one.
+            // Removes a trailing ":digits". Only the trailing text is cut off; earlier
+            // copies of it in the address are kept.
             Regex regex = new Regex(@"((?::))(?:[0-9]+)$");
             var match = regex.Match(address);
             if (match.Success)
             {
-                address = address.Replace(match.Value, "");
+                address = address.Substring(0, match.Index);
             }
             return address;
         }
