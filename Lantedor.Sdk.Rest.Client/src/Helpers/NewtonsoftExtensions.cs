@@ -215,13 +215,13 @@ public static class NewtonsoftExtensions
     /// <param name="key">The key.</param>
     /// <param name="value">The value.</param>
     public static void AddOrUpdate(this JObject obj, string key, JToken value) {
-        // The lookup ignores case but the write below uses the exact key, so an existing "Name"
-        // with key "name" gets a second property instead of being replaced.
+        // The lookup ignores case and the write below goes to the matched property, so an
+        // existing "Name" with key "name" is replaced and keeps its stored casing.
         var existToken = obj.SelectTokenIgnoreCase(key);
         if (existToken == null) {
             obj.Add(key, value);
         } else {
-            obj[key] = value;
+            ((JProperty)existToken.Parent).Value = value;
         }
     }
 
