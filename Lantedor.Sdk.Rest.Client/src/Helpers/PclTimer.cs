@@ -10,6 +10,7 @@ namespace Lantedor.Sdk.Rest.Client.Helpers;
 public class PclTimer
 {
     public bool IsRunning { get; private set; }
+    private int _generation;
     public TimeSpan Interval { get; set; }
     public Action Tick { get; set; }
     public bool RunOnce { get; set; }
@@ -30,6 +31,7 @@ public class PclTimer
         if (!IsRunning)
         {
             IsRunning = true;
+            _generation++;
             Started?.Invoke();
             // The loop is fire-and-forget, so an exception thrown by Tick ends the loop and is not
             // observed here.
@@ -41,20 +43,21 @@ public class PclTimer
     public void Stop()
     {
         // Stop does not interrupt a pending delay; the loop notices at the next check. Calling
-        // Start again before that can leave two loops running.
+        // Start again before that starts a new loop and the old one ends at its next check.
         IsRunning = false;
         Stopped?.Invoke();
     }
 
     private async Task RunTimer()
     {
-        while (IsRunning)
+        var generation = _generation;
+        while (IsRunning && generation == _generation)
         {
             await Task.Delay(Interval);
             // need to check again that we're running,
             // we may have stopped the timer while
             // we were waiting
-            if (IsRunning)
+            if (IsRunning && generation == _generation)
             {
                 Tick?.Invoke();
                 // RunOnce stops after the first tick, which still waits one full Interval.
