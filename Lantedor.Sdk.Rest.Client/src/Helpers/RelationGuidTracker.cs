@@ -213,9 +213,8 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
 
             foreach (JObject obj in asList)
             {
-                // This always builds base IEntity models and bypasses the overridable
-                // CreateEntityModel, so typed trackers get untyped members through transactions.
-                IEntity model = _client.CreateEntityModel<IEntity>(obj);
+                // Members are built through the overridable CreateEntityModel.
+                IEntity model = CreateEntityModel(obj);
                 members.Add(model);
             }
 
@@ -238,7 +237,15 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                 throw new Exception("the collection is read only");
             }
 
-            if (e.Action == NotifyCollectionChangedAction.Add)
+            if (e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Replace)
+            {
+                foreach (var item in e.OldItems)
+                {
+                    if (item is IEntity removed)
+                        AddRelationOperation($"{m_relation}/{removed.Id}", "DELETE", null);
+                }
+            }
+            if (e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
             {
                 foreach (var item in e.NewItems)
                 {
@@ -252,16 +259,8 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                     }
                 }
             }
-            if (e.Action == NotifyCollectionChangedAction.Remove)
-            {
-                foreach (var item in e.OldItems)
-                {
-                    if (item is IEntity removed)
-                        AddRelationOperation($"{m_relation}/{removed.Id}", "DELETE", null);
-                }
-            }
-            // Clear maps to a single DELETE on the whole relation. Replace is ignored, so
-            // replacing a member queues nothing.
+            // Clear maps to a single DELETE on the whole relation. Replace deletes the old
+            // member and then posts the new one.
             if (e.Action == NotifyCollectionChangedAction.Reset)
             {
                 AddRelationOperation(m_relation, "DELETE", null);
