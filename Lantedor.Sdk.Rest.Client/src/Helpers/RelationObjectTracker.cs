@@ -64,11 +64,11 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
                 // If the parent doesn't support it, there is no data
                 if(!m_parent.CanExecuteRelations) 
                 {
-                    // Setting default here does not mark the value as loaded, so a GET is still
-                    // queued.
+                    // Setting default here does not mark the value as loaded, so the check
+                    // repeats on every call.
                     m_data  = default;
                 }
-                if (_loaded)
+                if (_loaded || !m_parent.CanExecuteRelations)
                 {
                     transaction.AddTransactionOperation(null, null, null, (response) => Task.FromResult<T>(m_data));
                 }
