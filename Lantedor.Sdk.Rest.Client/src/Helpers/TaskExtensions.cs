@@ -202,14 +202,15 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
             try
             {
                 response = await task;
-                // Only 200 and 201 count as success; any other status is accepted as a failure.
-                if (response.StatusCode == System.Net.HttpStatusCode.OK || response.StatusCode == System.Net.HttpStatusCode.Created)
-                {
-                    throw new Exception("Should have failed");
-                }
             }
             catch (Exception)
             {
+            }
+
+            // Only 200 and 201 count as success; any other status is accepted as a failure.
+            if (response != null && (response.StatusCode == System.Net.HttpStatusCode.OK || response.StatusCode == System.Net.HttpStatusCode.Created))
+            {
+                throw new Exception("Should have failed");
             }
 
             // Null when the task itself threw, because response is never assigned.
