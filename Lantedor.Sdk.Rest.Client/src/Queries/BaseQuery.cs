@@ -63,9 +63,14 @@ namespace Lantedor.Sdk.Rest.Client.Queries
                 fields = new FieldList("*");
             }            
 
-            // Unlike BuildQuery, this writes only the route and Fields and ignores any filter
-            // properties.
-            query.Append($"{BaseQueryString}?Fields={fields.ToString()}");            
+            // Writes the route and filter properties through BuildQuery, then appends Fields.
+            PrepareQuery();
+            BuildQuery(ref query);
+            if (query.Length > 0 && query[query.Length - 1] != '?' && query[query.Length - 1] != '&')
+            {
+                query.Append('&');
+            }
+            query.Append($"Fields={fields.ToString()}");            
             return query.ToString();
         }
 
