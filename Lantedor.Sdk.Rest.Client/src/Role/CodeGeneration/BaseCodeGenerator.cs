@@ -815,7 +815,7 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
 
 			if ( language == CS )
 			{
-				if ( propType.IsGenericType )
+				if ( propType.IsGenericType && Nullable.GetUnderlyingType( propType ) == null )
 				{
 					if ( propType.GenericTypeArguments.Count() == 1 )
 					{
@@ -880,7 +880,7 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
 					propName = propName + "Value";
 				}
 
-				if ( propType.IsGenericType )
+				if ( propType.IsGenericType && Nullable.GetUnderlyingType( propType ) == null )
 				{
 					if ( propType.GenericTypeArguments.Count() == 1 )
 					{
@@ -1233,9 +1233,13 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
 					if ( isArray )
 					{
 						lines.Add( $"public get {ToLowerFirstChar( specifiedPropName )}(): {typeName} {{" );
-						var argType = GetTypeName( propType.GenericTypeArguments[0], language );
+						var argType = propType.IsGenericType ? GetTypeName( propType.GenericTypeArguments[0], language ) : genericType;
 
-						if ( propType.GetGenericArguments().Count() == 1 )
+						if ( !propType.IsGenericType )
+						{
+							lines.Add( $"return this.getFieldArray<{argType}>({prefix}{extraTSGetParameters});" );
+						}
+						else if ( propType.GetGenericArguments().Count() == 1 )
 						{
 							if ( IsFieldObject( propType.GetGenericArguments()[0] ) )
 							{
@@ -1334,7 +1338,11 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
 					if ( isArray )
 					{
 						lines.Add( $"public set {ToLowerFirstChar( specifiedPropName )}(value: {typeName}) {{" );
-						if ( propType.GetGenericArguments().Count() == 1 )
+						if ( !propType.IsGenericType )
+						{
+							lines.Add( $"this.setFieldArray<{genericType}>({prefix}, value);" );
+						}
+						else if ( propType.GetGenericArguments().Count() == 1 )
 						{
 							if ( IsFieldObject( propType.GetGenericArguments()[0] ) )
 							{
@@ -1993,9 +2001,9 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
 							resourceName += "WithParam";
 
 							// A DELETE body is expanded into path segments appended to the
-							// relation. This needs AnalyseInputParam to have produced
-							// {EXTRARELATION}, and First throws if it did not.
-							var extraRelation = replacementList.First( x => x.Key == "{EXTRARELATION}" ).Value;
+							// relation when AnalyseInputParam has produced {EXTRARELATION}.
+							// Otherwise the body is sent whole.
+							var extraRelation = replacementList.FirstOrDefault( x => x.Key == "{EXTRARELATION}" ).Value;
 
 							if ( language == CS )
 							{
@@ -2007,13 +2015,16 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
 							}
 
 							replacementList.Add( new KeyValuePair<string, string>( "{RELATION}", relationName ) );
-							// Assignment and body are reset so the values go in the path only.
+							// When expanded, assignment and body are reset so the values go in the path only.
 							// RemoveAll is needed because the first pair for a key wins in
 							// template replacement.
-							replacementList.RemoveAll( x => x.Key == "{ASSIGNATIONCODE}" );
-							replacementList.Add( new KeyValuePair<string, string>( "{ASSIGNATIONCODE}", "" ) );
-							replacementList.RemoveAll( x => x.Key == "{PARAMOBJECT}" );
-							replacementList.Add( new KeyValuePair<string, string>( "{PARAMOBJECT}", "null" ) );
+							if ( extraRelation != null )
+							{
+								replacementList.RemoveAll( x => x.Key == "{ASSIGNATIONCODE}" );
+								replacementList.Add( new KeyValuePair<string, string>( "{ASSIGNATIONCODE}", "" ) );
+								replacementList.RemoveAll( x => x.Key == "{PARAMOBJECT}" );
+								replacementList.Add( new KeyValuePair<string, string>( "{PARAMOBJECT}", "null" ) );
+							}
 						}
 						else
 						{
@@ -2084,10 +2095,12 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
 			{
 				var typeName = GetInterfaceSafeTypeName( relationAttr.QueryType, language );
 
-				if ( string.IsNullOrEmpty( parametersStr ) )
+				if ( !string.IsNullOrEmpty( parametersStr ) )
 				{
 					parametersStr += ", ";
-
+				}
+				else
+				{
 					relationValue = "\"" + relationName + "\"";
 				}
 
@@ -2097,7 +2110,7 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
 				}
 				else
 				{
-					parametersStr = "query: " + typeName;
+					parametersStr += "query: " + typeName;
 				}
 
 				// The query string is appended after the path; "?" separates it from any key
@@ -2833,7 +2846,7 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
 							}
 							else
 							{
-								returnStatement = "return Task.FromResult((" + interfaceResultTypeName + ")obj);";
+								returnStatement = "return Task.FromResult(" + interfaceResultTypeName + ".Parse(response.Body));";
 							}
 
 							defaultStatement = "return Task.FromResult(-1);";
@@ -2940,7 +2953,7 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
 						{
 							returnStatement += "var obj = JObject.Parse(response.Body);\r\n";
 							returnStatement += "return Task.FromResult(obj);";
-							defaultStatement = "return Task.FromResult(null);";
+							defaultStatement = "return Task.FromResult(default(" + interfaceResultTypeName + "));";
 						}
 						else
 						{
@@ -2960,7 +2973,7 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
 							{
 								returnStatement = "return Task.FromResult(response);";
 							}
-							defaultStatement = "return Task.FromResult(null);";
+							defaultStatement = "return Task.FromResult(default(" + interfaceResultTypeName + "));";
 						}
 						else
 						{
@@ -2997,7 +3010,7 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
 						if ( language == CS )
 						{
 							returnStatement = "return Task.FromResult(response);";
-							defaultStatement = "return Task.FromResult(null);";
+							defaultStatement = "return Task.FromResult(default(" + interfaceResultTypeName + "));";
 						}
 						else
 						{
