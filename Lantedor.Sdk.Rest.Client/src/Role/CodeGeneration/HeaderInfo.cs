@@ -18,9 +18,8 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
         public string NamespaceString
         {
             get { return _namespaceString; }
-            // Writes are ignored once Setup has marked this header as interface-only, so the
-            // namespace keeps whatever was set before that.
-            set { if (!_isInterfaceOnly) _namespaceString = value; }
+            // Writes are accepted for classes and interfaces alike, before or after Setup.
+            set { _namespaceString = value; }
         }
 
         public string ClassName { get; set; }
