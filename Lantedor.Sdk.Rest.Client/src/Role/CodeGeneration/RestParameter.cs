@@ -183,20 +183,19 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
             foreach (var relationMethodsByVerb in relationMethods.Values)
             {
                 // When any verb of a relation declares a relation key field, the first one found
-                // in sorted verb order is copied onto that relation's "GET" entry.
+                // in sorted verb order is copied onto that relation's "get" entry.
                 if (relationMethodsByVerb.Values.Any(x => x.Attribute.RelationKeyField != null))
                 {
                     var firstWhereRelationKeyFieldIsNotNull = relationMethodsByVerb.Values.First(x => x.Attribute.RelationKeyField != null);
 
                     var relationKeyField = firstWhereRelationKeyFieldIsNotNull.Attribute.RelationKeyField;
                     var relationKeyFieldType = firstWhereRelationKeyFieldIsNotNull.Attribute.RelationKeyFieldType;
-                    // This checks the outer map for a relation named "get", then indexes the inner
-                    // map with "GET". If that verb is absent, the indexer throws
-                    // KeyNotFoundException.
-                    if (relationMethods.ContainsKey("get"))
+                    // The key field is only copied when this relation has a "get" verb; verbs are
+                    // stored lower-cased.
+                    if (relationMethodsByVerb.ContainsKey("get"))
                     {
-                        relationMethodsByVerb["GET"].Attribute.RelationKeyField = relationKeyField;
-                        relationMethodsByVerb["GET"].Attribute.RelationKeyFieldType = relationKeyFieldType;
+                        relationMethodsByVerb["get"].Attribute.RelationKeyField = relationKeyField;
+                        relationMethodsByVerb["get"].Attribute.RelationKeyFieldType = relationKeyFieldType;
                     }
                 }
             }
@@ -240,8 +239,11 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
                 if (firstAttribute != null)
                 {
                     // For async methods the declared return type is Task<X>, so X is used instead.
-                    // A non-generic Task has no type argument, and indexing [0] then throws.
-                    returnType = method.ReturnType.GenericTypeArguments[0];
+                    // A non-generic Task has no type argument and is kept as is.
+                    if (method.ReturnType.IsGenericType)
+                    {
+                        returnType = method.ReturnType.GenericTypeArguments[0];
+                    }
                 }
 
                 if (returnType.IsSubclassOf(typeof(RestParameter)))
@@ -769,7 +771,7 @@ namespace Lantedor.Sdk.Rest.Client.Role.CodeGeneration
                 else
                 {
                     // RestParameter type
-                    if (propertyInfo.PropertyInfo.PropertyType.BaseType == typeof(RestParameter))
+                    if (propertyInfo.PropertyInfo.PropertyType.BaseType == typeof(RestParameter) && propertyInfo.PropertyInfo.PropertyType != instanceType)
                     {
                         var subObject = Activator.CreateInstance(propertyInfo.PropertyInfo.PropertyType) as RestParameter;
                         body.Add(propertyInfo.PropertyInfo.Name, subObject.GetJObjectSampleBody());
