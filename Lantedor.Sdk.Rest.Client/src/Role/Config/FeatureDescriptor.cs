@@ -140,7 +140,7 @@ namespace Lantedor.Sdk.Rest.Client.Role.Config
                 { "Id", Id },
                 { "Name", Name },
                 { "Description", Description },
-                { "Version", Version.ToString() },
+                { "Version", Version },
                 { "GeneralAvailability", GeneralAvailability },
                 { "EnabledByDefault", EnabledByDefault },
             };
