@@ -177,9 +177,9 @@ namespace Lantedor.Sdk.Rest.Client.Role.Helpers
             if (type == typeof(List<JObject>))
             {
                 var list = new List<JObject>();
-                // The non-greedy match stops at the first '}', so nested objects are cut apart.
+                // Each match spans one top-level object with its braces balanced, so nested objects stay whole.
                 // Example: "[{a:1},{b:2}]" yields two objects.
-                var regex = new Regex(@"({.*?})");
+                var regex = new Regex(@"(\{(?>[^{}]+|\{(?<d>)|\}(?<-d>))*(?(d)(?!))\})");
                 var match = regex.Match(value);
 
                 while (match.Success)
