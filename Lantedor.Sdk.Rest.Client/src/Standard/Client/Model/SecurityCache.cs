@@ -20,17 +20,19 @@ namespace Lantedor.Sdk.Rest.Client.Standard.Client.Model
         private readonly object SyncRoot = new object();
 
         /// <summary>
-        /// Builds a snapshot without taking SyncRoot, so enumerating while another thread changes
-        /// the dictionary can throw. The inner lists are shared, not copied.
+        /// Builds a snapshot while holding SyncRoot. The inner lists are shared, not copied.
         /// </summary>
         public IReadOnlyDictionary<Guid, IReadOnlyCollection<Guid>> Items
         {
             get
             {
                 var retValue = new Dictionary<Guid, IReadOnlyCollection<Guid>>();
-                foreach (var kvp in _grantedPrivileges)
+                lock (SyncRoot)
                 {
-                    retValue.Add(kvp.Key, kvp.Value.GrantedPrivileges);
+                    foreach (var kvp in _grantedPrivileges)
+                    {
+                        retValue.Add(kvp.Key, kvp.Value.GrantedPrivileges);
+                    }
                 }
 
                 return retValue;
