@@ -378,8 +378,9 @@ namespace Lantedor.SecurityCenterMobile.Android.Handlers
         }
 
         /// <summary>
-        /// Runs on the debouncer's thread. The pending list is swapped out under the lock, so
-        /// updates that arrive during processing start the next batch.
+        /// Called on the debouncer's thread. The pending list is swapped out under the lock, so
+        /// updates that arrive during processing start the next batch. The markers, polygons and
+        /// cluster items are then read on the main thread, where they are changed.
         /// </summary>
         private void OnPerformInvalidates()
         {
@@ -392,6 +393,8 @@ namespace Lantedor.SecurityCenterMobile.Android.Handlers
 
             var actionsToRunOnMainThread = new List<Action>();
 
+            _threadService.InvokeOnMainThread(() =>
+            {
             foreach (var view in viewInvalidates)
             {
                 //  Update markers
@@ -472,6 +475,7 @@ namespace Lantedor.SecurityCenterMobile.Android.Handlers
                     }
                 });
             }
+            });
         }
 
         internal async Task FillMarkerOptions(IMapObjectView view, MarkerOptions markerOptions)
@@ -541,7 +545,7 @@ namespace Lantedor.SecurityCenterMobile.Android.Handlers
             // Init is reached from two places, the map-ready callback and the first global layout,
             // in either order. It proceeds only once both have happened, so whichever comes second
             // does the setup.
-            if (_isDisconnected || !_layoutReady || Map is null)
+            if (_isDisconnected || !_layoutReady || Map is null || ClusterManager is not null)
             {
                 return;
             }
