@@ -47,7 +47,8 @@ public sealed class FlyoutNavigationViewHandler : NavigationViewHandler
         IMauiContext? mauiContext = MauiContext;
         Guard.IsNotNull(mauiContext, "MauiContext should not be null");
 
-        // Not awaited, so a navigation that comes before the icon is loaded sets a null icon.
+        // Not awaited, so a navigation that comes before the icon is loaded sets a null icon; the
+        // loaded icon is applied when the load finishes.
         InitializeIconAsync(mauiContext).FireAndForget();
 
         // Takes the toolbar from the main page; the guard below throws when the main page has no
@@ -105,6 +106,7 @@ public sealed class FlyoutNavigationViewHandler : NavigationViewHandler
         _isLoadingFlyoutMenuDrawable = true;
         _flyoutMenuDrawable = await CreateFlyoutMenuIconAsync(mauiContext);
         _isLoadingFlyoutMenuDrawable = false;
+        UpdateNavigationIcon(_isMenuVisible);
     }
 
     private async Task<Drawable> CreateFlyoutMenuIconAsync(IMauiContext mauiContext)
