@@ -171,8 +171,14 @@ namespace Lantedor.SecurityCenterMobile.Android.Helpers
 
         internal INotificationResult ShowOfflineNotification(IDictionary<string, string> notificationData)
         {
-            // BuildNotification can return null, which makes the title read below throw.
+            // BuildNotification can return null, in which case no notification is shown.
             var notification = BuildNotification(notificationData);
+
+            if (notification == null)
+            {
+                Logger.Trace(this, Logger.EventType.Error, "Notification error", "Failed to build notification from message");
+                return null;
+            }
 
             var platformOptions = new PlatformOptions
             {
