@@ -156,7 +156,7 @@ namespace Lantedor.SecurityCenterMobile.Android
 
          /// <summary>
          /// Request code 1001 carries the result of a custom URL scheme flow. A cancel publishes
-         /// "UserCancel", and any other result publishes data's string form, which may be null.
+         /// "UserCancel", and any other result publishes data's URI string, which may be null.
          /// </summary>
          protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
          {
@@ -173,7 +173,7 @@ namespace Lantedor.SecurityCenterMobile.Android
                }
                else
                {
-                  var result = data?.ToString();
+                  var result = data?.DataString;
                   customUrlSchemeCallbackEvent.Publish(result, false);
                   activityMediator.Send(result);
                }
