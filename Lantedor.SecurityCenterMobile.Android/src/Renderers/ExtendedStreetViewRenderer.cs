@@ -83,7 +83,7 @@ internal sealed class ExtendedStreetViewRenderer : ViewRenderer<ExtendedStreetVi
                 var nativeControl = CreateNativeControl();
                 nativeControl.OnCreate(s_bundle);
                 // The view gets OnCreate and OnResume here by hand, since nothing else passes it
-                // lifecycle calls in this renderer.
+                // those lifecycle calls in this renderer.
                 nativeControl.OnResume();
                 SetNativeControl(nativeControl);
             }
@@ -106,5 +106,16 @@ internal sealed class ExtendedStreetViewRenderer : ViewRenderer<ExtendedStreetVi
     private void OnLocationChanged(object sender, System.EventArgs e)
     {
         UpdatePosition();
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing && Control != null)
+        {
+            Control.OnPause();
+            Control.OnDestroy();
+        }
+
+        base.Dispose(disposing);
     }
 }
