@@ -30,7 +30,9 @@ namespace Lantedor.SecurityCenterMobile.Android.Renderers.Maps.Leaflet
             _logger = InstanceResolver.Resolve<ILogger<JavascriptWebViewClient>>();
             _pageFinishedCallback = pageFinishedCallback;
 
+#if DEBUG
             WebView.SetWebContentsDebuggingEnabled(true);
+#endif
         }
 
         public override void OnPageFinished(WebView view, string url)
