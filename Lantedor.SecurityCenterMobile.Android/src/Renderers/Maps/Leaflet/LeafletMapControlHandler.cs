@@ -97,7 +97,7 @@ namespace Lantedor.SecurityCenterMobile.Android.Renderers.Maps.Leaflet
         /// loaded.
         /// </summary>
         private void UpdateMapSize()
-            => ExecuteJavascript($"document.getElementById('map').style=\"height:{VirtualView.Height}px;width:{VirtualView.Width}px;\";");
+            => ExecuteJavascript(FormattableString.Invariant($"document.getElementById('map').style=\"height:{VirtualView.Height}px;width:{VirtualView.Width}px;\";"));
 
         private static JavascriptResultHandler CreateJavascriptResultHandler(Action<string> callback)
         {
