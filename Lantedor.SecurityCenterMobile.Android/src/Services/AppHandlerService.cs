@@ -17,9 +17,10 @@ namespace Lantedor.SecurityCenterMobile.Android.Services
             bool canLaunchAppLink = false;
             try
             {
-				// Starting an activity from the application context here sets no NewTask flag.
+				// Starting an activity from the application context here requires the NewTask flag.
 				var androidUri = global::Android.Net.Uri.Parse(uri.ToString());
 				var intent = new Intent(Intent.ActionView, androidUri);
+				intent.AddFlags(ActivityFlags.NewTask);
 				global::Android.App.Application.Context.StartActivity(intent);
 
 				canLaunchAppLink = true;
