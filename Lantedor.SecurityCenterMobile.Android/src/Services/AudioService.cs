@@ -57,23 +57,46 @@ namespace Lantedor.SecurityCenterMobile.Android.Services
       public void Init(string url)
       {
          global::Android.Net.Uri uri = global::Android.Net.Uri.Parse(url);
-         // MediaPlayer.Create prepares the player synchronously. Each Init replaces the previous
-         // player without releasing it.
+         // MediaPlayer.Create prepares the player synchronously. Each Init releases the previous
+         // player before replacing it.
+         _player?.Release();
          _player = MediaPlayer.Create(global::Android.App.Application.Context, uri);
+         ReleaseOnCompletion(_player);
       }
 
       public void Init(byte[] raw)
       {
          var tempFile = new MemoryMediaDataSource(raw);
+         _player?.Release();
          _player = new MediaPlayer();
          _player.SetDataSource(tempFile);
          _player.Prepare();
+         ReleaseOnCompletion(_player);
+      }
+
+      /// <summary>
+      /// Releases the player once its sound has played to the end, so the last player does not
+      /// keep its native resources.
+      /// </summary>
+      private void ReleaseOnCompletion(MediaPlayer player)
+      {
+         if (player != null)
+         {
+            player.Completion += (sender, e) =>
+            {
+               player.Release();
+               if (_player == player)
+               {
+                  _player = null;
+               }
+            };
+         }
       }
 
       public void Play()
       {
-         // Does nothing if Init was never called. Create returns null when it fails, so this also
-         // skips that case.
+         // Does nothing if Init was never called or the sound has played to the end. Create
+         // returns null when it fails, so this also skips that case.
          _player?.Start();
       }
    }
