@@ -273,6 +273,7 @@ namespace Lantedor.SecurityCenterMobile.Android.Services
             }
 
             var acquiredLock = false;
+            var permitTaken = false;
 
             try
             {
@@ -282,6 +283,8 @@ namespace Lantedor.SecurityCenterMobile.Android.Services
                 {
                     throw new Java.Lang.RuntimeException("Time out waiting to lock camera opening.");
                 }
+
+                permitTaken = true;
 
                 string cameraId;
                 Handler handler;
@@ -320,7 +323,7 @@ namespace Lantedor.SecurityCenterMobile.Android.Services
             }
             finally
             {
-                if (!acquiredLock)
+                if (permitTaken && !acquiredLock)
                 {
                     _mutexCameraLock.Release();
                 }
@@ -418,14 +421,17 @@ namespace Lantedor.SecurityCenterMobile.Android.Services
         /// <summary>
         /// Closes the camera device and resets the ready flag, so the next start runs
         /// InitializeCamera again. It waits for the camera semaphore with no timeout, so it blocks
-        /// while an open is still waiting for its callback. The permit is released in finally even
-        /// when an exception is thrown.
+        /// while an open is still waiting for its callback. Once taken, the permit is released in
+        /// finally even when an exception is thrown.
         /// </summary>
         public void StopCameraCapture()
         {
+            var permitTaken = false;
+
             try
             {
                 _mutexCameraLock.Acquire();
+                permitTaken = true;
 
                 _onJpegImageAvailableListener.VideoStatsTimer.Stop();
                 // Setting the frame to null raises a property change, so bound views clear.
@@ -452,7 +458,10 @@ namespace Lantedor.SecurityCenterMobile.Android.Services
             }
             finally
             {
-                _mutexCameraLock.Release();
+                if (permitTaken)
+                {
+                    _mutexCameraLock.Release();
+                }
             }
         }
 
@@ -1206,13 +1215,15 @@ namespace Lantedor.SecurityCenterMobile.Android.Services
             {
                 _logger.LogInformation("Camera #{cameraId} disconnected.", camera.Id);
 
-                // Releases the permit because the camera is gone. StopCameraCapture takes the
-                // permit when it closes the device, so it can also be released here, and a later
-                // release can push the count above 1.
+                // Releases the permit only when the camera never reached OnOpened, which already
+                // released it.
                 lock (_lockCameraState)
                 {
                     _service.SetCameraState(CameraState.Idle);
-                    _mutexCameraLock.Release();
+                    if (!camera.Equals(_cameraDevice))
+                    {
+                        _mutexCameraLock.Release();
+                    }
                     camera.Close();
                     _cameraDevice = null;
                 }
@@ -1225,7 +1236,10 @@ namespace Lantedor.SecurityCenterMobile.Android.Services
                 lock (_lockCameraState)
                 {
                     _service.SetCameraState(CameraState.Idle);
-                    _mutexCameraLock.Release();
+                    if (!camera.Equals(_cameraDevice))
+                    {
+                        _mutexCameraLock.Release();
+                    }
                     camera.Close();
                     _cameraDevice = null;
                 }
