@@ -28,8 +28,8 @@ internal sealed class NativeCallService : IAndroidNativeCallService, IDisposable
     private TaskCompletionSource<CallRequestResponse<OutgoingCallResponseCode>>? _outgoingCallCreationCompletionSource;
     private TaskCompletionSource<CallRequestResponse<IncomingCallResponseCode>>? _incomingCallCreationCompletionSource;
     /// <summary>
-    /// Created once and never replaced, so only the first cached push action can complete it. A
-    /// second SetResult on it would throw.
+    /// Replaced by a new source when a request arrives after the previous one has completed, so
+    /// each request waits for its own cached push action.
     /// </summary>
     private TaskCompletionSource<IncomingCallResponseCode> _cachedCallCreationCompletionSource = new();
     /// <summary>
@@ -57,11 +57,11 @@ internal sealed class NativeCallService : IAndroidNativeCallService, IDisposable
         // Telecom lookup uses the application context, so the manager is not tied to any
         // activity's lifetime.
         _telecomManager = (global::Android.Telecom.TelecomManager)_contextProvider.ApplicationContext.GetSystemService($"{global::Android.Content.Context.TelecomService}");
+        _logger = logger;
         // Registration can fail and leave this null. The service then sends broadcasts but never
         // receives replies, and awaited call requests do not complete.
         _receiver = CreateBroadcastReceiver();
         _navigationService = navigationService;
-        _logger = logger;
 
         notificationChannelManager?.ConfigureNotificationChannel();
     }
@@ -295,8 +295,13 @@ internal sealed class NativeCallService : IAndroidNativeCallService, IDisposable
 
     public Task<IncomingCallResponseCode> RequestPushCallActionUpdateAsync()
     {
+        if (_cachedCallCreationCompletionSource.Task.IsCompleted)
+        {
+            _cachedCallCreationCompletionSource = new();
+        }
+
         Broadcast("REQUEST_CACHED_PUSHCALL_CALL_ACTION");
-        // Once completed, this returns the same first result on every later call.
+        // A completed source is replaced first, so each request gets the latest reported action.
         return _cachedCallCreationCompletionSource.Task;
     }
 
@@ -442,7 +447,7 @@ internal sealed class NativeCallService : IAndroidNativeCallService, IDisposable
             return;
         }
 
-        _cachedCallCreationCompletionSource.SetResult(response.Value);
+        _cachedCallCreationCompletionSource.TrySetResult(response.Value);
     }
 
     private void OnAnswerCallAction(Bundle b)
