@@ -52,7 +52,7 @@ public class WebRtcBackgroundNotificationManager : IWebRtcBackgroundNotification
         {
             var displayCallActivityIntent = new Intent(Intent.ActionMain, null)
                 .AddFlags(ActivityFlags.NewTask)
-                .SetClass(_context, typeof(WebRtcTelecomService));
+                .SetClass(_context, typeof(MainActivity));
             var displayCallActivityPendingIntent = PendingIntent.GetActivity(_context,
                 PENDING_INTENT_DISPLAY_ID,
                 displayCallActivityIntent,
