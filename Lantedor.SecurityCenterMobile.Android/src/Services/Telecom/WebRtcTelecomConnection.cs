@@ -171,6 +171,7 @@ namespace Lantedor.SecurityCenterMobile.Android.Services.Telecom
             // Cleared first so hold or unhold callbacks arriving after disconnect broadcast
             // nothing.
             _broadcastCallActionCallback = null;
+            _ringTimeout?.Stop();
 
             SetDisconnected(new DisconnectCause(cause));
             Destroy();
