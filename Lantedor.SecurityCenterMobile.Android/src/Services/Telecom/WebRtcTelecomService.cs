@@ -170,11 +170,11 @@ public class WebRtcTelecomService : ConnectionService
         }
     }
 
-    // The null check makes a second CallEnded for the same call do nothing, and unsubscribing
-    // first stops a re-entrant call from broadcasting twice.
+    // The null check makes a second CallEnded for the same call do nothing, a connection that was
+    // replaced is ignored, and unsubscribing first stops a re-entrant call from broadcasting twice.
     private void OnCallEnded(object sender, CallEndedEventArgs callEndedEventArgs)
     {
-        if (_currentConnection is null)
+        if (_currentConnection is null || !ReferenceEquals(sender, _currentConnection))
         {
             return;
         }
@@ -305,21 +305,20 @@ public class WebRtcTelecomService : ConnectionService
         }
     }
 
-    // The next three handlers do not check for null, so a message that arrives when no call exists
-    // throws inside the receiver.
+    // The next three handlers do nothing when a message arrives while no call exists.
     private void OnRingingCallActionReceived(Bundle bundle)
     {
-        _currentConnection.SetRinging();
+        _currentConnection?.SetRinging();
     }
 
     private void OnDialingCallActionReceived(Bundle bundle)
     {
-        _currentConnection.SetDialing();
+        _currentConnection?.SetDialing();
     }
 
     private void OnHoldCallActionReceived(Bundle bundle)
     {
-        _currentConnection.SetOnHold();
+        _currentConnection?.SetOnHold();
     }
 
     private void OnUpdateCallAudioRouteReceived(Bundle extra)
