@@ -189,7 +189,7 @@ public partial class App : ApplicationBase, IDiagnosticHost
         _currentDisplayOrientation = displayInfo.Orientation;
 
         // The event is sent only when the current page's view model supports landscape.
-        if (Application.Current.GetCurrentPage()?.BindingContext is ContentPage page &&
+        if (Application.Current.GetCurrentPage() is ContentPage page &&
             page.BindingContext is PageViewModelBase { SupportsLandscape: true })
         {
             var data = new Dictionary<string, string>
