@@ -11,7 +11,7 @@ public sealed class IsoBinaryReader : BinaryReader
     /// <summary>
     /// Gets the remaining number of bytes that can be read between the current position of the stream and the end of the data block.
     /// </summary>
-    public long RemainingByteCount => (BaseStream.Length - 1) - BaseStream.Position;
+    public long RemainingByteCount => BaseStream.Length - BaseStream.Position;
 
     /// <summary>
     /// Initializes a new instance of the <see cref="IsoBinaryReader"/> class based on the specified stream and with UTF-8 encoding.
