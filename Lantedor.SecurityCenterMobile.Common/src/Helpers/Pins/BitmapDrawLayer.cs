@@ -54,9 +54,9 @@ internal class BitmapDrawLayer : DrawLayer
 
     public override int GetHashCode()
     {
-        // The filter is not part of the hash, so layers that differ only by filter share a cache
-        // entry.
-        return HashCode.Combine(_bitmap, _color, base.GetHashCode());
+        // The filter is part of the hash, so layers that differ only by filter get separate cache
+        // entries.
+        return HashCode.Combine(_bitmap, _color, _imageFilter, base.GetHashCode());
     }
 
     protected override void Dispose(bool disposing)
