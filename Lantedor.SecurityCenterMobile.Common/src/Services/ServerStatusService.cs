@@ -76,7 +76,7 @@ namespace Lantedor.SecurityCenterMobile.Common.Services
                 // is disposed afterwards.
                 using (loginData.CertificateContext)
                 {
-                    bool isDirectoryTrusted = await _workspaceSecurityCenterClient.IsDirectoryTrusted(loginInfo, cancellationToken);
+                    bool isDirectoryTrusted = await _workspaceSecurityCenterClient.IsDirectoryTrusted(loginInfo, cancellationTokenSource.Token);
 
                     if (isDirectoryTrusted)
                     {
