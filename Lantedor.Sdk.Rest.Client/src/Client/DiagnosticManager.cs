@@ -292,10 +292,18 @@ namespace Lantedor.Sdk.Rest.Client.Client
             }
         }
 
+        /// <summary>
+        /// A level turned off through EnableTraceLevel is dropped; unknown levels still pass.
+        /// </summary>
+        private bool IsTraceLevelDisabled(string level)
+        {
+            return level != null && _enabledLevel.TryGetValue(level, out bool levelEnabled) && !levelEnabled;
+        }
+
         /// <inheritdoc />
         public virtual Task SendTraceAsync(string tracerId, string level, string name, string message, Exception ex, bool printStack = true)
         {
-            if (level != null && _enabledLevel.TryGetValue(level, out bool levelEnabled) && !levelEnabled)
+            if (IsTraceLevelDisabled(level))
                 return Task.CompletedTask;
 
             // For an enabled level the raw message and exception are written to the console here,
@@ -321,8 +329,7 @@ namespace Lantedor.Sdk.Rest.Client.Client
         /// <inheritdoc />
         public virtual async Task SendTraceAsync(string tracerId, string level, string name, string message, string details)
         {
-            // A level turned off through EnableTraceLevel is dropped; unknown levels still pass.
-            if (level != null && _enabledLevel.TryGetValue(level, out bool levelEnabled) && !levelEnabled)
+            if (IsTraceLevelDisabled(level))
                 return;
 
             // For an enabled level the local trace always runs, even when the manager is disabled or not logged on;

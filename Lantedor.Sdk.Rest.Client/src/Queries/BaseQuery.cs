@@ -64,9 +64,8 @@ namespace Lantedor.Sdk.Rest.Client.Queries
             }            
 
             // Writes the route and filter properties through BuildQuery, then appends Fields.
-            PrepareQuery();
             BuildQuery(ref query);
-            if (query.Length > 0 && query[query.Length - 1] != '?' && query[query.Length - 1] != '&')
+            if (query[query.Length - 1] != '?')
             {
                 query.Append('&');
             }

@@ -518,20 +518,9 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
         /// <returns></returns>
         public async Task SetEntitiesCacheLifetimeAsync(IEnumerable<Guid> ids, TimeSpan ts, bool addToFilter, bool clearRelationOnly)
         {
-            IEnumerable<Guid> nonCachedEntities;
-            try
-            {
-                await _lock.WaitAsync().ConfigureAwait(false);
-                // Only ids that are not yet cached are downloaded by GetEntitiesAsync. Timers are
-                // created for every entity it returns, cached or downloaded.
-                nonCachedEntities = ids.ToList();
-            }
-            finally
-            {
-                _lock.Release();
-            }
-
-            var entities = await GetEntitiesAsync<IEntity>(nonCachedEntities, addToFilter).ConfigureAwait(false);
+            // Only ids that are not yet cached are downloaded by GetEntitiesAsync. Timers are
+            // created for every entity it returns, cached or downloaded.
+            var entities = await GetEntitiesAsync<IEntity>(ids.ToList(), addToFilter).ConfigureAwait(false);
 
             try
             {
@@ -1168,27 +1157,25 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
                         _lock.Release();
                     }
 
+                    var invalidatedFlags = ids[entity.Id];
+                    //For each handler 
+                    foreach (var handler in handlers)
                     {
-                        var invalidatedFlags = ids[entity.Id];
-                        //For each handler 
-                        foreach (var handler in handlers)
+                        //If it's been already added to the list, do nothing
+                        if (handler.Action == null || toNotify.ContainsKey(handler.Id))
+                            continue;
+
+                        //Check if the notification contain a modified flags that the handler is subscribed to
+                        if ((handler.ValidFlags & invalidatedFlags) != 0)
                         {
-                            //If it's been already added to the list, do nothing
-                            if (handler.Action == null || toNotify.ContainsKey(handler.Id))
-                                continue;
+                            bool shouldNotify = true;
+                            //Check if the value has really changed using the comparer
+                            if (handler.Comparer != null)
+                                shouldNotify = !await handler.Comparer(entity, oldEntity).ConfigureAwait(false);
 
-                            //Check if the notification contain a modified flags that the handler is subscribed to
-                            if ((handler.ValidFlags & invalidatedFlags) != 0)
-                            {
-                                bool shouldNotify = true;
-                                //Check if the value has really changed using the comparer
-                                if (handler.Comparer != null)
-                                    shouldNotify = !await handler.Comparer(entity, oldEntity).ConfigureAwait(false);
-
-                                //If that's the case, put into the notification queue
-                                if (shouldNotify)
-                                    toNotify.Add(handler.Id, new Tuple<ModificationHandler, IEntity, IEntity>(handler, entity, oldEntity));
-                            }
+                            //If that's the case, put into the notification queue
+                            if (shouldNotify)
+                                toNotify.Add(handler.Id, new Tuple<ModificationHandler, IEntity, IEntity>(handler, entity, oldEntity));
                         }
                     }
                 }

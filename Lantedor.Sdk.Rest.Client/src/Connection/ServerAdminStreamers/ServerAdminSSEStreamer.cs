@@ -50,10 +50,10 @@ public class ServerAdminSSEStreamer : ServerAdminStreamerBase
     public event EventHandler<UnknownMessageEventArgs>? UnknownMessageReceived = null;
 
     /// <summary>
-    /// Sets the buffer size of each ReadStreamAsync; every read loop uses its own buffer of this
-    /// length so two loops cannot overwrite each other's data.
+    /// Size of each ReadStreamAsync buffer; every read loop uses its own buffer so two loops cannot
+    /// overwrite each other's data.
     /// </summary>
-    char[] _buffer = new char[8192];
+    const int BufferSize = 8192;
 
     /// <summary>
     /// Response of the stream currently being read; an older reader stops when this changes.
@@ -209,7 +209,7 @@ public class ServerAdminSSEStreamer : ServerAdminStreamerBase
     {
         try
         {
-            char[] buffer = new char[_buffer.Length];
+            char[] buffer = new char[BufferSize];
             using (var stream = await response.Content.ReadAsStreamAsync())
             using (var streamReader = new StreamReader(stream))
             {

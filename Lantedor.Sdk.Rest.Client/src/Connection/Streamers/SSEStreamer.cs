@@ -37,10 +37,10 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
 
         private string _streamerId = null;
         /// <summary>
-        /// Sets the buffer size of each reader task; every read loop uses its own buffer of this
-        /// length so two loops cannot overwrite each other's characters.
+        /// Size of each reader task's buffer; every read loop uses its own buffer so two loops cannot
+        /// overwrite each other's characters.
         /// </summary>
-        private char[] _buffer = new char[8192];
+        private const int BufferSize = 8192;
         /// <summary>
         /// Response whose stream the current read loop consumes; older loops end when it changes.
         /// </summary>
@@ -225,7 +225,7 @@ namespace Lantedor.Sdk.Rest.Client.Connection.Streamers
                 using (var streamReader = new StreamReader(stream))
                 {
                     var data = new StringBuilder();
-                    var buffer = new char[_buffer.Length];
+                    var buffer = new char[BufferSize];
                     var previous = '\0';
                     while (_streamerStarted && _readResponse == response)
                     {
