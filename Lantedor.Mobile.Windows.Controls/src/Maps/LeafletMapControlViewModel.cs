@@ -566,17 +566,17 @@ namespace Lantedor.Mobile.Windows.Controls.Maps
                 //The Leaflet map might not be loaded yet when mapEntity arrives or when a load item request comes back
                 lock (_mapObjectsToAddOnLoad)
                 {
-                if (_isMapLoaded && _jsHandler != null)
-                {
-                    // Mobile user and mobile app markers are excluded from icon registration.
-                    // Their icons are not added from their views.
-                    LeafletMapJSHandler.AddMapObjectViewIconsIfNotExist(views.Where(v => !v.MapObject.Type.Equals(EntityTypeId.MobileUser) && !v.MapObject.Type.Equals(EntityTypeId.MobileApp)));
-                    LeafletMapJSHandler.AddOrUpdateMapObjects(markerDataList);
-                }
-                else
-                {
-                    _mapObjectsToAddOnLoad.AddRange(markerDataList); //The _mapObjectsToAddOnLoad list will be emptied when map is loaded.
-                }
+                    if (_isMapLoaded && _jsHandler != null)
+                    {
+                        // Mobile user and mobile app markers are excluded from icon registration.
+                        // Their icons are not added from their views.
+                        LeafletMapJSHandler.AddMapObjectViewIconsIfNotExist(views.Where(v => !v.MapObject.Type.Equals(EntityTypeId.MobileUser) && !v.MapObject.Type.Equals(EntityTypeId.MobileApp)));
+                        LeafletMapJSHandler.AddOrUpdateMapObjects(markerDataList);
+                    }
+                    else
+                    {
+                        _mapObjectsToAddOnLoad.AddRange(markerDataList); //The _mapObjectsToAddOnLoad list will be emptied when map is loaded.
+                    }
                 }
                 
                 // Each view is subscribed to Updated only once. _allMapObjectViews prevents
