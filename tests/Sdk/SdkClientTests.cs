@@ -1,7 +1,10 @@
 using System.Globalization;
 using System.Net;
 using System.Net.Http;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
+using Lantedor.Sdk.Rest.Client.Client;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Model;
 using Lantedor.Sdk.Rest.Client.Client.Reports;
@@ -116,6 +119,28 @@ public class SdkLogonTests
         Assert.Equal("Token abc", new TokenLogonInfo("dir", "abc").AuthorizationHeader);
         Assert.Equal("Token abc", new TokenLogonInfo("dir", "Token abc").AuthorizationHeader);
         Assert.Equal("Basic YTpi", new BasicLogonInfo("dir", "a", "b").AuthorizationHeader);
+    }
+
+    private sealed class BareClient : SecurityCenterClient
+    {
+        public RestConnection Connect() => BuildRestConnection("https://directory.test", null, null, "Token t");
+    }
+
+    [Fact]
+    public void Without_a_subscriber_a_certificate_with_errors_is_refused_and_a_subscriber_still_decides()
+    {
+        using var rsa = RSA.Create(2048);
+        using var certificate = new CertificateRequest("CN=directory.test", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
+            .CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(1));
+        using var chain = new X509Chain();
+        var client = new BareClient();
+        using var connection = client.Connect();
+
+        Assert.False(connection.CertificateValidationCallback("https://directory.test", new CertificateValidationData(certificate, chain, System.Net.Security.SslPolicyErrors.RemoteCertificateChainErrors)));
+        Assert.True(connection.CertificateValidationCallback("https://directory.test", new CertificateValidationData(certificate, chain, System.Net.Security.SslPolicyErrors.None)));
+
+        client.CertificateValidationRequested += (_, e) => e.IsValid = true;
+        Assert.True(connection.CertificateValidationCallback("https://directory.test", new CertificateValidationData(certificate, chain, System.Net.Security.SslPolicyErrors.RemoteCertificateChainErrors)));
     }
 }
 

@@ -2023,7 +2023,7 @@ namespace Lantedor.Sdk.Rest.Client.Client
                 CertificateValidationRequested?.Invoke(this, arg);
                 return arg.IsValid;
             }
-            return true;
+            return validationData.Errors == System.Net.Security.SslPolicyErrors.None;
         }
         #endregion
     }
