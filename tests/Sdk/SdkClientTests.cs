@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using Lantedor.Sdk.Rest.Client.Client;
+using Lantedor.Sdk.Rest.Client.Client.Event;
 using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.Sdk.Rest.Client.Client.Model;
 using Lantedor.Sdk.Rest.Client.Client.Reports;
@@ -76,6 +77,22 @@ internal sealed class StreamingConnection : RestConnection
         public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
         public override void SetLength(long value) => throw new NotSupportedException();
         public override void Write(byte[] buffer, int offset, int count) => throw new NotSupportedException();
+    }
+}
+
+public class SdkModelTests
+{
+    [Fact]
+    public void An_event_set_after_it_was_written_out_is_written_out_again_with_the_change()
+    {
+        var alarmEvent = new EventBase();
+        alarmEvent.InitializeAllFields();
+        var before = alarmEvent.ToString();
+
+        alarmEvent.EventType = "AlarmTriggered";
+
+        Assert.DoesNotContain("AlarmTriggered", before);
+        Assert.Contains("\"EventType\":\"AlarmTriggered\"", alarmEvent.ToString());
     }
 }
 

@@ -14,14 +14,6 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         : FieldObject
         , IEventBase
     {
-        #region Fields
-
-        /// <summary>
-        /// String containing converted JObject into a string.
-        /// </summary>
-        private string _convertedJObject = null;
-        #endregion
-
         #region Methods
 
         /// <summary>
@@ -85,15 +77,9 @@ namespace Lantedor.Sdk.Rest.Client.Client.Event
         /// <returns>JSon object string.</returns>
         public override string ToString()
         {
-            // The JSON text is stored after the first call and never cleared, so any field set
-            // later will not show in the string.
-            if (_convertedJObject != null)
-            {
-                return _convertedJObject;
-            }
-
-            _convertedJObject = base.ToString();
-            return _convertedJObject;
+            // The base keeps the JSON text and clears it on every change, so a field set later
+            // shows in the string.
+            return base.ToString();
         }
         #endregion
 
