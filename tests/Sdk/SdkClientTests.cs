@@ -94,6 +94,17 @@ public class SdkModelTests
         Assert.DoesNotContain("AlarmTriggered", before);
         Assert.Contains("\"EventType\":\"AlarmTriggered\"", alarmEvent.ToString());
     }
+
+    [Fact]
+    public void Alarm_priorities_up_to_the_documented_low_priority_are_read()
+    {
+        IAlarmEntity alarm = new AlarmEntity();
+        alarm.LoadFields(new JObject { ["Id"] = Guid.NewGuid(), ["Priority"] = 500 });
+        Assert.Equal(500, alarm.Priority);
+
+        alarm.LoadFields(new JObject { ["Id"] = Guid.NewGuid(), ["Priority"] = 1000 });
+        Assert.Equal(1000, alarm.Priority);
+    }
 }
 
 public class SdkLogonTests

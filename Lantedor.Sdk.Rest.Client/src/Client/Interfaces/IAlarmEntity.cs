@@ -117,7 +117,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
         /// </summary>
         [Field("Priority")]
         [FieldValidFlags(FieldValidFlags.ReadAll)]
-        byte Priority { get; set; }
+        int Priority { get; set; }
 
         /// <summary>
         /// The procedure used when investigating the alarm.

@@ -308,11 +308,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// </summary>
         [Field(nameof(Priority))]
         [FieldValidFlags(2)]
-        public byte Priority
+        public int Priority
         {
-            // This is a plain byte with no range check, so values the trigger rules treat as
+            // This is a plain int with no range check, so values the trigger rules treat as
             // invalid can still be set.
-            get => GetField<byte>(); set => SetField(value);
+            get => GetField<int>(); set => SetField(value);
         }
 
         /// <summary>
