@@ -298,6 +298,32 @@ public class SdkTransactionTests
         Assert.Equal($"v2/Entities/Members/{oldMember.Id}", tracker.PendingOperations[1].Uri);
         Assert.Equal(newMember.Id.ToString(), tracker.PendingOperations[2].Body["Id"].ToString());
     }
+
+    private sealed class AnsweringCamera(string answer) : CameraEntity
+    {
+        public override Task<IRestResponse> ExecuteRequestAsync(string uri, string verb = "GET", string body = null, CancellationToken? token = default)
+        {
+            return Task.FromResult<IRestResponse>(new RestResponse(HttpStatusCode.OK, body: answer));
+        }
+    }
+
+    [Fact]
+    public async Task Each_federation_user_of_a_camera_is_updated_under_its_own_user_id()
+    {
+        var first = Guid.NewGuid();
+        var second = Guid.NewGuid();
+        var camera = new AnsweringCamera(new JArray(new JObject { ["UserId"] = first, ["UserLevel"] = 1 }, new JObject { ["UserId"] = second, ["UserLevel"] = 1 }).ToString());
+        var id = Guid.NewGuid();
+        camera.LoadFields(new JObject { ["Id"] = id });
+        var users = await camera.GetFederationUserMultilevelInfoAsync();
+
+        users[0].UserLevel = 2;
+        users[1].UserLevel = 3;
+
+        var operations = camera.Relations["FederationUserInfo"].PendingOperations;
+        Assert.Equal(new[] { $"v2/Entities/{id}/FederationUserInfo/{first}", $"v2/Entities/{id}/FederationUserInfo/{second}" }, operations.Select(o => o.Uri));
+        Assert.Equal(new[] { 2, 3 }, operations.Select(o => (int)o.Body["UserLevel"]));
+    }
 }
 
 public class SdkStreamerTests

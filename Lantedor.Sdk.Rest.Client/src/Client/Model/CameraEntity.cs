@@ -1363,8 +1363,8 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// </summary>
         public Task<ObservableCollection<IUserInfo>> GetFederationUserMultilevelInfoAsync()
         {
-            // The key is "Id", but UserInfo declares no Id field; its identifier is UserId.
-            return GetFieldObjectRelationAsync<UserInfo, IUserInfo>("FederationUserInfo", elementId: "Id", readOnly: true, allowValueUpdate: true);
+            // UserInfo declares no Id field; its identifier is UserId.
+            return GetFieldObjectRelationAsync<UserInfo, IUserInfo>("FederationUserInfo", elementId: "UserId", readOnly: true, allowValueUpdate: true);
         }
 
         /// <summary>
