@@ -434,4 +434,95 @@ public class SdkReportTests
     {
         Assert.Throws<InvalidOperationException>(() => new AccessControlReportResult(new JObject { ["Results"] = new JArray() }));
     }
+
+    [Fact]
+    public void Custom_report_columns_are_found_by_name_after_parsing()
+    {
+        var body = new JObject
+        {
+            ["Successful"] = true,
+            ["LastResult"] = true,
+            ["Results"] = new JArray(new JObject
+            {
+                ["Table"] = new JArray(new JObject { ["CardholderGuid"] = Guid.NewGuid().ToString(), ["EventType"] = "AccessGranted" })
+            })
+        };
+
+        var parsed = new CustomReportResult(body);
+        var loaded = new CustomReportResult();
+        loaded.Load(body);
+
+        Assert.Equal(new[] { 0, 1, -1 }, new[] { "CardholderGuid", "EventType", "Door" }.Select(parsed.FindColumn));
+        Assert.Equal(1, loaded.FindColumn("eventtype"));
+    }
+}
+
+public class SdkFailureTests
+{
+    private sealed class NoFieldsQuery : Lantedor.Sdk.Rest.Client.Client.Queries.QueryFilter
+    {
+        public NoFieldsQuery() => Fields = null;
+    }
+
+    private sealed class OfflineClient : Lantedor.Sdk.Rest.Client.Client.SecurityCenterClient
+    {
+        public override Lantedor.Sdk.Rest.Client.Client.Transaction CreateTransaction() => throw new HttpRequestException("offline");
+    }
+
+    /// <summary>Answers every call of the interface it stands for through <see cref="Answer"/>.</summary>
+    public class Stand : System.Reflection.DispatchProxy
+    {
+        public Func<System.Reflection.MethodInfo, object> Answer { get; set; }
+
+        protected override object Invoke(System.Reflection.MethodInfo targetMethod, object[] args) => Answer(targetMethod);
+    }
+
+    private sealed class MainRole : Lantedor.Sdk.Rest.Client.Role.RestRoleBase<Lantedor.Sdk.Rest.Client.Role.Config.RestRoleConfigToolData>
+    {
+        public MainRole(IEntityCacheTask cache) : base(Guid.NewGuid()) => _cacheTask = cache;
+
+        public override Task StartPluginAsync(Guid roleInstanceId, Guid serverId, string restUrl, string token, string certThumbprint) => Task.CompletedTask;
+
+        public override Task<string> ExecuteRequestAsync(JObject request, Guid sourceUserId, Guid sourceApplicationId) => Task.FromResult("");
+    }
+
+    [Fact]
+    public void A_relation_query_without_a_field_list_keeps_its_filters_and_asks_for_every_field()
+    {
+        var query = new NoFieldsQuery { EntityTypes = { "Doors" } };
+
+        var tracker = new RelationGuidTracker(null, new Entity(), "Members", "Id", true, query);
+
+        Assert.Equal("Members?Fields=*&EntityTypes=Doors", tracker.RelationAndFilter);
+    }
+
+    [Fact]
+    public async Task A_failed_config_read_while_changing_features_gives_its_own_error_and_leaves_the_lock_free()
+    {
+        var role = System.Reflection.DispatchProxy.Create<IPluginRoleEntity, Stand>();
+        ((Stand)(object)role).Answer = m => m.Name == nameof(IPluginRoleEntity.GetPluginRoleConfigAsync) ? Task.FromException<IPluginRoleConfig>(new HttpRequestException("offline")) : Guid.Empty;
+        var cache = System.Reflection.DispatchProxy.Create<IEntityCacheTask, Stand>();
+        ((Stand)(object)cache).Answer = m => m.Name == nameof(IEntityCacheTask.GetEntityAsync) ? Task.FromResult(role) : null;
+        var service = new MainRole(cache);
+
+        await Assert.ThrowsAsync<HttpRequestException>(() => service.RegisterFeaturesAsync(new List<Lantedor.Sdk.Rest.Client.Role.Config.FeatureDescriptor>()));
+        await Assert.ThrowsAsync<HttpRequestException>(() => service.UnregisterFeaturesAsync(new List<Guid>()));
+        await Assert.ThrowsAsync<HttpRequestException>(() => service.GetCurrentRoleConfigAsync().WaitAsync(TimeSpan.FromSeconds(10)));
+    }
+
+    [Fact]
+    public async Task Prefetch_requests_fail_with_their_batch_instead_of_waiting_forever()
+    {
+        var client = new OfflineClient();
+        using var prefetcher = new Lantedor.Sdk.Rest.Client.Client.Operations.EntityPrefetcherTask(client, 10, 50);
+        var id = Guid.NewGuid();
+
+        var first = prefetcher.GetEntityAsync<IEntity>(id);
+        var merged = prefetcher.GetEntityAsync<IEntity>(id);
+        var list = prefetcher.GetEntitiesAsync<IEntity>(new EntityQuery());
+
+        await Assert.ThrowsAsync<HttpRequestException>(() => first.WaitAsync(TimeSpan.FromSeconds(10)));
+        await Assert.ThrowsAsync<HttpRequestException>(() => merged.WaitAsync(TimeSpan.FromSeconds(10)));
+        await Assert.ThrowsAsync<HttpRequestException>(() => list.WaitAsync(TimeSpan.FromSeconds(10)));
+    }
 }

@@ -52,8 +52,9 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
             _client = client;
             _query = query;
 
-            // Default fields are added only when no query was given or it has no field list. An
-            // explicit field list is kept as is.
+            // Default fields are added only when no query was given. An explicit field list is
+            // kept as is, and a supplied query without a field list has no list to take the
+            // defaults, so it is used as it is.
             if (_query == null || _query.Fields == null)
             {
                 if (_query == null)
@@ -63,13 +64,11 @@ namespace Lantedor.Sdk.Rest.Client.Helpers
 
                 if (client != null)
                 {
-                    // This assumes the query's Fields list is not null. A supplied query with null
-                    // Fields would throw here.
-                    client.DefaultFields.Fields.ForEach(x => _query.Fields!.Add(x));
+                    client.DefaultFields.Fields.ForEach(x => _query.Fields?.Add(x));
                 }
                 else
                 {
-                    new FieldList().Fields.ForEach(x => _query.Fields!.Add(x));
+                    new FieldList().Fields.ForEach(x => _query.Fields?.Add(x));
                 }
             }
 

@@ -103,11 +103,12 @@ namespace Lantedor.Sdk.Rest.Client.Queries
 
         /// <summary>
         /// Rebuilds Fields from a FieldList, replacing the list instance, so references to the old
-        /// Fields list held elsewhere are no longer updated.
+        /// Fields list held elsewhere are no longer updated. A missing list, like an empty one,
+        /// becomes every field.
         /// </summary>
         public override void PrepareQuery()
         {
-            var lst = new FieldList(Fields.ToArray());
+            var lst = new FieldList(Fields?.ToArray());
             Fields = new List<string>(lst.Fields);
         }
 

@@ -1365,12 +1365,13 @@ namespace Lantedor.Sdk.Rest.Client.Role
         {
             if (await IsMainAsync().ConfigureAwait(false))
             {
+                // The config must be read before the semaphore is taken.
+                // GetCurrentRoleConfigAsync takes and releases the same non-reentrant semaphore,
+                // so swapping these two calls would deadlock. The read stays outside the try, so a
+                // failed read does not release a semaphore this call never took.
+                var config = await GetCurrentRoleConfigAsync().ConfigureAwait(false);
                 try
                 {
-                    // The config must be read before the semaphore is taken.
-                    // GetCurrentRoleConfigAsync takes and releases the same non-reentrant
-                    // semaphore, so swapping these two calls would deadlock.
-                    var config = await GetCurrentRoleConfigAsync().ConfigureAwait(false);
                     await _cacheConfigSemaphore.WaitAsync().ConfigureAwait(false);
 
                     // Add or update descriptors in config data
@@ -1424,11 +1425,11 @@ namespace Lantedor.Sdk.Rest.Client.Role
         {
             if (await IsMainAsync().ConfigureAwait(false))
             {
+                // Read before the lock, and outside the try, for the same reasons as in
+                // RegisterFeaturesAsync.
+                var config = await GetCurrentRoleConfigAsync().ConfigureAwait(false);
                 try
                 {
-                    // Read before the lock for the same reason as in RegisterFeaturesAsync: the
-                    // semaphore is not reentrant.
-                    var config = await GetCurrentRoleConfigAsync().ConfigureAwait(false);
                     await _cacheConfigSemaphore.WaitAsync().ConfigureAwait(false);
 
                     // Remove descriptors in config data

@@ -172,9 +172,9 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
 
         private async Task PerformQueriesAsync()
         {
+            List<PrefetchRequest> queries = new List<PrefetchRequest>();
             try
             {
-                List<PrefetchRequest> queries = new List<PrefetchRequest>();
                 Dictionary<Guid, PrefetchRequest> lookup = new Dictionary<Guid, PrefetchRequest>();
                 Dictionary<string, PrefetchRequest> lookup2 = new Dictionary<string, PrefetchRequest>();
 
@@ -247,6 +247,9 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
             }
             catch (Exception ex)
             {
+                // Requests the failed batch did not complete get the error, so their callers do
+                // not wait forever.
+                queries.ForEach(x => x.Fail(ex));
                 _client.DiagnosticManager.SendTraceAsync("Error", "EntityPrefetcherTask", nameof(PerformQueriesAsync), ex, true).FireAndForget();
             }
         }
@@ -283,6 +286,17 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
                     child.Complete(result);
                 }
             }
+
+            /// <summary>
+            /// Faults the request and every merged child that is not completed yet.
+            /// </summary>
+            public virtual void Fail(Exception ex)
+            {
+                foreach (var child in Childs)
+                {
+                    child.Fail(ex);
+                }
+            }
         }
 
         private sealed class PrefetchEntityRequest<T> : PrefetchRequest where T : class, IEntity
@@ -313,6 +327,12 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
 
                 _task.SetResult(concreteEntity);
                 base.Complete(entity);
+            }
+
+            public override void Fail(Exception ex)
+            {
+                _task.TrySetException(ex);
+                base.Fail(ex);
             }
         }
 
@@ -348,6 +368,12 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
 
                 _task.SetResult(concreteEntities);
                 base.Complete(result);
+            }
+
+            public override void Fail(Exception ex)
+            {
+                _task.TrySetException(ex);
+                base.Fail(ex);
             }
         }
     }

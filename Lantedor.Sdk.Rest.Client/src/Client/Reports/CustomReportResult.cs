@@ -19,12 +19,12 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
 
         public CustomReportResult(JObject obj) : base(obj)
         {
-            Columns = new Dictionary<string, IColumnInfo>();
+            // Columns was filled by the parse the base constructor ran.
         }
 
         /// <summary>
-        /// Returns the column index, or -1 when the name is missing. Columns is never filled here,
-        /// so the result depends on code elsewhere adding entries.
+        /// Returns the column index, or -1 when the name is missing. Names match without regard
+        /// to case.
         /// </summary>
         public int FindColumn(string columnName)
         {
@@ -35,6 +35,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
         protected override void ParseSpecificResponse(JObject body)
         {
             Results = new List<JObject>();
+            Columns = new Dictionary<string, IColumnInfo>(StringComparer.OrdinalIgnoreCase);
             // Results is an array of wrapper objects; only the first property of each wrapper is
             // read, and its value must be an array of row objects.
             var elements = body.SelectJArrayToken("Results");
@@ -54,6 +55,12 @@ namespace Lantedor.Sdk.Rest.Client.Client.Reports
                         // columns differ from report to report.
                         var result = arrayElement.Value<JObject>();
                         Results.Add(result);
+                        // The columns are the row properties, numbered in the order they first
+                        // appear.
+                        foreach (var property in result.Properties())
+                        {
+                            Columns.TryAdd(property.Name, new ColumnInfo(Columns.Count, property.Name, property.Value.Type.ToString()));
+                        }
                     }
                 }
             }
