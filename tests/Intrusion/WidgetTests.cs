@@ -61,6 +61,18 @@ public sealed class WidgetTests(GeneralSession session) : IClassFixture<GeneralS
     }
 
     [Fact]
+    public void Before_its_area_is_loaded_the_area_widget_answers_its_bindings_with_no_state()
+    {
+        var widget = new IntrusionAreaWidgetViewModel(session.Client, null, session, session, null, null, Notifier(),
+            NullLogger<IntrusionAreaWidgetViewModel>.Instance, session.Commands);
+
+        // The view binds these before the area's entity has been fetched.
+        Assert.True(widget.MoreCommand.CanExecute(null));
+        Assert.Equal(ArmingStateId.Unknown, widget.ArmingStateId);
+        Assert.Equal(AlarmStateId.Normal, widget.AlarmStateId);
+    }
+
+    [Fact]
     public async Task An_open_input_is_bypassed_and_unbypassed_and_leads_to_its_area()
     {
         var input = await session.Client.GetEntityAsync<IIntrusionInputDeviceEntity>(Window);

@@ -52,13 +52,13 @@ public sealed class IntrusionAreaWidgetViewModel : WidgetViewModel
         set => SetProperty(ref _inputDevices, value);
     }
 
-    public ArmingStateId ArmingStateId => _intrusionAreaWrapper.ArmingStateId;
+    public ArmingStateId ArmingStateId => _intrusionAreaWrapper?.ArmingStateId ?? ArmingStateId.Unknown;
 
-    public AlarmStateId AlarmStateId => _intrusionAreaWrapper.AlarmStateId;
+    public AlarmStateId AlarmStateId => _intrusionAreaWrapper?.AlarmStateId ?? AlarmStateId.Normal;
 
     /// <summary>
-    /// This is null-safe because bindings may read it before SetManagedItem sets the wrapper.
-    /// ArmingStateId and AlarmStateId above are not null-safe.
+    /// This is null-safe because bindings may read it before SetManagedItem sets the wrapper,
+    /// as are ArmingStateId and AlarmStateId above.
     /// </summary>
     public bool IsAreaInAlarm => _intrusionAreaWrapper?.IsInAlarm ?? false;
 
@@ -175,10 +175,10 @@ public sealed class IntrusionAreaWidgetViewModel : WidgetViewModel
             Icon = Icons.siren
         };
 
-        // The More button is disabled while the area is arming. It dereferences the wrapper, so it
-        // must not be evaluated before SetManagedItem.
+        // The More button is disabled while the area is arming. Bindings may query it before
+        // SetManagedItem sets the wrapper.
         MoreCommand = new ExtendedCommand(null, async void () => await ExecuteMoreCommand(),
-            () => !_intrusionAreaWrapper.IsArming);
+            () => _intrusionAreaWrapper?.IsArming != true);
         NavigateToIntrusionInputCommand = commandBuilder.Build<IntrusionInputDeviceEntityWrapper>(NavigateToIntrusionInput);
 
         ShowActionsCommand = commandBuilder.Build<IntrusionInputDeviceEntityWrapper>(ExecuteShowActionsCommand);
