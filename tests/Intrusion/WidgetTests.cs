@@ -1,3 +1,4 @@
+using Lantedor.Mobile.Client;
 using Lantedor.Mobile.Interfaces.Data;
 using Microsoft.Maui.Dispatching;
 using Lantedor.Mobile.IntrusionDetection.Components.Widgets;
@@ -9,6 +10,7 @@ using Lantedor.Workspace.Components.Widgets;
 using Lantedor.Workspace.RestWrappers.Entities;
 using Lantedor.Workspace.SecurityCenterClient;
 using Lantedor.Workspace.RestWrappers.Enumerations;
+using Lantedor.Workspace.Services.SignIn;
 using Microsoft.Extensions.Logging.Abstractions;
 
 namespace Lantedor.Tests.Intrusion;
@@ -23,6 +25,7 @@ public sealed class WidgetTests(GeneralSession session) : IClassFixture<GeneralS
     private static readonly Guid Warehouse = new("1a000000-0000-4000-8000-000000000002");
     private static readonly Guid Window = new("1d000000-0000-4000-8000-000000000002");
     private static readonly Guid Siren = new("1e000000-0000-4000-8000-000000000001");
+    private static readonly Guid ViewCameras = new("{7902233c-5e84-4de1-ae6e-7803ddf42384}");
 
     static WidgetTests()
     {
@@ -70,6 +73,17 @@ public sealed class WidgetTests(GeneralSession session) : IClassFixture<GeneralS
         Assert.True(widget.MoreCommand.CanExecute(null));
         Assert.Equal(ArmingStateId.Unknown, widget.ArmingStateId);
         Assert.Equal(AlarmStateId.Normal, widget.AlarmStateId);
+    }
+
+    [Fact]
+    public async Task The_sign_in_token_carries_the_view_cameras_privilege_the_area_widget_checks()
+    {
+        // The app loads its modules before signing in, and the token asks for the privileges their screens name.
+        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(IntrusionAreaWidgetViewModel).TypeHandle);
+        var client = new WorkspaceSecurityCenterClient(null, new UserTokenPrivilegesHelper(), null, NullLogger<WorkspaceSecurityCenterClient>.Instance);
+        await client.LogonAsync(new MobileBasicLogonInfo(session.Server.Address, "admin", "pass"), CancellationToken.None);
+
+        Assert.Contains(ViewCameras, client.IdentityClaims.GrantedPrivileges);
     }
 
     [Fact]

@@ -35,7 +35,8 @@ namespace Lantedor.Mobile.IntrusionDetection.Components.Widgets.ViewModel;
     "{5ab0955f-19f9-404f-9215-9d5e0dedb3fd}",
     "{d9ae66a3-ea94-408c-9434-c61db6088433}",
     "{81b04e90-6797-466f-a267-ce08c7959f97}",
-    "{29FF7A66-0B39-4F1F-B169-6E7DFC57B10F}")]
+    "{29FF7A66-0B39-4F1F-B169-6E7DFC57B10F}",
+    "{7902233c-5e84-4de1-ae6e-7803ddf42384}")]
 public sealed class IntrusionAreaWidgetViewModel : WidgetViewModel
 {
     private readonly IPageDialogService _pageDialogService;
