@@ -45,6 +45,28 @@ public class AreaArmingTests
         Assert.True(page.ViewModel.ArmCommand.CanExecute(null));
     }
 
+    [Fact]
+    public void BypassAndForceAreOfferedOnceTheirPrivilegesAreKnownAfterTheArea()
+    {
+        var page = new ArmingPage(() => Task.FromResult(true));
+        var offered = new List<string>();
+        page.ViewModel.SelectBypassTypeCommand.CanExecuteChanged += (_, _) =>
+        {
+            if (page.ViewModel.SelectBypassTypeCommand.CanExecute(null)) offered.Add("bypass");
+        };
+        page.ViewModel.SelectForceTypeCommand.CanExecuteChanged += (_, _) =>
+        {
+            if (page.ViewModel.SelectForceTypeCommand.CanExecute(null)) offered.Add("force");
+        };
+
+        // As on navigation: the area first, then the privileges the server grants on it.
+        page.ViewModel.IntrusionAreaEntityWrapper = null;
+        page.ViewModel.HasBypassArmIntrusionAreaPrivilege = true;
+        page.ViewModel.HasForceArmIntrusionAreaPrivilege = true;
+
+        Assert.Equal(["bypass", "force"], offered);
+    }
+
     private sealed class ArmingPage
     {
         public ArmingPage(Func<Task<bool>> armArea)

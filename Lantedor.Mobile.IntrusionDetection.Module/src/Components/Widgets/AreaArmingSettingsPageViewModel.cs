@@ -90,9 +90,9 @@ public class AreaArmingSettingsPageViewModel : PageViewModelBase
         SelectPerimeterScopeCommand = commandBuilder.Build(OnPerimeterScopeSelectedExecute);
         SelectNormalTypeCommand = commandBuilder.Build(OnNormalTypeSelectedExecute);
         // Bypass and force stay disabled unless the matching privilege is held; the command
-        // re-evaluates when the area wrapper changes.
-        SelectBypassTypeCommand = commandBuilder.ThatObservesProperty(() => IntrusionAreaEntityWrapper).Build(OnBypassTypeSelectedExecute, () => HasBypassArmIntrusionAreaPrivilege);
-        SelectForceTypeCommand = commandBuilder.ThatObservesProperty(() => IntrusionAreaEntityWrapper).Build(OnForceTypeSelectedExecute, () => HasForceArmIntrusionAreaPrivilege);
+        // re-evaluates when that privilege flag changes.
+        SelectBypassTypeCommand = commandBuilder.ThatObservesProperty(() => HasBypassArmIntrusionAreaPrivilege).Build(OnBypassTypeSelectedExecute, () => HasBypassArmIntrusionAreaPrivilege);
+        SelectForceTypeCommand = commandBuilder.ThatObservesProperty(() => HasForceArmIntrusionAreaPrivilege).Build(OnForceTypeSelectedExecute, () => HasForceArmIntrusionAreaPrivilege);
 
         // Cancel and arm are blocked while IsBusy is set, so a second tap can't start another arm
         // or navigation.
