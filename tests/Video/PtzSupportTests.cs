@@ -110,4 +110,17 @@ public class PtzSupportTests
     {
         Assert.Equal(VideoStreamUsage.Remote, VideoStreamUsageConvert.From(null));
     }
+
+    [Theory]
+    [InlineData(true, false, true, true)]
+    [InlineData(true, true, false, false)]
+    [InlineData(false, true, false, true)]
+    [InlineData(false, false, true, false)]
+    public void The_live_watermark_flag_decides_in_live_and_the_playback_flag_outside_it(bool isLive, bool canPlaybackOffline, bool watermarkLiveEnabled, bool shown)
+    {
+        var visible = new Lantedor.Mobile.Video.Converters.CameraWatermarkVisibilityConverter()
+            .Convert([isLive, canPlaybackOffline, watermarkLiveEnabled], typeof(bool), null, null);
+
+        Assert.Equal(shown, visible);
+    }
 }

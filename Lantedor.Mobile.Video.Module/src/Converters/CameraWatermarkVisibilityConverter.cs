@@ -24,13 +24,13 @@ namespace Lantedor.Mobile.Video.Converters
                 bool canPlaybackOffline = (bool)values[1];
                 bool watermarkLiveEnabled = (bool)values[2];
 
-                // In live mode the offline playback flag alone decides, whatever the watermark
-                // flag says.
-                if(isLive && canPlaybackOffline)
+                // In live mode the live watermark flag alone decides, whatever the offline
+                // playback flag says.
+                if(isLive && watermarkLiveEnabled)
                     return true;
 
-                // Outside live mode only the watermark flag decides.
-                if(!isLive && watermarkLiveEnabled)
+                // Outside live mode only the offline playback flag decides.
+                if(!isLive && canPlaybackOffline)
                     return true;
             }
 
