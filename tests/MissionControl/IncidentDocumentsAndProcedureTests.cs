@@ -1,12 +1,18 @@
 using Lantedor.Client;
 using Lantedor.Mobile.Core.Cache;
 using Lantedor.Mobile.Core.Enums;
+using Lantedor.Mobile.Core.Services;
+using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Core.Services.FeatureFlags;
+using Lantedor.Mobile.Interfaces.Services;
 using Lantedor.Mobile.MissionControl.Data;
 using Lantedor.Mobile.MissionControl.Enums;
 using Lantedor.Mobile.MissionControl.Models;
 using Lantedor.Mobile.MissionControl.Models.Commands;
+using Lantedor.Mobile.MissionControl.Pages;
+using Lantedor.Mobile.MissionControl.Pages.ViewModels;
 using Lantedor.Mobile.MissionControl.Services.Api;
+using Lantedor.Mobile.Windows.Controls.Data;
 using Lantedor.Tests.General;
 using Microsoft.Extensions.Logging.Abstractions;
 
@@ -72,6 +78,35 @@ public sealed class IncidentDocumentsAndProcedureTests(GeneralSession session) :
         answered = await api.SendIncidentCommand(new AnswerProcedureStepCommand(DoorForced, ProcedureStepActionType.Complete, steps[2].Options.Single().Id, null));
         // The drawer shows a procedure resting on the final step as completed.
         Assert.Equal(Guid.Parse("8B4719CE-0FB9-4A8C-B1CE-7824D77A3C48"), answered.CurrentStepId);
+    }
+
+    [Fact]
+    public async Task A_yes_no_step_sends_the_answer_pressed_whatever_order_the_server_lists_the_options_in()
+    {
+        var (incidentId, stepId, procedureId) = (Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid());
+        var incident = new IncidentItem(new Incident(incidentId, "Door forced", Guid.Empty, "", "7", Guid.Empty, Guid.Empty, null,
+            DateTime.UtcNow, Guid.Empty, "", null, stepId, procedureId, 1, null, new List<Guid>(), new List<Guid>(), default));
+        var (provider, providerCalls) = Recorder.Create<IIncidentProvider>();
+        var incidents = new ObservableRangeCollection<IncidentItem> { incident };
+        providerCalls.Answers[nameof(IIncidentProvider.GetAsync)] = _ => Task.FromResult<IncidentItem?>(incident);
+        providerCalls.Answers["get_Incidents"] = _ => incidents;
+        // The server lists No before Yes.
+        var step = new ProcedureStep(stepId, "Is the intruder still there?", "", new List<ProcedureStepOption>
+            { new(ProcedureChoiceGuids.OptionNoId, "No"), new(ProcedureChoiceGuids.OptionYesId, "Yes") }, false, new List<string>(), false, true);
+        var (procedures, procedureCalls) = Recorder.Create<IIncidentProceduresService>();
+        procedureCalls.Answers[nameof(IIncidentProceduresService.Get)] = _ => Task.FromResult<Procedure?>(new Procedure(procedureId, 1, new[] { step }));
+        var (api, apiCalls) = Recorder.Create<IMCIncidentApiService>();
+        var page = new ProceduresPageViewModel(Recorder.Create<INavigationService>().Proxy, procedures, provider, api,
+            Recorder.Create<IPageDialogService>().Proxy, Recorder.Create<IUserIdentityClaimsService>().Proxy, Recorder.Create<IBrowserService>().Proxy,
+            NullLogger<ProceduresPageViewModel>.Instance, Recorder.Create<IToastMessageService>().Proxy, Recorder.Create<IThreadService>().Proxy, new CommandBuilder());
+        await page.OnNavigatedTo(new ProceduresParameters(incidentId));
+        Assert.Equal(ProcedureChoiceMode.YesNo, page.ProcedureChoiceMode);
+
+        await page.NoChoiceCommand.ExecuteAsync();
+        await page.YesChoiceCommand.ExecuteAsync();
+
+        Assert.Equal(new[] { ProcedureChoiceGuids.OptionNoId, ProcedureChoiceGuids.OptionYesId },
+            apiCalls.CallsTo(nameof(IMCIncidentApiService.SendIncidentCommand)).Select(args => ((AnswerProcedureStepCommand)args[0]).OptionId));
     }
 
     private sealed class NoFlags : IFeatureFlagService

@@ -496,14 +496,14 @@ public sealed class ProceduresPageViewModel : PageViewModelBase
 
     private async Task OnNoChoiceRequested()
     {
-        // No is taken as the last option and Yes as the first, which assumes the server's order is
-        // Yes then No; GetChoiceMode accepts either order.
-        await SendOptionRequest(_options.Last().Id);
+        // The Yes and No buttons show only in YesNo mode, where GetChoiceMode found both fixed
+        // options in either order, so the fixed ids are sent whatever the server's order.
+        await SendOptionRequest(ProcedureChoiceGuids.OptionNoId);
     }
 
     private async Task OnYesChoiceRequested()
     {
-        await SendOptionRequest(_options.First().Id);
+        await SendOptionRequest(ProcedureChoiceGuids.OptionYesId);
     }
 
     private async Task OnDoneChoiceRequested()
