@@ -1,6 +1,8 @@
 using System.Globalization;
 using FFImageLoading.Maui;
 using FFImageLoading.Transformations;
+using Lantedor.Mobile.MissionControl.Converters;
+using Lantedor.Mobile.MissionControl.Data;
 using Lantedor.Mobile.MissionControl.Pages.ViewModels;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
@@ -14,6 +16,9 @@ public partial class IncidentTypeListPage : ContentPage {
     }
 
     private void InitializeComponent() {
+        // The type rows look the icon converter up here and fail without it.
+        Resources.Add("IconToImageConverter", new IconToImageConverter());
+
         var rootGrid = new Grid {
             RowDefinitions = new RowDefinitionCollection(
                 new RowDefinition(50),
@@ -75,7 +80,11 @@ public partial class IncidentTypeListPage : ContentPage {
         rootGrid.Add(searchBar, 0, 2);
 
         var collectionView = new CollectionView {
-            ItemsLayout = new GridItemsLayout(2, ItemsLayoutOrientation.Vertical)
+            ItemsLayout = new GridItemsLayout(2, ItemsLayoutOrientation.Vertical),
+            ItemTemplate = new IncidentTypeDataTemplateSelector {
+                CategoryTemplate = new DataTemplate(LoadDataTemplate),
+                TypeTemplate = new DataTemplate(() => new TypeTemplateLoader { parentValues = new object[] { this } }.LoadDataTemplate())
+            }
         };
         collectionView.SetBinding(ItemsView.ItemsSourceProperty, static (IncidentTypeListPageViewModel vm) => vm.VisibleItems);
 
