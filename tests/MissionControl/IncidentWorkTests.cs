@@ -1,15 +1,19 @@
 using Lantedor.Client;
 using Lantedor.Mobile.Core.Cache;
 using Lantedor.Mobile.Core.Services;
+using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Core.Services.FeatureFlags;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Interfaces.Services;
+using Lantedor.Mobile.Interfaces.Services.Role;
 using Lantedor.Mobile.MissionControl.Data;
 using Lantedor.Mobile.MissionControl.Models;
 using Lantedor.Mobile.MissionControl.Models.Commands;
+using Lantedor.Mobile.MissionControl.PersistentSettings;
 using Lantedor.Mobile.MissionControl.Pages.ViewModels;
 using Lantedor.Mobile.MissionControl.Services;
 using Lantedor.Mobile.MissionControl.Services.Api;
+using Lantedor.SecurityCenterMobile.Common.Services;
 using Lantedor.Tests.General;
 using Microsoft.Extensions.Logging.Abstractions;
 
@@ -142,6 +146,24 @@ public sealed class IncidentWorkTests(GeneralSession session) : IClassFixture<Ge
 
         Assert.Empty(await provider.GetAllAsync());
         Assert.Equal(new[] { 0, 1 }, offsets);
+    }
+
+    [Fact]
+    public async Task The_owner_choice_opens_before_the_users_are_loaded()
+    {
+        var (navigation, pages) = Recorder.Create<INavigationService>();
+        var (role, roleCalls) = Recorder.Create<IRoleAdvancedSettingsService>();
+        roleCalls.Answers[nameof(IRoleAdvancedSettingsService.TryGetValue)] = args => { args[1] = false; return false; };
+        var filter = new IncidentFilterPageViewModel(navigation,
+            new ValueSelectionService(navigation, NullLogger<ValueSelectionService>.Instance, new CommandBuilder()),
+            Recorder.Create<IWorkspaceSecurityCenterClient>().Proxy, Recorder.Create<IIncidentStateService>().Proxy,
+            Recorder.Create<IIncidentTypeApiService>().Proxy, Recorder.Create<IIncidentPriorityService>().Proxy,
+            Recorder.Create<IAllowedEntityTypeService>().Proxy, Recorder.Create<IMCPersistentSettings>().Proxy,
+            role, NullLogger<IncidentFilterPageViewModel>.Instance, new CommandBuilder());
+
+        await filter.SelectOwnersCommand.ExecuteAsync();
+
+        Assert.Single(pages.CallsTo(nameof(INavigationService.NavigateAsyncWithResult)));
     }
 
     private sealed class NoFlags : IFeatureFlagService

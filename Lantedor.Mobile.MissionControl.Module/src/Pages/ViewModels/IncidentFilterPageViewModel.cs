@@ -314,9 +314,10 @@ public sealed class IncidentFilterPageViewModel : PageViewModelBase
 
     private async Task OnOwnersSelectedCommandExecutedAsync()
     {
-        // AvailableUsers is null until GetAllUsersAsync has returned a result. The selection is
-        // offered by user Id, and the converter maps each Id back to a name.
-        var availableUserIds = AvailableUsers.Select(user => user.Id).ToHashSet();
+        // AvailableUsers is null until GetAllUsersAsync has returned a result, and then no user is
+        // offered. The selection is offered by user Id, and the converter maps each Id back to a
+        // name.
+        var availableUserIds = AvailableUsers?.Select(user => user.Id).ToHashSet() ?? new HashSet<Guid>();
 
         await _valueSelectionService.Title(ResourcesProvider.GetString("STE_LABEL_USERS"))
                                     .WithSelectionMode(SelectionModeFlags.Multiple)
