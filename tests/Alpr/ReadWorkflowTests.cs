@@ -10,7 +10,9 @@ using Lantedor.Mobile.AlprImageManager.Services.API;
 using Lantedor.Mobile.AlprImageManager.Services.API.Implementation;
 using Lantedor.Mobile.AlprImageManager.Services.API.Interfaces;
 using Lantedor.Mobile.AlprImageManager.Services.Exceptions.Interfaces;
+using Lantedor.Mobile.AlprImageManager.Services.History.Interfaces;
 using Lantedor.Mobile.AlprImageManager.Services.Read;
+using Lantedor.Mobile.Core.Commands;
 using Lantedor.Mobile.Core.Services;
 using Lantedor.Mobile.Core.Services.Commands;
 using Lantedor.Mobile.Windows.Controls.Services;
@@ -105,6 +107,23 @@ public sealed class ReadWorkflowTests
         popup.ClosePopupCommand.Execute(null);
 
         Assert.Equal((true, (object)"ON"), await parameters.TaskCompletion.Task);
+    }
+
+    [Fact]
+    public async Task Pulling_the_history_to_refresh_with_no_search_shows_the_reads_taken_since()
+    {
+        var (history, calls) = Recorder.Create<IHistoryService>();
+        var reads = new List<ParkingInfo> { Read("ABC123") };
+        calls.Answers[nameof(IHistoryService.TryGetReadHistoryAsync)] = _ => Task.FromResult<(bool, IList<ParkingInfo>)>((true, reads.ToList()));
+        var readConverter = new ReadInfoDataToModelConverter(Null<ITimeFormatService>(), NullLogger<ReadInfoDataToModelConverter>.Instance);
+        var page = new ReadHistoryPageViewModel(history, NullLogger<ReadHistoryPageViewModel>.Instance, Null<INavigationService>(),
+            new ParkingInfoDataToModelConverter(readConverter, NullLogger<ParkingInfoDataToModelConverter>.Instance), new CommandBuilder());
+        await page.OnNavigatedTo(null);
+
+        reads.Add(Read("XYZ789"));
+        await ((IAsyncCommand)page.RefreshReadsCommand).ExecuteAsync();
+
+        Assert.Equal(new[] { "ABC123", "XYZ789" }, page.FilteredReadModels.Select(model => model.ReadInfo.PlateNumber));
     }
 
     [Fact]

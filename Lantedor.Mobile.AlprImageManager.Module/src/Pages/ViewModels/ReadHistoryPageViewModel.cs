@@ -32,8 +32,8 @@ public sealed class ReadHistoryPageViewModel : PageViewModelBase
     private readonly IHistoryService _historyService;
     private readonly ILogger<ReadHistoryPageViewModel> _logger;
     /// <summary>
-    /// Filled only by the first non-empty fetch and never replaced after that. An empty search
-    /// filter restores the list from here without a service call.
+    /// Filled by the first non-empty fetch and replaced only by a refresh with no search filter.
+    /// An empty search filter restores the list from here without a service call.
     /// </summary>
     private readonly ObservableCollection<ParkingInfoModel> _parkingInfoModelsCache;
     private readonly IConverter<ParkingInfo, ParkingInfoModel> _readResultModelConverter;
@@ -67,7 +67,8 @@ public sealed class ReadHistoryPageViewModel : PageViewModelBase
         _parkingInfoModelsCache = [];
         _filteredReadModels = [];
         // Both commands go through the same busy-tracking builder. They share the update path
-        // below and differ only in that refresh also resets the drawer and the selection.
+        // below and differ only in that refresh also resets the drawer, the selection and, with no
+        // search, the cached history.
         RefreshReadsCommand = CreateCommandThatObserveAndChangeIsBusy(ExecuteRefreshReads);
         UpdateReadsCommand = CreateCommandThatObserveAndChangeIsBusy(ExecuteUpdateReadsAsync);
     }
@@ -193,6 +194,13 @@ public sealed class ReadHistoryPageViewModel : PageViewModelBase
         {
             DrawerViewModel?.ResetRequested();
             SelectedReadResultModel = null;
+            // Without a search the cached history is dropped, so the update below asks the service
+            // again and seeds the cache with the new full history.
+            if (string.IsNullOrEmpty(SearchFilter))
+            {
+                _parkingInfoModelsCache.Clear();
+            }
+
             await ExecuteUpdateReadsAsync();
         }
         catch (Exception e)
@@ -221,7 +229,7 @@ public sealed class ReadHistoryPageViewModel : PageViewModelBase
         var parkingInfoModelsHistory = await TryGetReadHistoryAsync();
 
         // The cache is seeded only while it is empty. Filtered results therefore never overwrite
-        // the full history, but a refresh does not reload it once filled either.
+        // the full history; a refresh without a search empties it first so it is reloaded.
         if (!(_parkingInfoModelsCache.Count > 0))
         {
             _parkingInfoModelsCache.Clear();
