@@ -193,6 +193,43 @@ public sealed class SignInTests(StandInServer server) : IClassFixture<StandInSer
         Assert.Null(Start().GetLastSignedInWith());
     }
 
+    private sealed class PhoneSecureStorage : Lantedor.Mobile.Core.Services.SecureStorage.ISecureStorageService<Lantedor.Mobile.Interfaces.Data.TokenInfo>
+    {
+        public Dictionary<string, Lantedor.Mobile.Interfaces.Data.TokenInfo> Saved = [];
+
+        public Task<Lantedor.Mobile.Interfaces.Data.TokenInfo> GetAsync(string key) => Task.FromResult(Saved.GetValueOrDefault(key));
+
+        public Task SetAsync(string key, Lantedor.Mobile.Interfaces.Data.TokenInfo value)
+        {
+            Saved[key] = value;
+            return Task.CompletedTask;
+        }
+
+        public Task RemoveAsync(string key)
+        {
+            Saved.Remove(key);
+            return Task.CompletedTask;
+        }
+    }
+
+    /// <summary>
+    /// A token saved under a system's old key by an earlier launch is found after a restart and
+    /// moved to the system's key.
+    /// </summary>
+    [Fact]
+    public async Task A_token_saved_under_the_old_key_by_an_earlier_launch_is_found_and_moved()
+    {
+        var plant = new Lantedor.Mobile.Application.Data.SignInInfo("plant.example.test") { Username = "guard" };
+        var token = new Lantedor.Mobile.Interfaces.Data.TokenInfo("token-1", DateTime.UtcNow.AddDays(1));
+        var storage = new PhoneSecureStorage();
+        storage.Saved["PLANT.EXAMPLE.TEST--203976476"] = token;
+        var tokens = new SignInInfoTokenService(storage, new Lantedor.Mobile.Core.Services.DataMigration.DataMigratorBuilderFactory());
+
+        Assert.Equal(token, await tokens.GetTokenInfoAsync(plant));
+        var moved = Assert.Single(storage.Saved);
+        Assert.Equal((plant.Id, token), (moved.Key, moved.Value));
+    }
+
     [Theory]
     [InlineData("   ", ServerStatus.Unknown)]
     [InlineData("stand-in", ServerStatus.Trusted)]

@@ -79,8 +79,8 @@ namespace Lantedor.Mobile.Application.Data
         public override int GetHashCode()
         {
             var hashCode = 431373374;
-            hashCode = hashCode * -1521134295 + Directory.GetHashCode();
-            var hashUsername = Username?.GetHashCode();
+            hashCode = hashCode * -1521134295 + GetStableHashCode(Directory);
+            var hashUsername = Username is null ? (int?)null : GetStableHashCode(Username);
 
             // With no username the hash is 0 regardless of Directory.
             if (!hashUsername.HasValue)
@@ -89,6 +89,21 @@ namespace Lantedor.Mobile.Application.Data
             }
 
             return hashCode * -1521134295 + hashUsername.Value;
+        }
+
+        /// <summary>
+        /// String hash that is the same in every process (h * 31 + c over the characters), unlike
+        /// string.GetHashCode, so OldId stays the same across launches.
+        /// </summary>
+        private static int GetStableHashCode(string value)
+        {
+            var hash = 0;
+            foreach (var c in value)
+            {
+                hash = hash * 31 + c;
+            }
+
+            return hash;
         }
 
         public void Deconstruct(out string Directory)
