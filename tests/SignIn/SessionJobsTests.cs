@@ -159,6 +159,32 @@ public sealed class SessionJobsTests(StandInServer server) : IClassFixture<Stand
         Assert.Equal(serverBack, await parameters.TaskCompletion.Task.WaitAsync(TimeSpan.FromSeconds(5)));
     }
 
+    /// <summary>A phone's secure storage that is locked: every call fails.</summary>
+    public class LockedStorage : DispatchProxy
+    {
+        protected override object Invoke(MethodInfo targetMethod, object[] args) => Task.FromException(new IOException("The secure storage is locked"));
+    }
+
+    /// <summary>
+    /// Signing out with the stored token to clear: the logging-off popup completes its caller even
+    /// when the token cannot be cleared.
+    /// </summary>
+    [Fact]
+    public async Task The_logging_off_popup_completes_even_when_the_stored_token_cannot_be_cleared()
+    {
+        var lastSignIn = new Lantedor.Mobile.Application.Data.SignInInfo(server.Address) { Username = "admin" };
+        var popup = new LoggingOffPopupPageViewModel(Part<INavigationService>().Part, Part<IWorkspaceSecurityCenterClient>().Part,
+            Part<Lantedor.Mobile.Application.PersistentSettings.IApplicationPersistentSettings>().Part, Part<ISignInHistoryService>(lastSignIn).Part,
+            DispatchProxy.Create<ISignInInfoTokenService, LockedStorage>(), Part<Lantedor.Mobile.Core.Services.Environments.IEnvironmentService>().Part,
+            new CommandBuilder(), Part<INotificationService>().Part, Part<Lantedor.Workspace.Services.Horizon.IHorizonWebBrowserCookieStorageService>().Part,
+            NullLogger<LoggingOffPopupPageViewModel>.Instance);
+        var parameters = new LoggingOffPopupParameters { ClearToken = true };
+
+        await popup.OnNavigatedTo(parameters);
+
+        Assert.True(await parameters.TaskCompletion.Task.WaitAsync(TimeSpan.FromSeconds(5)));
+    }
+
     private sealed class ProfileActions(params IExternalModuleAction<ProfileActionsContext>[] actions) : IExternalModuleActionService<ProfileActionsContext>
     {
         public event EventHandler<IEnumerable<IExternalModuleAction<ProfileActionsContext>>> ExternalModuleActionsInitOrAdded

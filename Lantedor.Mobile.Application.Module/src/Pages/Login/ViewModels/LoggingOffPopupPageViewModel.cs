@@ -66,14 +66,14 @@ namespace Lantedor.Mobile.Application.Pages.Login.ViewModels
             {
                 if (parameters is LoggingOffPopupParameters pageParameters)
                 {
+                    _taskCompletion = pageParameters.TaskCompletion;
+
                     // The token is cleared before signing out, independent of whether the client
                     // is still logged on.
                     if (pageParameters.ClearToken)
                     {
                         await ClearTokenForCurrentSignedInUserAsync();
                     }
-
-                    _taskCompletion = pageParameters.TaskCompletion;
 
                     if (_workspaceSecurityCenterClient.IsLoggedOn)
                     {
