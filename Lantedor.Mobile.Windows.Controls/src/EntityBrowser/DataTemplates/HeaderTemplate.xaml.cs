@@ -10,7 +10,7 @@ public partial class HeaderTemplate : DataTemplate
     /// Each item this template renders binds its Name, so items must be HeaderItem.
     /// </summary>
     public HeaderTemplate()
-        : base(typeof(string))
+        : base(typeof(HeaderItem))
     {
         // Loads the XAML Grid as this template's content.
         this.InitializeComponent();
