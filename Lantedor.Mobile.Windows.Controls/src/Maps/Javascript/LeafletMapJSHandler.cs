@@ -617,8 +617,7 @@ namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript
         /// <param name="options">Zooming options</param>
         public void SetZoom(int zoom, ZoomPanOptions options = null)
         {
-            // The method name is sent as "SetZoom", exactly as written here.
-            _jsHandler?.ExecuteJavascript($"{_genMap}.SetZoom", new List<object>() { ConvertToJson(zoom), ConvertToJson(options) });
+            _jsHandler?.ExecuteJavascript($"{_genMap}.setZoom", new List<object>() { ConvertToJson(zoom), ConvertToJson(options) });
         }
 
         /// <summary>
