@@ -1,4 +1,8 @@
+using System.Reflection;
 using Lantedor.Client;
+using Lantedor.Mobile.Windows.Controls.Maps.Javascript;
+using Lantedor.Mobile.Windows.Controls.Maps.Javascript.MapProviders;
+using Lantedor.Mobile.Windows.Controls.Maps.Javascript.MapProviders.Image;
 using Lantedor.Mobile.Maps.Utilities;
 using Lantedor.Sdk.Rest.Client.Client.Enumerations;
 using Lantedor.Workspace.MapObjects.Processors;
@@ -47,5 +51,45 @@ public class MapBoundsTests
         // A shape without outline is zoomed to like a pin: a small square around its place.
         var pin = new PolygonMapObject(Guid.NewGuid(), new MapObject { GuidValue = Guid.NewGuid(), Type = EntityTypeId.Polygon, Latitude = 45, Longitude = -73 }, null);
         Assert.True(GeoMath.Contains(pin.GetZoomedGeoBounds(screen), new GeoCoordinate(45, -73)));
+    }
+
+    /// <summary>A plain image map (no provider, not geo-localized) of the given max zoom.</summary>
+    public class ImageMap : DispatchProxy
+    {
+        public int MaxZoom;
+
+        protected override object Invoke(MethodInfo targetMethod, object[] args) =>
+            targetMethod.Name == "get_" + nameof(Lantedor.Sdk.Rest.Client.Client.Interfaces.IMapEntity.MaxZoom) ? MaxZoom
+            : targetMethod.ReturnType.IsValueType ? Activator.CreateInstance(targetMethod.ReturnType) : null;
+    }
+
+    /// <summary>The provider options the map page is given for the map, as sent to it.</summary>
+    private static async Task<string> OptionsOfAsync(ImageMapProviderInfo provider, int maxZoom)
+    {
+        var map = DispatchProxy.Create<Lantedor.Sdk.Rest.Client.Client.Interfaces.IMapEntity, ImageMap>();
+        ((ImageMap)(object)map).MaxZoom = maxZoom;
+        return Newtonsoft.Json.JsonConvert.SerializeObject(await provider.GetOptionsAsync(new MapProviderParameters(map, "directory")));
+    }
+
+    [Fact]
+    public async Task An_image_map_is_bounded_by_its_own_size_after_a_map_of_another_zoom_was_opened()
+    {
+        var provider = new ImageMapProviderInfo(Guid.NewGuid(), null, null);
+        await OptionsOfAsync(provider, 3);
+
+        Assert.Equal(await OptionsOfAsync(new ImageMapProviderInfo(Guid.NewGuid(), null, null), 5), await OptionsOfAsync(provider, 5));
+    }
+
+    [Fact]
+    public void Zooming_calls_the_zoom_methods_of_the_map_page()
+    {
+        var scripts = new List<string>();
+        var map = new LeafletMapJSHandler();
+        map.SetJSHandler(new JSHandler(null, (script, _) => scripts.Add(script)));
+
+        map.SetZoom(5);
+        map.ZoomIn(2);
+
+        Assert.Equal(["javascript: GenMap.setZoom(5)", "javascript: GenMap.zoomIn(2)"], scripts);
     }
 }

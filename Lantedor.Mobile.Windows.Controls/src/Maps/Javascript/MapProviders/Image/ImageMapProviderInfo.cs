@@ -113,9 +113,7 @@ namespace Lantedor.Mobile.Windows.Controls.Maps.Javascript.MapProviders.Image
             }
 
             var maxZoom = parameters.MapEntity.MaxZoom;
-            // Read before _mapBounds is overwritten, so on a repeat call this returns the previous
-            // call's bounds.
-            options.Bounds = GetBounds(maxZoom);
+            options.Bounds = GetBufferedBounds(maxZoom);
             _mapBounds = GetBufferedBounds(maxZoom);
 
             return options;
