@@ -1,4 +1,3 @@
-using System.Reflection;
 using Lantedor.Client;
 using Lantedor.Mobile.Windows.Controls.Maps.Javascript;
 using Lantedor.Mobile.Windows.Controls.Maps.Javascript.MapProviders;
@@ -53,21 +52,14 @@ public class MapBoundsTests
         Assert.True(GeoMath.Contains(pin.GetZoomedGeoBounds(screen), new GeoCoordinate(45, -73)));
     }
 
-    /// <summary>A plain image map (no provider, not geo-localized) of the given max zoom.</summary>
-    public class ImageMap : DispatchProxy
-    {
-        public int MaxZoom;
-
-        protected override object Invoke(MethodInfo targetMethod, object[] args) =>
-            targetMethod.Name == "get_" + nameof(Lantedor.Sdk.Rest.Client.Client.Interfaces.IMapEntity.MaxZoom) ? MaxZoom
-            : targetMethod.ReturnType.IsValueType ? Activator.CreateInstance(targetMethod.ReturnType) : null;
-    }
-
-    /// <summary>The provider options the map page is given for the map, as sent to it.</summary>
+    /// <summary>
+    /// The provider options the map page is given for a plain image map (no provider, not
+    /// geo-localized) of the given max zoom, as sent to it.
+    /// </summary>
     private static async Task<string> OptionsOfAsync(ImageMapProviderInfo provider, int maxZoom)
     {
-        var map = DispatchProxy.Create<Lantedor.Sdk.Rest.Client.Client.Interfaces.IMapEntity, ImageMap>();
-        ((ImageMap)(object)map).MaxZoom = maxZoom;
+        var (map, mapCalls) = Recorder.Create<Lantedor.Sdk.Rest.Client.Client.Interfaces.IMapEntity>();
+        mapCalls.Answers["get_" + nameof(Lantedor.Sdk.Rest.Client.Client.Interfaces.IMapEntity.MaxZoom)] = _ => maxZoom;
         return Newtonsoft.Json.JsonConvert.SerializeObject(await provider.GetOptionsAsync(new MapProviderParameters(map, "directory")));
     }
 

@@ -469,14 +469,6 @@ public class SdkFailureTests
         public override Lantedor.Sdk.Rest.Client.Client.Transaction CreateTransaction() => throw new HttpRequestException("offline");
     }
 
-    /// <summary>Answers every call of the interface it stands for through <see cref="Answer"/>.</summary>
-    public class Stand : System.Reflection.DispatchProxy
-    {
-        public Func<System.Reflection.MethodInfo, object> Answer { get; set; }
-
-        protected override object Invoke(System.Reflection.MethodInfo targetMethod, object[] args) => Answer(targetMethod);
-    }
-
     private sealed class MainRole : Lantedor.Sdk.Rest.Client.Role.RestRoleBase<Lantedor.Sdk.Rest.Client.Role.Config.RestRoleConfigToolData>
     {
         public MainRole(IEntityCacheTask cache) : base(Guid.NewGuid()) => _cacheTask = cache;
@@ -499,10 +491,10 @@ public class SdkFailureTests
     [Fact]
     public async Task A_failed_config_read_while_changing_features_gives_its_own_error_and_leaves_the_lock_free()
     {
-        var role = System.Reflection.DispatchProxy.Create<IPluginRoleEntity, Stand>();
-        ((Stand)(object)role).Answer = m => m.Name == nameof(IPluginRoleEntity.GetPluginRoleConfigAsync) ? Task.FromException<IPluginRoleConfig>(new HttpRequestException("offline")) : Guid.Empty;
-        var cache = System.Reflection.DispatchProxy.Create<IEntityCacheTask, Stand>();
-        ((Stand)(object)cache).Answer = m => m.Name == nameof(IEntityCacheTask.GetEntityAsync) ? Task.FromResult(role) : null;
+        var (role, roleCalls) = Recorder.Create<IPluginRoleEntity>();
+        roleCalls.Answers[nameof(IPluginRoleEntity.GetPluginRoleConfigAsync)] = _ => Task.FromException<IPluginRoleConfig>(new HttpRequestException("offline"));
+        var (cache, cacheCalls) = Recorder.Create<IEntityCacheTask>();
+        cacheCalls.Answers[nameof(IEntityCacheTask.GetEntityAsync)] = _ => Task.FromResult(role);
         var service = new MainRole(cache);
 
         await Assert.ThrowsAsync<HttpRequestException>(() => service.RegisterFeaturesAsync(new List<Lantedor.Sdk.Rest.Client.Role.Config.FeatureDescriptor>()));

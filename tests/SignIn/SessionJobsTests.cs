@@ -159,12 +159,6 @@ public sealed class SessionJobsTests(StandInServer server) : IClassFixture<Stand
         Assert.Equal(serverBack, await parameters.TaskCompletion.Task.WaitAsync(TimeSpan.FromSeconds(5)));
     }
 
-    /// <summary>A phone's secure storage that is locked: every call fails.</summary>
-    public class LockedStorage : DispatchProxy
-    {
-        protected override object Invoke(MethodInfo targetMethod, object[] args) => Task.FromException(new IOException("The secure storage is locked"));
-    }
-
     /// <summary>
     /// Signing out with the stored token to clear: the logging-off popup completes its caller even
     /// when the token cannot be cleared.
@@ -173,9 +167,12 @@ public sealed class SessionJobsTests(StandInServer server) : IClassFixture<Stand
     public async Task The_logging_off_popup_completes_even_when_the_stored_token_cannot_be_cleared()
     {
         var lastSignIn = new Lantedor.Mobile.Application.Data.SignInInfo(server.Address) { Username = "admin" };
+        // The phone's secure storage is locked.
+        var (tokens, tokenCalls) = Recorder.Create<ISignInInfoTokenService>();
+        tokenCalls.Answers[nameof(ISignInInfoTokenService.RemoveTokenInfoAsync)] = _ => Task.FromException(new IOException("The secure storage is locked"));
         var popup = new LoggingOffPopupPageViewModel(Part<INavigationService>().Part, Part<IWorkspaceSecurityCenterClient>().Part,
             Part<Lantedor.Mobile.Application.PersistentSettings.IApplicationPersistentSettings>().Part, Part<ISignInHistoryService>(lastSignIn).Part,
-            DispatchProxy.Create<ISignInInfoTokenService, LockedStorage>(), Part<Lantedor.Mobile.Core.Services.Environments.IEnvironmentService>().Part,
+            tokens, Part<Lantedor.Mobile.Core.Services.Environments.IEnvironmentService>().Part,
             new CommandBuilder(), Part<INotificationService>().Part, Part<Lantedor.Workspace.Services.Horizon.IHorizonWebBrowserCookieStorageService>().Part,
             NullLogger<LoggingOffPopupPageViewModel>.Instance);
         var parameters = new LoggingOffPopupParameters { ClearToken = true };
