@@ -105,6 +105,15 @@ public class SdkModelTests
         alarm.LoadFields(new JObject { ["Id"] = Guid.NewGuid(), ["Priority"] = 1000 });
         Assert.Equal(1000, alarm.Priority);
     }
+
+    [Fact]
+    public void Archiver_backup_bandwidth_up_to_the_documented_maximum_is_read()
+    {
+        IArchiverRoleEntity archiver = new ArchiverRoleEntity();
+        archiver.LoadFields(new JObject { ["Id"] = Guid.NewGuid(), ["ArchiveBackupMaxBandwidth"] = 4294967294 });
+
+        Assert.Equal(4294967294, (long)archiver.ArchiveBackupMaxBandwidth);
+    }
 }
 
 public class SdkLogonTests

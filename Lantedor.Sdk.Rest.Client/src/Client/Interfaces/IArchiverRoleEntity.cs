@@ -15,7 +15,7 @@ namespace Lantedor.Sdk.Rest.Client.Client.Interfaces
         /// Max value: 4294967294
         /// </summary>
         [Field("ArchiveBackupMaxBandwidth")]
-        int ArchiveBackupMaxBandwidth { get; set; }
+        uint ArchiveBackupMaxBandwidth { get; set; }
         /// <summary>
         /// Wether a single archive file lasts for a fixed time or if it's closed when it reaches a predetermined size.
         /// </summary>

@@ -19,11 +19,11 @@ namespace Lantedor.Sdk.Rest.Client.Client.Model
         /// Field for the archive bandwidth (in K/s). 0 - unlimited bandwidth
         /// </summary>
         [Field()]
-        public int ArchiveBackupMaxBandwidth
+        public uint ArchiveBackupMaxBandwidth
         {
-            // The value is an int, so negative numbers can be set. Nothing in this class rejects
-            // them.
-            get { return GetField<int>("ArchiveBackupMaxBandwidth"); }
+            // This is a uint, so the documented maximum of 4294967294 fits and negative numbers
+            // cannot be set.
+            get { return GetField<uint>("ArchiveBackupMaxBandwidth"); }
             set { SetField(value, "ArchiveBackupMaxBandwidth"); }
         }
 
