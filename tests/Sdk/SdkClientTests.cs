@@ -242,6 +242,26 @@ public class SdkQueryTests
 
 public class SdkTransactionTests
 {
+    private sealed class RecordingClient : SecurityCenterClient
+    {
+        public RecordingClient(RestConnection rest) => _rest = rest;
+    }
+
+    [Fact]
+    public async Task Prefetched_requests_for_one_entity_are_fetched_with_their_merged_fields()
+    {
+        using var connection = new RecordingConnection();
+        var id = Guid.NewGuid();
+        connection.Answers.Enqueue(new RestResponse(HttpStatusCode.OK, body: new JObject { ["Id"] = id }.ToString()));
+        using var prefetcher = new Lantedor.Sdk.Rest.Client.Client.Operations.EntityPrefetcherTask(new RecordingClient(connection), 10, 50);
+
+        var first = prefetcher.GetEntityAsync<IEntity>(id, "Latitude");
+        var merged = prefetcher.GetEntityAsync<IEntity>(id, "Longitude");
+        await Task.WhenAll(first, merged).WaitAsync(TimeSpan.FromSeconds(10));
+
+        Assert.Equal($"v2/entities/{id}?Fields=latitude,id,name,entitytype,longitude", Assert.Single(connection.Requests).Uri);
+    }
+
     [Fact]
     public async Task Several_calls_go_in_one_post_and_results_come_back_by_position()
     {

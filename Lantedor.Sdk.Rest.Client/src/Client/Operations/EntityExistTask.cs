@@ -223,8 +223,8 @@ namespace Lantedor.Sdk.Rest.Client.Client.Operations
                     {
                         if (query.EntityId != Guid.Empty)
                         {
-                            // Only the id is sent, not the merged field list.
-                            await transaction.QueueAsync(_client.GetEntityAsync<IEntity>(query.EntityId),
+                            // The merged field list is sent with the id.
+                            await transaction.QueueAsync(_client.GetEntityAsync<IEntity>(query.EntityId, query.FieldList.ToArray()),
                                 (entity) =>
                                 {
                                     query.Complete(entity);
