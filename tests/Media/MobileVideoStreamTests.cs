@@ -5,6 +5,7 @@ using System.Text;
 using Lantedor.Media.Gateway.Client;
 using Lantedor.Media.Gateway.Client.Args;
 using Lantedor.Media.Gateway.Client.Common;
+using Lantedor.Media.Gateway.Client.Transport;
 using Lantedor.Mobile.Client;
 using Lantedor.Mobile.Client.Video;
 using Lantedor.Sdk.Rest.Client.Client.Args;
@@ -57,6 +58,33 @@ public class MobileVideoStreamTests
         Assert.Equal(frameTime.AddSeconds(1), video.CurrentTime);
     }
 
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task Setting_the_connection_up_again_ends_the_running_pull_so_a_new_one_starts(bool webRequest)
+    {
+        var streamId = Guid.NewGuid();
+        using var server = new MobileServer(streamId, DateTime.UtcNow) { HoldPull = true };
+        using var client = new TestMobileClient(server.Url);
+        using ITransportClient transport = webRequest ? new WebRequestMobileTransportClient(client) : new MobileTransportClient(client, null);
+        var frames = new SemaphoreSlim(0);
+        var teardowns = new SemaphoreSlim(0);
+        ((IH264TransportClient)transport).VideoReceiveRawH264 += (_, _) => frames.Release();
+        transport.VideoTeardown += (_, _) => teardowns.Release();
+        void StartPull() => typeof(MobileRestConnection).GetMethod("OnReceivePlayerState", BindingFlags.NonPublic | BindingFlags.Instance)!
+            .Invoke(client.Rest, [streamId, new SignalREvent.PlayerState(PlayerState.Playing)]);
+
+        await transport.SetupConnectionAsync();
+        transport.StreamId = streamId;
+        StartPull();
+        Assert.True(await frames.WaitAsync(TimeSpan.FromSeconds(10)));
+
+        await transport.SetupConnectionAsync();
+        Assert.True(await teardowns.WaitAsync(TimeSpan.FromSeconds(5)));
+        StartPull();
+        Assert.True(await frames.WaitAsync(TimeSpan.FromSeconds(10)));
+    }
+
     private sealed class TestMobileClient : MobileClient
     {
         public TestMobileClient(string url)
@@ -76,8 +104,16 @@ public class MobileVideoStreamTests
         private readonly HttpListener _listener = new();
         private readonly Guid _streamId;
         private readonly DateTime _frameTime;
+        private readonly ManualResetEventSlim _stopped = new();
 
         public string Url { get; }
+
+        /// <summary>
+        /// The pull stream sends only the raw H.264 record and then stays open, as a live pull
+        /// waiting for its next frame.
+        /// </summary>
+        public bool HoldPull { get; init; }
+
         public List<(string verb, string path)> Requests { get; } = [];
 
         public MobileServer(Guid streamId, DateTime frameTime)
@@ -124,7 +160,7 @@ public class MobileVideoStreamTests
             else if (path.Equals($"/mobile/videopullstream/{_streamId}", StringComparison.OrdinalIgnoreCase))
             {
                 var records = new MemoryStream();
-                for (var i = 0; i < 3; i++)
+                for (var i = 0; i < (HoldPull ? 0 : 3); i++)
                 {
                     byte[] jpeg = [0xFF, 0xD8, (byte)(i + 1)];
                     WriteHeader(records, jpeg.Length, _frameTime.AddMilliseconds(100 * i), Generation.Live.Number);
@@ -137,6 +173,14 @@ public class MobileVideoStreamTests
                 records.Write(nal);
                 records.Write(BitConverter.GetBytes(info.Length));
                 records.Write(info);
+                if (HoldPull)
+                {
+                    response.SendChunked = true;
+                    response.OutputStream.Write(records.ToArray());
+                    response.OutputStream.Flush();
+                    _stopped.Wait();
+                    return;
+                }
                 WriteHeader(records, 0, default, 0);
                 body = records.ToArray();
                 response.ContentType = "application/octet-stream";
@@ -163,6 +207,7 @@ public class MobileVideoStreamTests
 
         public void Dispose()
         {
+            _stopped.Set();
             _listener.Stop();
             _listener.Close();
         }

@@ -277,6 +277,9 @@ namespace Lantedor.Mobile.Client.Video
         {
             try
             {
+                // The loops keep the source of their own connection, so a later setup that
+                // replaces it still stops them.
+                var cancelTokenPuller = _cancelTokenPuller;
                 bool continuePulling = true;
                 var streamInfo = await this.GetSelectedStreamInfoAsync().ConfigureAwait(false);
                 if (this.ReceptionScoreEnabled)
@@ -305,7 +308,7 @@ namespace Lantedor.Mobile.Client.Video
                 // version 5.1.0.
                 if (this._mobileClient.SecurityCenterVersion < Globals.SecurityCenterVersion510)
                 {
-                    _frameReadyTask = JpegFrameReadyTask();
+                    _frameReadyTask = JpegFrameReadyTask(cancelTokenPuller);
                 }
 
                 while (continuePulling)
@@ -314,7 +317,7 @@ namespace Lantedor.Mobile.Client.Video
                                                                                 "GET",
                                                                                 null,
                                                                                 null,
-                                                                                _cancelTokenPuller.Token,
+                                                                                cancelTokenPuller.Token,
                                                                                 "application/octet-stream",null).ConfigureAwait(false);
 
                     // Each time around this loop a new pull request is opened. This happens after
@@ -322,7 +325,7 @@ namespace Lantedor.Mobile.Client.Video
                     await using (System.IO.Stream streamRead =  await httpResponse.Content.ReadAsStreamAsync())
                     using (AsyncStreamReader streamReader = new AsyncStreamReader(streamRead))
                     {
-                        continuePulling = await ReadVideoStream(streamReader);
+                        continuePulling = await ReadVideoStream(streamReader, cancelTokenPuller);
                     } 
                 }
             }
@@ -342,7 +345,7 @@ namespace Lantedor.Mobile.Client.Video
             this._pullStarted = false;
         }
 
-        private async Task JpegFrameReadyTask()
+        private async Task JpegFrameReadyTask(CancellationTokenSource cancelTokenPuller)
         {
             try
             {
@@ -354,10 +357,10 @@ namespace Lantedor.Mobile.Client.Video
                 {
                     // The writer sends one byte, then waits until the read side sets _frameReady. This
                     // means at most one frame-ready signal is outstanding at a time.
-                    while (!_disposed && !_cancelTokenPuller.IsCancellationRequested && _mobileClient.IsLoggedOn && _pullStarted)
+                    while (!_disposed && !cancelTokenPuller.IsCancellationRequested && _mobileClient.IsLoggedOn && _pullStarted)
                     {
                         await writer.WriteAsync(frameReadyContent);
-                        await _frameReady.WaitAsync(_cancelTokenPuller.Token).ConfigureAwait(false);
+                        await _frameReady.WaitAsync(cancelTokenPuller.Token).ConfigureAwait(false);
                     }
                 }
                 finally
@@ -370,15 +373,15 @@ namespace Lantedor.Mobile.Client.Video
                 await _mobileClient.DiagnosticManager.SendTraceAsync("Information", _mobileClient.DebugAppName, "FrameReadyTask failed", e.ToString()).ConfigureAwait(false);
                 // If the frame-ready stream fails, the shared token is cancelled. That also stops
                 // the pull loop.
-                _cancelTokenPuller.Cancel();
+                cancelTokenPuller.Cancel();
             }
         }
 
-        private async Task<bool> ReadVideoStream(AsyncStreamReader streamReader)
+        private async Task<bool> ReadVideoStream(AsyncStreamReader streamReader, CancellationTokenSource cancelTokenPuller)
         {
-            while (!_disposed && !_cancelTokenPuller.IsCancellationRequested && _mobileClient.IsLoggedOn && _pullStarted)
+            while (!_disposed && !cancelTokenPuller.IsCancellationRequested && _mobileClient.IsLoggedOn && _pullStarted)
             {
-                using (var cancelToken = CancellationTokenSource.CreateLinkedTokenSource(_cancelTokenPuller.Token))
+                using (var cancelToken = CancellationTokenSource.CreateLinkedTokenSource(cancelTokenPuller.Token))
                 {
                     try
                     {
@@ -394,7 +397,7 @@ namespace Lantedor.Mobile.Client.Video
                     {
                         // Only a timeout, with the client still live and logged on, counts as
                         // normal. In that case the loop keeps reading from the same stream.
-                        if (!_disposed && !_cancelTokenPuller.IsCancellationRequested && _mobileClient.IsLoggedOn && cancelToken.IsCancellationRequested)
+                        if (!_disposed && !cancelTokenPuller.IsCancellationRequested && _mobileClient.IsLoggedOn && cancelToken.IsCancellationRequested)
                         {
                             _frameReady.Set();
                             //This is the normal behavior. The test app uses unlimited timeout so reading function returns when there is no more data. The server is pushing the stream so client never times out.
@@ -406,7 +409,7 @@ namespace Lantedor.Mobile.Client.Video
                             // For any other failure, connectivity is checked every 2 s until it
                             // succeeds or the token is cancelled. Returning true reopens the pull
                             // request.
-                            while (!_cancelTokenPuller.IsCancellationRequested)
+                            while (!cancelTokenPuller.IsCancellationRequested)
                             {
                                 await Task.Delay(TimeToWaitBeforeCheckingConnection);
                                 if (await CheckConnectivity())

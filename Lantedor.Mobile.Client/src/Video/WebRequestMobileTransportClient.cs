@@ -291,6 +291,9 @@ namespace Lantedor.Mobile.Client.Video
         {
             try
             {
+                // The loops keep the source of their own connection, so a later setup that
+                // replaces it still stops them.
+                var cancelTokenPuller = _cancelTokenPuller;
                 var continuePulling = true;
 
                 var streamInfo = await GetSelectedStreamInfoAsync().ConfigureAwait(false);
@@ -321,7 +324,7 @@ namespace Lantedor.Mobile.Client.Video
                 // through the separate frame-ready upload stream.
                 if (_mobileClient.SecurityCenterVersion < Globals.SecurityCenterVersion510)
                 {
-                    _frameReadyTask = JpegFrameReadyTask();
+                    _frameReadyTask = JpegFrameReadyTask(cancelTokenPuller);
                 }
 
                 while (continuePulling)
@@ -335,7 +338,7 @@ namespace Lantedor.Mobile.Client.Video
                                x.AllowReadStreamBuffering = false;
                                x.AllowWriteStreamBuffering = false;
                            },
-                           _cancelTokenPuller.Token)
+                           cancelTokenPuller.Token)
                         .ConfigureAwait(false);
 
                     using (var streamRead = webResponse.GetResponseStream())
@@ -344,7 +347,7 @@ namespace Lantedor.Mobile.Client.Video
                         {
                             // True here means the connection was lost and then found alive again,
                             // so the request is reissued; false ends pulling.
-                            continuePulling = await ReadVideoStream(streamReader);
+                            continuePulling = await ReadVideoStream(streamReader, cancelTokenPuller);
                         }
                     }
                 }
@@ -364,7 +367,7 @@ namespace Lantedor.Mobile.Client.Video
             _pullStarted = false;
         }
 
-        private async Task JpegFrameReadyTask()
+        private async Task JpegFrameReadyTask(CancellationTokenSource cancelTokenPuller)
         {
             try
             {
@@ -382,13 +385,13 @@ namespace Lantedor.Mobile.Client.Video
 
                 using (var streamWriter = new AsyncStreamWriter(stream))
                 {
-                    while (!_disposed && !_cancelTokenPuller.IsCancellationRequested && _mobileClient.IsLoggedOn && _pullStarted)
+                    while (!_disposed && !cancelTokenPuller.IsCancellationRequested && _mobileClient.IsLoggedOn && _pullStarted)
                     {
                         await streamWriter.WriteAsync(1).ConfigureAwait(false);
                         await stream.FlushAsync().ConfigureAwait(false);
                         // The next request byte is sent only after the reader signals, through
                         // _frameReady, that a frame, an empty round or a timeout was handled.
-                        await _frameReady.WaitAsync(_cancelTokenPuller.Token).ConfigureAwait(false);
+                        await _frameReady.WaitAsync(cancelTokenPuller.Token).ConfigureAwait(false);
                     }
                 }
 
@@ -400,15 +403,15 @@ namespace Lantedor.Mobile.Client.Video
                 await _mobileClient.DiagnosticManager.SendTraceAsync("Information", _mobileClient.DebugAppName, "FrameReadyTask failed", ex.ToString()).ConfigureAwait(false);
                 // A failed frame-ready stream cancels the shared token, which also stops the pull
                 // loop.
-                _cancelTokenPuller.Cancel();
+                cancelTokenPuller.Cancel();
             }
         }
 
-        private async Task<bool> ReadVideoStream(AsyncStreamReader streamReader)
+        private async Task<bool> ReadVideoStream(AsyncStreamReader streamReader, CancellationTokenSource cancelTokenPuller)
         {
-            while (!_disposed && !_cancelTokenPuller.IsCancellationRequested && _mobileClient.IsLoggedOn && _pullStarted)
+            while (!_disposed && !cancelTokenPuller.IsCancellationRequested && _mobileClient.IsLoggedOn && _pullStarted)
             {
-                using (var cancelToken = CancellationTokenSource.CreateLinkedTokenSource(_cancelTokenPuller.Token))
+                using (var cancelToken = CancellationTokenSource.CreateLinkedTokenSource(cancelTokenPuller.Token))
                 {
                     try
                     {
@@ -427,7 +430,7 @@ namespace Lantedor.Mobile.Client.Video
                         // logged on, counts as a stall; any other failure is treated as a network
                         // loss.
                         if (!_disposed &&
-                            !_cancelTokenPuller.IsCancellationRequested &&
+                            !cancelTokenPuller.IsCancellationRequested &&
                             _mobileClient.IsLoggedOn &&
                             cancelToken.IsCancellationRequested)
                         {
@@ -439,7 +442,7 @@ namespace Lantedor.Mobile.Client.Video
                             // we failed probably because we got disconnected from the network, and is probably waiting
                             // for his internet to come back, lets wait longer and check the server connection
 
-                            while (!_cancelTokenPuller.IsCancellationRequested)
+                            while (!cancelTokenPuller.IsCancellationRequested)
                             {
                                 // The connectivity probe repeats every 2 seconds until it succeeds
                                 // or the puller is cancelled.
