@@ -1,5 +1,6 @@
 using System.Reflection;
 using Lantedor.Mobile.Application.Services;
+using Lantedor.Mobile.Client.Model.Notifications;
 using Lantedor.Mobile.General.Components.Notifications;
 using Lantedor.Mobile.Core.Notifications;
 using Lantedor.Mobile.Core.Services;
@@ -8,6 +9,7 @@ using Lantedor.Tests.General;
 using Lantedor.Tests.SignIn;
 using Lantedor.Workspace;
 using Microsoft.Extensions.Logging.Abstractions;
+using Newtonsoft.Json.Linq;
 
 namespace Lantedor.Tests.Application;
 
@@ -51,6 +53,18 @@ public sealed class InboxTests(GeneralSession session) : IClassFixture<GeneralSe
         await mailbox.DestroyAsync(envelope);
         await mailbox.RefreshMailboxAsync();
         Assert.Equal("Stand-in server ready", Assert.Single(mailbox.GetEnvelopes()).SummaryMessage);
+    }
+
+    [Fact]
+    public void A_push_message_is_built_for_a_notification_without_payload()
+    {
+        var notification = new Notification { Title = "Gate 3", Message = "Needs a check" };
+
+        var android = JObject.Parse(DeviceNotificationHelpers.GetAndroidNotification(notification, 1));
+        JObject.Parse(DeviceNotificationHelpers.GetiOsNotification(notification, 1));
+
+        Assert.Equal("", (string)android["data"]![DeviceNotificationHelpers.PayloadKey]);
+        Assert.Null(DeviceNotificationHelpers.GetVoIPCustomProperties(notification)[DeviceNotificationHelpers.PayloadKey]);
     }
 }
 

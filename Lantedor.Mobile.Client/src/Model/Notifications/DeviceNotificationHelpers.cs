@@ -150,8 +150,8 @@ namespace Lantedor.Mobile.Client.Model.Notifications
         private static string EscapeString(string stringToEscape)
         {
             // Only double quotes are escaped. A backslash or newline in the payload passes through
-            // unchanged into the JSON string.
-            return stringToEscape.Replace("\"", "\\\"");
+            // unchanged into the JSON string. A missing payload stays null and is written as empty.
+            return stringToEscape?.Replace("\"", "\\\"");
         }
 
         private static string FromBytesString(string stringToConvert)
