@@ -89,6 +89,46 @@ public class PtzSupportTests
     }
 
     [Fact]
+    public void A_failed_capability_query_leaves_no_ptz_and_throws_nothing_to_the_app()
+    {
+        var (camera, calls) = Recorder.Create<ICameraEntity>();
+        calls.Answers["get_CameraSubType"] = _ => "PTZCamera";
+        calls.Answers[nameof(ICameraEntity.GetPtzCapabilitiesAsync)] = _ => Task.FromException<IPtzCapabilitiesInfo>(new HttpRequestException("offline"));
+        var granted = new EntityPrivilegeData(camera);
+        foreach (var privilege in new[] { Presets, FocusAndIris, BasicPtz }) granted.GrantedPrivileges.Add(new Guid(privilege));
+
+        // An async void method hands an escaping exception to the current context, as the app's UI
+        // thread would get it.
+        var previous = SynchronizationContext.Current;
+        var context = new PostedExceptions();
+        SynchronizationContext.SetSynchronizationContext(context);
+        var support = new CameraPTZSupport();
+        try
+        {
+            support.Initialize(camera, granted, RestWithPtz);
+        }
+        finally
+        {
+            SynchronizationContext.SetSynchronizationContext(previous);
+        }
+
+        Assert.Empty(context.Thrown);
+        Assert.False(support.CanUsePanTilt || support.CanUseZoom || support.CanUseFocus || support.CanUseIris || support.CanUsePresets);
+        Assert.Equal(0, support.PresetBase);
+    }
+
+    private sealed class PostedExceptions : SynchronizationContext
+    {
+        public List<Exception> Thrown { get; } = [];
+
+        public override void Post(SendOrPostCallback callback, object? state)
+        {
+            try { callback(state); }
+            catch (Exception e) { Thrown.Add(e); }
+        }
+    }
+
+    [Fact]
     public async Task Ptz_commands_before_a_control_is_set_are_ignored()
     {
         var model = new PtzControlModel();

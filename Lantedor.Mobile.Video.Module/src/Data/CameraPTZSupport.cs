@@ -1,4 +1,5 @@
 using Lantedor.Media.Gateway.Client.Common;
+using Lantedor.Mobile.Core;
 using Lantedor.Mobile.Core.Mvvm;
 using Lantedor.Mobile.Interfaces.Data;
 using Lantedor.Mobile.Video.Extensions;
@@ -89,7 +90,18 @@ public class CameraPTZSupport : Bindable, IPTZSupport, INotifyPropertyChanged
 
         if (restVersion >= _restVersionWithPTZ)
         {
-            var ptzCapabilities = await camera.GetPtzCapabilitiesAsync();
+            IPtzCapabilitiesInfo ptzCapabilities;
+            try
+            {
+                ptzCapabilities = await camera.GetPtzCapabilitiesAsync();
+            }
+            catch (Exception exc)
+            {
+                // This method is async void, so a failed query must end here; the flags stay at
+                // their reset "no PTZ" values.
+                Application.Current.Trace("Warning", "Exception while getting the PTZ capabilities in CameraPTZSupport", exc);
+                return;
+            }
 
             // Presets need the preset privilege and Home support on the camera.
             CanUsePresets = hasUsePtzPresetsPrivilege && ptzCapabilities.IsSupportedCommand(PtzCommandType.Home);
