@@ -13,6 +13,8 @@ using Lantedor.Mobile.MissionControl.PersistentSettings;
 using Lantedor.Mobile.MissionControl.Pages.ViewModels;
 using Lantedor.Mobile.MissionControl.Services;
 using Lantedor.Mobile.MissionControl.Services.Api;
+using Lantedor.Mobile.Windows.Controls.Pages;
+using Lantedor.Sdk.Rest.Client.Client.Interfaces;
 using Lantedor.SecurityCenterMobile.Common.Services;
 using Lantedor.Tests.General;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -164,6 +166,37 @@ public sealed class IncidentWorkTests(GeneralSession session) : IClassFixture<Ge
         await filter.SelectOwnersCommand.ExecuteAsync();
 
         Assert.Single(pages.CallsTo(nameof(INavigationService.NavigateAsyncWithResult)));
+    }
+
+    [Fact]
+    public async Task Reset_to_default_clears_the_name_of_the_one_chosen_location()
+    {
+        var (navigation, pages) = Recorder.Create<INavigationService>();
+        var (role, roleCalls) = Recorder.Create<IRoleAdvancedSettingsService>();
+        roleCalls.Answers[nameof(IRoleAdvancedSettingsService.TryGetValue)] = args => { args[1] = false; return false; };
+        var (types, typeCalls) = Recorder.Create<IAllowedEntityTypeService>();
+        typeCalls.Answers[nameof(IAllowedEntityTypeService.RetrieveFrom)] = _ => new HashSet<string> { "Areas" };
+        var (location, locationCalls) = Recorder.Create<IEntity>();
+        locationCalls.Answers["get_Id"] = _ => Guid.NewGuid();
+        locationCalls.Answers["get_Name"] = _ => "Head office";
+        var (chosen, chosenCalls) = Recorder.Create<INavigationResult<EntityBrowserSelectionResults>>();
+        chosenCalls.Answers["get_Result"] = _ => new EntityBrowserSelectionResults { Entities = [location] };
+        pages.Answers[nameof(INavigationService.NavigateAsyncWithResult)] = _ => Task.FromResult(chosen);
+        var (client, clientCalls) = Recorder.Create<IWorkspaceSecurityCenterClient>();
+        clientCalls.Answers[nameof(IWorkspaceSecurityCenterClient.GetEntityAsync)] = _ => Task.FromResult(location);
+        var filter = new IncidentFilterPageViewModel(navigation,
+            new ValueSelectionService(navigation, NullLogger<ValueSelectionService>.Instance, new CommandBuilder()),
+            client, Recorder.Create<IIncidentStateService>().Proxy,
+            Recorder.Create<IIncidentTypeApiService>().Proxy, Recorder.Create<IIncidentPriorityService>().Proxy,
+            types, Recorder.Create<IMCPersistentSettings>().Proxy,
+            role, NullLogger<IncidentFilterPageViewModel>.Instance, new CommandBuilder());
+
+        await filter.SelectLocationsCommand.ExecuteAsync();
+        Assert.Equal("Head office", filter.SelectedLocation);
+        filter.ResetDefaultCommand.Execute();
+
+        Assert.Empty(filter.IncidentFilterData.LocationIds);
+        Assert.Equal(string.Empty, filter.SelectedLocation);
     }
 
     private sealed class NoFlags : IFeatureFlagService

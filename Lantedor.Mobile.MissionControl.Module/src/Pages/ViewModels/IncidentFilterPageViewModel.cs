@@ -310,6 +310,7 @@ public sealed class IncidentFilterPageViewModel : PageViewModelBase
         // Reset swaps in a new instance and raises property change for it. The initial data kept
         // for Cancel is not touched.
         IncidentFilterData = new IncidentFilterData();
+        SelectedLocation = string.Empty;
     }
 
     private async Task OnOwnersSelectedCommandExecutedAsync()
